@@ -1,0 +1,9 @@
+namespace PelneVex
+{
+    public enum PrepareContinousGrabSteps
+    {
+        Begin = 0,
+        Alloc,
+        End,
+    }
+}

@@ -1,0 +1,987 @@
+#define DEBUG
+
+internal partial class Module1
+{
+    private const int ShapeLinkCountOffset = 32;
+    private const int ShapeLinksOffset = 36;
+    private const int ShapeAnalysedOffset = 69;
+    private const int MaxShapeLinks = 8;
+    private const int BlobMagnificationBitsOffset = 20;
+
+    private const int FinderBlobsIndex = 0;
+    private const int FinderShapeBufferIndex = 1;
+    private const int FinderMaxShapesIndex = 2;
+    private const int FinderShapeCountIndex = 3;
+    private const int FinderBlobCountIndex = 4;
+    private const int FinderMinSizeIndex = 6;
+    private const int FinderMaxSizeIndex = 7;
+    private const int FinderWorkBufferIndex = 8;
+    private const int FinderCurrentIndex = 9;
+    private const int FinderWidthIndex = 10;
+    private const int FinderHeightIndex = 11;
+
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int unloadStarted;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static global::h.OD.OV nativeState;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static bool initializedFlag;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static global::h.OD.OV vtablesState;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int domainInitialized;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static global::h.OD.OV processState;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static global::h.OD.OV domainState;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static uint __exit_list_size_app_domain;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitbegin_app_domain;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static unsafe delegate*<void>* __onexitend_app_domain;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static unsafe void* lockHandle;
+    [global::System.Runtime.CompilerServices.FixedAddressValueType]
+    internal static int lockRefCount;
+
+    [global::System.Runtime.InteropServices.DllImport("PicaSSELib.dll", EntryPoint = "PushSigns")]
+    public extern static unsafe uint PushSigns(byte* sdiff, int npc, byte* outBuff);
+
+    [global::System.Runtime.InteropServices.DllImport("PicaSSELib.dll", EntryPoint = "MakeDiffAndSignVectorsL2R_M8")]
+    public extern static unsafe void MakeDiffAndSignVectorsL2R_M8(byte* src, byte* diff, byte* sdiff, int width);
+
+    [global::System.Runtime.InteropServices.DllImport("PicaSSELib.dll", EntryPoint = "MakeDiffAndSignVectorsL2R")]
+    public extern static unsafe void MakeDiffAndSignVectorsL2R(byte* src, byte* diff, byte* sdiff, int width);
+
+    [global::System.Runtime.InteropServices.DllImport("PicaSSELib.dll", EntryPoint = "GetCpuCoresCount")]
+    public extern static unsafe int GetCpuCoresCount(int* SSELevel);
+
+    [global::System.Runtime.InteropServices.DllImport("KERNEL32.dll", EntryPoint = "DecodePointer"), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Security.SecurityCritical, global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
+    public extern static unsafe void* DecodePointer(void* Ptr);
+
+    [global::System.Runtime.InteropServices.DllImport("KERNEL32.dll", EntryPoint = "EncodePointer"), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Security.SecurityCritical, global::System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
+    public extern static unsafe void* EncodePointer(void* Ptr);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int VariantClear(global::h.bk* variant);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe void VariantInit(global::h.bk* variant);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int DMOEnum(global::h.az* category, uint flags, uint inputTypeCount, global::h.ca* inputTypes, uint outputTypeCount, global::h.ca* outputTypes, global::h.bz** enumerator);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int CoCreateInstance(global::h.az* classId, global::h.ce* outer, uint context, global::h.az* interfaceId, void** instance);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe void CoTaskMemFree(void* memory);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int StgCreateDocfile(char* name, uint mode, uint reserved, global::h.cj** storage);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe void __CxxUnregisterExceptionObject(void* storage, int rethrow);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static int __CxxQueryExceptionSize();
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe int __CxxDetectRethrow(void* exception);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe int __CxxRegisterExceptionObject(void* exception, void* storage);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe int __CxxExceptionFilter(void* exception, void* type, int adjectives, void* buildObject);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int DeleteFileW(char* fileName);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD EncoderClose(global::h.t7* encoder);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD EncoderWriteImage(global::h.t7* encoder, byte* data, int step, global::h.ta size, int channels, global::h.tp color, global::h.te sampling, int precision, global::h.tf mode);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD EncoderGetParams(global::h.t7* encoder, int* width, int* height, int* channels, global::h.tp* color, global::h.te* sampling, int* precision);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD EncoderAttach(global::h.t7* encoder, global::h.t9* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD OutputStreamWrite(global::h.tu* stream, byte* data, int length);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe void OutputStreamDestroy(global::h.tu* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tu* OutputStreamCreate(global::h.tu* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe void EncoderDestroy(global::h.t7* encoder);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.t7* EncoderCreate(global::h.t7* encoder);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe void* @new(uint size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe void delete(void* memory);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiDup_8u_C1C3R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiDup_8u_C1C4R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiHistogramRange_8u_C1R(byte* source, int sourceStep, global::h.ta size, int* histogram, int* levels, int levelCount);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiMean_StdDev_8u_C1R(byte* source, int sourceStep, global::h.ta size, double* mean, double* standardDeviation);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiMinMax_8u_C1R(byte* source, int sourceStep, global::h.ta size, byte* minimum, byte* maximum);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiComputeThreshold_Otsu_8u_C1R(byte* source, int sourceStep, global::h.ta size, byte* threshold);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiLUTPalette_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte* table, int bitCount);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiPackBitsRow_TIFF_8u_C1(byte* source, int length, byte* destination, int* packedLength, int bufferLength);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiRGBToGray_8u_C3C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiThreshold_GTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte threshold, byte value);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiThreshold_LTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte threshold, byte value);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe int WriterGetCount(global::h.Ry* writer);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterWriteHeader(global::h.Ry* writer);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterWriteEnd(global::h.Ry* writer);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterSetTag(global::h.Ry* writer, int tag, sbyte* value);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterSetFormat(global::h.Ry* writer, global::h.tH format, global::h.tp color, global::h.te sampling, int width, int height, int channels);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterWriteImage(global::h.Ry* writer, byte* data, int step, global::h.ta size, int channels, global::h.tp color, global::h.te sampling, int precision);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD WriterAttach(global::h.Ry* writer, global::h.RS* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.tD FileStreamWrite(global::h.R0* stream, byte* data, int length);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe void FileStreamDestroy(global::h.R0* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.R0* FileStreamCreate(global::h.R0* stream);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe void WriterDestroy(global::h.Ry* writer);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError = true)]
+    internal extern static unsafe global::h.Ry* WriterCreate(global::h.Ry* writer);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiCFAToRGB_8u_C1C3R(byte* source, global::h.RV sourceRoi, global::h.ta sourceSize, int sourceStep, byte* destination, int destinationStep, global::h.Ra grid, int interpolation);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiBGRToYCbCr422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe global::h.t4 ippiRGBToYUV422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe uint AMGetErrorTextW(int result, char* buffer, uint length);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe int _vsnwprintf(char* buffer, uint count, char* format, sbyte* arguments);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static unsafe int MessageBoxW(global::h.tL* window, char* text, char* caption, uint type);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
+    internal extern static unsafe void* _getFiberPtrId();
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static void _amsg_exit(int code);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
+    internal extern static void __security_init_cookie();
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
+    internal extern static void Sleep(uint milliseconds);
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static void _cexit();
+
+    [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("", EntryPoint = "", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
+    internal extern static unsafe int __FrameUnwindFilter(global::h.Ou* exception);
+
+
+    internal static unsafe int DeleteFile(char* lpFileName) => DeleteFileW(lpFileName);
+
+    internal static unsafe void DeleteMediaType(global::h.be* pmt)
+    {
+        if (pmt != null)
+        {
+            FreeMediaType(pmt);
+            CoTaskMemFree(pmt);
+        }
+    }
+
+    private static unsafe int* ShapeLinkCount(global::PelneVex.Shape* shape) => (int*)((byte*)shape + ShapeLinkCountOffset);
+
+    private static unsafe global::PelneVex.Shape** ShapeLinks(global::PelneVex.Shape* shape) => (global::PelneVex.Shape**)((byte*)shape + ShapeLinksOffset);
+
+    private static unsafe bool* ShapeAnalysed(global::PelneVex.Shape* shape) => (bool*)((byte*)shape + ShapeAnalysedOffset);
+
+    internal static unsafe global::PelneVex.CvSize* InitializeSize(global::PelneVex.CvSize* size, int width, int height)
+    {
+        int* fields = (int*)size;
+        fields[0] = width;
+        fields[1] = height;
+        return size;
+    }
+
+    internal static unsafe void LinkShapes(global::PelneVex.Shape* self, global::PelneVex.Shape* shape)
+    {
+        if (*ShapeAnalysed(shape))
+        {
+            AddLink(shape, self);
+        }
+        else
+        {
+            AddLink(self, shape);
+        }
+    }
+
+    internal static unsafe void AddLink(global::PelneVex.Shape* self, global::PelneVex.Shape* shape)
+    {
+        int* count = ShapeLinkCount(self);
+        if (*count < MaxShapeLinks && CanLink(self, shape))
+        {
+            ShapeLinks(self)[*count] = shape;
+            ++*count;
+            *ShapeAnalysed(shape) = true;
+        }
+    }
+
+    internal static unsafe bool CanLink(global::PelneVex.Shape* self, global::PelneVex.Shape* shape)
+    {
+        global::PelneVex.Shape** links = ShapeLinks(self);
+        for (int i = 0; i < *ShapeLinkCount(self); i++)
+        {
+            if (links[i] == shape)
+            {
+                return false;
+            }
+            if (!CanLink(links[i], shape))
+            {
+                return false;
+            }
+        }
+        links = ShapeLinks(shape);
+        for (int i = 0; i < *ShapeLinkCount(shape); i++)
+        {
+            if (links[i] == self)
+            {
+                return false;
+            }
+            if (!CanLink(links[i], self))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    internal static unsafe global::PelneVex.Blob* InitializeBlob(global::PelneVex.Blob* blob, global::PelneVex.Shape* shape, int magnificationBits)
+    {
+        *(int*)((byte*)blob + BlobMagnificationBitsOffset) = magnificationBits;
+        fe(blob, shape);
+        return blob;
+    }
+
+    internal static unsafe void* DestroyBlobsFinder(global::PelneVex.BlobsFinder* finder, uint flags)
+    {
+        fi(finder);
+        if ((flags & 1u) != 0u)
+        {
+            delete(finder);
+        }
+        return finder;
+    }
+
+    internal static unsafe global::PelneVex.BlobsFinder* InitializeBlobsFinder(global::PelneVex.BlobsFinder* finder)
+    {
+        int* fields = (int*)finder;
+        fields[FinderCurrentIndex] = 0;
+        fields[FinderShapeCountIndex] = 0;
+        fields[FinderMaxShapesIndex] = 0;
+        ((void**)finder)[FinderShapeBufferIndex] = null;
+        return finder;
+    }
+
+    internal static unsafe global::PelneVex.BlobsFinder* InitializeBlobsFinder(global::PelneVex.BlobsFinder* finder, int maxShapes)
+    {
+        ((int*)finder)[FinderCurrentIndex] = 0;
+        AllocateBlobsFinder(finder, maxShapes);
+        return finder;
+    }
+
+    internal static unsafe global::PelneVex.BlobsFinder* InitializeBlobsFinder(global::PelneVex.BlobsFinder* finder, int maxShapes, int width, int height)
+    {
+        int* fields = (int*)finder;
+        fields[FinderCurrentIndex] = 0;
+        AllocateBlobsFinder(finder, maxShapes);
+        fields[FinderWidthIndex] = width;
+        fields[FinderHeightIndex] = height;
+        ((void**)finder)[FinderWorkBufferIndex] = @new((uint)(width * height * 3));
+        return finder;
+    }
+
+    internal static unsafe void AllocateBlobsFinder(global::PelneVex.BlobsFinder* finder, int maxShapes)
+    {
+        int* fields = (int*)finder;
+        void** pointers = (void**)finder;
+        fields[FinderMaxShapesIndex] = maxShapes;
+        fields[FinderBlobCountIndex] = 0;
+        fields[FinderShapeCountIndex] = 0;
+        uint size = (uint)(maxShapes * 4);
+        pointers[FinderShapeBufferIndex] = @new(size);
+        pointers[FinderBlobsIndex] = @new(size);
+        fields[FinderMinSizeIndex] = 0;
+        fields[FinderMaxSizeIndex] = int.MaxValue;
+        pointers[FinderWorkBufferIndex] = null;
+    }
+
+    internal static unsafe global::h.t4 Threshold(global::PelneVex.BlobsFinder* finder, byte* greyBuff, int level)
+    {
+        int* fields = (int*)finder;
+        global::h.ta* size = (global::h.ta*)(fields + FinderWidthIndex);
+        byte* workBuffer = (byte*)((void**)finder)[FinderWorkBufferIndex];
+        int cx = fields[FinderWidthIndex];
+        ippiThreshold_LTVal_8u_C1R(greyBuff, cx, workBuffer, cx, *size, (byte)level, 0);
+        int cx2 = fields[FinderWidthIndex];
+        return ippiThreshold_GTVal_8u_C1R(workBuffer, cx2, greyBuff, cx2, *size, (byte)(level - 1), 255);
+    }
+
+    internal static unsafe global::h.t4 Threshold(global::PelneVex.BlobsFinder* finder, byte* rgb24Pixels, byte* greyBuff, int level)
+    {
+        if (rgb24Pixels != null)
+        {
+            int* fields = (int*)finder;
+            int cx = fields[FinderWidthIndex];
+            global::h.t4 result = ippiRGBToGray_8u_C3C1R(rgb24Pixels, cx * 3, greyBuff, cx, *(global::h.ta*)(fields + FinderWidthIndex));
+            if ((int)result != 0)
+            {
+                return result;
+            }
+        }
+        return Threshold(finder, greyBuff, level);
+    }
+
+    internal static unsafe void SetSizeLimits(global::PelneVex.BlobsFinder* finder, uint minSize, uint maxSize)
+    {
+        int* fields = (int*)finder;
+        fields[FinderMinSizeIndex] = (int)minSize;
+        fields[FinderMaxSizeIndex] = (int)maxSize;
+    }
+
+    internal static unsafe global::PelneVex.Blob** GetBlobs(global::PelneVex.BlobsFinder* finder)
+    {
+        return (global::PelneVex.Blob**)((void**)finder)[FinderBlobsIndex];
+    }
+
+    internal static unsafe bool AreSegmentsConnected(global::PelneVex.BlobsFinder* finder, global::PelneVex.SegmentH* seg1, global::PelneVex.SegmentH* seg2)
+    {
+        short* first = (short*)seg1;
+        short* second = (short*)seg2;
+        if (first[0] == second[0] + 1)
+        {
+            short end1 = first[2];
+            short start2 = second[1];
+            if (end1 < start2 || end1 > second[2])
+            {
+                short start1 = first[1];
+                if (start1 < start2 || start1 > second[2])
+                {
+                    short end2 = second[2];
+                    if ((end2 < start1 || end2 > end1) && (start2 < start1 || start2 > end1))
+                    {
+                        return false;
+                    }
+                }
+            }
+            return true;
+        }
+        return false;
+    }
+
+    internal static unsafe void DumpRle(byte* rle, int rleLength)
+    {
+        global::System.Diagnostics.Debug.WriteLine("New line RLE");
+        int i = 0;
+        while (i < rleLength)
+        {
+            sbyte b = (sbyte)rle[i];
+            if (b < 0)
+            {
+                global::System.Diagnostics.Debug.WriteLine("RLE: " + (1 - b) + " * " + rle[i + 1]);
+                i += 2;
+            }
+            else
+            {
+                int count = b + 1;
+                global::System.Diagnostics.Debug.Write("LR of " + count + " bytes:");
+                i++;
+                for (int j = count; j > 0; j--)
+                {
+                    byte b2 = rle[i++];
+                    global::System.Diagnostics.Debug.Write(" " + b2);
+                }
+                global::System.Diagnostics.Debug.WriteLine("");
+            }
+        }
+    }
+
+    internal static unsafe void WriteFile(string filename, byte* data, int length)
+    {
+        byte[] array = new byte[length];
+        global::System.Runtime.InteropServices.Marshal.Copy(new global::System.IntPtr(data), array, 0, length);
+        var fileStream = global::System.IO.File.Create(filename);
+        fileStream.Write(array, 0, length);
+        fileStream.Close();
+    }
+
+    internal static unsafe int MessageBox(global::h.tL* hWnd, char* lpText, char* lpCaption, uint uType) => MessageBoxW(hWnd, lpText, lpCaption, uType);
+
+    internal static unsafe int ValidateDestination(char* pszDest, uint cchDest, uint cchMax)
+    {
+        int result = 0;
+        if (cchDest == 0 || cchDest > cchMax)
+        {
+            result = -2147024809;
+        }
+        return result;
+    }
+
+    internal static unsafe int FormatString(char* pszDest, uint cchDest, uint* pcchNewDestLength, char* pszFormat, sbyte* argList)
+    {
+        uint limit = cchDest - 1;
+        int written = _vsnwprintf(pszDest, limit, pszFormat, argList);
+        uint length;
+        int result = 0;
+        if (written < 0 || (uint)written > limit)
+        {
+            pszDest[limit] = '\0';
+            length = limit;
+            result = -2147024774;
+        }
+        else
+        {
+            if (written == (int)limit)
+            {
+                pszDest[limit] = '\0';
+                length = limit;
+            }
+            else
+            {
+                length = (uint)written;
+            }
+        }
+        if (pcchNewDestLength != null)
+        {
+            *pcchNewDestLength = length;
+        }
+        return result;
+    }
+
+    internal static unsafe char* wmemset(char* _S, char _C, uint _N)
+    {
+        char* result = _S;
+        for (; _N > 0; _N--)
+        {
+            *_S = _C;
+            _S++;
+        }
+        return result;
+    }
+
+    internal static global::h.Ra GetBayerGrid(global::PelneVex.CV_Bayer code)
+    {
+        global::h.Ra result = global::h.Ra.BGGR;
+        switch (code)
+        {
+            case global::PelneVex.CV_Bayer.BG2BGR:
+                result = global::h.Ra.RGGB;
+                break;
+            case global::PelneVex.CV_Bayer.GB2BGR:
+                result = global::h.Ra.GRBG;
+                break;
+            case global::PelneVex.CV_Bayer.RG2BGR:
+                result = global::h.Ra.BGGR;
+                break;
+            case global::PelneVex.CV_Bayer.GR2BGR:
+                result = global::h.Ra.GBRG;
+                break;
+        }
+        return result;
+    }
+
+    internal static unsafe void RGBtoY(byte* dst, ushort r, ushort g, ushort b) => *(sbyte*)dst = (sbyte)((b * 25 + (g * 129 + r * 66) + 128 >> 8) + 16);
+
+    internal static unsafe void RGBtoU(byte* dst, ushort r, ushort g, ushort b) => *(sbyte*)dst = (sbyte)((b * 112 - g * 74 - r * 38 + 128 >> 8) + 128);
+
+    internal static unsafe void RGBtoV(byte* dst, ushort r, ushort g, ushort b) => *(sbyte*)dst = (sbyte)((r * 112 - g * 94 - b * 18 + 128 >> 8) + 128);
+
+    internal static bool IsInDllMain() => __native_dllmain_reason != uint.MaxValue;
+
+    internal static bool IsInProcessAttach() => __native_dllmain_reason == 1u;
+
+    internal static bool IsInProcessDetach() => __native_dllmain_reason == 0u;
+
+    internal static bool IsSafeForManagedCode() => __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
+
+    internal static void ThrowNestedModuleLoadException(global::System.Exception innerException, global::System.Exception nestedException) => throw new global::h.RI("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+
+    internal static void ThrowModuleLoadException(string errorMessage) => throw new global::h.R7(errorMessage);
+
+    internal static void ThrowModuleLoadException(string errorMessage, global::System.Exception innerException) => throw new global::h.R7(errorMessage, innerException);
+
+    internal static void AddUnloadHandler(global::System.EventHandler handler) => global::h.RW.S.h(handler);
+
+    [System.Security.SecuritySafeCritical]
+    internal static unsafe global::System.Guid ToGuid(global::h.az* guid)
+    {
+        byte* bytes = (byte*)guid;
+        return new global::System.Guid(*(uint*)bytes, *(ushort*)(bytes + 4), *(ushort*)(bytes + 6), bytes[8], bytes[9], bytes[10], bytes[11], bytes[12], bytes[13], bytes[14], bytes[15]);
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static unsafe int KeepAliveCallback(void* cookie)
+    {
+        global::System.GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static bool NeedsInitialization() => (gi() && !ed) || (gj() && !ef && __native_startup_state == 0);
+
+    internal static bool NeedsUninitialization() => ee;
+
+    internal static void ResetDomainInitialized()
+    {
+        domainInitialized = 0;
+    }
+
+    internal static void ResetUnloadStarted()
+    {
+        unloadStarted = 0;
+    }
+
+    internal static void ResetInitializedFlag()
+    {
+        initializedFlag = false;
+    }
+
+    internal static void ResetProcessState()
+    {
+        processState = default(global::h.OD.OV);
+    }
+
+    internal static void ResetVtablesState()
+    {
+        vtablesState = default(global::h.OD.OV);
+    }
+
+    internal static void ResetDomainState()
+    {
+        domainState = default(global::h.OD.OV);
+    }
+
+    internal static void ResetNativeState()
+    {
+        nativeState = default(global::h.OD.OV);
+    }
+
+    [System.Security.SecurityCritical]
+    internal static unsafe void InitializeDefaultDomain(global::h.Of* module)
+    {
+        SetHandleMessage((cq*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        gm();
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static unsafe void RegisterDomainUnload(global::h.Of* module)
+    {
+        SetHandleMessage((cq*)module, "The C++ module failed to load during registration for the unload events.\n");
+        AddUnloadHandler(DomainUnload);
+    }
+
+    [System.Security.SecurityCritical]
+    internal static void RunAppExitCallbacks() => _app_exit_callback();
+
+    [System.Security.SecurityCritical]
+    internal static unsafe int OnDefaultDomainExit(void* cookie)
+    {
+        _exit_callback();
+        ed = false;
+        if (eo)
+        {
+            _cexit();
+            __native_startup_state = 0;
+            eo = false;
+        }
+        ef = false;
+        return 0;
+    }
+
+    [System.Security.SecurityCritical, System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success), System.Runtime.ConstrainedExecution.PrePrepareMethod]
+    internal static void DomainUnload(object source, global::System.EventArgs arguments)
+    {
+        if (domainInitialized == 0 || global::System.Threading.Interlocked.Exchange(ref unloadStarted, 1) != 0)
+        {
+            return;
+        }
+        bool flag = global::System.Threading.Interlocked.Decrement(ref eg) == 0;
+        RunAppExitCallbacks();
+        if (flag)
+        {
+            id();
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical, System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
+    internal static unsafe void CleanupAfterFailure(global::h.Of* module, global::System.Exception innerException)
+    {
+        try
+        {
+            bool flag = global::System.Threading.Interlocked.Decrement(ref eg) == 0;
+            RunAppExitCallbacks();
+            if (flag)
+            {
+                id();
+            }
+        }
+        catch (global::System.Exception nestedException)
+        {
+            ThrowNestedModuleLoadException(innerException, nestedException);
+        }
+        catch
+        {
+            ThrowNestedModuleLoadException(innerException, null);
+        }
+    }
+
+    [System.Security.SecurityCritical]
+    internal static unsafe global::h.Of* InitializeModuleState(global::h.Of* module)
+    {
+        AllocateHandle((cq*)module);
+        return module;
+    }
+
+    [System.Security.SecurityCritical]
+    internal static unsafe void ReleaseModuleState(global::h.Of* module)
+    {
+        FreeHandle((cq*)module);
+    }
+
+    [System.Security.SecurityCritical, System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success), System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void InitializeModule(global::h.Of* module)
+    {
+        bool incremented = false;
+        global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            SetHandleMessage((cq*)module, "The C++ module failed to load.\n");
+            global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+            try
+            {
+            }
+            finally
+            {
+                global::System.Threading.Interlocked.Increment(ref eg);
+                incremented = true;
+            }
+            ia(module);
+        }
+        catch (global::System.Exception ex)
+        {
+            if (incremented)
+            {
+                CleanupAfterFailure(module, ex);
+            }
+            ThrowModuleLoadException(GetHandleMessage((cq*)module), ex);
+        }
+        catch
+        {
+            if (incremented)
+            {
+                CleanupAfterFailure(module, null);
+            }
+            ThrowModuleLoadException(GetHandleMessage((cq*)module), null);
+        }
+    }
+
+    [System.Security.SecuritySafeCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe cq* AllocateHandle(cq* handle)
+    {
+        global::System.IntPtr pointer = global::System.Runtime.InteropServices.GCHandle.ToIntPtr(global::System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *(void**)handle = pointer.ToPointer();
+        return handle;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void FreeHandle(cq* handle)
+    {
+        global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
+        gcHandle.Free();
+        *(void**)handle = null;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe cq* SetHandleMessage(cq* handle, string t)
+    {
+        global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
+        gcHandle.Target = t;
+        return handle;
+    }
+
+    [System.Security.SecuritySafeCritical]
+    internal static unsafe string GetHandleMessage(cq* handle)
+    {
+        global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
+        return (string)gcHandle.Target;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe global::System.ValueType GetLockHandle()
+    {
+        if (lockHandle != null)
+        {
+            return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(lockHandle));
+        }
+        return null;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void SetLockObject(object value)
+    {
+        lockHandle = null;
+        ir(value);
+    }
+
+    [System.Security.SecuritySafeCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static bool IsLockCreated() => it() != null;
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static void AddLockReference()
+    {
+        if (!IsLockCreated())
+        {
+            SetLockObject(new object());
+            lockRefCount = 0;
+        }
+        lockRefCount++;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static void RemoveLockReference()
+    {
+        lockRefCount--;
+        if (lockRefCount == 0)
+        {
+            iu();
+        }
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static void EnterLock()
+    {
+        global::System.Threading.Monitor.Enter(it());
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static void ExitLock()
+    {
+        global::System.Threading.Monitor.Exit(it());
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static bool TryEnterLock()
+    {
+        bool result = false;
+        if (IsLockCreated())
+        {
+            EnterLock();
+            result = true;
+        }
+        return result;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static bool TryExitLock()
+    {
+        bool result = false;
+        if (IsLockCreated())
+        {
+            ExitLock();
+            result = true;
+        }
+        return result;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static bool CreateLock()
+    {
+        AddLockReference();
+        return IsLockCreated();
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static void ReleaseLock()
+    {
+        RemoveLockReference();
+    }
+
+    [System.Security.SecurityCritical]
+    internal static unsafe int _atexit_helper(delegate*<void> func, uint* __pexit_list_size, delegate*<void>** __ponexitend_e, delegate*<void>** __ponexitbegin_e)
+    {
+        bool flag = true;
+        delegate*<void> added = null;
+        if (func == null)
+        {
+            return -1;
+        }
+        if (TryEnterLock() == flag)
+        {
+            try
+            {
+                try
+                {
+                    delegate*<void>* begin = (delegate*<void>*)DecodePointer(*__ponexitbegin_e);
+                    delegate*<void>* end = (delegate*<void>*)DecodePointer(*__ponexitend_e);
+                    int used = (int)((byte*)end - (byte*)begin);
+                    if (*__pexit_list_size - 1u < (uint)used >> 2)
+                    {
+                        try
+                        {
+                            uint bytes = *__pexit_list_size * 4;
+                            uint grow;
+                            if (bytes < 2048u)
+                            {
+                                grow = bytes;
+                            }
+                            else
+                            {
+                                grow = 2048u;
+                            }
+                            global::System.IntPtr grown = global::System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new global::System.IntPtr(begin), new global::System.IntPtr((int)(bytes + grow)));
+                            end = (delegate*<void>*)((byte*)grown.ToPointer() + used);
+                            begin = (delegate*<void>*)grown.ToPointer();
+                            uint count = *__pexit_list_size;
+                            uint increment;
+                            if (512u < count)
+                            {
+                                increment = 512u;
+                            }
+                            else
+                            {
+                                increment = count;
+                            }
+                            *__pexit_list_size = count + increment;
+                        }
+                        catch (global::System.OutOfMemoryException)
+                        {
+                            long offset = (byte*)end - (byte*)begin;
+                            global::System.IntPtr grown = global::System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new global::System.IntPtr(begin), new global::System.IntPtr((int)(*__pexit_list_size * 4 + 8)));
+                            end = (delegate*<void>*)((byte*)grown.ToPointer() + offset);
+                            begin = (delegate*<void>*)grown.ToPointer();
+                            *__pexit_list_size += 4;
+                        }
+                    }
+                    *end = func;
+                    end++;
+                    added = func;
+                    *__ponexitbegin_e = (delegate*<void>*)EncodePointer(begin);
+                    *__ponexitend_e = (delegate*<void>*)EncodePointer(end);
+                }
+                catch (global::System.OutOfMemoryException)
+                {
+                }
+            }
+            finally
+            {
+                TryExitLock();
+            }
+        }
+        return added != null ? 0 : -1;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.Security.SecurityCritical]
+    internal static unsafe int _initatexit_m()
+    {
+        bool flag = true;
+        int result = 0;
+        if (CreateLock() == flag)
+        {
+            global::System.IntPtr value = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            et = (delegate*<void>*)EncodePointer(value.ToPointer());
+            eu = et;
+            es = 32u;
+            result = 1;
+        }
+        return result;
+    }
+
+    [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe int _initatexit_app_domain()
+    {
+        bool flag = true;
+        if (CreateLock() == flag)
+        {
+            global::System.IntPtr value = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (delegate*<void>*)EncodePointer(value.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32;
+        }
+        return 1;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static global::System.ModuleHandle GetThisModuleHandle()
+    {
+        return typeof(global::h.OI).Module.ModuleHandle;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough, System.Security.SecurityCritical]
+    internal static unsafe delegate*<void*> ResolveFunctionPointer(delegate*<void*> methodToken)
+    {
+        global::System.IntPtr functionPointer = GetThisModuleHandle().ResolveMethodHandle((int)methodToken).GetFunctionPointer();
+        return (delegate*<void*>)functionPointer.ToPointer();
+    }
+}

@@ -1,0 +1,9 @@
+namespace DraleTix
+{
+	public enum WhiteBalanceModes
+	{
+		Off = 0,
+		Once,
+		Continous
+	}
+}

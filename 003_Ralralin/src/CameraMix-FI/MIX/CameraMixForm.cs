@@ -1,0 +1,727 @@
+using Ralralin.Acquisition.AcquisitionDevices;
+using Ralralin.Document_Forms.MPU6050;
+using Ralralin.Document_Forms.Music;
+using Ralralin.Document_Forms.Music.Guitar;
+using Ralralin.Document_Forms.Music.Guitar.ScoreEditor;
+using Ralralin.Document_Forms.Music.Guitar.ScoreEditor.MusicForms;
+using Ralralin.Document_Forms.MusicStand;
+using Ralralin.Document_Forms.Pressures;
+using Ralralin.Measure;
+using Ralralin.Mix.Document;
+using Ralralin.Mix.Measures;
+using Ralralin.Mix.NoAVI;
+using Ralralin.Pref;
+using Ralralin.Properties;
+using Ralralin.Utility_classes;
+using RalralinNRClasses;
+using RalralinNRClasses.Camera;
+using RalralinNRClasses.FileParts;
+using RalralinNRClasses.NoAVI;
+using BioMetrics;
+using BioRobotics;
+using ControlsLib;
+using Microsoft.Win32;
+using Microsoft.WindowsAPICodePack.Dialogs;
+using Mix;
+using Mix.FileParts;
+using NR4B;
+using SAGAControlsLib1;
+using DraleTix;
+using Ralralin.Setup;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.IO;
+using System.IO.Ports;
+using System.Management;
+using System.Runtime.CompilerServices;
+using System.Security.Permissions;
+using System.ServiceModel;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+using uEye;
+using Timer = System.Windows.Forms.Timer;
+using OperatingSystem = Ralralin.Utility_classes.OperatingSystem;
+using Thread = System.Threading.Thread;
+using DraleTix.DataOrder;
+using Ralralin.Document_Forms.Music.Guitar.ScoreEditor.Chords;
+using Ralralin.Document_Forms.Motion;
+using RalralinNRClasses.PointingDevices.BLE;
+using RalralinNRClasses.NoAVIControl;
+using RalralinNRClasses.AcquisitionMain;
+using RalralinNRClasses.Pressures;
+using RalralinNRClasses.Template;
+using RalralinNRClasses.PointingDevices;
+using RalralinNRClasses.Electromyo;
+using RalralinNRClasses.Rehabilitation2;
+using RalralinNRClasses.RobotLib;
+using RalralinNRClasses.ExperimentResources;
+using RalralinNRClasses.Acquisition;
+using RalralinNRClasses.IAADesign;
+using RalralinNRClasses.ExperimentContext;
+using RalralinNRClasses.Electromyography;
+using RalralinNRClasses.EyeTrackingLib.GazeTools;
+using RalralinNRClasses.Sensors.Internal;
+using wneEI88FKhx7MeafyN;
+
+namespace Ralralin
+{
+    public partial class CameraMixForm : Form, IPrintableContents, IVideoForm, ICameraMixForm
+    {
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void SetMeasuresWindow(Form aForm)
+		{
+			if (aForm == null) iFPSHxfYla = null;
+            else iFPSHxfYla = aForm as Ralralin.Measure.MeasuresWindow;
+		}
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void OpenPressuresItem_Click(object sender, EventArgs e)
+        {
+            OpenPressures();
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void OpenPressures()
+        {
+            if (this.A8iO3ISBIw.footscan != null)
+            {
+                this.ShowFootscanForm();
+            }
+            else
+            {
+                try
+                {
+                    using (CommonOpenFileDialog commonOpenFileDialog = new CommonOpenFileDialog())
+                    {
+                        commonOpenFileDialog.Title = Ralralin.Utility_classes.Utilities.GetString(CategoryMess.Info, "OpenPressureFileTitle");
+                        commonOpenFileDialog.InitialDirectory = Ralralin.Pref.Preferences.Pressures.defaultPressuresFolder;
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.mixPressureDataFileExtension));
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.footscanFileExtension));
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), ".ftspres"));
+
+
+                        if (commonOpenFileDialog.ShowDialog(this.Handle) == CommonFileDialogResult.Ok)
+                        {
+
+                           
+                            if (commonOpenFileDialog.FileName.EndsWith(Ralralin.Setup.Paths.footscanFileExtension))
+                            {
+                                BinaryReader binaryReader = new BinaryReader(File.Open(commonOpenFileDialog.FileName, FileMode.Open));
+                                byte[] array = binaryReader.ReadBytes(4);
+                                if (array[0] == 66 && (array[1] == 118 || array[1] == 86) && array[3] <= 1)
+                                {
+                                    this.A8iO3ISBIw.footscan = new Footscan(binaryReader, array[3], Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
+                                    binaryReader.Close();
+                                    this.A8iO3ISBIw.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                    this.ShowFootscanForm();
+                                    this.SetChanged(true);
+                                }
+                            }
+                            else
+                            {
+                                this.A8iO3ISBIw.footscan = new Footscan(commonOpenFileDialog.FileName, Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
+
+                                this.A8iO3ISBIw.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                this.ShowFootscanForm();
+                                this.SetChanged(true);
+                            }
+
+                            
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+        }
+
+       
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void CloseFootscan()
+        {
+            if (this.wd1S5vGlXX != null)
+            {
+                this.wd1S5vGlXX.Close();
+            }
+            Footscan footscan = this.A8iO3ISBIw.footscan;
+            if (footscan != null)
+            {
+                this.A8iO3ISBIw.footscan = null;
+                footscan.Dispose();
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public FootscanForm GetFootscanForm()
+        {
+            return this.wd1S5vGlXX;
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void ShowFootscanForm()
+        {
+            if (this.wd1S5vGlXX == null)
+            {
+                this.wd1S5vGlXX = new FootscanForm();
+                this.wd1S5vGlXX.RegisterDoc(this.A8iO3ISBIw);
+                this.wd1S5vGlXX.Show();
+            }
+            else
+            {
+                this.wd1S5vGlXX.BringToFront();
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void SetFootscanForm(Form aForm)
+        {
+            if (aForm == null)
+            {
+                this.wd1S5vGlXX = null;
+                if (this.A8iO3ISBIw.footscan != null)
+                {
+                    this.A8iO3ISBIw.footscan.FootPanel = null;
+                }
+            }
+            else
+            {
+                this.wd1S5vGlXX = (aForm as FootscanForm);
+            }
+        }
+
+      
+
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void RefreshFootscanForm()
+        {
+            if (this.wd1S5vGlXX != null)
+            {
+                if (this.A8iO3ISBIw.footscan == null)
+                {
+                    this.wd1S5vGlXX.Close();
+                }
+                else
+                {
+                    this.wd1S5vGlXX.ChangeRegisteredDoc(this.A8iO3ISBIw);
+                }
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        protected override void WndProc(ref Message m)
+        {
+            bool flag = m.Msg == (long)((ulong)VideoPlayer.mWM_GRAPHNOTIFY);
+            if (flag)
+            {
+                bool flag2 = (int)m.LParam < this.VideoPlayers.Count;
+                if (flag2)
+                {
+                    this.VideoPlayers[(int)m.LParam].ProcessEvent();
+                }
+                else
+                {
+                    base.WndProc(ref m);
+                }
+            }
+            else
+            {
+                base.WndProc(ref m);
+            }
+        }
+
+        public bool ShiftKeyDown
+        {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get { return RXlSl1HDDh && !Wp2SvJ7dER; }
+        }
+
+        public bool CtrlKeyDown
+        {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get { return Wp2SvJ7dER && !RXlSl1HDDh; }
+        }
+
+        public bool CtrlShiftKeysDown
+        {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get { return Wp2SvJ7dER && RXlSl1HDDh; }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void CtrlShiftKeysClear()
+        {
+            Wp2SvJ7dER = RXlSl1HDDh = false;
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.ShiftKey) RXlSl1HDDh = true;
+            else if (e.KeyCode == Keys.ControlKey) Wp2SvJ7dER = true;
+
+            if (!XE5OemkUSe && !D9jnu1o6ii.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
+            {
+                AddTimeEventRT();
+                e.Handled = TAYSX5VZTi = true;
+            }
+            base.OnKeyDown(e);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        protected override void OnKeyUp(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Space) TAYSX5VZTi = false;
+            base.OnKeyUp(e);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (XE5OemkUSe)
+            {
+                if (!KdqOTrIPkh)
+                {
+                    switch (keyData & Keys.KeyCode)
+                    {
+                        case Keys.Left:
+                            StepCurrentTime(-1);
+                            return true;
+                        case Keys.Right:
+                            StepCurrentTime(1);
+                            return true;
+                        case Keys.Pause:
+                            PlayVideo();
+                            return true;
+                            
+                    }
+                }
+                else
+                {
+                    switch (keyData & Keys.KeyCode)
+                    {
+                        case Keys.Left:
+                        case Keys.Right:
+                            if (bNkOLTI3nT == 0)
+                            {
+                                W9UnoMA0tv.ChangeCursorSens();
+                                BroadcastAnimationEvent(this, AnimationEvents.reverse);
+                            }
+                            return true;
+                        case Keys.Up:
+                            IncreaseSpeed();
+                            return true;
+                        case Keys.Down:
+                            DecreaseSpeed();
+                            return true;
+                        case Keys.Home:
+                            NormalSpeed();
+                            return true;
+                        case Keys.Pause:
+                            PauseVideo();
+                            return true;
+                    }
+                }
+            }
+            var nnn = keyData & Keys.KeyCode;
+            if(nnn == Keys.Pause)
+            {
+                if (v9wnhF4RaP.Enabled)
+                {
+                    DBQJzcaXEO(this, null);
+                }
+                else if (KSfnv9l7pa.Enabled)
+                    undJd8vi49(this, null);
+                    
+                return true;
+            }
+
+
+            return base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void IncreaseSpeed()
+        {
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                RXhbhxOSM9();
+            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            {
+                IoIOVou4jw *= 1.1;
+                foreach (VideoPlayer item in H3bYPEjxgw)
+                    item.SetRate(IoIOVou4jw);
+            }
+            else
+                W9UnoMA0tv.IncOrDecPlaybackRate(-1);
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                tK5ba54UV1();
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void DecreaseSpeed()
+        {
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                RXhbhxOSM9();
+            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            {
+                IoIOVou4jw *= .9;
+                foreach (VideoPlayer item in H3bYPEjxgw)
+                    item.SetRate(IoIOVou4jw);
+            }
+            else
+                W9UnoMA0tv.IncOrDecPlaybackRate(1);
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                tK5ba54UV1();
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void NormalSpeed()
+        {
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                RXhbhxOSM9();
+            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            {
+                IoIOVou4jw = 1.0;
+                foreach (VideoPlayer item in H3bYPEjxgw)
+                    item.SetRate(IoIOVou4jw);
+            }
+            else
+                W9UnoMA0tv.SetNormalPlaybackRate();
+            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
+                tK5ba54UV1();
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        public void DoOnKeyPress(KeyPressEventArgs e)
+        {
+            int keyChar = e.KeyChar;
+            if (keyChar != 19)
+            {
+                if (keyChar != 26)
+                {
+                    if (keyChar == 25)
+                    {
+                        this.DoRedo();
+                        e.Handled = true;
+                    }
+                }
+                else
+                {
+                    this.DoUndo();
+                    e.Handled = true;
+                }
+            }
+            else
+            {
+                this.Save(false);
+                e.Handled = true;
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void LoadDefaultFolders()
+        {
+            try
+            {
+                int num2 = 0;
+                for (int i = geYS2Q1OHA.Count - 1; i >= 0; i--)
+                {
+                    if (Directory.Exists(geYS2Q1OHA[i]))
+                    {
+                        num2++;
+                        AddFolderWatcher(geYS2Q1OHA[i]);
+                    }
+                    else
+                        geYS2Q1OHA.RemoveAt(i);
+                }
+                if (num2 > 0)
+                {
+                    for (int i = 0; i < geYS2Q1OHA.Count; i++)
+                    {
+                        if (ubYqNmWwl7(geYS2Q1OHA[i]) == null)
+                        {
+                            geYS2Q1OHA.RemoveAt(i);
+                            i--;
+                        }
+                    }
+                }
+                else
+                {
+                    geYS2Q1OHA.Clear();
+                    if (Ralralin.Utility_classes.Utilities.ShowMessage("DefaultFolderNoTablet", "DefaultFSetupCaption", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    {
+                        QJjpPmWqJl.SelectedTab = CwvpspsTl8;
+                        SelectDefaultFolder();
+                    }
+                }
+                if (GJnSxaNUna != null)
+                {
+                    IineeGGvZURQF3QV0E o = RFPqCcLBFS(GJnSxaNUna);
+                    if (o != null)
+                    {
+                        obESiZFtF8 = o;
+                        obESiZFtF8.ImageIndex = obESiZFtF8.SelectedImageIndex = 2;
+                        obESiZFtF8.EnsureVisible();
+                    }
+                    else
+                        GJnSxaNUna = null;
+                }
+            }
+            catch
+            {
+                Ralralin.Utility_classes.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void RevealFileInTree(string filePath)
+        {
+            try
+            {
+                string text = Path.GetDirectoryName(filePath);  if (text == null) return;
+                IineeGGvZURQF3QV0E o = null;
+                if (obESiZFtF8 != null && obESiZFtF8.palyBOjrOC().Equals(text))
+                    o = obESiZFtF8;
+                else if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(text))
+                    o = wOqSoZJJrv;
+                else
+                {
+                    for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
+                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).nSAyv5H89e(text, NodeImageIndex.folder);
+                }
+                if (o == null)
+                {
+                    for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
+                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).tScyZeyYS7(text);
+                    if (o == null)
+                    {
+                        o = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(text), text, NodeImageIndex.folder);
+                        o.ToolTipText = text;
+                        o.ContextMenuStrip = iLxpjTAyoP;
+                        RacpnRpQrR.Nodes.Add(o);
+                        geYS2Q1OHA.Add(text);
+                        AddFolderWatcher(text);
+                        if (Directory.GetFileSystemEntries(text).Length > 0)
+                            o.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+                        if (DefaultFolderPath is null)
+                            DefaultFolderPath = text;
+                    }
+                    IineeGGvZURQF3QV0E o2 = o.kkey2iWoNq(filePath) as IineeGGvZURQF3QV0E;
+                    if (o2 != null)
+                        o2.EnsureVisible();
+                    M5nqFKlyOp(filePath);
+                }
+            }
+            catch
+            {
+                Ralralin.Utility_classes.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void AddFolderWatcher(string folderPath)
+        {
+            FileSystemWatcher watcher = new FileSystemWatcher();
+            watcher.Path = folderPath;
+            watcher.NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName;
+            watcher.Created += FolderWatcher_Created;
+            watcher.Renamed += FolderWatcher_Renamed;
+            watcher.Deleted += FolderWatcher_Deleted;
+            watcher.IncludeSubdirectories = true;
+            watcher.EnableRaisingEvents = true;
+            WHuSVCn2MO.Add(watcher);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void RemoveFolderWatcher(string folderPath)
+        {
+            foreach (FileSystemWatcher watcher in WHuSVCn2MO)
+            {
+                if (watcher.Path.Equals(folderPath))
+                {
+                    watcher.EnableRaisingEvents = false;
+                    WHuSVCn2MO.Remove(watcher);
+                    watcher.Dispose();
+                    return;
+                }
+            }
+        }
+
+        private bool FolderWatchersEnabled
+        {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get
+            {
+                return WHuSVCn2MO.Count != 0 && WHuSVCn2MO[0].EnableRaisingEvents;
+            }
+
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            set
+            {
+                foreach (FileSystemWatcher watcher in WHuSVCn2MO)
+                    watcher.EnableRaisingEvents = value;
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void FolderWatcher_Renamed(object sender, RenamedEventArgs e)
+        {
+            if (InvokeRequired)
+                Invoke(new EventHandler<RenamedEventArgs>(OnFileRenamed), new object[] { sender, e });
+            else
+                OnFileRenamed(sender, e);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void OnFileRenamed(object sender, RenamedEventArgs e)
+        {
+            try
+            {
+                IineeGGvZURQF3QV0E o = null;
+                for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
+                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(e.OldFullPath) as IineeGGvZURQF3QV0E;
+                if (o != null)
+                    o.mYayUxRFU0(e.FullPath);
+                else if (Path.GetExtension(e.FullPath).Equals(Paths.mixAuxFileExtension))
+                    AddTestFileNode(e.FullPath, false);
+            }
+            catch
+            { }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void FolderWatcher_Deleted(object sender, FileSystemEventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(new EventHandler<FileSystemEventArgs>(OnFileDeleted), new object[] { sender, e });
+                return;
+            }
+            OnFileDeleted(sender, e);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void OnFileDeleted(object sender, FileSystemEventArgs e)
+        {
+            try
+            {
+                IineeGGvZURQF3QV0E o = null;
+                for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
+                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(e.FullPath) as IineeGGvZURQF3QV0E;
+                if (o != null)
+                    RacpnRpQrR.Nodes.Remove(o);
+            }
+            catch
+            { }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void FolderWatcher_Created(object sender, FileSystemEventArgs e)
+        {
+            if (InvokeRequired)
+                Invoke(new EventHandler<FileSystemEventArgs>(OnFileCreated), new object[] { sender, e });
+            else
+                OnFileCreated(sender, e);
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void OnFileCreated(object sender, FileSystemEventArgs e)
+        {
+            try
+            {
+                if (Directory.Exists(e.FullPath))
+                {
+                    IineeGGvZURQF3QV0E o = RFPqCcLBFS(Directory.GetParent(e.FullPath).FullName);
+                    if (o != null)
+                    {
+                        IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(e.FullPath), e.FullPath, NodeImageIndex.folder);
+                        o2.ContextMenuStrip = iLxpjTAyoP;
+                        o.Nodes.Add(o2);
+                        RacpnRpQrR.SelectedNode = o2;
+                        if (Directory.GetFileSystemEntries(e.FullPath).Length > 0)
+                            o2.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+
+                        if (GJnSxaNUna != null && !Directory.Exists(GJnSxaNUna))
+                        {
+                            GJnSxaNUna = null;
+                            obESiZFtF8 = null;
+                        }
+                    }
+                }
+                else if (Path.GetExtension(e.FullPath).Equals(Paths.mixAuxFileExtension))
+                    AddTestFileNode(e.FullPath);
+            }
+            catch (Exception)
+            {
+                
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void AddTestFileNode(string filePath, bool select = true)
+        {
+            IineeGGvZURQF3QV0E o = RFPqCcLBFS(Directory.GetParent(filePath).FullName);
+            if (o != null)
+            {
+                IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(filePath), filePath, NodeImageIndex.testFile);
+                o2.ContextMenuStrip = iXXpgZcPnG;
+                o.Nodes.Add(o2);
+                if (select)
+                {
+                    RacpnRpQrR.SelectedNode = o2;
+                    o2.EnsureVisible();
+                }
+                M5nqFKlyOp(filePath);
+                if (DefaultFolderPath is null)
+                {
+                    DefaultFolderPath = o.palyBOjrOC();
+                }
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void AddDefaultFolderItem_Click(object sender, EventArgs e)
+        {
+            SelectDefaultFolder();
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private void SelectDefaultFolder()
+        {
+            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            folderBrowserDialog.Description = Ralralin.Utility_classes.Utilities.GetString(CategoryMess.Info, "NewMixSelectDefaultFolder");
+            if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
+            {
+                for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
+                {
+                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).nSAyv5H89e(folderBrowserDialog.SelectedPath, NodeImageIndex.folder) != null)
+                    {
+                        Ralralin.Utility_classes.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        return;
+                    }
+                }
+                AddDefaultFolder(folderBrowserDialog.SelectedPath);
+            }
+        }
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+        private IineeGGvZURQF3QV0E AddDefaultFolder(string folderPath)
+        {
+            FolderWatchersEnabled = false;
+            IineeGGvZURQF3QV0E o = ubYqNmWwl7(folderPath);
+            if (o != null)
+            {
+                geYS2Q1OHA.Add(folderPath);
+                if (RacpnRpQrR.Nodes.Count == 1 && GJnSxaNUna is null)
+                    DefaultFolderPath = folderPath;
+            }
+            FolderWatchersEnabled = true;
+            AddFolderWatcher(folderPath);
+            return o;
+        }
+    }
+}

@@ -1,0 +1,393 @@
+using DraleTix.VideoSettings;
+using Ralralin;
+using Ralralin.Utility_classes;
+using OLHYB9L5Yp8bb8e1uqr;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using wneEI88FKhx7MeafyN;
+
+namespace Ralralin {
+
+	public partial class CameraMixForm : Form, IPrintableContents, IVideoForm, ICameraMixForm {
+		#region Constant data
+		public static String XmlSettingsCategoryName	{ get { return ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7794); } }
+		#endregion constant data
+		#region API Interface
+		public String[] GetAllTestPaths() {
+			try {
+				List<IineeGGvZURQF3QV0E> paths = new List<IineeGGvZURQF3QV0E>();
+				foreach (var n in RacpnRpQrR.Nodes)
+					((IineeGGvZURQF3QV0E)n).K0cyiRh1MP(paths);
+				String[] res = new String[paths.Count];
+				for (int i = 0; i < paths.Count; i++)
+					res[i] = paths[i].palyBOjrOC();
+				return res;
+			} catch {
+				return null;
+			}
+		}
+
+		public String[] GetTestPaths(string folder) {
+			try {
+				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				if (node != null)
+					return node.tq3yNC2stj();
+			} catch { }
+			return null;
+		}
+
+		public string[] GetRootFoldersPaths() {
+			try {
+				return geYS2Q1OHA.ToArray();
+			} catch {
+				return null;
+			}
+		}
+
+		public string[] GetFoldersPathsIn(string folder) {
+			try {
+				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				if (node != null)
+					return node.XEyymmNv4M(NodeImageIndex.folder);
+			} catch { }
+			return null;
+		}
+
+		public string[] GetTestsPathsIn(string folder) {
+			try {
+				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				if (node != null)
+					return node.XEyymmNv4M(NodeImageIndex.testFile);
+			} catch { }
+			return null;
+		}
+		#endregion API Interface
+		#region Shared methods
+
+		#region methods linked with folder sub-tree
+		private IineeGGvZURQF3QV0E AddFolderNode(String folderPath) {
+			if (((FileAttributes.Hidden | FileAttributes.System | FileAttributes.Temporary | FileAttributes.Offline) & File.GetAttributes(folderPath)) != 0) {
+				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7162), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + folderPath +
+					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return null;
+			}
+			if (Utilities.IsDirectoryAccessAllowed(folderPath)) {
+				Cursor.Current = Cursors.WaitCursor;
+				IineeGGvZURQF3QV0E aNode = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(folderPath),
+																									folderPath, NodeImageIndex.folder);
+				aNode.ContextMenuStrip = iLxpjTAyoP;
+				aNode.ToolTipText = folderPath;
+				RacpnRpQrR.Nodes.Add(aNode);
+				aNode.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+				Cursor.Current = Cursors.Default;
+				return aNode;
+			} else {
+				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7218), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + folderPath +
+					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			return null;
+		}
+		#endregion
+		#endregion Shared methods
+		#region events handling
+		private void m_folderTreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e) {
+			wOqSoZJJrv = e.Node as IineeGGvZURQF3QV0E;
+		}
+
+		private void m_deleteSpotMenuItem_Click(object sender, EventArgs e) {
+			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (aNode != null && aNode.TBcyRBEj57())
+				OpenDocument(aNode.palyBOjrOC());
+		}
+
+		private void m_folderTreeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
+			if (((IineeGGvZURQF3QV0E)e.Node).TBcyRBEj57()) {
+				this.RacpnRpQrR.LabelEdit = false;
+				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7268), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+			else this.RacpnRpQrR.LabelEdit = true;
+		}
+
+		private void m_folderTreeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e) {
+			try {
+				bool edit = false;
+				if (e.Label != null) {
+					if (e.Label.Length > 0) {
+						if (e.Label.IndexOfAny(new char[] { '\\', '/', ':', '*', '<', '>', '|' }) == -1) {
+							IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
+							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.rootFolder) {
+								if (Xa3SZCKwul == FolderMenuAction.rename) {
+									String parentFolder = Path.GetDirectoryName(node.palyBOjrOC());
+									String newFolderName = parentFolder + Path.DirectorySeparatorChar + e.Label;
+									if (Directory.Exists(newFolderName)) { 
+										Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7316), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+										edit = true;
+									}
+									else if (Utilities.RenameDirectory(node.palyBOjrOC(), newFolderName)) {
+										if (geYS2Q1OHA.Contains(node.palyBOjrOC())) {
+											var ind = geYS2Q1OHA.IndexOf(node.palyBOjrOC());
+											geYS2Q1OHA.RemoveAt(ind);
+											geYS2Q1OHA.Insert(ind, newFolderName);
+										}
+										node.yD3yoYkcR8(node.Text, e.Label);
+										node.ToolTipText = node.palyBOjrOC();
+										if (node.ImageIndex == (int)NodeImageIndex.rootFolder)
+											GJnSxaNUna = newFolderName;
+									} else edit = true;
+								}
+							}
+							e.Node.EndEdit(false);
+						}
+						else { 
+							Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7352), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+							edit = true;
+						}
+					}
+					else { 
+						Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7352), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+						edit = true;
+					} 
+					if (edit) {
+						e.CancelEdit = true;
+						e.Node.BeginEdit();
+					}
+					else this.RacpnRpQrR.LabelEdit = false;
+				}
+			}
+			catch {
+				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3128), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7044), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+		}
+
+		private void m_folderTreeView_AfterSelect(object sender, TreeViewEventArgs e) {
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
+			if (node.TBcyRBEj57())
+				iCCSmEh0ZC = LoadDocument(node.palyBOjrOC());
+		}
+
+		private DocInfo LoadDocument(String fileName) {
+			try {
+				DocInfo aDocInfo = new DocInfo(fileName);
+				if (aDocInfo.isValid) {
+					DVQpqh0ZkV.Text = aDocInfo.nom;
+					G8EpEBpgZ8.Text = aDocInfo.testNumber.ToString();
+					sdwp7eWwXJ.Text = aDocInfo.SessionDate.ToShortDateString();
+					O6ppbX7Amj.Text = aDocInfo.SessionDate.ToShortTimeString();
+					aPephF2LRZ.Text = aDocInfo.comment;
+					SetPhoto(aDocInfo.PhotoFileName);
+					return aDocInfo;
+				}
+			} catch { }
+			return null;
+		}
+
+		private void m_DocumentUpdateReceived(String filename) {
+			if (iCCSmEh0ZC != null && iCCSmEh0ZC.FileName.Equals(filename)) {
+				DVQpqh0ZkV.Text = A8iO3ISBIw.Name;
+				G8EpEBpgZ8.Text = A8iO3ISBIw.TestNumber.ToString();
+				sdwp7eWwXJ.Text = A8iO3ISBIw.Date;
+				O6ppbX7Amj.Text = A8iO3ISBIw.Time;
+				aPephF2LRZ.Text = A8iO3ISBIw.Comment;
+				SetPhoto(A8iO3ISBIw.PhotoFile);
+			}
+		}
+
+		private void SetPhoto(string photoFileName) {
+			Image aImage = null;
+			try {
+				if (photoFileName != null && File.Exists(photoFileName)) {
+					aImage = GifWriter.ImageFromFile(photoFileName);
+				}
+			} finally {
+				if (aImage == null)
+					aImage = Pref.Preferences.Generalities.GetDefaultPhoto();
+				if (aImage != null) {
+					if (YOXpJPQbsi.Image != null)
+						YOXpJPQbsi.Image.Dispose();
+					YOXpJPQbsi.Image = aImage;
+				}
+			}
+		}
+
+		private void m_folderContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (node != wOqSoZJJrv)
+				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
+			HfcplHYiMD.Enabled = geYS2Q1OHA.Contains(node.palyBOjrOC());
+			bool allowed = Utilities.IsDirectoryAccessAllowed(node.palyBOjrOC()) && Utilities.IsDirectoryWritable(node.palyBOjrOC());
+			BxXpGmMnG6.Enabled = aN6pcslqS7.Enabled = elpp49i3hA.Enabled = KKVpvGRIkt.Enabled = allowed;
+		}
+
+		private void m_folderContextMenu_Click(object sender, EventArgs e) {
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			DefaultFolderPath = node.palyBOjrOC();
+			if (!node.palyBOjrOC().Equals(DefaultFolderPath))
+				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7398), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + node.palyBOjrOC() +
+					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+		}
+
+		IineeGGvZURQF3QV0E GetNodeFromPath(String folder) {
+			foreach (var node in RacpnRpQrR.Nodes) {
+				IineeGGvZURQF3QV0E res = ((IineeGGvZURQF3QV0E)node).kkey2iWoNq(folder);
+				if (res != null)
+					return res;
+			}
+			return null;
+		}
+
+		private void m_newFolderMenuItem_Click(object sender, EventArgs e) {
+			dugOfM6AKX(false);
+			String name = Utilities.GetString(CategoryMess.Info, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7452));
+			String path = Utilities.GetUniqueFolderName(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC(), ref name);
+			Directory.CreateDirectory(path);
+			IineeGGvZURQF3QV0E aNode = new IineeGGvZURQF3QV0E(name, path, NodeImageIndex.folder);
+			aNode.ContextMenuStrip = iLxpjTAyoP;
+			Xa3SZCKwul = FolderMenuAction.rename;
+			this.RacpnRpQrR.SelectedNode.Nodes.Add(aNode);
+			this.RacpnRpQrR.SelectedNode = aNode;
+			this.RacpnRpQrR.LabelEdit = true;
+			aNode.BeginEdit();
+			dugOfM6AKX(true);
+		}
+
+		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
+			dugOfM6AKX(false);
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (A8iO3ISBIw == null || node.nSAyv5H89e(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
+				Xa3SZCKwul = FolderMenuAction.rename;
+				this.RacpnRpQrR.LabelEdit = true;
+				node.BeginEdit();
+			}
+			else
+				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7482), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			dugOfM6AKX(true);
+		}
+
+		private void m_deleteFolderMenuItem_Click(object sender, EventArgs e) {
+			dugOfM6AKX(false);
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (node != null && GJnSxaNUna != null) {
+				if (node.V5QyXoy6KB(GJnSxaNUna) || node.palyBOjrOC().Equals(GJnSxaNUna))
+					DefaultFolderPath = null;
+			}
+			if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(node.palyBOjrOC()))
+				wOqSoZJJrv = null;
+			tKyqhZqpxI(node.palyBOjrOC());
+			geYS2Q1OHA.Remove(node.palyBOjrOC());
+			this.RacpnRpQrR.Nodes.Remove(node);
+			dugOfM6AKX(true);
+		}
+
+		private void m_deleteFolderMenuItem_Click_old(object sender, EventArgs e) {
+			dugOfM6AKX(false);
+
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+				IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+				if (A8iO3ISBIw != null && node.nSAyv5H89e(A8iO3ISBIw.FileName, NodeImageIndex.testFile) != null)
+					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				else if (node.kPKyxHs0IY()) {
+					if (geYS2Q1OHA.Contains(node.palyBOjrOC())) {
+						tKyqhZqpxI(node.palyBOjrOC());
+						geYS2Q1OHA.Remove(node.palyBOjrOC());
+					}
+					if (GJnSxaNUna != null && GJnSxaNUna.Equals(node.palyBOjrOC())) {
+						GJnSxaNUna = null;
+						obESiZFtF8 = null;
+					}
+					if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(node.palyBOjrOC()))
+						wOqSoZJJrv = null;
+					this.RacpnRpQrR.Nodes.Remove(node);
+				}
+				else
+					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7658), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+			dugOfM6AKX(true);
+		}
+
+		private void m_spotContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
+			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (node != wOqSoZJJrv)
+				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
+			ToolStripMenuItem i=y1Tpr85hqV, j=Uwfp314FVP;
+			bool enabled = node != null && node.TBcyRBEj57();
+			j.Enabled = i.Enabled = enabled;
+			if (y1Tpr85hqV.Enabled) {
+				MN7SNGYpxZ = new DocInfo(node.palyBOjrOC());
+				bool enabled0 = MN7SNGYpxZ.isValid;
+				if (enabled0) {
+					int count = MN7SNGYpxZ.CountVideoFiles();
+					aC6pQlj6CV.Enabled = count >= 1;
+					K5PpT0b9QI.Enabled = count >= 2;
+					YFSpeSjWXb.Enabled = count >= 3;
+					fZHp9xpUgH.Enabled = count >= 4;
+				} else {
+					aC6pQlj6CV.Enabled = K5PpT0b9QI.Enabled = false;
+					YFSpeSjWXb.Enabled = fZHp9xpUgH.Enabled = false;
+				}
+				y1Tpr85hqV.Enabled = Uwfp314FVP.Enabled = enabled0;
+			} else MN7SNGYpxZ = null;
+		}
+
+		private void m_renameMenuItem_Click(object sender, EventArgs e) {
+			OpenDocument(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC());
+		}
+
+		private void OpenDocument(String documentName) {
+			if (y7mJ66xhbT())
+				DoOpenDocument(documentName, false);
+		}
+
+		private void m_deleteSessionMenuItem_Click(object sender, EventArgs e) {
+			dugOfM6AKX(false);
+
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+				DeleteSelectedDocument();
+			}
+
+			dugOfM6AKX(true);
+		}
+
+		private void DeleteSelectedDocument() {
+			if (MN7SNGYpxZ != null && MN7SNGYpxZ.isValid) {
+				if (!CloseDocumentIfSelected(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC())) {
+					MN7SNGYpxZ.DeleteFiles();
+					IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+					this.RacpnRpQrR.Nodes.Remove(node);
+				} else
+					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7764), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			}
+		}
+
+		private bool CloseDocumentIfSelected(String fileName) {
+			return A8iO3ISBIw != null && fileName.Equals(A8iO3ISBIw.FileName);
+		}
+
+		private void m_openFrontVideoMenuItem_Click(object sender, EventArgs e) {
+			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(1, false));
+		}
+		
+		private void m_openRightVideoMenuItem_Click(object sender, EventArgs e) {
+			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(2, false));
+		}
+
+		private void m_openLeftVideoMenuItem_Click(object sender, EventArgs e) {
+			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(3, false));
+		}
+
+		private void m_openTotalVideoMenuItem_Click(object sender, EventArgs e) {
+			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(4, false));
+		}
+
+		private void OpenVisibleVideoRecord(string filename) {
+			try {
+				Application_Forms.VideoDisplayer view = new Application_Forms.VideoDisplayer(filename) { Text = flKpyIdO15.Text + Path.GetFileNameWithoutExtension(filename) };
+				view.Show();
+			} catch { }
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Windows.Forms;
+
+public class ColorColumn : DataGridViewColumn
+{
+    public override DataGridViewCell CellTemplate
+    {
+        get { return base.CellTemplate; }
+        set
+        {
+            if (value != null && !value.GetType().IsAssignableFrom(typeof(ColorCell)))
+            {
+                throw new InvalidCastException("Must be a ColorCell");
+            }
+            base.CellTemplate = value;
+        }
+    }
+}
