@@ -3,7 +3,6 @@ namespace PelneVex
     #region Using Directives
 
     using System;
-    using Basler.Pylon;
     using System.Drawing.Imaging;
 
     #endregion

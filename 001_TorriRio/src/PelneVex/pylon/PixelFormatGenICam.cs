@@ -1,6 +1,5 @@
 namespace PelneVex
 {
-    using Basler.Pylon;
 
     #region Pixel format
 

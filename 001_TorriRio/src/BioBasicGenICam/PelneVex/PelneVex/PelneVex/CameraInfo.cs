@@ -64,7 +64,7 @@ namespace PelneVex
                 else if    ( model_.Equals("ui3013xc") )      return CameraModels.ui3013xc ;
                 else if    ( model_.Equals("ui1050xs") )      return CameraModels.ui1050xs ;
                 else if    ( model_.Equals("ui359xcp-c") )    return CameraModels.ui359x_c ;
-                else return CameraModels.UnKnown ;
+                else return CameraModels.unknown ;
             }
         }
 
