@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
-using MathLib.Coordinate.Cartesian;
 using Ralralin.DocClasses.Markers_Classes;
 
 namespace Ralralin.Document_Forms.Markers

@@ -2,6 +2,7 @@ using System;
 using System.Xml.Serialization;
 using Ralralin.DocClasses;
 using System.Xml;
+using NrTrans = Ralralin.DocClasses.Variable_Classes;
    
 namespace Ralralin.DocClasses.Variable_Classes
 {

@@ -1,6 +1,5 @@
 using DraleTix;
 using PelneVex;
-using MathLib;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
