@@ -33,7 +33,14 @@ namespace Ralralin
 
         protected override bool OnInitialize(System.Collections.ObjectModel.ReadOnlyCollection<string> commandLineArgs)
         {
+            Program.LoadUserSettings();
             return base.OnInitialize(commandLineArgs);
+        }
+
+        protected override void OnShutdown()
+        {
+            Program.SaveUserSettings();
+            base.OnShutdown();
         }
 
         protected override bool OnStartup(StartupEventArgs eventArgs)
@@ -116,7 +123,7 @@ namespace Ralralin
                 MainForm = new CameraMixForm();
             }
 
-            SharedForms.MainForm = (ICameraMixForm)this.MainForm;
+            Program.startup = (ICameraMixForm)this.MainForm;
 
         }
 

@@ -14,6 +14,7 @@ using uEye;
 using uEye.Defines;
 using uEye.Types;
 using GenICamUtilities = PelneVex.Utilities;
+using Defines = uEye.Defines;
 
 namespace Ralralin
 {

@@ -126,7 +126,7 @@ namespace Ralralin.Pref
                 {
                     if (reader.HasAttributes)
                     {
-                        string category = reader.GetAttribute("Category");
+                        string category = reader.GetAttribute("name");
 
                         if (category != null)
                         {
