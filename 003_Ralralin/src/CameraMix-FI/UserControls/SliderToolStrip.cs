@@ -4,6 +4,18 @@ namespace Ralralin.UserControls
         {   
         public event System.EventHandler<ValueEventArgs> ValueChanged;
 
+        public SliderToolStrip(System.Windows.Forms.Orientation orientation,
+            int minimum, int maximum, int value, int smallChange, int largeChange)
+            : base(new SliderPanel(orientation, minimum, maximum, value, smallChange, largeChange))
+            {
+            }
+
+        public SliderToolStrip(System.Windows.Forms.Orientation orientation,
+            double minimum, double maximum, double value, double valueScale, int largeChange)
+            : base(new SliderPanel(orientation, minimum, maximum, value, valueScale, largeChange))
+            {
+            }
+
 
         System.EventHandler changed;
 

@@ -4,6 +4,18 @@ namespace Ralralin.UserControls
         {   
         public event System.EventHandler<ValueEventArgs> ValueChanged;
 
+        public SliderValueToolStrip(System.Windows.Forms.Orientation orientation, int minimum, int maximum,
+            int value, int valueScale, int smallChange, int largeChange)
+            : base(new SliderValue(orientation, minimum, maximum, value, valueScale, smallChange, largeChange))
+            {
+            }
+
+        public SliderValueToolStrip(System.Windows.Forms.Orientation orientation,
+            double minimum, double maximum, double value, double valueScale, int largeChange)
+            : base(new SliderValue(orientation, minimum, maximum, value, valueScale, largeChange))
+            {
+            }
+
         public void SetLimits(int minimum, int maximum, int value)
             {
             ((SliderValue)this.Control).SetLimits(minimum, maximum, value);

@@ -3,7 +3,6 @@ using System;
 using System.Xml;
 
 
-using uc = SAGAControlsLib1.Utilities.Utilities;
 
 namespace Ralralin.Application_Forms.Pref {
 	/// <summary>
