@@ -4,13 +4,10 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
-using AxisCoordinateSystem;
 using Ralralin.DocClasses.Graph_Classes;
 using Ralralin.DocClasses.Markers_Classes;
 using Ralralin.DocClasses.Variable_Classes;
 using Ralralin.Utility_classes;
-using DirectX.Capture;
-using SolidEdgeDoc;
 
 namespace Ralralin.Document_Forms.Markers
 {
@@ -46,6 +43,7 @@ public class UndoCmd_SegmentChange : UndoCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void Do()
 	{
+		Done = true;    // exécutée par son appelant avant AddUndoCommand
 		switch (changedParam)
 		{
 		default:
@@ -391,6 +389,7 @@ public class UndoCmd_VarColorChange : UndoCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void Do()
 	{
+		Done = true;    // exécutée par son appelant avant AddUndoCommand
 		variable.SetColor(newColor);
 		variable.Broadcast_ObjectChange(0, null);
 		variable.SetChanged(true);
@@ -437,6 +436,7 @@ public class UndoCmd_VarThicknessChange : UndoCommand
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void Do()
 	{
+		Done = true;    // exécutée par son appelant avant AddUndoCommand
 		variable.SetCurveThickness(newThickness);
 		variable.Broadcast_ObjectChange(0, null);
 		variable.SetChanged(true);

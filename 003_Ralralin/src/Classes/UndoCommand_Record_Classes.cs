@@ -1,8 +1,6 @@
 namespace Ralralin.DocClasses.Markers_Classes
 {
     using System.Drawing;
-    using Ralralin.Data_Report_Classes;
-    using Ralralin.DataProcess_Classes;
     using Ralralin.Utility_classes;
 
     public class UndoCmd_MarkerChange : UndoCommand
@@ -29,6 +27,7 @@ namespace Ralralin.DocClasses.Markers_Classes
 
         public override void Do()
         {
+            Done = true;    // exécutée par son appelant avant AddUndoCommand
             switch (this.markerParam)
             {
                 case MarkerParam.Name:

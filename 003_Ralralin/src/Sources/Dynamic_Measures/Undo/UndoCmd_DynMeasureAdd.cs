@@ -1,5 +1,4 @@
 using Ralralin.Utility_classes;
-using Ralralin.ResourcesMgr;
 
 namespace Ralralin.DocClasses.Markers_Classes
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ralralin.Utility_classes;
-using Ralralin.ResourcesMgr;
 
 namespace Ralralin.DocClasses.Markers_Classes
 {

@@ -40,6 +40,7 @@ namespace Ralralin.DocClasses.Graph_Classes
         /// </summary>
         public override void Do()
         {
+            Done = true;    // exécutée par son appelant avant AddUndoCommand
             myMultiGraph.SameScale = myNewScale;
             myMultiGraph.Broadcast_ObjectChange(0, null);
             myMultiGraph.SetChanged(true);

@@ -42,6 +42,7 @@ namespace Ralralin.DocClasses.Graph_Classes
         /// </summary>
         public override void Do()
         {
+            Done = true;    // exécutée par son appelant avant AddUndoCommand
             myMultiGraph.SameYAxis = myNewYAxis;
             myMultiGraph.SetChanged(true);
             myMultiGraph.Broadcast_ObjectChange(0, null);
