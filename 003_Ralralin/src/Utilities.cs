@@ -26,7 +26,7 @@ namespace Ralralin
     /// <summary>
     /// Classes de fonctions utilitaires.
     /// </summary>
-    public class Utilities
+    public partial class Utilities
     {
         public enum TimeFormat
         {

@@ -184,7 +184,7 @@ namespace Ralralin.DocClasses.Graph_Classes
 			itsVarValuePane.RegisterCurve(this);
 		}
 		
-		protected virtual void ReactOnVarChange(CVariable varProvider, VariableObjectChange reason, Object info)
+		protected virtual void ReactOnVarChange(CVariable varProvider, int reason, Object info)
 		{
 			if (itsVarValuePane != null) itsVarValuePane.UpdateVarField(varProvider);
 			currGraphics = itsContainer.CreateGraphics();

@@ -1212,9 +1212,5 @@ namespace Ralralin.DocClasses.Graph_Classes
 		{
 		}
 
-		/// <summary>
-		///  Class desiring to hear about <c>varlist</c> changes will register themselves with the <c>listChange</c> event, adding a <c>listChange</c> delegate to it.
-		/// </summary>
-		public delegate void listChangeHandler(int reason, object trigged);
 	}
 }
