@@ -38,7 +38,7 @@ namespace Ralralin
 		public CaptOptionsForm()
 		{
 			InitializeComponent();
-			Icon = MainForm.Instance.Icon;
+			Icon = ((Form)Program.startup).Icon;
 
 			cbAutoSave.Checked = AutoCaptEnabled;
 			tbFolder.Text = SaveFolderName;

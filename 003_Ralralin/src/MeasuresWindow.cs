@@ -8,12 +8,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using OLHYB9L5Yp8bb8e1uqr;
-using fPT5b4LFL5t3iiJab8w;
-using Tvq7ClLbEQHMysJBRqK;
 using t6FBofJ5XRptVMvqP3;
-using QXx4CMLZgrsLxRF0vUV;
-using IIYlonLXOSD1u6rvxXt;
-using zre5wTLRBIZpYgMAfSL;
 
 namespace Ralralin.Measure
 {

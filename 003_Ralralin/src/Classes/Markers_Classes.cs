@@ -3,8 +3,6 @@ namespace Ralralin.DocClasses.Markers_Classes
     using System;
     using System.Drawing;
     using System.IO;
-    using Ralralin.Data_Report_Classes;
-    using Ralralin.DataProcess_Classes;
     using Ralralin.Pref;
     using Ralralin.Utility_classes;
 

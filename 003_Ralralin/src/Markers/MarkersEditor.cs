@@ -8,8 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Ralralin.DocClasses.Markers_Classes;
 using Ralralin.Utility_classes;
-using Ralralin.Document_Forms.Utility_Forms;
-using GenICam;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace Ralralin.Document_Forms.Markers
@@ -88,7 +86,7 @@ public override void RegisterDoc(CDocument aDoc)
 			base.RegisterDoc(aDoc);
 			adjustColWidths();
 			markersdef = thisDoc.MarkersDef.Copy();
-			listChangeHandler = new Ralralin.DocClasses.Markers_Classes.listChangeHandler(OnListChanged);
+			listChangeHandler = new Ralralin.listChangeHandler(OnListChanged);
 			thisDoc.MarkersDef.listChange += listChangeHandler;
 		}//RegisterDoc
 
@@ -97,7 +95,7 @@ private void RegisterDoc2(CDocument aDoc)
 		{
 			base.RegisterDoc(aDoc);
 			markersdef = thisDoc.MarkersDef.Copy();
-			listChangeHandler = new Ralralin.DocClasses.Markers_Classes.listChangeHandler(OnListChanged);
+			listChangeHandler = new Ralralin.listChangeHandler(OnListChanged);
 			thisDoc.MarkersDef.listChange += listChangeHandler;
 			dataGridView.DataSource = null;
 			dataGridView.DataSource = thisDoc.MarkersDef;
@@ -336,7 +334,7 @@ public static Ralralin.DocClasses.Markers_Classes.CMarkers LoadMarkersDef(CDocum
 					}//if
 					else
 					{
-						_currtDoc = CGlob.CurrentApp.CurrentDocument;
+						_currtDoc = Program.startup.CurrentDocument;
 					}
 					path = Path.GetDirectoryName(_currtDoc.FileName) + Path.DirectorySeparatorChar + "StandardDefFiles" + @"\";
 

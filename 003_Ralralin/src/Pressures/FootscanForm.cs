@@ -7,13 +7,8 @@ using System.Drawing.Printing;
 using System;
 using SAGAControlsLib1;
 
-using Ralralin.Video.DirectShow;
-using Ralralin.Preview;
 using Ralralin.Time_Events;
-using Ralralin.Fls;
 using Ralralin.Pref;
-using Ralralin.Setting;
-using Prisatia_srl.Functions;
 using System.IO.MemoryMappedFiles;
 #endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Runtime.CompilerServices;
-using Ralralin.PentaREG;
 using Ralralin.Utility_classes;
 
 namespace Ralralin.DocClasses

@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using System.Resources;
 using System.Text;
 using System.Diagnostics.Contracts;
-using BioDS;
 using Microsoft.WindowsAPICodePack.Shell;
 using Ralralin.Pref;
 

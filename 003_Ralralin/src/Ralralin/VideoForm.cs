@@ -14,7 +14,6 @@ using Ralralin.Document_Forms.Pressures;
 using Ralralin.DocClasses.Markers_Classes;
 using Ralralin.Utility_classes;
 using Ralralin.Pref;
-using Utility = Ralralin.Utility_classes.Utility;
 using Ralralin.Application_Forms;
 using Ralralin.Measure;
 using Ralralin.DocClasses.Variable_Classes;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Drawing;
-using BioDS;
 
 namespace Ralralin
 {
@@ -109,7 +108,7 @@ namespace Ralralin
         public static Rectangle GetScreenZoneBounds(VideoScreenMode videoScreenMode)
         {
             Rectangle screenZoneBounds;
-            CameraMixForm mainForm = CameraMixForm.Instance as CameraMixForm;
+            CameraMixForm mainForm = Program.startup as CameraMixForm;
             if (videoScreenMode == VideoScreenMode.Export)
             {
                 Rectangle rect = mainForm.GetExportRect();

@@ -14,7 +14,6 @@ using Ralralin.Measure;
 using Ralralin.Document_Forms.Pressures;
 using Ralralin.InOut;
 using Ralralin.DocClasses.Markers_Classes;
-using Utility = Ralralin.Utility_classes.Utility;
 using Ralralin.Document_Forms.ViewForms;
 using Ralralin.DocClasses.Graph_Classes;
 using Ralralin.Pref;

@@ -13,6 +13,7 @@ namespace Ralralin.Time_Events
   using Microsoft.WindowsAPICodePack.Dialogs.Controls;
 
   using DraleTix;
+  using Utilities = Ralralin.Utilities;
   using DataMixerBase;
   using Ralralin.Pref;
 

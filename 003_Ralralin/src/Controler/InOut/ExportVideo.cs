@@ -324,7 +324,7 @@ namespace Ralralin.InOut
 					saveFileVideoDlg.Filters.Add(new CommonFileDialogFilter(Utilities.GetString(Strings.VideoFiles), @"*.avi"));
 					saveFileVideoDlg.DefaultExtension = saveFileVideoDlg.Filters[0].Extensions[0];
 					saveFileVideoDlg.AlwaysAppendDefaultExtension = true;
-					saveFileVideoDlg.DefaultFileName = Assay.Current.CurrentDocument.Name_TestNum;
+					saveFileVideoDlg.DefaultFileName = Program.startup.CurrentDocument.Name_TestNum;
 					saveFileVideoDlg.OverwritePrompt = true;
 					if(saveFileVideoDlg.ShowDialog(this.Handle) == CommonFileDialogResult.Ok)
 					{

@@ -1,10 +1,8 @@
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using Ralralin.Local_Classes;
 using Ralralin.DocClasses.Variable_Classes;
 using Ralralin.Document_Forms.Graph_Forms;
-using Ralralin.Controls;
 
 
 namespace Ralralin.DocClasses.Graph_Classes

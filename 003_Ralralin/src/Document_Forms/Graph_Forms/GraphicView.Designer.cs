@@ -1,9 +1,5 @@
 using System.Windows.Forms;
-using Ralralin.ImageStuff;
 using Ralralin.DocClasses.Graph_Classes;
-using Ralralin.OggFiles;
-using Ralralin.Animations;
-using Ralralin.Documents;
 
 namespace Ralralin.Document_Forms.Graph_Forms
 {
@@ -15,8 +11,8 @@ namespace Ralralin.Document_Forms.Graph_Forms
         private SAGAControlsLib1.ToggleTriangle valuesPaneToggle;
         private System.Windows.Forms.Label captionLabel1;
         private System.Windows.Forms.Label nameLabel;
-        private Ralralin.Animations.AnimationEventsHandler animationHandler;
-        private Ralralin.OggFiles.docChangeDlg docChangeHandler;
+        private Ralralin.AnimationEventsHandler animationHandler;
+        private Ralralin.docChangeDlg docChangeHandler;
         private Ralralin.DocClasses.Graph_Classes.CCurve curve;
         private CGraphContainer graphContainer;
         private CVarValue varValuePane;
@@ -26,7 +22,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
         private int[] zoomEnds;
         private int dragState;
         private bool initialized;
-        protected Ralralin.OggFiles.listChangeHandler TEDlg; // 3.5.1
+        protected Ralralin.listChangeHandler TEDlg; // 3.5.1
 
         private System.Windows.Forms.Label timeLabel;
         private System.Windows.Forms.Panel timePanel;

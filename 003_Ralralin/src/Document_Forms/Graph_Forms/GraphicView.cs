@@ -1,13 +1,8 @@
 using System;
-using Ralralin.ImageStuff;
 using System.Drawing;
 using System.Globalization;
-using CustomMessageBox;
 using System.Windows.Forms;
 using Ralralin.DocClasses.Graph_Classes; // 3.5.8 TEsDisplayedColor
-using Ralralin.OggFiles;  // 3.8.3 docChangeDlg
-using Ralralin.Animations; // 3.8.3 AnimationEventsHandler
-using Ralralin.Documents;
 
 namespace Ralralin.Document_Forms.Graph_Forms
 {
@@ -55,7 +50,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
             curve.SetMainShowingForm(null);
          curve.StopHandleTE(); // 3.5.1
          thisDoc.itsTimeEventArray.listChange -= TEDlg; // 3.5.1
-         ((CameraMixForm)MainProgram.MainForm).AnimationMonitor -= animationHandler;
+         ((CameraMixForm)Program.startup).AnimationMonitor -= animationHandler;
          thisDoc.docChangeDlg -= docChangeHandler;
          curve.DoRetroDestruct();
          curve.CleanAutoShowCurve();
@@ -127,7 +122,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 	  
 	  void ShowTimeEventsWindow() // 5.7.1
       {
-         MainProgram.MainForm.ShowTimeEventsWindow();
+         Program.startup.ShowTimeEventsWindow();
       }
 
         void OnTESDisplayedCategoriesDropDownOpening // 3.5.8
@@ -243,14 +238,14 @@ namespace Ralralin.Document_Forms.Graph_Forms
 			timeLabel.ForeColor = Color.FromArgb(32,150,32); // 2.3.1d
 
 			ShowTime(thisDoc.GetCurrentTime());
-            animationHandler = new Ralralin.Animations.AnimationEventsHandler
+            animationHandler = new Ralralin.AnimationEventsHandler
                 (OnAnimationEvent);
-            ((CameraMixForm)MainProgram.MainForm).AnimationMonitor += animationHandler;
+            ((CameraMixForm)Program.startup).AnimationMonitor += animationHandler;
             docChangeHandler = new docChangeDlg
                       (OnDocChange);
             thisDoc.docChangeDlg += docChangeHandler;
             curve.PrepareToHandleTE(); // 3.5 Sept
-            TEDlg = new Ralralin.OggFiles.listChangeHandler(TEHandler); // 3.5.1
+            TEDlg = new Ralralin.listChangeHandler(TEHandler); // 3.5.1
             thisDoc.itsTimeEventArray.listChange += TEDlg; // 3.5.1
             initialized = true; // 5.4.0
 		}
@@ -569,7 +564,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 			{
 				ConfigurePlayer((double)periodUpDown.Value);
 			}
-			MainProgram.MainForm.Backward();
+			Program.startup.Backward();
 		}
 
 		private void forwardButton_Click(object sender, System.EventArgs e)
@@ -578,7 +573,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 			{
 				ConfigurePlayer((double)periodUpDown.Value);
 			}
-			MainProgram.MainForm.Forward();
+			Program.startup.Forward();
 		}
 
 		private void playButton_Click(object sender, System.EventArgs e)
@@ -589,10 +584,10 @@ namespace Ralralin.Document_Forms.Graph_Forms
 		void TogglePlay()
 		{
 			ConfigurePlayer((double)periodUpDown.Value);
-			if(MainProgram.MainForm.Playing)
-				MainProgram.MainForm.PauseVideo();
+			if(Program.startup.Playing)
+				Program.startup.PauseVideo();
 			else
-				MainProgram.MainForm.PlayVideo();
+				Program.startup.PlayVideo();
 		}
 
 		void ConfigurePlayer(double period)
@@ -600,12 +595,12 @@ namespace Ralralin.Document_Forms.Graph_Forms
 		}
 		private void fasterButton_Click(object sender, System.EventArgs e)
 		{
-			MainProgram.MainForm.IncreaseSpeed();
+			Program.startup.IncreaseSpeed();
 		}
 
 		private void slowerButton_Click(object sender, System.EventArgs e)
 		{
-			MainProgram.MainForm.DecreaseSpeed();
+			Program.startup.DecreaseSpeed();
 		}
 
 		private void periodUpDown_ValueChanged(object sender, System.EventArgs e)
@@ -628,7 +623,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 					{
 						ConfigurePlayer((double)periodUpDown.Value);
 					}
-					MainProgram.MainForm.Backward();
+					Program.startup.Backward();
 					e.Handled = true;
 					break;
 				case Keys.Up:
@@ -637,7 +632,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 					{
 						ConfigurePlayer((double)periodUpDown.Value);
 					}
-					MainProgram.MainForm.Forward();
+					Program.startup.Forward();
 					e.Handled = true;
 					break;
 				case Keys.Pause:
@@ -653,7 +648,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 		{
 			if (e.KeyChar == (char)26 || e.KeyChar == (char)25)
 			{
-				MainProgram.MainForm.DoOnKeyPress(e);
+				Program.startup.DoOnKeyPress(e);
 			}
 			base.OnKeyPress(e);
 		}
@@ -733,12 +728,12 @@ namespace Ralralin.Document_Forms.Graph_Forms
 
       private void previewButton_Click(object sender, System.EventArgs e)
       {
-         MainProgram.MainForm.DoPreview(this);
+         Program.startup.DoPreview(this);
       }
 
       private void printButton_Click(object sender, System.EventArgs e)
       {
-         MainProgram.MainForm.DoPrint(this);
+         Program.startup.DoPrint(this);
       }
    }
 }

@@ -285,7 +285,7 @@ namespace Ralralin.Services
                 Uri baseAddress = new Uri("net.tcp://" + ipAddress + ":8010/SampleServerApp/"); //Could taken from service configuration file, however default not used here.
 
                 // Create the ServiceHost.
-                serviceHost = new ServiceHost(typeof(Ralralin.ServiceClasses.CmxService), baseAddress);
+                serviceHost = new ServiceHost(typeof(Ralralin.Services.CmxService), baseAddress);
                 //
                 // Add the Service endpoint.
                 //
@@ -342,7 +342,7 @@ namespace Ralralin.Services
                 Uri baseAddress = new Uri("net.pipe://localhost/SampleServerApp/"); //Could taken from service configuration file, however default not used here.
 
                 // Create the ServiceHost.
-                serviceHost = new ServiceHost(typeof(Ralralin.ServiceClasses.CmxService), baseAddress);
+                serviceHost = new ServiceHost(typeof(Ralralin.Services.CmxService), baseAddress);
 
                 //
                 // Add the Service endpoint.

@@ -430,7 +430,7 @@ namespace Ralralin.Time_Events
 			for (int nuCamera = m_document.NbVideo, i = 0; i < nuCamera; i++)
 				{
 				GifWriter gif = new GifWriter(Path.GetDirectoryName(fileName) +Path.DirectorySeparatorChar
-					+Path.GetFileNameWithoutExtension(fileName) +".cam" +i +".gif", (int)MainForm.Instance.CurrentDocument.FramePeriod, -1);
+					+Path.GetFileNameWithoutExtension(fileName) +".cam" +i +".gif", (int)Program.startup.CurrentDocument.FramePeriod, -1);
 				MemoryStream	imageStream = new MemoryStream();
 				int index = 0;
 				for (; index < this.Count-1; index++)

@@ -8,9 +8,8 @@ using System.IO;
 using System.Windows.Forms;
 using Ralralin.DocClasses;
 using Ralralin.DocClasses.Markers_Classes;
-using Ralralin.PrintUtils;
 using Ralralin.Utility_classes;
-using CategoryMess = Ralralin.Utilities.CategoryMess;
+using CategoryMess = Ralralin.CategoryMess;
 
 namespace Ralralin.Document_Forms.Markers
 {
@@ -329,7 +328,7 @@ namespace Ralralin.Document_Forms.Markers
                 using (var commonOpenFileDialog = new CommonOpenFileDialog())
                 {
                     commonOpenFileDialog.Title = Utilities.GetString(CategoryMess.Info, "Segments-open-msg");
-                    CDocument cDocument = thisDoc ?? Ntime.CurrentDocument;
+                    CDocument cDocument = thisDoc ?? Program.startup.CurrentDocument;
                     string directoryName = Path.GetDirectoryName(cDocument.FileName);
                     string text = directoryName + Path.DirectorySeparatorChar + "RemoteDef";
                     if (!Directory.Exists(text))
@@ -367,7 +366,7 @@ namespace Ralralin.Document_Forms.Markers
                 using (var commonSaveFileDialog = new CommonSaveFileDialog())
                 {
                     commonSaveFileDialog.Title = Utilities.GetString("Segments-save-msg");
-                    CDocument activeDoc = thisDoc ?? Ntime.CurrentDocument;
+                    CDocument activeDoc = thisDoc ?? Program.startup.CurrentDocument;
                     string directoryName = Path.GetDirectoryName(activeDoc.FileName);
                     string text = directoryName + Path.DirectorySeparatorChar + "RemoteDef";
                     if (!Directory.Exists(text))
@@ -387,7 +386,7 @@ namespace Ralralin.Document_Forms.Markers
                     commonSaveFileDialog.AlwaysAppendDefaultExtension = true;
                     commonSaveFileDialog.DefaultFileName = activeDoc.Name;
                     commonSaveFileDialog.OverwritePrompt = true;
-                    if (commonSaveFileDialog.ShowDialog(Ntime.Handle) == CommonFileDialogResult.Ok)
+                    if (commonSaveFileDialog.ShowDialog(Program.startup.Handle) == CommonFileDialogResult.Ok)
                     {
                         string fileName = commonSaveFileDialog.FileName;
                         activeDoc.SfM_s_segmt(ref fileName);

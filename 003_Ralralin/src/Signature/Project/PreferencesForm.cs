@@ -11,7 +11,7 @@ using Ralralin.Application_Forms.Pref;
 using Ralralin.ApCode.Pref;
 using SAGAControlsLib1;
 using Ralralin.ApCode;
-using Ralralin.Preferences;
+using static Ralralin.Pref.Preferences;
 
 namespace Ralralin.Pref
 {

@@ -803,7 +803,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int GetCurrentImage()
         {
-            return (int)(App.Instance.DocumentControl.GetCurrentTime() * this.frameRate / 1000.0);
+            return (int)(Program.startup.GetCurrentTime() * this.frameRate / 1000.0);
         }
 
         /// <summary>
@@ -919,13 +919,13 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetCurrentTime()
         {
-            return App.Instance.DocumentControl.GetCurrentTime();
+            return Program.startup.GetCurrentTime();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetCurrentTime(double aTime, object timeSrcObj)
         {
-            App.Instance.DocumentControl.SetCurrentTime(aTime);
+            Program.startup.SetCurrentTime(aTime);
             BroadcastDocChanged(kDocChgReasons.NewCurrentTime, timeSrcObj);
         }
 
@@ -967,7 +967,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsAnimationRunning()
         {
-            return (App.Instance.DocumentControl.Playing);
+            return (Program.startup.Playing);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -60,7 +60,7 @@ namespace Ralralin.Application_Forms.Pref
 																								Photo=Preferences.Generalities.GetDefaultPhoto();
 																								
 																				else if(Overlay.PictureSrc==SAGAControlsLib1.PictureSource.liveCaptureFrame)
-																								Photo=(Image)CTestManager.Instance.CurrentTest.Photo.Clone();
+																								Photo=(Image)Program.startup.Photo.Clone();
 																								
 																				else if(Overlay.PictureSrc==SAGAControlsLib1.PictureSource.userFile)
 																								{
@@ -471,7 +471,7 @@ namespace Ralralin.Application_Forms.Pref
 																else if(Preferences.VideoScreen.OverlayCommentMode==CommentMode.nameDateHour)
 																				S=Doc.Name+" - "+Doc.Date+" - "+Doc.Time;
 																else
-																				S=CTestManager.Instance.CurrentTest.Comment;
+																				S=Program.startup.Comment;
 																				
 																Font F=Preferences.VideoScreen.OverlayCommentFont;
 																

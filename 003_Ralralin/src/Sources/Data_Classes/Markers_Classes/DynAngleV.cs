@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using Ralralin.DocClasses.Variable_Classes;
 using Ralralin.Document_Forms.Markers;
 using Ralralin.Measure;
-using Ralralin.ResourcesMgr;
 
 namespace Ralralin.DocClasses.Markers_Classes
 {

@@ -1,4 +1,5 @@
 using Ralralin;
+using Utility_classes = Ralralin.Utility_classes;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

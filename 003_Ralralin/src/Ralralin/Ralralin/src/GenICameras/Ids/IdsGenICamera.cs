@@ -1968,7 +1968,7 @@ namespace Ralralin
             }
             catch (Exception e)
             {
-                MessageBox.Show(Pref.Application.MainForm, e.Message, Utilities.GetString("Erreur enregistrement avi !"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show(Program.startup as Form, e.Message, Utilities.GetString("Erreur enregistrement avi !"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 if (aviWriter != null)
                 {
                     aviWriter.Dispose();

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Runtime.CompilerServices;
 using DraleTix;
 using Ralralin.Document_Forms.Markers;
 using Ralralin.EmbeddedRsrc;
