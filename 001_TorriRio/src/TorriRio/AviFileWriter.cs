@@ -245,7 +245,7 @@ namespace PelneVex
 		public bool BgrPixel {get{return m_bgrPixel;} set {m_bgrPixel = value;}}
 		public bool MjpegCompatible { get { return m_mjpegCompatible; } set { m_mjpegCompatible = value; } }
         public B264Parameters B264Params { get { return m_B264Params; } set { m_B264Params = value; } }
-		public bool Cancelled	{	get {return  m_cancel == false ? true : false;	}}
+		public bool Cancelled	{	get {return  m_cancel;	}}
 
 		#endregion
 	}

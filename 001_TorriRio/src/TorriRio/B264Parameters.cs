@@ -3,7 +3,7 @@ using System.Xml;
 
 namespace PelneVex
 {
-    public struct B264Parameters
+    public partial struct B264Parameters
     {
         public static string XmlElm_B264Parameters = "GenICamB264Parameters";
 

@@ -55,7 +55,7 @@ namespace PelneVex
 		{
             m_width = width;
             m_height = height;
-            BlobsFinder* bfp = (BlobsFinder*) Module1.@new(48);
+            BlobsFinder* bfp = (BlobsFinder*) Module1.@new((uint)sizeof(BlobsFinder));
             BlobsFinder* bf0 = null;
             try
             {
@@ -72,12 +72,12 @@ namespace PelneVex
                     x4 = height1;
                     x3 = width1;
                     int x2 = height1;
-                    *(int*)((IntPtr)bfp + 36) = 0;
+                    ((int*)bfp)[Module1.FinderCurrentIndex] = 0;
                     Module1.fh(bfp, x);
-                    *(int*)((IntPtr)bfp + 40) = x3;
-                    *(int*)((IntPtr)bfp + 44) = x4;
+                    ((int*)bfp)[Module1.FinderWidthIndex] = x3;
+                    ((int*)bfp)[Module1.FinderHeightIndex] = x4;
                     byte* ptr = (byte*)Module1.@new((uint)(int)(width1 * x2 * 3));
-                    *(int*)((IntPtr)bfp + 32) = (int)ptr;
+                    ((void**)bfp)[Module1.FinderWorkBufferIndex] = ptr;
                     bf0 = bfp;
                 }
             }

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace PelneVex
 {
-    public class RTCompressor : IDisposable
+    public partial class RTCompressor : IDisposable
 	{
 		#region memb
 
@@ -47,7 +47,7 @@ namespace PelneVex
 
 		public virtual unsafe int CompressImage(byte* srcImage, byte** compImage)
 		{
-			return 0;
+			return PassThroughCodec.Compress(srcImage, Utilities.FrameBytes(pixelFormat, width, height), compImage);
 		}
 
 		#region helpers

@@ -78,7 +78,7 @@ namespace PelneVex
 			m_halfW = (w >> 1);
 			m_twiceW = w << 1;
 			if (PixelFormat >= PixelFormatGenICam.Mono8 && PixelFormat <= PixelFormatGenICam.Mono16Signed || 
-				PixelFormat >= PixelFormatGenICam.YUV422Packed && PixelFormat <= PixelFormatGenICam.YUV422_8)
+				PixelFormat >= PixelFormatGenICam.YUV422Packed && PixelFormat <= PixelFormatGenICam.YUV422_YUYV_Packed)
 			{
 				m_isMono = true;
 			}

@@ -30,7 +30,7 @@ namespace PelneVex
 
 		public override unsafe int CompressImage(byte* srcImage, byte** compImage)
 		{
-			return 0;
+			return PassThroughCodec.Compress(srcImage, Utilities.FrameBytes(pixelFormat, width, height), compImage);
 		}
 	}
 }

@@ -6,7 +6,7 @@ using PelneVex;
 
 namespace PelneVex
 {
-    public class Utilities
+    public partial class Utilities
 	{
 		#region construction/destruction
 		private Utilities()

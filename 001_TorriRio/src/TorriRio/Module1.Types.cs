@@ -1,0 +1,150 @@
+// The native types of Module1 (the module code of the mixed-mode PelneVex DLL), under the
+// short names the decompiler gave them. Only the members Module1 uses are declared.
+
+/// <summary>The module handle of the C++ runtime start-up code: one GC handle slot (msclr gcroot).</summary>
+internal unsafe struct cq
+{
+    internal void* handle;
+}
+
+namespace h
+{
+    using System;
+    using System.Runtime.Serialization;
+    using PelneVex.Runtime;
+
+    /// <summary>The C++ module-load exception (&lt;CrtImplementationDetails&gt;::ModuleLoadException).</summary>
+    [Serializable]
+    internal class R7 : Exception
+    {
+        public R7(string message) : base(message) { }
+
+        public R7(string message, Exception innerException) : base(message, innerException) { }
+
+        protected R7(SerializationInfo info, StreamingContext context) : base(info, context) { }
+    }
+
+    /// <summary>The module-load exception that carries a nested exception.</summary>
+    [Serializable]
+    internal class RI : CompoundException
+    {
+        public RI(string message, Exception innerException, Exception nestedException)
+            : base(message, innerException, nestedException) { }
+    }
+
+    /// <summary>Registration of domain-unload handlers.</summary>
+    internal static class RW
+    {
+        internal static class S
+        {
+            internal static void h(EventHandler handler) => UnloadHandlerStack.Instance.Register(handler);
+        }
+    }
+
+    /// <summary>Progress of the module start-up (default: not started).</summary>
+    internal static class OD
+    {
+        internal enum OV { }
+    }
+
+    /// <summary>A type of this module (its Module gives the module handle).</summary>
+    internal sealed class OI { }
+
+    /// <summary>The module state the start-up code passes around: its message handle.</summary>
+    internal struct Of
+    {
+        internal cq handle;
+    }
+
+    /// <summary>A C++ exception record.</summary>
+    internal struct Ou { }
+
+    /// <summary>GUID.</summary>
+    internal unsafe struct az
+    {
+        internal uint Data1;
+        internal ushort Data2;
+        internal ushort Data3;
+        internal fixed byte Data4[8];
+    }
+
+    /// <summary>VARIANT (opaque, 16 bytes on 32-bit Windows).</summary>
+    internal unsafe struct bk
+    {
+        internal fixed byte data[16];
+    }
+
+    /// <summary>DMO_PARTIAL_MEDIATYPE.</summary>
+    internal struct ca
+    {
+        internal az type;
+        internal az subtype;
+    }
+
+    /// <summary>IEnumDMO.</summary>
+    internal struct bz { }
+
+    /// <summary>IUnknown.</summary>
+    internal struct ce { }
+
+    /// <summary>IStorage.</summary>
+    internal struct cj { }
+
+    /// <summary>AM_MEDIA_TYPE.</summary>
+    internal unsafe struct be
+    {
+        internal az majortype;
+        internal az subtype;
+        internal int bFixedSizeSamples;
+        internal int bTemporalCompression;
+        internal uint lSampleSize;
+        internal az formattype;
+        internal IntPtr pUnk;
+        internal uint cbFormat;
+        internal byte* pbFormat;
+    }
+
+    /// <summary>HWND.</summary>
+    internal struct tL { }
+
+    /// <summary>IppStatus (0 = no error).</summary>
+    internal enum t4 { }
+
+    /// <summary>IppiSize.</summary>
+    internal struct ta
+    {
+        internal int width;
+        internal int height;
+    }
+
+    /// <summary>IppiRect.</summary>
+    internal struct RV
+    {
+        internal int x;
+        internal int y;
+        internal int width;
+        internal int height;
+    }
+
+    /// <summary>IppiBayerGrid.</summary>
+    internal enum Ra
+    {
+        BGGR = 0,
+        RGGB = 1,
+        GBRG = 2,
+        GRBG = 3,
+    }
+
+    // The JPEG encoder and TIFF writer of the native part (classes, streams and their enums).
+    internal struct t7 { }
+    internal struct t9 { }
+    internal struct tu { }
+    internal struct Ry { }
+    internal struct RS { }
+    internal struct R0 { }
+    internal enum tD { }
+    internal enum tp { }
+    internal enum te { }
+    internal enum tf { }
+    internal enum tH { }
+}
