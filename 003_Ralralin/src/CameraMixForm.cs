@@ -40,7 +40,7 @@ namespace Ralralin
                     jKvYr2k38R.CancelWriteToAviFiles(true);
                 }
                 bool realTimeCompressed = StopLiveGenICamGrabbing();
-                BayerCompressors num2 = Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompressed ? Preferences.Capture.GetGenICamRTCompressor(0, out _) : BayerCompressors.None;
+                BayerCompressors num2 = Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompressed ? Preferences.Capture.GetGenICamRTCompressor(0, out _) : BayerCompressors.none;
                 int num3 = CheckAvailableMemory(num, num2);
                 string text = "";
                 if (num3 == 0)

@@ -34,6 +34,7 @@ namespace PelneVex
         Counter1End,
         UserOutput1,
         UserOutput2,
+        GPIn0Falling,
     }
 
     public enum TriggerActivations
@@ -75,6 +76,7 @@ namespace PelneVex
         BottomLeft = 2,
         BottomRight = 3,
         Center = 4,
+        Bottom = 5,
     }    
 
 }

@@ -15,6 +15,8 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using PelneVex;
 using DraleTix;
+using GainAutoModes = PelneVex.GainAutoModes;
+using WhiteBalanceModes = PelneVex.WhiteBalanceModes;
 using Ralralin.Pref;
 
 #endregion
@@ -76,7 +78,7 @@ namespace Ralralin
         protected RTCompressor rtCompressor;
         protected string aviFileName;
         protected string aviAuthorName = "";
-        protected BayerCompressors aviBayerCompressorType = BayerCompressors.Undefined;
+        protected BayerCompressors aviBayerCompressorType = BayerCompressors.none;
         protected string aviCompressorName;
         protected int compressionQuality = 75;
         protected AviFileWriter aviWriter;
@@ -756,7 +758,7 @@ namespace Ralralin
             {
                 if (AoiAvailable)
                 {
-                    AOI_Set(new Size(Ralralin.Pref.Preferences.Capture.GenICamAOIwidth, Ralralin.Pref.Preferences.Capture.GenICamAOIheight), AOI_Positions.CENTER);
+                    AOI_Set(new Size(Ralralin.Pref.Preferences.Capture.GenICamAOIwidth, Ralralin.Pref.Preferences.Capture.GenICamAOIheight), AOI_Positions.Center);
                 }
             }
             else
@@ -800,22 +802,22 @@ namespace Ralralin
 
                 switch (position)
                 {
-                    case AOI_Positions.TOP_LEFT:
+                    case AOI_Positions.TopLeft:
                         x = y = 0;
                         break;
-                    case AOI_Positions.TOP_RIGTH:
+                    case AOI_Positions.TopRight:
                         x = maxWidth - width;
                         y = 0;
                         break;
-                    case AOI_Positions.BOTTOM_LEFT:
+                    case AOI_Positions.BottomLeft:
                         x = 0;
                         y = maxHeight - height;
                         break;
-                    case AOI_Positions.BOTTOM_RIGTH:
+                    case AOI_Positions.BottomRight:
                         x = maxWidth - width;
                         y = maxHeight - height;
                         break;
-                    case AOI_Positions.CENTER:
+                    case AOI_Positions.Center:
                         x = ((maxWidth - width) >> 2) << 1;
                         y = ((maxHeight - height) >> 2) << 1;
                         break;
@@ -846,26 +848,26 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void SelectDTCompressor(BayerCompressors compressorType, string compressorName)
         {
-            if (compressorType == BayerCompressors.Undefined && compressorName != null)
+            if (compressorType == BayerCompressors.none && compressorName != null)
             {
-                aviBayerCompressorType = BayerCompressors.Undefined;
+                aviBayerCompressorType = BayerCompressors.none;
                 if (compressorName.StartsWith(StringDecryptor.Decrypt(2942)))
                 {
-                    aviBayerCompressorType = BayerCompressors.Uncompressed;
+                    aviBayerCompressorType = BayerCompressors.Dortevia0;
                 }
                 else if (compressorName.StartsWith(StringDecryptor.Decrypt(2954)))
                 {
-                    aviBayerCompressorType = BayerCompressors.Ftb;
+                    aviBayerCompressorType = BayerCompressors.Dortevia1;
                 }
                 else if (compressorName.StartsWith(StringDecryptor.Decrypt(2966)))
                 {
-                    aviBayerCompressorType = BayerCompressors.Jpeg;
+                    aviBayerCompressorType = BayerCompressors.Dortevia2;
                 }
                 else if (compressorName.StartsWith(StringDecryptor.Decrypt(2978)))
                 {
                     aviBayerCompressorType = BayerCompressors.Jpeg2000;
                 }
-                if (aviBayerCompressorType == BayerCompressors.Undefined)
+                if (aviBayerCompressorType == BayerCompressors.none)
                 {
                     aviCompressorName = compressorName;
                 }
@@ -893,13 +895,13 @@ namespace Ralralin
         {
             switch (rtCompressorType)
             {
-                case BayerCompressors.Uncompressed:
+                case BayerCompressors.Dortevia0:
                     rtCompressor = new RTCompressorDortevia0(width, height, pixelFormat);
                     break;
-                case BayerCompressors.Ftb:
+                case BayerCompressors.Dortevia1:
                     rtCompressor = new RTCompressorDortevia1(width, height, pixelFormat);
                     break;
-                case BayerCompressors.Jpeg:
+                case BayerCompressors.Dortevia2:
                     rtCompressor = new RTCompressorDortevia2(width, height, pixelFormat);
                     ((RTCompressorDortevia2)rtCompressor).Quality = compressionQuality;
                     ((RTCompressorDortevia2)rtCompressor).MjpegCompatible = Preferences.Capture.MjpegCompatible;

@@ -173,7 +173,7 @@ namespace CameraMix
             try
             {
                 v.ReadFrom(r);
-                if (v.GainAutoMode != GainAutoModes.off)
+                if (v.GainAutoMode != GainAutoModes.Off)
                 {
                     ((ExtendedCameraSettings)v).SetBalanceRatio(0, 0, 0, 0);
                     ((ExtendedCameraSettings)v).SetBalanceRatioAbs(0, 0, 0, 0);

@@ -14,6 +14,8 @@ using uEye;
 using uEye.Defines;
 using uEye.Types;
 using GenICamUtilities = PelneVex.Utilities;
+using GainAutoModes = PelneVex.GainAutoModes;
+using WhiteBalanceModes = PelneVex.WhiteBalanceModes;
 
 namespace Ralralin
 {
@@ -188,9 +190,9 @@ namespace Ralralin
                 Defines.TriggerMode reqTriggerMode;
                 if (triggerInOn)
                 {
-                    if (triggerInPolarity == TriggerActivations.High)
+                    if (triggerInPolarity == TriggerActivations.LevelHigh)
                         reqTriggerMode = Defines.TriggerMode.Hi_Lo;
-                    else if (triggerInPolarity == TriggerActivations.Low)
+                    else if (triggerInPolarity == TriggerActivations.LevelLow)
                         reqTriggerMode = Defines.TriggerMode.Lo_Hi;
                     else
                         reqTriggerMode = Defines.TriggerMode.Off;
@@ -210,9 +212,9 @@ namespace Ralralin
             switch (colorModeCamera)
             {
                 case uEye.Defines.ColorMode.BGR8Packed:
-                    return PixelFormatGenICam.BGR8;
+                    return PixelFormatGenICam.BGR8Packed;
                 case uEye.Defines.ColorMode.RGB8Packed:
-                    return PixelFormatGenICam.BGRa8;
+                    return PixelFormatGenICam.BGRA8Packed;
                 case uEye.Defines.ColorMode.Mono8:
                     return PixelFormatGenICam.Mono8;
                 case uEye.Defines.ColorMode.Mono12:
@@ -220,9 +222,9 @@ namespace Ralralin
                 case uEye.Defines.ColorMode.Mono16:
                     return PixelFormatGenICam.Mono16;
                 case uEye.Defines.ColorMode.SensorRaw8:
-                    return PixelFormatGenICam.BGR8;
+                    return PixelFormatGenICam.BGR8Packed;
                 default:
-                    return PixelFormatGenICam.BGR8;
+                    return PixelFormatGenICam.BGR8Packed;
             }
         }
         /// <summary>
@@ -434,14 +436,14 @@ namespace Ralralin
                     {
                         case CameraModels.ueye_usb_3_ge:
                         case CameraModels.ueye_usb_3_um:
-                            return PixelFormatGenICam.BG8;
+                            return PixelFormatGenICam.BayerBG8;
                         case CameraModels.ueye_se_UI155x_C:
                         case CameraModels.ueye_se_UI155x_M:
                         case CameraModels.ueye_usb_xs:
                         case CameraModels.ueye_usb_xc:
-                            return PixelFormatGenICam.GB8;
+                            return PixelFormatGenICam.BayerGB8;
                         default:
-                            return PixelFormatGenICam.RG8;
+                            return PixelFormatGenICam.BayerRG8;
                     }
                 }
                 else
@@ -460,14 +462,14 @@ namespace Ralralin
                 {
                     case CameraModels.ueye_usb_3_ge:
                     case CameraModels.ueye_usb_3_um:
-                        return CV_Bayer.COLOR_BayerGB2BGR;
+                        return CV_Bayer.GB2BGR;
                     case CameraModels.ueye_se_UI155x_C:
                     case CameraModels.ueye_se_UI155x_M:
                     case CameraModels.ueye_usb_xs:
                     case CameraModels.ueye_usb_xc:
-                        return CV_Bayer.COLOR_BayerRG2BGR;
+                        return CV_Bayer.RG2BGR;
                     default:
-                        return CV_Bayer.COLOR_BayerRG2BGR;
+                        return CV_Bayer.RG2BGR;
                 }
             }
         }
@@ -1671,10 +1673,10 @@ namespace Ralralin
                 Rectangle rect;
                 camera.Size.AOI.Get(out rect);
                 int nb = nbImToCapture;
-                if (rtCompressorType != BayerCompressors.NONE)
+                if (rtCompressorType != BayerCompressors.none)
                 {
                     compImagSizes = new List<int>(nbImToCapture);
-                    MakeRTCompressor(rtCompressorType, rect.Width, rect.Height, rtCompressorType == BayerCompressors.RACL1 ? PixelFormatGenICam.BGR8 : GenICamPixelFormat);
+                    MakeRTCompressor(rtCompressorType, rect.Width, rect.Height, rtCompressorType == BayerCompressors.RACL1 ? PixelFormatGenICam.BGR8Packed : GenICamPixelFormat);
                 }
                 else
                     nb = pri_thereIsStillMem(nbImToCapture);
@@ -1714,7 +1716,7 @@ namespace Ralralin
                 if (Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeStreaming)
                 {
                     int quality;
-                    SelectDTCompressor(BayerCompressors.NONE, compressorNameProvidor(videoIdx, out quality));
+                    SelectDTCompressor(BayerCompressors.none, compressorNameProvidor(videoIdx, out quality));
                     compressionQuality = quality;
                     CreateAviStreamer();
                 }
@@ -1724,11 +1726,11 @@ namespace Ralralin
                     imagList = new List<IntPtr>(nbImToCapture);
                     int quality;
                     BayerCompressors type = rtCompressorTypeProvider(videoIdx, out quality);
-                    if (type != BayerCompressors.NONE)
+                    if (type != BayerCompressors.none)
                     {
                         compressionQuality = quality;
                         compImagSizes = new List<int>(nbImToCapture);
-                        MakeRTCompressor(type, rect.Width, rect.Height, type == BayerCompressors.RACL1 ? PixelFormatGenICam.BGR8 : GenICamPixelFormat);
+                        MakeRTCompressor(type, rect.Width, rect.Height, type == BayerCompressors.RACL1 ? PixelFormatGenICam.BGR8Packed : GenICamPixelFormat);
                     }
                     else
                     {
@@ -1825,14 +1827,14 @@ namespace Ralralin
                 double fps;
                 camera.Timing.Framerate.Get(out fps);
                 IdsAviFileWriter.FrameRate = (float)fps;
-                IdsAviFileWriter.RTCompressorType = rtCompressor == null ? BayerCompressors.NONE : rtCompressor.BayerCompressor;
+                IdsAviFileWriter.RTCompressorType = rtCompressor == null ? BayerCompressors.none : rtCompressor.BayerCompressor;
                 if (rtCompressor == null)
                 {
                     Defines.ColorMode cmode;
                     camera.PixelFormat.Get(out cmode);
                     IdsAviFileWriter.BayerCompressor = btype;
                     IdsAviFileWriter.Quality = compressionQuality;
-                    if (IdsAviFileWriter.BayerCompressor == BayerCompressors.NONE && compName != null)
+                    if (IdsAviFileWriter.BayerCompressor == BayerCompressors.none && compName != null)
                         IdsAviFileWriter.CompressorName = compName;
                     else
                         IdsAviFileWriter.MjpegCompatible = Preferences.Capture.MjpegCompatible;
@@ -1846,21 +1848,21 @@ namespace Ralralin
                     else
                     {
                         if (cmode == uEye.Defines.ColorMode.BGR8Packed)                   // format 3 couleurs
-                            IdsAviFileWriter.PixelFormat = PixelFormatGenICam.BGR8;
+                            IdsAviFileWriter.PixelFormat = PixelFormatGenICam.BGR8Packed;
                         else
                         {                                                       // format 4 couleurs
                             if (cmode == uEye.Defines.ColorMode.Mono8) // 8 bits mono      
                                 IdsAviFileWriter.PixelFormat = PixelFormatGenICam.Mono8;
                             else                                                // 32 bits couleur
-                                IdsAviFileWriter.PixelFormat = PixelFormatGenICam.BGR8;
+                                IdsAviFileWriter.PixelFormat = PixelFormatGenICam.BGR8Packed;
                         }
                         // Les images retournées par l'IDS sont inversées verticalement
-                        IdsAviFileWriter.FlipVertically = IdsAviFileWriter.BayerCompressor == BayerCompressors.NONE;
+                        IdsAviFileWriter.FlipVertically = IdsAviFileWriter.BayerCompressor == BayerCompressors.none;
                         IdsAviFileWriter.BgrPixel = (cmode == uEye.Defines.ColorMode.BGR8Packed);
                     }
                 }
                 else
-                    IdsAviFileWriter.BayerCompressor = BayerCompressors.NONE;
+                    IdsAviFileWriter.BayerCompressor = BayerCompressors.none;
                 // Création du fichier
                 int r = IdsAviFileWriter.CreateAviFileStream(aviFileName,aviAuthorName,false);
 
@@ -1922,14 +1924,14 @@ namespace Ralralin
                 double fps;
                 camera.Timing.Framerate.Get(out fps);
                 aviWriter.FrameRate = (float)fps;
-                aviWriter.RTCompressorType = rtCompressor == null ? BayerCompressors.NONE : rtCompressor.BayerCompressor;
+                aviWriter.RTCompressorType = rtCompressor == null ? BayerCompressors.none : rtCompressor.BayerCompressor;
                 if (rtCompressor == null)
                 {
                     Defines.ColorMode cmode;
                     camera.PixelFormat.Get(out cmode);
                     aviWriter.BayerCompressor = btype;
                     aviWriter.Quality = compressionQuality;
-                    if (aviWriter.BayerCompressor == BayerCompressors.NONE && compName != null)
+                    if (aviWriter.BayerCompressor == BayerCompressors.none && compName != null)
                         aviWriter.CompressorName = compName;
                     aviWriter.B264Params = Preferences.Capture.GenICamB264params;
                     if (SensorRawDataUsed)
@@ -1941,23 +1943,23 @@ namespace Ralralin
                     else
                     {
                         if (cmode == uEye.Defines.ColorMode.BGR8Packed)                   // format 3 couleurs
-                            aviWriter.PixelFormat = PixelFormatGenICam.BGR8;
+                            aviWriter.PixelFormat = PixelFormatGenICam.BGR8Packed;
                         else
                         {                                                       // format 4 couleurs
                             if (cmode == uEye.Defines.ColorMode.Mono8) // 8 bits mono      
                                 aviWriter.PixelFormat = PixelFormatGenICam.Mono8;
                             else                                                // 32 bits couleur
-                                aviWriter.PixelFormat = PixelFormatGenICam.BGR8;
+                                aviWriter.PixelFormat = PixelFormatGenICam.BGR8Packed;
                         }
                         // Les images retournées par l'IDS sont inversées verticalement
-                        aviWriter.FlipVertically = aviWriter.BayerCompressor == BayerCompressors.NONE;
+                        aviWriter.FlipVertically = aviWriter.BayerCompressor == BayerCompressors.none;
                         aviWriter.BgrPixel = (cmode == uEye.Defines.ColorMode.BGR8Packed);
                     }
                     aviWriter.PrepareImagPtrArray(imagList, capturedImCount);
                 }
                 else
                 {
-                    aviWriter.BayerCompressor = BayerCompressors.NONE;
+                    aviWriter.BayerCompressor = BayerCompressors.none;
                     aviWriter.SetImagPtrArray(imagList, compImgSizes);
                 }
                 int r = aviWriter.WriteToAviFile(fileName, aviAuthorName);
@@ -2042,8 +2044,8 @@ namespace Ralralin
                 if (cmode == uEye.Defines.ColorMode.Mono8)
                     return PixelFormatGenICam.Mono8;
                 if (cmode == uEye.Defines.ColorMode.BGR8Packed)
-                    return PixelFormatGenICam.BGR8;
-                return PixelFormatGenICam.BGRa8;
+                    return PixelFormatGenICam.BGR8Packed;
+                return PixelFormatGenICam.BGRA8Packed;
             }
             return pri_PixelFormatGenICam(cmode);
         }

@@ -973,7 +973,7 @@ namespace Ralralin.Pref
 
                                 
                                 PelneVex.BayerCompressors compType;
-                                this.GenICamCompressorType = Enum.TryParse(gCompString, out compType) ? compType : PelneVex.BayerCompressors.UNKNOWN;
+                                this.GenICamCompressorType = Enum.TryParse(gCompString, out compType) ? compType : PelneVex.BayerCompressors.none;
                             }
                             else if (reader.Name.Equals("GenICamRTCompQuality"))
                             {
@@ -994,7 +994,7 @@ namespace Ralralin.Pref
                                     if (compNum > 0 && compNum <= this.GenICamRTCompressorsTypes.Count)
                                     {
                                         PelneVex.BayerCompressors type;
-                                        this.GenICamRTCompressorsTypes[compNum - 1] = Enum.TryParse(compressrorTypeString, out type) ? type : PelneVex.BayerCompressors.UNKNOWN;
+                                        this.GenICamRTCompressorsTypes[compNum - 1] = Enum.TryParse(compressrorTypeString, out type) ? type : PelneVex.BayerCompressors.none;
 
                                         if (compressorQuality > 0 && compressorQuality <= 100)
                                         {
@@ -1287,7 +1287,7 @@ namespace Ralralin.Pref
                 if (Preferences.Capture.GenICamCompressMode != CompressMode.RAW)
                 {
                     quality = 1;    // for PelneVex to make a copy
-                    return PelneVex.BayerCompressors.UNKNOWN; // no bayer compression is used
+                    return PelneVex.BayerCompressors.none; // no bayer compression is used
                 }
 
                 if (this.GenICamSameRTCompressorForAllCameras || this.GenICamRTCompressorsTypes.Count == 0)

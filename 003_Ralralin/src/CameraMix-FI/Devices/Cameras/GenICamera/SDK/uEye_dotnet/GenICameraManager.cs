@@ -17,7 +17,7 @@ namespace Ralralin
 			camerasInfos = new CameraInfoList();
 			cameras = new List<GenICamera>();
 
-            rtCompressor = BayerCompressors.Undefined;
+            rtCompressor = BayerCompressors.none;
             compressionQuality = 75;
             ConfigureUEyeDriver();
         }
@@ -722,14 +722,14 @@ namespace Ralralin
         {
             long targetMemoryRequirements = 0L;
 
-            int nbImRT = ((int)rtCompressorType == (int)BayerCompressors.Undefined) 
+            int nbImRT = ((int)rtCompressorType == (int)BayerCompressors.none) 
                 ? nbImToCapture : cameras[0].BuffersCount;
 
             for (int camNo = 0; camNo < cameras.Count; camNo++)
             {
                 targetMemoryRequirements += cameras[camNo].Width * cameras[camNo].Height * nbImRT;
             }
-            if (rtCompressorType == BayerCompressors.Jpeg || rtCompressorType == BayerCompressors.LossLess)
+            if (rtCompressorType == BayerCompressors.Dortevia2 || rtCompressorType == BayerCompressors.LossLess)
             {
                 for (int camNo = 0; camNo < cameras.Count; camNo++)
                 {
