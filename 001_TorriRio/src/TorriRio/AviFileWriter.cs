@@ -56,9 +56,9 @@ namespace PelneVex
 			m_showError = true;
         }
 
-		unsafe static int AviCrtVideoHandlerXmlParser(int uMsg, byte** param1, int param2)
+		unsafe static int AviCrtVideoHandlerXmlParser(int uMsg, byte** param1, IntPtr param2)
 		{
-			GCHandle	gch = GCHandle.FromIntPtr((IntPtr)param2);
+			GCHandle	gch = GCHandle.FromIntPtr(param2);
 			AviFileWriter writer = (AviFileWriter)gch.Target;
 			return 0;
 		}
