@@ -56,9 +56,9 @@ namespace PelneVex
 			m_showError = true;
         }
 
-		unsafe static int AviCrtVideoHandlerXmlParser(int uMsg, byte** param1, int param2)
+		unsafe static int AviCrtVideoHandlerXmlParser(int uMsg, byte** param1, IntPtr param2)
 		{
-			GCHandle	gch = GCHandle.FromIntPtr((IntPtr)param2);
+			GCHandle	gch = GCHandle.FromIntPtr(param2);
 			AviFileWriter writer = (AviFileWriter)gch.Target;
 			return 0;
 		}
@@ -245,7 +245,7 @@ namespace PelneVex
 		public bool BgrPixel {get{return m_bgrPixel;} set {m_bgrPixel = value;}}
 		public bool MjpegCompatible { get { return m_mjpegCompatible; } set { m_mjpegCompatible = value; } }
         public B264Parameters B264Params { get { return m_B264Params; } set { m_B264Params = value; } }
-		public bool Cancelled	{	get {return  m_cancel == false ? true : false;	}}
+		public bool Cancelled	{	get {return  m_cancel;	}}
 
 		#endregion
 	}
