@@ -7,7 +7,10 @@ namespace DraleTix
 	{
 		None = 0,
 		SampleCB = 1,
-		BufferCB = 2
+		BufferCB = 2,
+		Counter = 3,
+		NullGrabberCallback = 4,
+		FirstSampleCallback = 5
 	}
 	//************************************************************************************************
 	public enum ExposureAutoModes
@@ -17,7 +20,8 @@ namespace DraleTix
 		AG_PM_SENS_CENTER_WEIGHTED = 2,
 		AG_PM_SENS_CENTER_SPOT = 3,
 		AG_PM_SENS_PORTRAIT = 4,
-		AG_PM_SENS_LANDSCAPE = 5
+		AG_PM_SENS_LANDSCAPE = 5,
+		exposureAutoOnce = 6
 	}
 	public enum GainAutoModes
 	{
@@ -189,6 +193,10 @@ namespace DraleTix
 		VMR7 = 0,
 		VMR9 = 1,
 		EVR = 2,
+		VMR9Mixing = 3,
+		DualRenderer = 4,
+		QuartzVMR7_or_EVR = 5,
+		DIRECT3D = 6,
 	}
 
     [System.Flags]

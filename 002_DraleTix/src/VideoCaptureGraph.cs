@@ -133,7 +133,7 @@ namespace DraleTix
 			double* pZoomFactorsTab;
 			if (this.m_tabZoomFactors == null)
 			{
-				this.GetZoomFactorCount(out this.m_zoomFactorCount);
+				this.GetZoomFactorCount(ref this.m_zoomFactorCount);
 			}
 			int index = 0;
 			if (this.m_zoomFactorCount > 0)
@@ -239,9 +239,9 @@ namespace DraleTix
 		public virtual int SelectFrameRateMode(int mode)
 		{
 			Size size;
-			float frameRate;
+			float frameRate = 0f;
 			size = new Size();
-			return SelectFrameRateMode(mode, out size, out frameRate);
+			return SelectFrameRateMode(mode, ref size, ref frameRate);
 		}
 		//************************************************************************************************
 		/// <summary>
@@ -350,7 +350,7 @@ namespace DraleTix
 		#endregion
 		#region Properties
 		//************************************************************************************************
-		public DirectShowCameraSettings CameraSettings
+		public override DirectShowCameraSettings CameraSettings
 		{
 			get
 			{
@@ -691,7 +691,7 @@ namespace DraleTix
 			}
 		}
 		//************************************************************************************************
-		public int GetBrightnessRange(out int brightnessMini, out int brightnessMaxi, out int brightnessStep)
+		public int GetBrightnessRange(ref int brightnessMini, ref int brightnessMaxi, ref int brightnessStep)
 		{
 			int hr = -2147467259;
 			if (m_CameraSettings.supportBrightness)
@@ -712,6 +712,7 @@ namespace DraleTix
 		//************************************************************************************************
 		public int Brightness
 		{
+			get { return m_CameraSettings.Brightness; }
 			set
 			{
 				if (m_CameraSettings.supportBrightness)

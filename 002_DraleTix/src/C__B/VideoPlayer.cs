@@ -9,7 +9,7 @@ using System.Drawing.Text;
 
 namespace DraleTix
 {
-	public class VideoPlayer : DSGraph
+	public partial class VideoPlayer : DSGraph
 	{
 		private unsafe int* nativeBuffer;
 
@@ -1005,6 +1005,6 @@ namespace DraleTix
 			}
 		}
 
-		public double StopTime => stopTime;
+		public double StopTime { get => stopTime; set => stopTime = value; }
 	}
 }

@@ -198,7 +198,7 @@ namespace DraleTix
         }
     }
 
-    public struct B264Parameters
+    public partial struct B264Parameters
     {
         public int DeviceId;
 

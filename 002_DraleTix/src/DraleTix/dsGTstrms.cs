@@ -254,7 +254,7 @@ namespace DraleTix
             codecInfoIterator = IntPtr.Zero;
         }
 
-        private unsafe static int AFS_WriteFeedback2(int status, byte** infoStr, int vczPtr)
+        private unsafe static int AFS_WriteFeedback2(int status, byte** infoStr, IntPtr vczPtr)
         {
             GCHandle gCHandle = GCHandle.FromIntPtr((IntPtr)vczPtr);
             AviFileStreamer aviFileStreamer = (AviFileStreamer)gCHandle.Target;

@@ -6,7 +6,7 @@ using System.Collections.Specialized;
 
 namespace DraleTix
 { 
-    public class AudioInputDevices : IDisposable
+    public partial class AudioInputDevices : IDisposable
     {
         protected static unsafe DirectShowLib.IMoniker*[] audioInDevMonikerList = new DirectShowLib.IMoniker*[8];
         protected static int audioInDevMonikerCount = 0;

@@ -425,7 +425,7 @@ namespace Ralralin
         public virtual BinningFactor Binning
         { 
             [MethodImpl(MethodImplOptions.NoInlining)] 
-            get => BinningFactor.BIN1; 
+            get => BinningFactor.Disable; 
             [MethodImpl(MethodImplOptions.NoInlining)] 
             set 
             { 

@@ -18,7 +18,7 @@ namespace DraleTix
         protected unsafe IMediaControl* pMediaController;
         protected unsafe IMediaSeeking* pMediaSeeking;
         protected unsafe IMediaEventEx* pMediaEvent;
-        protected int theHWND;
+        protected nint theHWND;
         // This flag is set to true when the graph sent an event to indicate the task is completed
         protected bool end;
         // This flag indicates that the processing is done into a synchronous way
@@ -61,7 +61,7 @@ namespace DraleTix
             }
             else
             {
-                theHWND = (int)hwndApp.ToPointer();
+                theHWND = (nint)hwndApp.ToPointer();
             }
             waitCompletion = waitMode;
             end = false;

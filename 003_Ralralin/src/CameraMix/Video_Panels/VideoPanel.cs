@@ -50,11 +50,11 @@ namespace Ralralin
                 exposureMenuItem.DropDownOpening += new EventHandler(OnExposureDropDownOpening);
                 menu.Items.Add((ToolStripItem)exposureMenuItem);
                 gainMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3236)));
-                ToolStripMenuItem menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.gainAutoOff, videoCaptureGraph);
+                ToolStripMenuItem menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.Off, videoCaptureGraph);
                 gainMenuItem.DropDownItems.Add((ToolStripItem)menuItem);
-                menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.gainAutoOnce, videoCaptureGraph);
+                menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.Once, videoCaptureGraph);
                 gainMenuItem.DropDownItems.Add((ToolStripItem)menuItem);
-                menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.gainAutoContinuous, videoCaptureGraph);
+                menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.Continous, videoCaptureGraph);
                 gainMenuItem.DropDownItems.Add((ToolStripItem)menuItem);
                 gainMenuItem.DropDownOpening += new EventHandler(OnGainDropDownOpening);
                 menu.Items.Add((ToolStripItem)gainMenuItem);
@@ -65,11 +65,11 @@ namespace Ralralin
                     menu.Items.Add((ToolStripItem)gainBoostMenuItem);
                 }
                 whiteBalanceMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3288)));
-                ToolStripMenuItem menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.balanceWhiteAutoOff, videoCaptureGraph);
+                ToolStripMenuItem menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.Off, videoCaptureGraph);
                 whiteBalanceMenuItem.DropDownItems.Add((ToolStripItem)menuItem1);
-                menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.balanceWhiteAutoOnce, videoCaptureGraph);
+                menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.Once, videoCaptureGraph);
                 whiteBalanceMenuItem.DropDownItems.Add((ToolStripItem)menuItem1);
-                menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.balanceWhiteAutoContinuous, videoCaptureGraph);
+                menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.Continous, videoCaptureGraph);
                 whiteBalanceMenuItem.DropDownItems.Add((ToolStripItem)menuItem1);
                 whiteBalanceMenuItem.DropDownOpening += new EventHandler(OnWhiteBalanceDropDownOpening);
                 menu.Items.Add((ToolStripItem)whiteBalanceMenuItem);
@@ -366,7 +366,7 @@ namespace Ralralin
             if (optionalCommandVisible)
                 optionalCommandMenuItem.Enabled = flag;
             if ((exposureMenuItem.Enabled = flag && videoCaptureGraph.SupportExposure))
-                exposureMenuItem.Text = GetLocalizedText(StringDecoder.Decode(3156)) + StringDecoder.Decode(3064) + (videoCaptureGraph.ExposureAuto != ExposureAutoModes.exposureAutoOff ? StringDecoder.Decode(3824) : ExposureTostring(videoCaptureGraph.Exposure)) + StringDecoder.Decode(3072);
+                exposureMenuItem.Text = GetLocalizedText(StringDecoder.Decode(3156)) + StringDecoder.Decode(3064) + (videoCaptureGraph.ExposureAuto != ExposureAutoModes.Off ? StringDecoder.Decode(3824) : ExposureTostring(videoCaptureGraph.Exposure)) + StringDecoder.Decode(3072);
             else
                 exposureMenuItem.Text = GetLocalizedText(StringDecoder.Decode(3156));
             gainMenuItem.Enabled = flag && videoCaptureGraph.SupportGainAuto;
@@ -390,7 +390,7 @@ namespace Ralralin
             {
                 if (autoExposureMenuItem != null)
                 {
-                    autoExposureMenuItem.Checked = videoCaptureGraph.ExposureAuto != ExposureAutoModes.exposureAutoOff;
+                    autoExposureMenuItem.Checked = videoCaptureGraph.ExposureAuto != ExposureAutoModes.Off;
                     exposureSlider.Enabled = !autoExposureMenuItem.Checked;
                 }
                 else
@@ -409,7 +409,7 @@ namespace Ralralin
             if (videoCaptureGraph == null)
                 return;
             if (autoExposureMenuItem.Checked)
-                videoCaptureGraph.ExposureAuto = ExposureAutoModes.exposureAutoOff;
+                videoCaptureGraph.ExposureAuto = ExposureAutoModes.Off;
             else
                 videoCaptureGraph.ExposureAuto = ExposureAutoModes.exposureAutoOnce;
         }

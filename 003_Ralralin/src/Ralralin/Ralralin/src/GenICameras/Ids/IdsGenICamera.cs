@@ -670,21 +670,21 @@ namespace Ralralin
             {
                 int binning;
                 camera.Size.Binning.GetFactorHorizontal(out binning);
-                if ((binning & 2) != 0) return BinningFactor.BinningX2;
-                if ((binning & 8) != 0) return BinningFactor.BinningX4;
-                if ((binning & 2048) != 0) return BinningFactor.BinningX8;
-                if ((binning & 8192) != 0) return BinningFactor.BinningX16;
-                return BinningFactor.None;
+                if ((binning & 2) != 0) return BinningFactor.x2;
+                if ((binning & 8) != 0) return BinningFactor.x4;
+                if ((binning & 2048) != 0) return BinningFactor.x8;
+                if ((binning & 8192) != 0) return BinningFactor.x16;
+                return BinningFactor.Disable;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 switch (value)
                 {
-                    case BinningFactor.BinningX2: camera.Size.Binning.Set((BinningMode)3); break;
-                    case BinningFactor.BinningX4: camera.Size.Binning.Set((BinningMode)12); break;
-                    case BinningFactor.BinningX8: camera.Size.Binning.Set((BinningMode)0xC00); break;
-                    case BinningFactor.BinningX16: camera.Size.Binning.Set((BinningMode)0x3000); break;
+                    case BinningFactor.x2: camera.Size.Binning.Set((BinningMode)3); break;
+                    case BinningFactor.x4: camera.Size.Binning.Set((BinningMode)12); break;
+                    case BinningFactor.x8: camera.Size.Binning.Set((BinningMode)0xC00); break;
+                    case BinningFactor.x16: camera.Size.Binning.Set((BinningMode)0x3000); break;
                     default: camera.Size.Binning.Set(BinningMode.Disable); break;
                 }
             }

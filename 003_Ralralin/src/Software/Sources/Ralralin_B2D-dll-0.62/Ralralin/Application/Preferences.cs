@@ -548,7 +548,7 @@ namespace Ralralin.Pref
 
 
             public float FrameRate;
-            public DraleTix.BinningFactor BinningFactor = DraleTix.BinningFactor.NONE;
+            public DraleTix.BinningFactor BinningFactor = DraleTix.BinningFactor.Disable;
 
 
             public bool UsePixelClockMax;
@@ -581,7 +581,7 @@ namespace Ralralin.Pref
 
             public bool GenICamRawSensorData;
 
-            public DraleTix.BinningFactor GenICamBinningFactor = DraleTix.BinningFactor.NONE;
+            public DraleTix.BinningFactor GenICamBinningFactor = DraleTix.BinningFactor.Disable;
 
             public bool GenICamEgalizeAOI = false;
             public bool GenICamAOIused;
@@ -2200,7 +2200,7 @@ namespace Ralralin.Pref
             public bool AviExport = true;
 
             public string CompressorName = "NoCompressor";
-            public DraleTix.B264Parameters B264params = new DraleTix.B264Parameters(0, 0, DraleTix.EncoderPreset.NONE);
+            public DraleTix.B264Parameters B264params = new DraleTix.B264Parameters(0, 0, DraleTix.EncoderPreset.Default);
 
             public VideoScreenMode VideoScreenMode = VideoScreenMode.MainWindow;
 
