@@ -107,10 +107,5 @@ namespace m
     public struct hd { }   // IMediaEventEx
     public struct YB { }   // IBaseFilter
     public struct hb { }   // IBasicAudio
-    public struct kV { }   // HDC
-    public struct fy { }   // HBITMAP
-    public struct ko { }   // HWND
-    public struct J0 { }   // HPEN
-    public struct JX { }   // HBRUSH
-    public struct he { }   // HFONT
+    // the GDI handle types (kV, fy, ko, J0, JX, he) are declared beside Module1's gdi32/user32 imports
 }
