@@ -591,7 +591,7 @@ namespace Ralralin.Document_Forms.Pressures
                 }
                 StreamReader sr = new StreamReader(this.fileName);
                 string[] content = sr.ReadLine().Split(fieldseparator);
-                if ((content.Length < 2) && content[1].StartsWith(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(41756)))
+                if ((content.Length < 2) || !content[1].StartsWith(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(41756)))
                 {
                     return;
                 }

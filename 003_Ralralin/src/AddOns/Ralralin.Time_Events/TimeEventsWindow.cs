@@ -14,7 +14,6 @@ namespace Ralralin.Time_Events
 
   using DraleTix;
   using Utilities = Ralralin.Utilities;
-  using DataMixerBase;
   using Ralralin.Pref;
 
   /// <summary>
@@ -349,7 +348,7 @@ namespace Ralralin.Time_Events
 
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_NAME";
-      textCol.DataPropertyName = "TE_NAME";
+      textCol.DataPropertyName = "Name";
       textCol.HeaderText = Utilities.GetString(CategoryMess.Info, "TE_Name");
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.Width = 130;
@@ -358,7 +357,7 @@ namespace Ralralin.Time_Events
       // TE_TIME
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_TIME";
-      textCol.DataPropertyName = "TIME_SHOWN";
+      textCol.DataPropertyName = "TimeString";
       textCol.HeaderText = Utilities.GetString(CategoryMess.Info, "TE_Time");
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.ReadOnly = true;
@@ -371,7 +370,7 @@ namespace Ralralin.Time_Events
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_TP100";
       textCol.CellTemplate.Style.Format = "F1";
-      textCol.DataPropertyName = "TE_TP100";
+      textCol.DataPropertyName = "Tp100";
       textCol.HeaderText = Utilities.GetString(CategoryMess.Info, "TE_TP100");
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.ReadOnly = true;
@@ -382,7 +381,7 @@ namespace Ralralin.Time_Events
       // TE_TimeFromPreviousTime
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_TimeFromPreviousTime";
-      textCol.DataPropertyName = "TE_TimeFromPreviousTime";
+      textCol.DataPropertyName = "TimeFromPreviousTime";
       textCol.HeaderText = "ΔT-1";
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.ReadOnly = true;
@@ -393,7 +392,7 @@ namespace Ralralin.Time_Events
       // TE_TimeFromFirstTime
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_TimeFromFirstTime";
-      textCol.DataPropertyName = "TE_TimeFromFirstTime";
+      textCol.DataPropertyName = "TimeFromFirstTime";
       textCol.HeaderText = "ΔT1";
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.ReadOnly = true;
@@ -404,7 +403,7 @@ namespace Ralralin.Time_Events
       // DELAY_BEFORE
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "DELAY_BEFORE";
-      textCol.DataPropertyName = "DELAY_BEFORE";
+      textCol.DataPropertyName = "DelayBefore";
       textCol.HeaderText = "-ms+";
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.ReadOnly = false;
@@ -416,7 +415,7 @@ namespace Ralralin.Time_Events
       // DELAY_AFTER
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "DELAY_AFTER";
-      textCol.DataPropertyName = "DELAY_AFTER";
+      textCol.DataPropertyName = "DelayAfter";
       textCol.HeaderText = "+ms-";
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -427,7 +426,7 @@ namespace Ralralin.Time_Events
       // TE_CATEGORY
       textCol = new DataGridViewTextBoxColumn();
       textCol.Name = "TE_CATEGORY";
-      textCol.DataPropertyName = "TE_CATEGORY";
+      textCol.DataPropertyName = "Category";
       textCol.HeaderText = Utilities.GetString(CategoryMess.Info, "TE_Category");
       textCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       textCol.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -469,7 +468,7 @@ namespace Ralralin.Time_Events
       // adds the column of events titles
       DataGridViewTextBoxColumn eventCol = new DataGridViewTextBoxColumn();
       eventCol.Name = "EventsTitles";
-      eventCol.DataPropertyName = "EventsTitles";
+      eventCol.DataPropertyName = "Name";
       eventCol.HeaderText = Utilities.GetString(CategoryMess.Info, "TE_Events");
       eventCol.SortMode = DataGridViewColumnSortMode.NotSortable;
       eventCol.ReadOnly = true;
@@ -613,7 +612,7 @@ namespace Ralralin.Time_Events
 
         // adds the image column
         DataGridViewImageColumn imgCol = new DataGridViewImageColumn();
-        imgCol.DataPropertyName = imgCol.Name = "Image " + (i + 1);
+        imgCol.DataPropertyName = imgCol.Name = "Image" + (i + 1);
         imgCol.HeaderText = Utilities.GetString(CategoryMess.Info, "SequenceShort") + " " + (i + 1);
         imgCol.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
         imgCol.Width = width * row / height;
@@ -895,8 +894,8 @@ namespace Ralralin.Time_Events
       {
         // title and filter
         saveFileDialog.Title = Utilities.GetString("TimeEventsSavingDialog");
-        saveFileDialog.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("BitmapFilterDes"), "*.bmp"));
-        saveFileDialog.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("JpegFilterDes"), "*.jpeg"));
+        saveFileDialog.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("JpegFilterDes"), "*.jpg"));
+        saveFileDialog.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("GIFFiles"), "*.gif"));
 
         // document name
         saveFileDialog.DefaultFileName = thisDoc.Name;

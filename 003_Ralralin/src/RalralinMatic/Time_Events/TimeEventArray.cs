@@ -20,7 +20,7 @@ namespace Ralralin.Time_Events
 		float	lastTime;
 		bool	lLoading = false;
 
-		CDocument m_document=null;
+		CDocument m_document { get { return Program.startup != null ? Program.startup.CurrentDocument : null; } }
 		StringCollection	categoriesList = new StringCollection();
 
 		public const string XmlElem_TimeEvents	= "TimeEvents";

@@ -149,7 +149,7 @@ namespace Ralralin.Time_Events
             dataGridViewEvents.Columns.Add(new DataGridViewTextBoxColumn
             {
                 Name = "Title",
-                DataPropertyName = "Title",
+                DataPropertyName = "Name",
                 HeaderText = GetString("Title"),
                 SortMode = DataGridViewColumnSortMode.NotSortable,
                 Width = 202
@@ -157,7 +157,7 @@ namespace Ralralin.Time_Events
             dataGridViewEvents.Columns.Add(new DataGridViewTextBoxColumn
             {
                 Name = "Type_",
-                DataPropertyName = "Type_",
+                DataPropertyName = "ShortName",
                 HeaderText = GetString("Channel"),
                 SortMode = DataGridViewColumnSortMode.NotSortable,
                 Width = 95,
