@@ -148,7 +148,7 @@ namespace Ralralin
 		void InitializeComponent()
 		{
 			components = new Container();
-			ComponentResourceManager res = new ComponentResourceManager(typeof(CaptOptionsForm));
+			ComponentResourceManager res = new global::Ralralin.ResourcesMgr.FormResources(typeof(CaptOptionsForm));
 			cbAutoSave = new CheckBox();
 			lSave1 = new Label();
 			tbFileBaseName = new TextBox();

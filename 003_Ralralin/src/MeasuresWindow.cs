@@ -413,7 +413,7 @@ namespace Ralralin.Measure
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
-            ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(MeasuresWindow));
+            ComponentResourceManager componentResourceManager = new global::Ralralin.ResourcesMgr.FormResources(typeof(MeasuresWindow));
             this.measuresToolStrip = new ToolStrip();
             this.deleteButton = new ToolStripButton();
             this.clearButton = new ToolStripButton();

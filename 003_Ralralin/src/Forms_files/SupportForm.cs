@@ -713,7 +713,7 @@ namespace Ralralin.Application_Forms
   private void InitializeComponent()
   {
     this.components = new System.ComponentModel.Container();
-    System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SupportForm));
+    System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(SupportForm));
     this.label1 = new System.Windows.Forms.Label();
     this.textBoxFromName = new System.Windows.Forms.TextBox();
     this.label2 = new System.Windows.Forms.Label();

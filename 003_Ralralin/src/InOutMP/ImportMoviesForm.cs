@@ -61,7 +61,7 @@ namespace Ralralin.InOut
         private void InitializeComponent()
         {
             components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportMoviesForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(ImportMoviesForm));
             movieListBox = new CheckedListBox();
             descriptionLabel = new Label();
             addButton = new Button();

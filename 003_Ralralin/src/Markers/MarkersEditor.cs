@@ -596,7 +596,7 @@ protected override void Dispose(bool disposing)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MarkersEditor));
+			System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(MarkersEditor));
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.btnOk = new System.Windows.Forms.Button();
 			this.dataGridView = new System.Windows.Forms.DataGridView();

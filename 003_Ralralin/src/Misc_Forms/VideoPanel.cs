@@ -331,7 +331,7 @@ namespace Ralralin
         {
             Graphics g = this.CreateGraphics();
             g.Clear(this.FindForm().BackColor);
-            Image img = Resources.Resources.Camera_unavailable;
+            Image img = Resources.Camera_unavailable;
             g.DrawImageUnscaled(img, (this.Width - img.Width) / 2, (this.Height - img.Height) / 2);
             img.Dispose();
 

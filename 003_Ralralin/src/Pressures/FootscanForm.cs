@@ -598,7 +598,7 @@ namespace Ralralin.Document_Forms.Pressures {
         }
 
         private void InitializeComponent() {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FootscanForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(FootscanForm));
             this.footPanel = new System.Windows.Forms.Panel();
             this.footscanToolStrip = new System.Windows.Forms.ToolStrip();
             this.clapSplitButton = new System.Windows.Forms.ToolStripSplitButton();

@@ -98,7 +98,7 @@ namespace Ralralin.Registering
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RegisterForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(RegisterForm));
             this.SoftwareLogoPictureBox = new System.Windows.Forms.PictureBox();
             this.registerButton = new System.Windows.Forms.Button();
             this.registerLabel = new System.Windows.Forms.Label();

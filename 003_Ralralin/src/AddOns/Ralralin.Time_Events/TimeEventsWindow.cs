@@ -1897,7 +1897,7 @@ namespace Ralralin.Time_Events
     private void InitializeComponent()
     {
       this.components = new System.ComponentModel.Container();
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TimeEventsWindow));
+      System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(TimeEventsWindow));
       this.dataGridView = new System.Windows.Forms.DataGridView();
       this.toolStripToolsActions = new System.Windows.Forms.ToolStrip();
       this.toolStripButtonRemove = new System.Windows.Forms.ToolStripButton();

@@ -98,7 +98,7 @@ namespace Ralralin.InOut
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ExportVideo));
+			System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(ExportVideo));
 			this.rbNoCompress = new System.Windows.Forms.RadioButton();
 			this.rbCompress = new System.Windows.Forms.RadioButton();
 			this.label1 = new System.Windows.Forms.Label();

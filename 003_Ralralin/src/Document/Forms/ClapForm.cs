@@ -227,7 +227,7 @@ namespace Ralralin.Document_Forms
     private void InitializeComponent()
     {
       components = new System.ComponentModel.Container();
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ClapForm));
+      System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(ClapForm));
       applyBtn      = new Button();
       cancelBtn     = new Button();
       syncLabel     = new Label();

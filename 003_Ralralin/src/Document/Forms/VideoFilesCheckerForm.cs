@@ -61,7 +61,7 @@ namespace Ralralin.Document_Forms
 
     private void InitializeComponent()
     {
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VideoFilesCheckerForm));
+      System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(VideoFilesCheckerForm));
       cancelBtn   = new Button();
       infoLabel   = new Label();
       progressBar = new ProgressBar();

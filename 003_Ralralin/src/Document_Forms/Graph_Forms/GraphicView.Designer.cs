@@ -66,7 +66,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GraphicView));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(GraphicView));
             this.toolBar = new System.Windows.Forms.ToolBar();
             this.statusBar = new System.Windows.Forms.StatusBar();
             this.valuesPaneToggle = new SAGAControlsLib1.ToggleTriangle();

@@ -82,7 +82,7 @@ namespace Ralralin.InOut
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			ComponentResourceManager resources = new ComponentResourceManager(typeof(PrintPreviewForm));
+			ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(PrintPreviewForm));
 			imageList = new ImageList(components);
 			zoomContextMenu = new ContextMenu();
 			zoomAutoMenuItem = new MenuItem();

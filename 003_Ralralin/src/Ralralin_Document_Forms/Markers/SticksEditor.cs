@@ -563,7 +563,7 @@ namespace Ralralin.Document_Forms.Markers
 
         private void InitializeComponent()
         {
-            ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(SticksEditor));
+            ComponentResourceManager componentResourceManager = new global::Ralralin.ResourcesMgr.FormResources(typeof(SticksEditor));
             dataGridView = new DataGridView();
             btnApply = new Button();
             btnCancel = new Button();

@@ -527,7 +527,7 @@ namespace Ralralin.Time_Events
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ImportTEForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(ImportTEForm));
             this.label1 = new System.Windows.Forms.Label();
             this.comboBoxFormat = new System.Windows.Forms.ComboBox();
             this.buttonOpenFile = new System.Windows.Forms.Button();

@@ -393,7 +393,7 @@ namespace Ralralin.Document_Forms.Markers
 		private void InitializeComponent()
 		{
 			components = new Container();
-			ComponentResourceManager resources = new ComponentResourceManager(typeof(RTTracking2DSettings));
+			ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(RTTracking2DSettings));
 			chkEnable = new CheckBox();
 			txbNbf = new SAGAControlsLib1.IntegerTextBox(components);
 			lblNbf = new Label();

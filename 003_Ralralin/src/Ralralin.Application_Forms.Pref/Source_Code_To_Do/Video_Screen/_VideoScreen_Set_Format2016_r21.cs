@@ -608,7 +608,7 @@ base.Dispose(disposing);
 private void InitializeComponent()
 {
 this.components = new System.ComponentModel.Container();
-System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Ralralin.Application_Forms.Pref.VideoScreenOverlaySetupForm));
+System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.ResourcesMgr.FormResources(typeof(Ralralin.Application_Forms.Pref.VideoScreenOverlaySetupForm));
 this.label1 = new System.Windows.Forms.Label();
 this.comboBox1 = new System.Windows.Forms.ComboBox();
 this.label2 = new System.Windows.Forms.Label();

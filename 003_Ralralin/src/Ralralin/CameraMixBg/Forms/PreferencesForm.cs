@@ -13,7 +13,7 @@ namespace Ralralin.Pref
 		{
 			this.components = new global::System.ComponentModel.Container();
 			global::System.Windows.Forms.Button button8;
-			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::System.ComponentModel.ComponentResourceManager(typeof(global::Ralralin.Pref.PreferencesForm));
+			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::Ralralin.ResourcesMgr.FormResources(typeof(global::Ralralin.Pref.PreferencesForm));
 			this.textBoxDefaultSampleReplacementName = new global::System.Windows.Forms.TextBox();
 			this.textBoxReplacementName = new global::System.Windows.Forms.TextBox();
 			this.cbxModuleButtonC = new global::SAGAControlsLib1.ColorSelector();
