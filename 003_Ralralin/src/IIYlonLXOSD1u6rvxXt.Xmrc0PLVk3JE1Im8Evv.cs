@@ -152,7 +152,7 @@ public class CGraphContainer : ScrollableControl
 		}
 		catch
 		{
-			itsGraph.CleanUpUse(updateLinked: true);
+			itsGraph.CleanUpUse(clearDependencies: true);
 			if (graphChangeHandler != null)
 			{
 				itsGraph.ObjectChange -= graphChangeHandler;
@@ -174,7 +174,7 @@ public class CGraphContainer : ScrollableControl
 	protected override void Dispose(bool disposing)
 	{
 		base.Dispose(disposing);
-		itsGraph.CleanUpUse(updateLinked: true);
+		itsGraph.CleanUpUse(clearDependencies: true);
 		itsGraph.ObjectChange -= graphChangeHandler;
 	}
 
@@ -302,7 +302,7 @@ public class CGraphContainer : ScrollableControl
 			if (graphics != null)
 			{
 				graphics.Clear(BackColor);
-				itsGraph.CleanUpUse(updateLinked: true);
+				itsGraph.CleanUpUse(clearDependencies: true);
 				itsGraph.DoBeforeDrawing();
 				itsGraph.DrawGraph(graphics);
 				itsGraph.ShowMovables();

@@ -52,7 +52,9 @@ namespace Ralralin
 		NotStarted,
 		Capturing,
 		WrintingAvi,
-		Completed
+		Completed,
+		Recording = Capturing,
+		RecordingWasMinimumDurationMet
 	}
 
 	/// <summary>

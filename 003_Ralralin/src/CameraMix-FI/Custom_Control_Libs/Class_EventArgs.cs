@@ -91,4 +91,14 @@ namespace Ralralin
         }
 
     }
+
+    public class AviFilesWritingEndedEventArgs : EventArgs
+    {
+        public string[] FileNames;
+
+        public AviFilesWritingEndedEventArgs(string[] fileNames)
+        {
+            FileNames = fileNames;
+        }
+    }
 }
