@@ -11,12 +11,12 @@ namespace Ralralin
 {
     public partial class CameraMixForm : Form, IPrintableContents , IVideoForm, ICameraMixForm
     {
-        private delegate void SequenceBoundsDelegate(double[] begin, double[] end, float interSequenceTime);
-        private delegate void CurrentStateDelegate(string currentStateText, Color color);
-        private delegate void EnableButtonDelegate(bool enableButton);
-        private delegate void ProgressDelegate(bool visible, int value);
-        private delegate void NoArgumentDelegate();
-        private delegate void ExportAppearanceDelegate(bool nonExportAppearence, string message);
+        private delegate void PlaySequencesDelegate(double[] begin, double[] end, float interSequenceTime);
+        private delegate void SetStatusTextDelegate(string currentStateText, Color color);
+        private delegate void SetPlayButtonEnabledDelegate(bool enableButton);
+        private delegate void ManagePngExportToolStripDelegate(bool visible, int value);
+        private delegate void VoidCallback();
+        private delegate void StatusMessageDelegate(bool nonExportAppearence, string message);
     }
 
     /// <summary>
@@ -32,6 +32,23 @@ namespace Ralralin
         /// number of cameras on the device
         /// </summary>
         private int nbCamsInPair;
+
+        /// <summary>
+        /// menu item of the camera nuCamPair, placing it at the place of one of the nbCamsInPair cameras
+        /// </summary>
+        public PlaceCameraMenuItem(int nuCamPair, int nbCamsInPair)
+        {
+            this.nuCamPair = nuCamPair;
+            this.nbCamsInPair = nbCamsInPair;
+            Text = Utilities.GetString("Place camera");
+            for (int ndev = 0; ndev < nbCamsInPair; ndev++)
+            {
+                CameraNumMenuItem cell = new CameraNumMenuItem { nuCam = ndev, Text = (ndev + 1).ToString() };
+                cell.Click += emitChangeCamera;
+                DropDownItems.Add(cell);
+            }
+            DropDownOpening += selectCell_Click;
+        }
 
         /// <summary>
         /// callback method called by activating the menu item

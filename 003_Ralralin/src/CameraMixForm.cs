@@ -53,7 +53,7 @@ namespace Ralralin
                         text = string.Concat(new string[]
                         {
                             GenICamPanel.GetLocalizedText("4836"),
-                            Constants.vbCrLf,
+                            "\r\n",
                             GenICamPanel.GetLocalizedText("4022"),
                             num3.ToString(),
                             GenICamPanel.GetLocalizedText("4054")
@@ -205,7 +205,7 @@ namespace Ralralin
         {
             bool flag = (bool)e.Argument;
             YJqYXV3FuY = new double[jKvYr2k38R.Cameras.Count];
-            _ = jKvYr2k38R.StartToRecordAvi();
+            jKvYr2k38R.StartToRecordAvi();
             A8iO3ISBIw.ResetSessionDate();
             if (flag)
             {

@@ -623,7 +623,7 @@ namespace Ralralin
             for (int i = 0; i < reservedMixingMix; ++i)
             {
                 player.GetOuputRect(i, outputRectArray[i]);
-                player.GetZOrder(i, ref zOrderArray[i]);
+                player.GetZOrder(i, out zOrderArray[i]);
                 player.GetDuration(i, ref thisMovieLength[i]);
             }
             if (mainMode == MIXER_MODE.Mix)

@@ -410,12 +410,12 @@ namespace Ralralin
 				}
 				this.cameraCount = numCount;
 				this.ignoreCameraCountChange = false;
-				this.ApplySizeMode(this.sizeMode);
+				this.ApplySizeMode(sizeMode);
 				this.ignoreCameraCountChange = ignoreCameraCountChange;
 				bool flag10 = !flag2;
 				if (flag10)
 				{
-					this.cameraDispInfoList = this.GetCameraDisplayInfos();
+					cameraDispInfoList = this.GetCameraDisplayInfos();
 					this.RunLiveGenICamGrabbing(false);
 				}
 				this.ResumeLayout();
@@ -501,19 +501,19 @@ namespace Ralralin
 		}
 		private void ToggleAudioCapture()
 		{
-			this.audioCaptureEnabled = !this.audioCaptureEnabled;
+			audioCaptureEnabled = !audioCaptureEnabled;
 			this.UpdateAudioButtonImage();
 			this.UpdateCaptureState(true);
 		}
 		private void UpdateAudioButtonImage()
 		{
-			this.audioButton.Image = (Image)(this.audioCaptureEnabled ? CaptureImages.AudioEnabledImage() : CaptureImages.AudioDisabledImage());
+			this.audioButton.Image = (Image)(audioCaptureEnabled ? CaptureImages.AudioEnabledImage() : CaptureImages.AudioDisabledImage());
 		}
 		private bool AudioCaptureEnabled
 		{
 			get
 			{
-				return this.audioCaptureEnabled && this.audioDevices != null && this.audioDevices.Count > 0;
+				return audioCaptureEnabled && this.audioDevices != null && this.audioDevices.Count > 0;
 			}
 		}
 		private void PlayButtonClick(object sender, EventArgs e)
@@ -561,7 +561,7 @@ namespace Ralralin
 			bool flag = Ralralin.Registering.AboutForm.IsVisible();
 			if (flag)
 			{
-				this.monitorPeriod = (int)(this.periodUpDown.Value * 1000m);
+				this.monitorPeriod = (int)(this.CaptureDuration * 1000);
 				bool flag2 = this.monitorPeriod < 100;
 				if (flag2)
 				{

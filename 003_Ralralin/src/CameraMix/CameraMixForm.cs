@@ -774,7 +774,7 @@ namespace Ralralin {
 		}
 
         // =============================================================
-		private DSGraph GetVideoPlayer(int id)
+		private DSGraph GetGraph(int id)
 		{
 			DSGraph vPlayer = null;
 			if(_videoPlayerInitialized)

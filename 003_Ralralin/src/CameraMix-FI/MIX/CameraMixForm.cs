@@ -42,7 +42,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using uEye;
 using Timer = System.Windows.Forms.Timer;
-using OperatingSystem = Ralralin.Utility_classes.OperatingSystem;
 using Thread = System.Threading.Thread;
 using DraleTix.DataOrder;
 using Ralralin.Document_Forms.Music.Guitar.ScoreEditor.Chords;
@@ -95,11 +94,11 @@ namespace Ralralin
                 {
                     using (CommonOpenFileDialog commonOpenFileDialog = new CommonOpenFileDialog())
                     {
-                        commonOpenFileDialog.Title = Ralralin.Utility_classes.Utilities.GetString(CategoryMess.Info, "OpenPressureFileTitle");
+                        commonOpenFileDialog.Title = Ralralin.Utilities.GetString(CategoryMess.Info, "OpenPressureFileTitle");
                         commonOpenFileDialog.InitialDirectory = Ralralin.Pref.Preferences.Pressures.defaultPressuresFolder;
-                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.mixPressureDataFileExtension));
-                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.footscanFileExtension));
-                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utility_classes.Utilities.GetString("MetroStateFileCategory"), ".ftspres"));
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.mixPressureDataFileExtension));
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utilities.GetString("MetroStateFileCategory"), Ralralin.Setup.Paths.footscanFileExtension));
+                        commonOpenFileDialog.Filters.Add(new CommonFileDialogFilter(Ralralin.Utilities.GetString("MetroStateFileCategory"), ".ftspres"));
 
 
                         if (commonOpenFileDialog.ShowDialog(this.Handle) == CommonFileDialogResult.Ok)
@@ -452,7 +451,7 @@ namespace Ralralin
                 else
                 {
                     geYS2Q1OHA.Clear();
-                    if (Ralralin.Utility_classes.Utilities.ShowMessage("DefaultFolderNoTablet", "DefaultFSetupCaption", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                    if (Ralralin.Utilities.ShowMessage("DefaultFolderNoTablet", "DefaultFSetupCaption", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         QJjpPmWqJl.SelectedTab = CwvpspsTl8;
                         SelectDefaultFolder();
@@ -473,7 +472,7 @@ namespace Ralralin
             }
             catch
             {
-                Ralralin.Utility_classes.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                Ralralin.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
@@ -518,7 +517,7 @@ namespace Ralralin
             }
             catch
             {
-                Ralralin.Utility_classes.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                Ralralin.Utilities.ShowMessage("ErrorBadDefaultFolder", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
         }
 
@@ -693,14 +692,14 @@ namespace Ralralin
         private void SelectDefaultFolder()
         {
             FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
-            folderBrowserDialog.Description = Ralralin.Utility_classes.Utilities.GetString(CategoryMess.Info, "NewMixSelectDefaultFolder");
+            folderBrowserDialog.Description = Ralralin.Utilities.GetString(CategoryMess.Info, "NewMixSelectDefaultFolder");
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
                 {
                     if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).nSAyv5H89e(folderBrowserDialog.SelectedPath, NodeImageIndex.folder) != null)
                     {
-                        Ralralin.Utility_classes.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        Ralralin.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
                 }

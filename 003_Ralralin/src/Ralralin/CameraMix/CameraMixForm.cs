@@ -109,7 +109,7 @@ namespace Ralralin {
 
         private void DeletePhotoMenuItem_Click(object sender, EventArgs e)
         {
-            SetPhoto(null);
+            SetPhoto((Image)null);
         }
 
         private void PastePhotoMenuItem_Click(object sender, EventArgs e)

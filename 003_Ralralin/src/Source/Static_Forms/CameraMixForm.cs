@@ -14,8 +14,7 @@ using Ralralin.Registering;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.WindowsAPICodePack.Shell;
 using uEye;
-using static Ralralin.GlobalVariables;
-using static Ralralin.TimeHandler;
+using Ralralin.Application_Forms.Pref;
 using static Ralralin.Application_Forms.Pref.VideoScreenOverlaySetupForm;
 
 namespace Ralralin

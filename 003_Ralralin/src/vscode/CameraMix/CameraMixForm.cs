@@ -255,7 +255,7 @@ namespace Ralralin
 
         private static PrinterSettings printerSettings;
 
-        private static PageSettings pageSettings;
+        private static PageSettings pageSettings { get => m_pageSettings; set => m_pageSettings = value; }
 
         private IPrintableContents printableContents;
 
@@ -477,7 +477,7 @@ namespace Ralralin
 
         private StatusStrip statusStrip1;
 
-        private ToolStripContainer toolStripContainer1;
+        private ToolStripContainer toolStripContainer1 => toolStripContainer;
 
         private ToolStrip toolStrip1;
 
@@ -617,7 +617,7 @@ namespace Ralralin
 
         private ToolStripMenuItem toolStripMenuItem63;
 
-        private ToolStripStatusLabel toolStripStatusLabel1;
+        private ToolStripStatusLabel toolStripStatusLabel1 => statusLabel;
 
         private ToolStripStatusLabel toolStripStatusLabel2;
 
@@ -637,7 +637,7 @@ namespace Ralralin
 
         private TabPage tabPage2;
 
-        private SplitContainer splitContainer2;
+        private SplitContainer splitContainer2 => mainSplitContainer;
 
         private GroupBox groupBox4;
 
@@ -828,7 +828,7 @@ namespace Ralralin
             flag16 = true;
             fileWatchers = new List<FileSystemWatcher>();
             undoManager = new UndoManager();
-            InitializeComponent();
+            InitializeForm();
             document = new CDocument();
             document.SetDocForm(this);
             InitNewDocument();
@@ -873,14 +873,14 @@ namespace Ralralin
             flag18 = true;
             fileWatchers = new List<FileSystemWatcher>();
             undoManager = new UndoManager();
-            InitializeComponent();
+            InitializeForm();
             CDocument cDocument = new CDocument();
             if (cDocument.InitDoc(file))
             {
                 document = cDocument;
                 document.SetDocForm(this);
                 ApplyDocument();
-                SetChanged(status: false);
+                SetChanged(false);
             }
             else
             {

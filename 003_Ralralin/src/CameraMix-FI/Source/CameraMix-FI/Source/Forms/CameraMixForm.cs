@@ -118,7 +118,7 @@ namespace Ralralin {
 					if (e.Label.Length > 0) {
 						if (e.Label.IndexOfAny(new char[] { '\\', '/', ':', '*', '<', '>', '|' }) == -1) {
 							IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
-							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.rootFolder) {
+							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.defFolder) {
 								if (Xa3SZCKwul == FolderMenuAction.rename) {
 									String parentFolder = Path.GetDirectoryName(node.palyBOjrOC());
 									String newFolderName = parentFolder + Path.DirectorySeparatorChar + e.Label;
@@ -134,7 +134,7 @@ namespace Ralralin {
 										}
 										node.yD3yoYkcR8(node.Text, e.Label);
 										node.ToolTipText = node.palyBOjrOC();
-										if (node.ImageIndex == (int)NodeImageIndex.rootFolder)
+										if (node.ImageIndex == (int)NodeImageIndex.defFolder)
 											GJnSxaNUna = newFolderName;
 									} else edit = true;
 								}
