@@ -1,7 +1,6 @@
 // Joins the pieces of CameraMixForm: each piece names the same field, control or helper
 // in its own way; here every other name is pointed once at the one that holds the value.
 global using IineeGGvZURQF3QV0E = CameraMix.FileTreeNode;
-global using Utility_classes = Ralralin.Utility_classes;
 
 using System;
 using System.Collections.Generic;
@@ -30,6 +29,9 @@ namespace Ralralin
         {
             cameraSettings = new List<DirectShowCameraSettings>();
             m_dataFolderList = new List<string>();
+            printFont = new Font(FontFamily.GenericSansSerif, 10f);
+            printTitleFont = new Font(FontFamily.GenericSansSerif, 10f, FontStyle.Bold);
+            printBrush = new SolidBrush(Color.Black);
         }
 
         #region one document, one list of panels, one time bar ...

@@ -1,10 +1,14 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
+using System.Resources;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using DraleTix;
 using Ralralin.Document_Forms.Markers;
 using Ralralin.Pref;
+using Ralralin.Utility_classes;
 
 namespace Ralralin
 {
@@ -13,6 +17,70 @@ namespace Ralralin
     public partial class CameraMixForm
     {
         private bool firstInterfaceInitDone;
+
+        /// <summary>
+        /// the resources of InitializeComponent (texts, places, images of the form); when the form has none,
+        /// the controls keep their defaults and InitializeControls gives texts and places
+        /// </summary>
+        private sealed class FormResources : ComponentResourceManager
+        {
+            public FormResources(Type type) : base(type)
+            {
+            }
+
+            public override void ApplyResources(object value, string objectName, CultureInfo culture)
+            {
+                try
+                {
+                    base.ApplyResources(value, objectName, culture);
+                }
+                catch (MissingManifestResourceException)
+                {
+                }
+            }
+
+            public override object GetObject(string name)
+            {
+                try
+                {
+                    return base.GetObject(name);
+                }
+                catch (MissingManifestResourceException)
+                {
+                    return null;
+                }
+            }
+
+            public override string GetString(string name)
+            {
+                try
+                {
+                    return base.GetString(name);
+                }
+                catch (MissingManifestResourceException)
+                {
+                    return null;
+                }
+            }
+        }
+
+        /// <summary>the images of a list from the resources, or count blank placeholders</summary>
+        private static void SetImageStream(ImageList list, object stream, int count)
+        {
+            ImageListStreamer streamer = stream as ImageListStreamer;
+            if (streamer != null)
+            {
+                list.ImageStream = streamer;
+                return;
+            }
+            for (int i = 0; i < count; i++)
+            {
+                Bitmap image = new Bitmap(list.ImageSize.Width, list.ImageSize.Height);
+                using (Graphics g = Graphics.FromImage(image))
+                    g.DrawRectangle(Pens.Gray, 1, 1, image.Width - 3, image.Height - 3);
+                list.Images.Add(image);
+            }
+        }
 
         /// <summary>texts, docking and the extra items the resources of InitializeComponent would have given</summary>
         private void InitializeControls()
@@ -25,7 +93,6 @@ namespace Ralralin
             statusStrip.Dock = DockStyle.Bottom;
             toolStripContainer.Dock = DockStyle.Fill;
             mainSplitContainer.Dock = DockStyle.Fill;
-            mainSplitContainer.SplitterDistance = 280;
             infoTabControl.Dock = DockStyle.Fill;
             detailsGroupBox.Dock = DockStyle.Fill;
             browseSplitContainer.Dock = DockStyle.Fill;
@@ -145,7 +212,9 @@ namespace Ralralin
             itemsTreeView.DragDrop += Folder_DragDrop;
             if (nameList3 == null)
                 nameList3 = new System.Collections.Specialized.StringCollection();
-            ResumeLayout(false);
+            ResumeLayout(true);
+            if (mainSplitContainer.Width - mainSplitContainer.Panel2MinSize > 280)
+                mainSplitContainer.SplitterDistance = 280;
         }
 
         private static void SetTexts(ToolStripItem[] items, params string[] texts)
@@ -263,7 +332,6 @@ namespace Ralralin
             addToolStripButton.Enabled = fileMenuItem3.Enabled = !isRecording;
             videoToolStripButton.Enabled = !isRecording && (videos || !playingMode);
             saveButton.Enabled = document != null && document.GetChanged() && videos;
-            drawToolStripDropDownButton.Enabled = videoPanels.Count > 0;
             analysisMenuItem4.Enabled = moviesLoaded;
             soundButton.Enabled = moviesLoaded;
         }

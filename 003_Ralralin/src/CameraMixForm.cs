@@ -439,7 +439,7 @@ namespace Ralralin
             if (zxpOCtmBKj.Count > 0)
             {
                 stringCollection.Add(Utilities.GetString("4414") + zxpOCtmBKj[0].GetFrameRate()
-                                                                              .ToString(Preferences.NFI) +
+                                                                              .ToString(System.Globalization.NumberFormatInfo.CurrentInfo) +
                                      Utilities.GetString("4468"));
                 Size videoSize = ((DSGraph)(object)zxpOCtmBKj[0]).GetVideoSize();
                 stringCollection.Add(string.Concat(Utilities.GetString("4526"), videoSize.Width, " x ", videoSize.Height));
@@ -656,7 +656,7 @@ namespace Ralralin
             {
                 if (!Preferences.Capture.GenICamAOIused && Preferences.Capture.GenICamEgalizeAOI)
                 {
-                    _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16u);
+                    _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16);
                 }
                 cameraDispInfoList = DcgJ93xoiP();
                 hBvJYn0YDL();

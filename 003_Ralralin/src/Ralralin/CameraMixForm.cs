@@ -16,7 +16,7 @@ namespace Ralralin
     private void InitializeComponent()
     {
       components = new Container();
-      System.ComponentModel.ComponentResourceManager componentResourceManager = new System.ComponentModel.ComponentResourceManager(typeof (CameraMixForm));
+      System.ComponentModel.ComponentResourceManager componentResourceManager = new FormResources(typeof (CameraMixForm));
       toolStripContainer = new ToolStripContainer();
       mainSplitContainer = new SplitContainer();
       infoTabControl = new TabControl();
@@ -429,7 +429,7 @@ namespace Ralralin
       treeDeleteMenuItem.Name = StringTable.Get(9698);
       componentResourceManager.ApplyResources(treeDeleteMenuItem, StringTable.Get(9698));
       treeDeleteMenuItem.Click += treeDeleteMenuItem_Click;
-      treeImageList.ImageStream = (ImageListStreamer) componentResourceManager.GetObject(StringTable.Get(9750));
+      SetImageStream(treeImageList, componentResourceManager.GetObject(StringTable.Get(9750)), 3);
       treeImageList.TransparentColor = System.Drawing.Color.Transparent;
       treeImageList.Images.SetKeyName(0, StringTable.Get(9818));
       treeImageList.Images.SetKeyName(1, StringTable.Get(9846));
@@ -1154,7 +1154,7 @@ namespace Ralralin
       listOption4MenuItem.Name = StringTable.Get(16468);
       componentResourceManager.ApplyResources(listOption4MenuItem, StringTable.Get(16468));
       listOption4MenuItem.Click += listOption4MenuItem_Click;
-      mainImageList.ImageStream = (ImageListStreamer) componentResourceManager.GetObject(StringTable.Get(16500));
+      SetImageStream(mainImageList, componentResourceManager.GetObject(StringTable.Get(16500)), 7);
       mainImageList.TransparentColor = System.Drawing.Color.Transparent;
       mainImageList.Images.SetKeyName(0, "");
       mainImageList.Images.SetKeyName(1, "");
