@@ -240,7 +240,8 @@ namespace Ralralin
             int y = 22 + row * 26;
             caption.SetBounds(8, y + 3, 72, 20);
             value.SetBounds(84, y, 160, 22);
-            value.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
+            if (value is TextBoxBase)
+                value.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
             if (caption.Parent == null && value.Parent != null)
                 value.Parent.Controls.Add(caption);
         }

@@ -153,7 +153,7 @@ namespace Ralralin
         private void analysisMenuItem2_Click(object sender, EventArgs e) => addTimeEventStripBtn_Click(sender, e);
         private void analysisVideoMenuItem_Click(object sender, EventArgs e) => miSyncVideoClap_Click(sender, e);
         private void analysisMeasureMenuItem_Click(object sender, EventArgs e) => measureToolStripMenuItem1_Click(sender, e);
-        private void analysisNewZoneMenuItem_Click(object sender, EventArgs e) => setImageScreenToolStripMenuItem_Click(sender, e);
+        private void analysisNewZoneMenuItem_Click(object sender, EventArgs e) => measuresToolStripMenuItem_Click(sender, e);
         private void analysisMenuItem3_Click(object sender, EventArgs e) => OpenPressuresItem_Click(sender, e);
         private void analysisMenuItem4_Click(object sender, EventArgs e) => vídeoResumenToolStripMenuItem_Click(sender, e);
         #endregion
