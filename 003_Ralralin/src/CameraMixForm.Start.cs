@@ -328,13 +328,10 @@ namespace Ralralin
             bool videos = document != null && document.VideoFilesPresent;
             drawingMenuItem.Enabled = playingMode && moviesLoaded;
             copyMenuItem.Enabled = !playingMode;
-            snapshotButton.Enabled = videoPanels.Count > 0;
-            printToolStripButton.Enabled = fileMenuItem6.Enabled = fileMenuItem7.Enabled = videos;
             addToolStripButton.Enabled = fileMenuItem3.Enabled = !isRecording;
             videoToolStripButton.Enabled = !isRecording && (videos || !playingMode);
             saveButton.Enabled = document != null && document.GetChanged() && videos;
             analysisMenuItem4.Enabled = moviesLoaded;
-            soundButton.Enabled = moviesLoaded;
         }
 
         /// <summary>lists the DirectShow cameras; no camera is a camera error (no alert on play mode)</summary>
