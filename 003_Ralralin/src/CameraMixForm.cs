@@ -53,7 +53,7 @@ namespace Ralralin
                         text = string.Concat(new string[]
                         {
                             GenICamPanel.GetLocalizedText("4836"),
-                            Constants.vbCrLf,
+                            "\r\n",
                             GenICamPanel.GetLocalizedText("4022"),
                             num3.ToString(),
                             GenICamPanel.GetLocalizedText("4054")
@@ -205,7 +205,7 @@ namespace Ralralin
         {
             bool flag = (bool)e.Argument;
             YJqYXV3FuY = new double[jKvYr2k38R.Cameras.Count];
-            _ = jKvYr2k38R.StartToRecordAvi();
+            jKvYr2k38R.StartToRecordAvi();
             A8iO3ISBIw.ResetSessionDate();
             if (flag)
             {
@@ -439,7 +439,7 @@ namespace Ralralin
             if (zxpOCtmBKj.Count > 0)
             {
                 stringCollection.Add(Utilities.GetString("4414") + zxpOCtmBKj[0].GetFrameRate()
-                                                                              .ToString(Preferences.NFI) +
+                                                                              .ToString(System.Globalization.NumberFormatInfo.CurrentInfo) +
                                      Utilities.GetString("4468"));
                 Size videoSize = ((DSGraph)(object)zxpOCtmBKj[0]).GetVideoSize();
                 stringCollection.Add(string.Concat(Utilities.GetString("4526"), videoSize.Width, " x ", videoSize.Height));
@@ -656,7 +656,7 @@ namespace Ralralin
             {
                 if (!Preferences.Capture.GenICamAOIused && Preferences.Capture.GenICamEgalizeAOI)
                 {
-                    _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16u);
+                    _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16);
                 }
                 cameraDispInfoList = DcgJ93xoiP();
                 hBvJYn0YDL();
