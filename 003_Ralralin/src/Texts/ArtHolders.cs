@@ -267,11 +267,3 @@ namespace Ralralin.Document_Forms.Markers.Properties
         internal static Bitmap Export_Results_ => Art.Image(16);
     }
 }
-
-namespace _SAGA.Biomechanics.Properties
-{
-    internal class Resources : Ralralin.Properties.Resources
-    {
-        internal static Bitmap recordingScreenButton => Art.Image(32);
-    }
-}

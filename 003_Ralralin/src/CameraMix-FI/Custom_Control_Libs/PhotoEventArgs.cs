@@ -13,14 +13,4 @@ namespace Ralralin
         }
     }
 
-
-    public class AviFilesWritingEndedEventArgs : EventArgs
-    {
-        public string[] FileNames;
-
-        public AviFilesWritingEndedEventArgs(string[] fileNames)
-        {
-            FileNames = fileNames;
-        }
-    }
 }
