@@ -40,7 +40,7 @@ namespace Ralralin
                     jKvYr2k38R.CancelWriteToAviFiles(true);
                 }
                 bool realTimeCompressed = StopLiveGenICamGrabbing();
-                BayerCompressors num2 = Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompressed ? Preferences.Capture.GetGenICamRTCompressor(0, out _) : BayerCompressors.none;
+                BayerCompressors num2 = Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompression ? Preferences.Capture.GetGenICamRTCompressor(0, out _) : BayerCompressors.none;
                 int num3 = CheckAvailableMemory(num, num2);
                 string text = "";
                 if (num3 == 0)
@@ -601,7 +601,7 @@ namespace Ralralin
                     num = videoCaptureGraph.SetFileName(temporaryAviFileName);
                     xpiJFoWfK9(num, text);
                     num = videoCaptureGraph.AddAuthorName(Utilities.GetProductNameAndVersion());
-                    if (Preferences.Capture.CaptureRendererType == RendererTypes.Evr)
+                    if (Preferences.Capture.CaptureRendererType == RendererTypes.EVR)
                     {
                         uint num3 = 0u;
                         num = videoCaptureGraph.GetMixingPref(ref num3);

@@ -142,7 +142,7 @@ namespace Ralralin
                 sc.Add(Utilities.GetString("IFMasterCamera") + (Preferences.Capture.GenICamMasterCam + 1).ToString());
             sc.Add(Utilities.GetString("IFRtGeneration") + BjdJVCEPun(Preferences.Capture.GenICamCompressMode != CompressMode.DeferredTimeCompression));
             int rtCompressQuality;
-            if (Preferences.Capture.GenICamCompressMode == CompressMode.ImmediateCompression)
+            if (Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompression)
             {
                 if (Preferences.Capture.GenICamSameRTCompressorForAllCameras)
                     sc.Add(Utilities.GetString("IFCompressor") + Preferences.Capture.GetGenICamRTCompressor(0, out rtCompressQuality).ToString() + ", " + Utilities.GetString("IFQuality") + ": " + rtCompressQuality);

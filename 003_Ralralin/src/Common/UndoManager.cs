@@ -95,5 +95,16 @@ namespace Ralralin.Utility_classes
             command.Done = true;
             undoStack.Push(command);
         }
+
+        /// <summary>
+        /// Oublie toutes les actions (nouveau document).
+        /// </summary>
+        public void ClearUndoRedo()
+        {
+            while (undoStack.Count > 0)
+                undoStack.Pop().Dispose();
+            while (redoStack.Count > 0)
+                redoStack.Pop().Dispose();
+        }
     }
 }

@@ -31,7 +31,8 @@ namespace Ralralin
 		Verti2,
 		Horiz2,
 		PIP,
-		Blend
+		Blend,
+		zoom
 	}
 
 	/// <summary>
