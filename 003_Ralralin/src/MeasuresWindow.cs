@@ -76,7 +76,7 @@ namespace Ralralin.Measure
         {
             base.DoOnClosing();
             ICameraMixForm owner;
-            if ((owner = (this.Owner as ICameraMixForm)) != null)
+            if ((owner = (this.Owner as ICameraMixForm) ?? Program.startup) != null)
             {
                 owner.SetMeasuresWindow(null);
             }
@@ -238,7 +238,7 @@ namespace Ralralin.Measure
             {
                 return;
             }
-            this.thisDoc.itsTimeEventArray.BroadcastChange(e.RowIndex, 9);
+            this.thisDoc.itsMeasures.BroadcastChange(e.RowIndex, 9);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -408,7 +408,7 @@ namespace Ralralin.Measure
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
-            ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(MeasuresWindow));
+            ComponentResourceManager componentResourceManager = new ResxFallbackManager(typeof(MeasuresWindow));
             this.measuresToolStrip = new ToolStrip();
             this.deleteButton = new ToolStripButton();
             this.clearButton = new ToolStripButton();

@@ -273,7 +273,7 @@ namespace Ralralin.DocClasses.Markers_Classes
     }
 
     // *******************************************************************************************************
-    public class CSegments : CBindingArrayList
+    public partial class CSegments : CBindingArrayList
     {
         // *******************************************************************************************************
         public CSegments() : base() { }

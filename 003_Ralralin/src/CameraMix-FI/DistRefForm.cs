@@ -21,7 +21,7 @@ namespace Ralralin.Measure
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(DistRefForm));
+            System.Resources.ResourceManager resources = new ResxFallbackManager(typeof(DistRefForm), DistRefFormDefaults.Get);
             this.btn_Ok = new System.Windows.Forms.Button();
             this.btn_Cancel = new System.Windows.Forms.Button();
             this.Label1 = new System.Windows.Forms.Label();

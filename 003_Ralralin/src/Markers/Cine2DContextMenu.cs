@@ -257,7 +257,7 @@ namespace Ralralin.Document_Forms.Markers
     /// <summary>
     /// Helper class that haves more overhead properties than the general menu item
     /// </summary>
-    public class MarkerMenuItem : ToolStripMenuItem
+    public partial class MarkerMenuItem : ToolStripMenuItem
     {
         private Marker marker;
         private Marker markerToRename;

@@ -351,7 +351,7 @@ public static Ralralin.DocClasses.Markers_Classes.CMarkers LoadMarkersDef(CDocum
 					}//else
 					openDlg.Multiselect = false;
 					openDlg.RestoreDirectory = true;
-					openDlg.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("SagaDoc"), "*" + Ralralin.Utility_classes.CSagaFile.fileExtensions_CMarkers));
+					openDlg.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("SagaDoc"), "*" + Ralralin.Utility_classes.CSagaFile.gExtension[(int)TreeFolderNames.MarkersDefinitions]));
 
 					if (openDlg.ShowDialog() != CommonFileDialogResult.Ok)
 					{
@@ -594,7 +594,7 @@ protected override void Dispose(bool disposing)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MarkersEditor));
+			System.ComponentModel.ComponentResourceManager resources = new ResxFallbackManager(typeof(MarkersEditor));
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.btnOk = new System.Windows.Forms.Button();
 			this.dataGridView = new System.Windows.Forms.DataGridView();

@@ -142,7 +142,7 @@ namespace Ralralin.Document_Forms.Markers
 
             saveddMs = thisDoc.DynMeasures.Copy();
             docListChangeDlg = new listChangeHandler(DocClass_Changed);
-            thisDoc.Segments.listChange += docListChangeDlg;
+            thisDoc.DynMeasures.listChange += docListChangeDlg;
 
             markerDefListChangeDlg = new listChangeHandler(MarkerDefClass_Changed);
             thisDoc.MarkersDef.listChange += markerDefListChangeDlg;
@@ -193,7 +193,7 @@ namespace Ralralin.Document_Forms.Markers
 
             DataGridViewTextBoxColumn grdType = new DataGridViewTextBoxColumn();
             grdType.Name = "Type";
-            grdType.DataPropertyName = "Type";
+            grdType.DataPropertyName = "DynMeasureTypeName";
             grdType.HeaderText = Utilities.GetString(CategoryMess.Info, "Type2");
             grdType.ReadOnly = true;
             grdType.Width = 80;
@@ -201,7 +201,7 @@ namespace Ralralin.Document_Forms.Markers
 
             DataGridViewTextBoxColumn grdCam = new DataGridViewTextBoxColumn();
             grdCam.Name = "Cam";
-            grdCam.DataPropertyName = "Cam";
+            grdCam.DataPropertyName = "Camera";
             grdCam.HeaderText = Utilities.GetString(CategoryMess.Info, "Cam2");
             grdCam.Width = 40;
             grdCam.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
@@ -560,7 +560,7 @@ namespace Ralralin.Document_Forms.Markers
 
         private void toolStripSeparator7_Click(object sender, EventArgs e)
         {
-            Preferences.ShowPreferencesForm(PrefCategories.Export);
+            Program.startup.ShowPreferencesForm(PrefCategories.Export);
         }
 
         private void toolStripSeparator8_Click(object sender, EventArgs e)
@@ -591,7 +591,7 @@ namespace Ralralin.Document_Forms.Markers
                 SaveFileDialog d = new SaveFileDialog();
                 d.Filter =
                     "documents (*." + filter + ")|*." + filter;
-                d.InitialDirectory = Ralralin.Pref.Preferences.GetDefSavingDirectory();
+                d.InitialDirectory = Ralralin.Pref.Preferences.Export.defaultExportFolder;
                 string s = thisDoc.FileName;
                 if (s != null && s.Length > 0)
                     s = Path.GetFileNameWithoutExtension(s);
@@ -623,7 +623,7 @@ namespace Ralralin.Document_Forms.Markers
             {
                 DynMeasure sms = thisDoc.DynMeasures[selectedIndices[i]];
                 CVariable vari = null;
-                if (sms.DynMeasureType == DynMeasureTypes.Angle2D3Pts)
+                if (sms.DynMeasureType == DynMeasureTypes.Angle3Pts)
                     vari = new CDynAngle2D3PtsVar(thisDoc, sms.NuVideo,
                         sms.MarkerNames[0], sms.MarkerNames[1], sms.MarkerNames[2]);
 
@@ -801,7 +801,7 @@ namespace Ralralin.Document_Forms.Markers
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Ralralin.Document_Forms.Markers.DynMeasuresEditor));
+            System.ComponentModel.ComponentResourceManager resources = new ResxFallbackManager(typeof(Ralralin.Document_Forms.Markers.DynMeasuresEditor));
             this.toolStrip2 = new System.Windows.Forms.ToolStrip();
             this.cutToolStripButton = new System.Windows.Forms.ToolStripButton();
             this.clearToolStripButton = new System.Windows.Forms.ToolStripButton();

@@ -6,7 +6,7 @@ namespace Ralralin.DocClasses.Markers_Classes
     /// <summary>
     /// Etats du tableau de mesures dynamiques
     /// </summary>
-    public class DynMeasures : CBindingArrayList
+    public partial class DynMeasures : CBindingArrayList
     {
         public new DynMeasure this[int index]
         {

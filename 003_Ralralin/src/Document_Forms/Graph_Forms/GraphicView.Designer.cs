@@ -62,7 +62,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GraphicView));
+            System.ComponentModel.ComponentResourceManager resources = new ResxFallbackManager(typeof(GraphicView));
             this.toolBar = new System.Windows.Forms.ToolBar();
             this.statusBar = new System.Windows.Forms.StatusBar();
             this.valuesPaneToggle = new SAGAControlsLib1.ToggleTriangle();

@@ -562,7 +562,7 @@ namespace Ralralin.Document_Forms.Markers
 
         private void InitializeComponent()
         {
-            ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(SticksEditor));
+            ComponentResourceManager componentResourceManager = new ResxFallbackManager(typeof(SticksEditor));
             dataGridView = new DataGridView();
             btnApply = new Button();
             btnCancel = new Button();
@@ -608,7 +608,7 @@ namespace Ralralin.Document_Forms.Markers
             btnApply.Name = "btnApply";
             toolTip1.SetToolTip(btnApply, componentResourceManager.GetString("btnApply.ToolTip"));
             btnApply.UseVisualStyleBackColor = true;
-            btnApply.Click += RevertAndCloseButton_Click;
+            btnApply.Click += CloseButton_Click;
             btnCancel.AccessibleDescription = null;
             btnCancel.AccessibleName = null;
             componentResourceManager.ApplyResources(btnCancel, "btnCancel");
@@ -617,7 +617,7 @@ namespace Ralralin.Document_Forms.Markers
             btnCancel.Name = "btnCancel";
             toolTip1.SetToolTip(btnCancel, componentResourceManager.GetString("btnCancel.ToolTip"));
             btnCancel.UseVisualStyleBackColor = true;
-            btnCancel.Click += CloseButton_Click;
+            btnCancel.Click += RevertAndCloseButton_Click;
             toolStrip2.AccessibleDescription = null;
             toolStrip2.AccessibleName = null;
             componentResourceManager.ApplyResources(toolStrip2, "toolStrip2");

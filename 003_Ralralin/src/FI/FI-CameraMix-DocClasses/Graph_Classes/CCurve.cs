@@ -12,7 +12,6 @@ using System.Xml;
 
 using Ralralin.Pref;
 
-using Ralralin.Main_Forms;
 using Ralralin.Utility_classes;
 using Ralralin.DocClasses.Variable_Classes;
 using Ralralin.Document_Forms.Graph_Forms;

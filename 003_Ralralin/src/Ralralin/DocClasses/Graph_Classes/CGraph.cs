@@ -183,7 +183,7 @@ namespace Ralralin.DocClasses.Graph_Classes
 			return mainShowingForm;
 		}
 
-		public virtual void CleanUpUse(bool clearDependencies)
+		public virtual void CleanUpUse(bool updateLinked)
 		{
 			itsGraphView = null;
 		}

@@ -12,7 +12,7 @@ using NR4B;
 
 namespace Ralralin.DocClasses.Variable_Classes
 {
-    public class CVariable
+    public partial class CVariable
     {
         public const string XmlElem_CVariable = "CVariable";
         public CDocument thisDoc;
@@ -562,7 +562,7 @@ namespace Ralralin.DocClasses.Variable_Classes
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual int IsVariableInUse() { return inUse + inEdit; }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void SetUpUse(bool usage) { if (!usage) { if (0 < inUse) { inUse--; if (0 == inUse) CleanUp(); } } else inUse++; }
+        public virtual void SetUpUse(bool in_use) { if (!in_use) { if (0 < inUse) { inUse--; if (0 == inUse) CleanUp(); } } else inUse++; }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void CleanUp() { filteredValues = null; }
         [MethodImpl(MethodImplOptions.NoInlining)]

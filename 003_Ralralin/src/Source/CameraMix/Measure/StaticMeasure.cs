@@ -16,7 +16,7 @@ namespace Ralralin.Measure
     {
         #region Variables
         // Mesures
-        public enum MeasureModes { None = 0, ZoomIn, ZoomOut, HorizRef, Distance, Angle3P, Angle2V, AngleH, AngleV, VertiRef };
+        public enum MeasureModes { None = 0, ZoomIn, ZoomOut, HorizRef, Distance, Angle3P, Angle2V, AngleH, AngleV, VertiRef, Off = None };
         public enum AngleSense { antiClockwise = -1, stdClockwise, clockwise };
 
         Rectangle srcRect, nativeRect; 

@@ -6,7 +6,7 @@ namespace Ralralin.Measure
 
     public class StaticMeasureVertiRef : StaticMeasure
     {
-        public static string MeasureType = "px";
+        public static string MeasureType = "py";
 
         public StaticMeasureVertiRef()
         {

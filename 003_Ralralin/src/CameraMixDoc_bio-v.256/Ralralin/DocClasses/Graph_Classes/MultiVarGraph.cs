@@ -10,7 +10,7 @@ namespace Ralralin.DocClasses.Graph_Classes
     using System.Drawing.Drawing2D;
     using System.Xml;
 
-    public class CMultiVarGraph : CCurve
+    public partial class CMultiVarGraph : CCurve
     {
         public bool SameYAxis;
         public bool SameScale;
@@ -414,7 +414,7 @@ namespace Ralralin.DocClasses.Graph_Classes
             this.currGraphics.DrawString(text, this.gradFont, (Brush)this.blackBrush, (float)titleX, (float)titleY);
             if (variable.XAutomatic)
             {
-                int nbGrad = this.kGraduations.NbGrad_X;
+                int nbGrad = kGraduations.NbGrad_X;
                 for (; (last - first)/nbGrad == 0; --nbGrad)
                 {
                 }
