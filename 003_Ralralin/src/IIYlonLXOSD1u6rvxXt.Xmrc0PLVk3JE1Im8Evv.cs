@@ -152,7 +152,7 @@ public class CGraphContainer : ScrollableControl
 		}
 		catch
 		{
-			itsGraph.CleanUpUse(clearDependencies: true);
+			itsGraph.CleanUpUse(updateLinked: true);
 			if (graphChangeHandler != null)
 			{
 				itsGraph.ObjectChange -= graphChangeHandler;
@@ -174,7 +174,7 @@ public class CGraphContainer : ScrollableControl
 	protected override void Dispose(bool disposing)
 	{
 		base.Dispose(disposing);
-		itsGraph.CleanUpUse(clearDependencies: true);
+		itsGraph.CleanUpUse(updateLinked: true);
 		itsGraph.ObjectChange -= graphChangeHandler;
 	}
 
@@ -302,7 +302,7 @@ public class CGraphContainer : ScrollableControl
 			if (graphics != null)
 			{
 				graphics.Clear(BackColor);
-				itsGraph.CleanUpUse(clearDependencies: true);
+				itsGraph.CleanUpUse(updateLinked: true);
 				itsGraph.DoBeforeDrawing();
 				itsGraph.DrawGraph(graphics);
 				itsGraph.ShowMovables();

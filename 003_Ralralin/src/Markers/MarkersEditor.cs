@@ -351,7 +351,7 @@ public static Ralralin.DocClasses.Markers_Classes.CMarkers LoadMarkersDef(CDocum
 					}//else
 					openDlg.Multiselect = false;
 					openDlg.RestoreDirectory = true;
-					openDlg.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("SagaDoc"), "*" + Ralralin.Utility_classes.CSagaFile.fileExtensions_CMarkers));
+					openDlg.Filters.Add(new CommonFileDialogFilter(Utilities.GetString("SagaDoc"), "*" + Ralralin.Utility_classes.CSagaFile.gExtension[(int)TreeFolderNames.MarkersDefinitions]));
 
 					if (openDlg.ShowDialog() != CommonFileDialogResult.Ok)
 					{

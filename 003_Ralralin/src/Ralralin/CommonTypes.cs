@@ -8,7 +8,8 @@ namespace Ralralin
 		Error,
 		Warning,
 		Info,
-		PVG
+		PVG,
+		Separator
 	}
 
 	/// <summary>
