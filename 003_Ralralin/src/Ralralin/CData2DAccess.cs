@@ -971,7 +971,7 @@ namespace Ralralin.DocClasses
             file.Write(mCameraImageSize.Width);
             file.Write(mCameraImageSize.Height);
             file.Write(mBlobsMagnification);
-            for (int i = firstIm; i < data2D.Count; i++)
+            for (int i = firstIm; i < firstIm + nbIm; i++)
                 data2D[i].PutTo(file);
         }
         #endregion

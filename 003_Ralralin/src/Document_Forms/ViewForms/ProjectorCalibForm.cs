@@ -127,6 +127,23 @@ namespace Ralralin.Document_Forms.ViewForms
 			Init(nuVideo, videoPanel);
 			Initialize();
 			isInitializing = false;
+			ProjectorCalibrated += OnProjectorCalibrated;
+		}
+
+		/// <summary>
+		/// le projecteur calibré est attaché au document de la vidéo, qui le dessine et l'enregistre
+		/// </summary>
+		private void OnProjectorCalibrated(object sender, ProjectorCalibEventArgs e)
+		{
+			if (e.Projector == null || !e.Projector.Succeeded)
+			{
+				Utilities.PlaySound(kSound.Warning);
+				return;
+			}
+			IVideoPanel videoPanel = videoPanels[e.NuVideo];
+			videoPanel.Document.SetVideoProjector(e.NuVideo, e.Projector);
+			label7.Text = videoPanel.CalibImagePoints.Count.ToString() + " points, RMS error " + e.Projector.RmsError.ToString("0.00") + " pixels";
+			(videoPanel as Control)?.Invalidate();
 		}
 
 		private IVideoPanel CurrentVideoPanel
@@ -470,7 +487,7 @@ namespace Ralralin.Document_Forms.ViewForms
 							reader.MoveToContent();
 							previousModelName = reader.ReadElementContentAsString();
 						}
-						else if (reader.Name.Equals("ProjectorModelSettings"))
+						else if (reader.Name.Equals(ProjectorCalibModel.XmlElm_ProjectorCalibModel))
 						{
 							ProjectorCalibModel settings = ProjectorCalibModel.CreateFrom(reader);
 							if (settings != null)

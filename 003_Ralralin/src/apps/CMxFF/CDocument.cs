@@ -336,7 +336,7 @@ namespace Ralralin
                         ))
                     ret = true;
                 else
-                    System.Diagnostics.Debugger.Break();
+                    ret = false; // auteur inconnu: le fichier est refusé
             }
             catch
             {
@@ -1022,7 +1022,7 @@ namespace Ralralin
                         {
                             this.photoFile =
                                 Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar +
-                                Path.GetFileNameWithoutExtension(fileName) + ".jpg"
+                                Path.GetFileNameWithoutExtension(fileName) + "."
                                 + System.Drawing.Imaging.ImageFormat.Jpeg.ToString(); // on va comme d'habitude chercher la photo dans le même répertoire que le fichier ...
                         }
 
@@ -1255,7 +1255,7 @@ namespace Ralralin
                 int count;
                 if ((count = fileNames_r.Count) > 0)
                 {
-                    string baseFileName = Path.GetDirectoryName(this.fileName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(this.fileName) + "_native_";
+                    string baseFileName = Path.GetDirectoryName(this.fileName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(this.fileName) + "_";
 
                     // rename the captured files after the document name
                     for (int i = count - 1; i >= 0; i--)
@@ -1292,7 +1292,7 @@ namespace Ralralin
                     // sauvegarde du fichier vidéo
                     string newGifFileName =
                         Path.GetDirectoryName(fileName) + Path.DirectorySeparatorChar +
-                        Path.GetFileNameWithoutExtension(fileName) + ".jpg"
+                        Path.GetFileNameWithoutExtension(fileName) + "."
                         + ff.ToString();
 
                     if (File.Exists(newGifFileName))

@@ -12,6 +12,14 @@ namespace Ralralin.Utility_classes
 	{
 		public static string[] TestExtensions;
 		public static string[] gExtension;
+
+		/// <summary>
+		/// extension des fichiers de définition des marqueurs
+		/// </summary>
+		public static string fileExtensions_CMarkers
+		{
+			get { return gExtension[(int)TreeFolderNames.MarkersDefinitions]; }
+		}
 		private TreeFolderNames fileType;
 		private int versionOffset;
 		private int fileVersion;
@@ -359,7 +367,7 @@ namespace Ralralin.Utility_classes
 					this.textReader = new IvanStreamReader(this.fileStream, Encoding.Default);
 					this.textReader.SetSkipToArg(false);
 					this.isBinary = false;
-					readVersion = Convert.ToInt32(this.textReader.ReadString());
+					readVersion = Convert.ToInt32((char)header[2] + this.textReader.ReadString());
 				}
 				else if (header[0] == 0x42)
 				{
