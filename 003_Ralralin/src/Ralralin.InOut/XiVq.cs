@@ -1,5 +1,4 @@
 using System;
-using EmbeddedRsrc;
 
 namespace Ralralin.InOut
 {

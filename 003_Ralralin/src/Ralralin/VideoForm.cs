@@ -41,7 +41,8 @@ namespace Ralralin
 	{
 		VideoOnly,
 		MainWindow,
-		AllWindows
+		AllWindows,
+		Export
 	}
 
 	/// <summary>

@@ -18,6 +18,12 @@ namespace Ralralin
         private Size screenZoneSize;
         private Rectangle screenZoneBounds;
 
+        public VSToolStripMenuItem(VideoScreenMode videoScreenMode)
+            : base(GetMenuItemText(videoScreenMode))
+        {
+            this.videoScreenMode = videoScreenMode;
+        }
+
         public static string GetMenuItemText(VideoScreenMode videoScreenMode)
         {
             return Utilities.GetString("Video_Screen_Form.Label.ms1" + videoScreenMode.ToString());

@@ -415,7 +415,7 @@ namespace Ralralin.InOut
 				int cur = 0;
 				string destFile;
 				string srcFile;
-				while(File.Exists(srcFile = strImagesFolder + '_' + cur.ToString() + strImageFileExtension))
+				while(File.Exists(srcFile = strImagesFolder + "signal" + cur.ToString("00000") + strImageFileExtension))
 				{
 					destFile = directory + '_' + cur.ToString() + strImageFileExtension;
 					File.Copy(srcFile, destFile);
@@ -469,7 +469,7 @@ namespace Ralralin.InOut
 			{
 				SetInfo(Strings.InfoConvertingImages);
 				imagesToAvi = new ImagesToAvi(IntPtr.Zero, false);
-				imagesToAvi.InitWriter(strImagesFolder + "_0" + strImageFileExtension, nbFrames, txtFrameRate.Value, this.imSize, outputFileName, false);
+				imagesToAvi.InitWriter(strImagesFolder + "signal00000" + strImageFileExtension, nbFrames, txtFrameRate.Value, this.imSize, outputFileName, false);
 
 				duration = pr_ExportVideo.Maximum = (int)(nbFrames * 1000 / txtFrameRate.Value);
 				while(!imagesToAvi.WaitForCompletion(100))
@@ -654,7 +654,7 @@ namespace Ralralin.InOut
 				{
 					string dest;
 					int cur = 0;
-					while(File.Exists(dest = strImagesFolder + '_' + cur.ToString() + strImageFileExtension))
+					while(File.Exists(dest = strImagesFolder + "signal" + cur.ToString("00000") + strImageFileExtension))
 					{
 						File.Delete(dest);
 						cur++;

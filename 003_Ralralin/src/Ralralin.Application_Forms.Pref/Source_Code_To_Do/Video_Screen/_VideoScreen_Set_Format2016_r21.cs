@@ -77,7 +77,7 @@ namespace Ralralin.Application_Forms.Pref
 																				if(Photo!=null)
 																								{
 								//Si c'est un gif, l'animer !
-																								int FrameCount=Photo.GetFrameCount(FrameDimension.Time);
+																								int FrameCount=Array.IndexOf(Photo.FrameDimensionsList, FrameDimension.Time.Guid)<0?1:Photo.GetFrameCount(FrameDimension.Time);
 																
 																								if(FrameCount>1)// Image is a Gif with more than 1 image
 																												{
