@@ -42,7 +42,8 @@ namespace Ralralin
 	{
 		VideoOnly,
 		MainWindow,
-		AllWindows
+		AllWindows,
+		Export
 	}
 
 	/// <summary>
