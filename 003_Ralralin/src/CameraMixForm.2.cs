@@ -130,9 +130,9 @@ namespace Ralralin
                 {
                     BinaryReader stmt = new BinaryReader(File.OpenRead(this.fileName), System.Text.Encoding.Default);
                     string version = stmt.ReadString();
-                    if (version.StartsWith("version"))
+                    if (version.StartsWith(CDocument.VersionString))
                     {
-                        version = version.Substring("version".Length, version.Length - "version".Length);
+                        version = version.Substring(CDocument.VersionString.Length, version.Length - CDocument.VersionString.Length);
                         int nuver = System.Convert.ToInt32(version);
                         nom = stmt.ReadString();
                         testNumber = stmt.ReadInt32();
