@@ -197,6 +197,9 @@ namespace Ralralin
 
             // items the designer part has no place for
             viewMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), spareMenuItem, stopRecordingToolStripMenuItem, quickSummaryMenuItem });
+            ToolStripMenuItem importTimeEventsMenuItem = new ToolStripMenuItem("Import time events...");
+            importTimeEventsMenuItem.Click += (sender, e) => ImportTimeEvents();
+            analysisMenuItem.DropDownItems.Insert(analysisMenuItem.DropDownItems.IndexOf(analysisMenuItem2) + 1, importTimeEventsMenuItem);
             stopRecordingToolStripMenuItem.Click += stopRecordingToolStripMenuItem_Click;
             quickSummaryMenuItem.Click += quickSummaryMenuItem_Click;
             analysisMarkMenuItem.Click += setImageScreenToolStripMenuItem_Click;
