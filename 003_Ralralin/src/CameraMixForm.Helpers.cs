@@ -344,6 +344,8 @@ namespace Ralralin
         private void PreloadToPlayMode()
         {
             StopVideo(false);
+            if (!Preferences.Capture.DirectShowUsedToCapture)
+                RemoveGenICamPanels();   // the players take the panels' places
             capturePanel.Visible = false;
             displayPanel.Visible = true;
         }

@@ -302,7 +302,7 @@ namespace Ralralin
             {
                 if (xVbYqZY5oW == null)
                 {
-                    xVbYqZY5oW = Preferences.UserFolderPath + "Avi files";
+                    xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                 }
                 if (!Directory.Exists(xVbYqZY5oW))
                 {
@@ -339,7 +339,7 @@ namespace Ralralin
             {
                 if (this.xVbYqZY5oW == null)
                 {
-                    this.xVbYqZY5oW = Preferences.UserFolderPath + "Avi files";
+                    this.xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                 }
                 text = this.xVbYqZY5oW;
             }
@@ -362,7 +362,7 @@ namespace Ralralin
                         Preferences.Capture.UseDefaultTempFolderForTempAvi = true;
                         if (this.xVbYqZY5oW == null)
                         {
-                            this.xVbYqZY5oW = Preferences.UserFolderPath + "Avi files";
+                            this.xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                         }
                         text = this.xVbYqZY5oW;
                     }

@@ -85,6 +85,9 @@ namespace PelneVex
 				case BayerCompressors.B264:
 					rslt = UseB264();
 					break;
+				case BayerCompressors.BAYERRG:
+					rslt = WriteImages(false);	// raw Bayer frames: written as they are
+					break;
 				default:
 					rslt = 1;
 					break;

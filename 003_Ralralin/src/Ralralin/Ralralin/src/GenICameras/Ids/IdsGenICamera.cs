@@ -1726,7 +1726,7 @@ namespace Ralralin
                     imagList = new List<IntPtr>(nbImToCapture);
                     int quality;
                     BayerCompressors type = rtCompressorTypeProvider(videoIdx, out quality);
-                    if (type != BayerCompressors.none)
+                    if (type != BayerCompressors.none && type != BayerCompressors.BAYERRG)  // BAYERRG: raw Bayer frames, kept as captured
                     {
                         compressionQuality = quality;
                         compImagSizes = new List<int>(nbImToCapture);
