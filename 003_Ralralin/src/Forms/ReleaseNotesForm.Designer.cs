@@ -28,7 +28,7 @@ namespace Ralralin.Application_Forms
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReleaseNotesForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.Pref.FallbackResourceManager(typeof(ReleaseNotesForm), true);
             this.textBox_Info = new System.Windows.Forms.RichTextBox();
             this.checkBox_DontShowInfo = new System.Windows.Forms.CheckBox();
             this.SuspendLayout();

@@ -16,10 +16,8 @@ using System.Text;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Win32;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Ralralin;
 using Ralralin.Pref;
-using DotNetEmbeds;
 
 namespace Ralralin.Application_Forms
 {
@@ -32,6 +30,11 @@ namespace Ralralin.Application_Forms
   private static string fromMailAddress;
   private static string fromMailName;
   private static bool enableSsl = true;
+  // SMTP hosts, support mailbox and its password: from the settings, the encrypted strings by default
+  private static string mailHost = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76544);
+  private static string mailSslHost = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56940);
+  private static string supportMailAddress = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56616);
+  private static string supportMailPassword = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56658);
   #endregion
 
   #region Static Fields and Constants
@@ -485,8 +488,8 @@ namespace Ralralin.Application_Forms
     EventArgs e
   )
   {
-    string fromAddress = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56616);
-    string fromName = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56658);
+    string fromAddress = supportMailAddress;
+    string fromName = supportMailPassword;
 
     try
     {
@@ -507,7 +510,7 @@ namespace Ralralin.Application_Forms
       mailMessage.Body = string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76484), Utilities.ProductNameVersionCpu);
       mailMessage.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56716),
                                          Environment.MachineName,
-                                         Utilities.OsRelease.ToString() + OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56782) + Utilities.OsVersion.ToString(),
+                                         Utilities.OsRelease.ToString() + OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56782) + Utilities.OsVersion?.ToString(),
                                          (Utilities.IsWindows10() ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56788) : ""),
                                          (Environment.Is64BitOperatingSystem ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56826) : OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56816)));
       mailMessage.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56836),
@@ -527,14 +530,14 @@ namespace Ralralin.Application_Forms
 
       if(!enableSsl)
       {
-        this.client = new SmtpClient(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76544));
+        this.client = new SmtpClient(mailHost);
         this.client.Port = 587;
         this.client.UseDefaultCredentials = false;
         this.client.Credentials = new NetworkCredential(fromAddress, fromName);
       }
       else
       {
-        this.client = new SmtpClient(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56940));
+        this.client = new SmtpClient(mailSslHost);
         this.client.Port = 587;
         this.client.UseDefaultCredentials = false;
         this.client.Credentials = new NetworkCredential(fromAddress, fromName);
@@ -653,6 +656,26 @@ namespace Ralralin.Application_Forms
             reader.MoveToContent();
             SupportForm.enableSsl = reader.ReadElementContentAsBoolean();
           }
+          else if(reader.Name.Equals("MailHost"))
+          {
+            reader.MoveToContent();
+            SupportForm.mailHost = reader.ReadElementContentAsString();
+          }
+          else if(reader.Name.Equals("MailSslHost"))
+          {
+            reader.MoveToContent();
+            SupportForm.mailSslHost = reader.ReadElementContentAsString();
+          }
+          else if(reader.Name.Equals("SupportMailAddress"))
+          {
+            reader.MoveToContent();
+            SupportForm.supportMailAddress = reader.ReadElementContentAsString();
+          }
+          else if(reader.Name.Equals("SupportMailPassword"))
+          {
+            reader.MoveToContent();
+            SupportForm.supportMailPassword = reader.ReadElementContentAsString();
+          }
           else
           {
             XmlUtilities.SkipElement(reader);
@@ -683,6 +706,10 @@ namespace Ralralin.Application_Forms
     XmlUtilities.WriteElement(writer, OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76712), SupportForm.fromMailName);
     XmlUtilities.WriteElement(writer, OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76742), SupportForm.fromMailAddress);
     XmlUtilities.WriteElement(writer, OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76774), SupportForm.enableSsl);
+    XmlUtilities.WriteElement(writer, "MailHost", SupportForm.mailHost);
+    XmlUtilities.WriteElement(writer, "MailSslHost", SupportForm.mailSslHost);
+    XmlUtilities.WriteElement(writer, "SupportMailAddress", SupportForm.supportMailAddress);
+    XmlUtilities.WriteElement(writer, "SupportMailPassword", SupportForm.supportMailPassword);
 
     writer.WriteEndElement();
   }
@@ -713,7 +740,7 @@ namespace Ralralin.Application_Forms
   private void InitializeComponent()
   {
     this.components = new System.ComponentModel.Container();
-    System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SupportForm));
+    System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.Pref.FallbackResourceManager(typeof(SupportForm), true);
     this.label1 = new System.Windows.Forms.Label();
     this.textBoxFromName = new System.Windows.Forms.TextBox();
     this.label2 = new System.Windows.Forms.Label();

@@ -98,7 +98,7 @@ namespace Ralralin.Registering
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RegisterForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.Pref.FallbackResourceManager(typeof(RegisterForm), true);
             this.SoftwareLogoPictureBox = new System.Windows.Forms.PictureBox();
             this.registerButton = new System.Windows.Forms.Button();
             this.registerLabel = new System.Windows.Forms.Label();
@@ -260,7 +260,7 @@ namespace Ralralin.Registering
             MailMessage mms = new MailMessage(from, to);
             mms.Subject = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56680) + AboutForm.SoftwareCode;
             mms.BodyEncoding = Encoding.UTF8;
-            mms.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56716), Environment.MachineName, Utilities.OsRelease.ToString() + OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56782) + Utilities.OsVersion.ToString(), Utilities.IsWindows10() ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56788) : "", Environment.Is64BitOperatingSystem ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56826) : OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56816));
+            mms.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56716), Environment.MachineName, Utilities.OsRelease.ToString() + OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56782) + Utilities.OsVersion?.ToString(), Utilities.IsWindows10() ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56788) : "", Environment.Is64BitOperatingSystem ? OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56826) : OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56816));
             mms.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56836), Environment.ProcessorCount);
             mms.Body += string.Format(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56874), Environment.UserName);
             mms.Body += hardKeyIdTextBox.Text;

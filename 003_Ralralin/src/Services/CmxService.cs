@@ -550,6 +550,9 @@ namespace Ralralin.Services
                     }
 
                     te = new TimeEvent(name, null, (float)time, startup.NbVideo);
+                    startup.CurrentDocument.itsTimeEventArray.Add(te);
+                    startup.CurrentDocument.itsTimeEventArray.ReorderTimeEvent();
+                    startup.SetChanged(true);
                 }
 
                 if (te != null)

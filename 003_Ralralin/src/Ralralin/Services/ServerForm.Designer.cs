@@ -26,7 +26,7 @@ namespace Ralralin.Services
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ServerForm));
+            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.Pref.FallbackResourceManager(typeof(ServerForm), true);
             this.radioButton_LocalServer = new System.Windows.Forms.RadioButton();
             this.radioButton_TcpServer = new System.Windows.Forms.RadioButton();
             this.listBoxLoggingServer = new System.Windows.Forms.ListBox();

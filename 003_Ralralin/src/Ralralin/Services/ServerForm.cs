@@ -102,6 +102,9 @@ namespace Ralralin.Services
                 if (ipAddress != null)
                 {
                     int index;
+                    // the address of the settings or of the -tcp argument (e.g. the loopback) is offered too
+                    if (!ComboBox_localAddress.Items.Contains(ipAddress))
+                        ComboBox_localAddress.Items.Add(ipAddress);
                     index = ComboBox_localAddress.Items.IndexOf(ipAddress);
                     if (index >= 0) ComboBox_localAddress.SelectedIndex = index;
                 }
