@@ -31,8 +31,8 @@ namespace CameraMix.Tests
         {
             string attached = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
             File.WriteAllText(attached, "camera log 42");
-            string settings = "<SettingsCategory name=\"SupportForm\"><FromMailName>Ann Lee</FromMailName><FromMailAddress>ann@lab.test</FromMailAddress>"
-                + "<EnableSsl>false</EnableSsl><MailHost>127.0.0.1</MailHost><SupportMailAddress>help@lab.test</SupportMailAddress></SettingsCategory>";
+            string settings = "<SettingsCategory name=\"SupportForm\"><FromMailName>Ann Lee</FromMailName><FromAddress>ann@lab.test</FromAddress>"
+                + "<UseSsl>false</UseSsl><MailHost>127.0.0.1</MailHost><SupportMailAddress>help@lab.test</SupportMailAddress></SettingsCategory>";
             using (XmlReader reader = XmlReader.Create(new StringReader(settings)))
             {
                 reader.MoveToContent();
