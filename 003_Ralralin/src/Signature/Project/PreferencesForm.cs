@@ -99,7 +99,6 @@ namespace Ralralin.Pref
 		private TabControl tabControl1;
 		private TabPage capturePage;
 		private CheckBox checkBox4;
-		private ComboBox comboBox2;
 		private Label label20;
 		private FloatTextBox floatTextBox1;
 		private Label label21;
@@ -110,16 +109,13 @@ namespace Ralralin.Pref
 		private TabControl capture_tabControl;
 		private TabPage cameraTabPage;
 		private TabPage stereoGigETabPage;
-		private TabPage b3DViewTabPage;
 		private CheckBox checkBox5;
 		private CheckBox checkBox6;
 		private Label label24;
 		private CheckBox checkBox7;
-		private ComboBox comboBox3;
 		private Label label25;
 		public NumericUpDown gigEfrequencyNumericUpDown;
 		private Label label26;
-		private ComboBox comboBox4;
 		private CheckBox checkBox8;
 		private ImageList imageList2;
 		private Label label27;
@@ -130,7 +126,6 @@ namespace Ralralin.Pref
 		private Label label28;
 		private Button button5;
 		private TabPage videoScreenTabPage;
-		private Button button6;
 		private TextBox textBox5;
 		private CheckBox checkBox9;
 		private Label label29;
@@ -197,7 +192,6 @@ namespace Ralralin.Pref
 		private NumericUpDown numericUpDown7;
 		private Label label56;
 		private Label label57;
-		private ComboBox comboBox7;
 		private ComboBox m_VideoSizeModes_ComboBox;
 		private Label label58;
 		private Label label59;
@@ -207,12 +201,10 @@ namespace Ralralin.Pref
 		private ComboBox captureDevice_comboBox;
 		private ComboBox cameraDevice_comboBox;
 		private Label label61;
-		private CheckBox checkBox16;
 		private ComboBox imageCompression_comboBox;
 		private ComboBox imageFormat_comboBox;
 		private CheckBox checkBox17;
 		private TabPage exportTabPage;
-		private CheckBox checkBox18;
 		private ComboBox exportTextEncoding_comboBox;
 		private Label label62;
 		private CheckBox checkBox19;

@@ -13,7 +13,7 @@ namespace Ralralin.Pref
 		{
 			this.components = new global::System.ComponentModel.Container();
 			global::System.Windows.Forms.Button button8;
-			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::System.ComponentModel.ComponentResourceManager(typeof(global::Ralralin.Pref.PreferencesForm));
+			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::Ralralin.Pref.FallbackResourceManager(typeof(global::Ralralin.Pref.PreferencesForm), false, FallbackItemText);
 			this.textBoxDefaultSampleReplacementName = new global::System.Windows.Forms.TextBox();
 			this.textBoxReplacementName = new global::System.Windows.Forms.TextBox();
 			this.cbxModuleButtonC = new global::SAGAControlsLib1.ColorSelector();
@@ -229,6 +229,14 @@ namespace Ralralin.Pref
 			this.label91 = new global::System.Windows.Forms.Label();
 			this.label92 = new global::System.Windows.Forms.Label();
 			this.label93 = new global::System.Windows.Forms.Label();
+			this.cameraDevice_comboBox = new global::System.Windows.Forms.ComboBox();
+			this.captureDevice_comboBox = new global::System.Windows.Forms.ComboBox();
+			this.xAxisOrigine_comboBox = new global::System.Windows.Forms.ComboBox();
+			this.yAxisOrigine_comboBox = new global::System.Windows.Forms.ComboBox();
+			this.m_AxisModeComboBox = new global::System.Windows.Forms.ComboBox();
+			this.muPerPixel_textBox = new global::SAGAControlsLib1.FloatTextBox(this.components);
+			this.pixelsPerMu_textBox = new global::SAGAControlsLib1.FloatTextBox(this.components);
+			this.lockingSensitivity_textBox = new global::SAGAControlsLib1.FloatTextBox(this.components);
 			button8 = new global::System.Windows.Forms.Button();
 			this.BasicsTab.SuspendLayout();
 			((global::System.ComponentModel.ISupportInitialize)this.settingSquareSizeNumericUpDown).BeginInit();

@@ -14,7 +14,7 @@ using Ralralin.Application_Forms.Pref;
 
 namespace Ralralin.Pref
 {
-    public class Preferences
+    public partial class Preferences
     {
         #region ------------  Enums -------------------
 
@@ -527,7 +527,7 @@ namespace Ralralin.Pref
         #endregion
         #region -------- Capture -------------------
 
-        public class CapturePref
+        public partial class CapturePref
         {
             #region Legacy
             public bool DirectShowUsedToCapture;
@@ -548,7 +548,7 @@ namespace Ralralin.Pref
 
 
             public float FrameRate;
-            public DraleTix.BinningFactor BinningFactor = DraleTix.BinningFactor.NONE;
+            public DraleTix.BinningFactor BinningFactor = DraleTix.BinningFactor.Disable;
 
 
             public bool UsePixelClockMax;
@@ -581,7 +581,7 @@ namespace Ralralin.Pref
 
             public bool GenICamRawSensorData;
 
-            public DraleTix.BinningFactor GenICamBinningFactor = DraleTix.BinningFactor.NONE;
+            public DraleTix.BinningFactor GenICamBinningFactor = DraleTix.BinningFactor.Disable;
 
             public bool GenICamEgalizeAOI = false;
             public bool GenICamAOIused;
@@ -594,13 +594,13 @@ namespace Ralralin.Pref
 
             public float GenICamFrameRate;
 
-            public CompressMode GenICamCompressMode = CompressMode.NONE;
+            public CompressMode GenICamCompressMode = CompressMode.DeferredTimeCompression;
 
             public bool GenICamSameRTCompressorForAllCameras;
 
             public PelneVex.BayerCompressors GenICamCompressorType = PelneVex.BayerCompressors.BAYERRG;
 
-            public int GenICamRTCompQuality = PelneVex.BayerRtHqSettings.DEFAULT_COMPRESSION;
+            public int GenICamRTCompQuality = AviSettings.DEFAULT_COMPRESSION_QUALITY;
 
             public List<PelneVex.BayerCompressors> GenICamRTCompressorsTypes;
             public List<int> GenICamRTCompressionsQualities;
@@ -949,7 +949,7 @@ namespace Ralralin.Pref
                             {
                                 reader.MoveToContent();
                                 bool compress = reader.ReadElementContentAsBoolean();
-                                this.GenICamCompressMode = compress ? CompressMode.RAW : CompressMode.NONE;
+                                this.GenICamCompressMode = compress ? CompressMode.RealTimeCompression : CompressMode.DeferredTimeCompression;
                             }
                             else if (reader.Name.Equals("GenICamCompressModeString"))
                             {
@@ -1284,7 +1284,7 @@ namespace Ralralin.Pref
 
             public PelneVex.BayerCompressors GetGenICamRTCompressor(int videoNum, out int quality)
             {
-                if (Preferences.Capture.GenICamCompressMode != CompressMode.RAW)
+                if (Preferences.Capture.GenICamCompressMode != CompressMode.RealTimeCompression)
                 {
                     quality = 1;    // for PelneVex to make a copy
                     return PelneVex.BayerCompressors.UNKNOWN; // no bayer compression is used
@@ -1304,9 +1304,9 @@ namespace Ralralin.Pref
         #endregion
         #region -------- Play ---------------------
 
-        public class PlayPref
+        public partial class PlayPref
         {
-            public DraleTix.RendererTypes PlayRendererType = DraleTix.RendererTypes.DIRECT3D;
+            public DraleTix.RendererTypes PlayRendererType = DraleTix.RendererTypes.VMR9;
 
             public bool AspectRatioAdjust = true;
 
@@ -2200,7 +2200,7 @@ namespace Ralralin.Pref
             public bool AviExport = true;
 
             public string CompressorName = "NoCompressor";
-            public DraleTix.B264Parameters B264params = new DraleTix.B264Parameters(0, 0, DraleTix.EncoderPreset.NONE);
+            public DraleTix.B264Parameters B264params = new DraleTix.B264Parameters(0, 0, DraleTix.EncoderPreset.Default);
 
             public VideoScreenMode VideoScreenMode = VideoScreenMode.MainWindow;
 
@@ -2306,7 +2306,7 @@ namespace Ralralin.Pref
                                 reader.MoveToContent();
                                 this.videoScreenExportFolder = reader.ReadElementContentAsString();
                             }
-                            else if (reader.Name.Equals(PictureOverlay.XmlEltPictureOverlay))
+                            else if (reader.Name.Equals(PictureOverlay.XmlElm_PictureOverlay))
                             {
                                 PictureOverlay po = PictureOverlay.GetFrom(reader);
 
