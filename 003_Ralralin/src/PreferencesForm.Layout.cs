@@ -119,9 +119,9 @@ namespace Ralralin.Pref
 				{
 					return;
 				}
-				ClientSize = new Size(700, 600);
+				ClientSize = new Size(780, 600);
 				Text = "Preferences";
-				tabControl1.SetBounds(8, 8, 684, 548);
+				tabControl1.SetBounds(8, 8, 764, 548);
 				tabControl1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 				capture_tabControl.Dock = DockStyle.Fill;
 				Button[] buttons = { button3, btnCancel, bUseDefaultModuleButtonColors };
@@ -174,6 +174,10 @@ namespace Ralralin.Pref
 						continue;
 					}
 					control.Visible = true;
+					if (left > 12)
+					{
+						left = Math.Max(left, 232);
+					}
 					control.Location = new Point(left, top);
 					if ((control is Label) && (left == 12))
 					{
@@ -194,7 +198,7 @@ namespace Ralralin.Pref
 					}
 					else
 					{
-						control.Width = control is TextBox ? 260 : 180;
+						control.Width = control is TextBox ? 260 : (control is SAGAControlsLib1.ColorSelector ? 140 : 180);
 					}
 					left += Math.Max(control.Width, control.PreferredSize.Width) + 10;
 					height = Math.Max(height, control.Height);

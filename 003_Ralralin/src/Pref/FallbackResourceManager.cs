@@ -1,7 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Text;
 using System.Windows.Forms;
 
@@ -10,7 +14,7 @@ namespace Ralralin.Pref
     /// <summary>
     /// Resource manager of the forms whose .resx file is not in the project. When the form's resources are embedded it
     /// reads them; otherwise the designer's values stay, the texts come from the control names, list items from the
-    /// form's own lists (or their numbers), tool tips and images stay empty, and when asked the controls are stacked
+    /// form's own lists (or their numbers), image lists get blank images, tool tips stay empty, and when asked the controls are stacked
     /// one under the other in the order the designer code applies their resources.
     /// </summary>
     public class FallbackResourceManager : ComponentResourceManager
@@ -77,7 +81,7 @@ namespace Ralralin.Pref
                 control.Size = new Size(360, 120);
             }
             control.Location = new Point(12, m_NextTop);
-            m_NextTop += control.PreferredSize.Height + 6;
+            m_NextTop += Math.Max(control.Height, control.PreferredSize.Height) + 6;
             m_Right = Math.Max(m_Right, 12 + Math.Max(control.Width, control.PreferredSize.Width));
         }
 
@@ -105,9 +109,77 @@ namespace Ralralin.Pref
             return text ?? (index + 1).ToString();
         }
 
+        public override string GetString(string name)
+        {
+            return GetString(name, null);
+        }
+
+        public override object GetObject(string name)
+        {
+            return GetObject(name, null);
+        }
+
         public override object GetObject(string name, CultureInfo culture)
         {
-            return m_Missing ? null : base.GetObject(name, culture);
+            if (!m_Missing)
+            {
+                return base.GetObject(name, culture);
+            }
+            return name.EndsWith(".ImageStream") ? BlankImages(32, 16) : null;
+        }
+
+        /// <summary>
+        /// An image list stream of <paramref name="count"/> blank square images (the designer code names them one
+        /// by one): the ImageList_Write layout (ILHEAD, then the images' 24-bit strip, 4 a row), run-length coded
+        /// as in the .resx files ("MSFt", then count and byte pairs).
+        /// </summary>
+        private static ImageListStreamer BlankImages(int count, int side)
+        {
+            MemoryStream strip = new MemoryStream();
+            using (Bitmap bitmap = new Bitmap(4 * side, (count + 3) / 4 * side, PixelFormat.Format24bppRgb))
+            {
+                bitmap.Save(strip, ImageFormat.Bmp);
+            }
+            byte[] bmp = strip.ToArray();
+            int bitsOffset = BitConverter.ToInt32(bmp, 10);
+            BitConverter.GetBytes(bitsOffset).CopyTo(bmp, 2);               // bfSize: the headers
+            BitConverter.GetBytes(bmp.Length - bitsOffset).CopyTo(bmp, 34); // biSizeImage: the bits
+            MemoryStream data = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(data);
+            writer.Write((ushort)0x4C49);
+            writer.Write((ushort)0x101);
+            writer.Write((ushort)count);
+            writer.Write((ushort)count);
+            writer.Write((ushort)4);
+            writer.Write((ushort)side);
+            writer.Write((ushort)side);
+            writer.Write(0xFFFFFFFF);
+            writer.Write((ushort)0x18);
+            for (int i = 0; i < 4; i++)
+            {
+                writer.Write((short)-1);
+            }
+            writer.Write(bmp);
+            writer.Flush();
+            byte[] raw = data.ToArray();
+            MemoryStream coded = new MemoryStream();
+            coded.Write(new byte[] { (byte)'M', (byte)'S', (byte)'F', (byte)'t' }, 0, 4);
+            for (int i = 0; i < raw.Length; )
+            {
+                int run = 1;
+                while ((run < 255) && (i + run < raw.Length) && (raw[i + run] == raw[i]))
+                {
+                    run++;
+                }
+                coded.WriteByte((byte)run);
+                coded.WriteByte(raw[i]);
+                i += run;
+            }
+            SerializationInfo info = new SerializationInfo(typeof(ImageListStreamer), new FormatterConverter());
+            info.AddValue("Data", coded.ToArray());
+            ConstructorInfo constructor = typeof(ImageListStreamer).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic,
+                null, new Type[] { typeof(SerializationInfo), typeof(StreamingContext) }, null);
+            return (ImageListStreamer)constructor.Invoke(new object[] { info, new StreamingContext(StreamingContextStates.All) });
         }
 
         /// <summary>

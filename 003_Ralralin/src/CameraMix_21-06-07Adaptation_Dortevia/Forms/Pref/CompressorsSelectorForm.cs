@@ -55,7 +55,8 @@ namespace Ralralin.Application_Forms.Pref
             }
 
             // Remplit la valeur de qualité de compression (pour les compresseurs qui le prennent en charge)
-            numericCompressionQuality.Value = compressionQuality;
+            // -1 : aucune qualité choisie, celle du concepteur reste
+            if (compressionQuality >= 0) numericCompressionQuality.Value = compressionQuality;
 
             // Associe les détails des compresseurs supportés par DSLib à la liste de compresseurs du support DirectShow
             // Si le compresseur n'est pas supporté, la valeur pour le type du compresseur doit être affichée

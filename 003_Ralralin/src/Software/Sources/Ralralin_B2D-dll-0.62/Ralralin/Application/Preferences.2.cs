@@ -35,19 +35,33 @@ namespace Ralralin.Pref
         public partial class CapturePref
         {
             /// <summary>
-            /// Capture preferences before Preferences.xml is read: no compressor, no temporary AVI folder,
+            /// Capture preferences before Preferences.xml is read: no temporary AVI folder, no compressor,
             /// the basic image format, the frame rate the preferences window starts with.
             /// </summary>
             public CapturePref()
             {
                 this.TempAviStorageFolders = new List<string>();
                 this.CompressorName = this.GenICamCompressorName = Utilities.GUINoCompressor;
+                // one compressor for each camera, read by number from Preferences.xml:
+                // 4 DirectShow cameras (the number of cameras the window allows), 8 GenICam ones (its master cameras)
                 this.CompressorsNames = new List<string>();
                 this.CompressionsQualities = new List<int>();
+                for (int i = 0; i < 4; i++)
+                {
+                    this.CompressorsNames.Add(Utilities.GUINoCompressor);
+                    this.CompressionsQualities.Add(AviSettings.DEFAULT_COMPRESSION_QUALITY);
+                }
                 this.GenICamCompressorsNames = new List<string>();
                 this.GenICamCompressionsQualities = new List<int>();
                 this.GenICamRTCompressorsTypes = new List<PelneVex.BayerCompressors>();
                 this.GenICamRTCompressionsQualities = new List<int>();
+                for (int i = 0; i < 8; i++)
+                {
+                    this.GenICamCompressorsNames.Add(Utilities.GUINoCompressor);
+                    this.GenICamCompressionsQualities.Add(this.GenICamCompQuality);
+                    this.GenICamRTCompressorsTypes.Add(this.GenICamCompressorType);
+                    this.GenICamRTCompressionsQualities.Add(this.GenICamRTCompQuality);
+                }
                 this.ImageFormatName = this.GenICamImageFormatName = ImageFormatG.ImageFormatFrom((string)null).Name;
                 this.FrameRate = this.GenICamFrameRate = 100f;
             }
