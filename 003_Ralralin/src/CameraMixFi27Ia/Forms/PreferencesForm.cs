@@ -452,9 +452,9 @@ namespace Ralralin.Pref
 			{
 				Thread.CurrentThread.CurrentUICulture = culture;
 				Thread.CurrentThread.CurrentCulture = culture;
-				if (Program.MainForm != null)
+				if (Program.startup != null)
 				{
-					Utilities.UpdateFormToCulture(Program.MainForm as Form);
+					Utilities.UpdateFormToCulture(Program.startup as Form);
 				}
 			}
 		}
