@@ -7,7 +7,7 @@ namespace Ralralin.Pref
 	public partial class PreferencesForm
 	{
 		/// <summary>
-		/// Rows of each page when the form's resources are missing: "page=title", then rows of controls placed
+		/// Rows of each page (the form's .resx is lost): "page=title", then rows of controls placed
 		/// left to right ("name=text" gives the control its text, "+" skips the labels' column).
 		/// The controls of a page not named here are hidden.
 		/// </summary>
@@ -64,7 +64,7 @@ namespace Ralralin.Pref
 		};
 
 		/// <summary>
-		/// Texts of the list items of InitializeComponent when the form's resources are missing.
+		/// Texts of the list items of InitializeComponent (the form's .resx is lost).
 		/// </summary>
 		private static string FallbackItemText(string control, int index)
 		{
@@ -98,8 +98,8 @@ namespace Ralralin.Pref
 
 		/// <summary>
 		/// Fills the lists of enum values, lets the areas of interest be 0 (the whole sensor: the preferences' default),
-		/// keeps the preferences the window opens with (to tell what Apply changes) and, when the form's resources are
-		/// missing, gives the controls of <paramref name="parent"/> (the whole window when null) their texts and places.
+		/// keeps the preferences the window opens with (to tell what Apply changes) and gives the controls of
+		/// <paramref name="parent"/> (the whole window when null) their texts and places, which the lost .resx held.
 		/// </summary>
 		private void InitializeControls(Control parent)
 		{
@@ -115,10 +115,6 @@ namespace Ralralin.Pref
 				aoiWidthNumericUpDown.Minimum = aoiHeightNumericUpDown.Minimum = 0;
 				genICamAoiWidthNumericUpDown.Minimum = genICamAoiHeightNumericUpDown.Minimum = 0;
 				StorePreferencesSnapshot();
-				if (GetType().Assembly.GetManifestResourceInfo(typeof(PreferencesForm).FullName + ".resources") != null)
-				{
-					return;
-				}
 				ClientSize = new Size(780, 600);
 				Text = "Preferences";
 				tabControl1.SetBounds(8, 8, 764, 548);

@@ -29,7 +29,7 @@ namespace Ralralin.Application_Forms
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new global::Ralralin.Pref.FallbackResourceManager(typeof(TempAviStrgForm), true);
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TempAviStrgForm));
             this.checkBox_UseDefaultTmpFolder = new System.Windows.Forms.CheckBox();
             this.listBox_Folders = new System.Windows.Forms.ListBox();
             this.button_Browse = new System.Windows.Forms.Button();

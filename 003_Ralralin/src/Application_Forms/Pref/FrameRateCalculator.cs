@@ -222,7 +222,7 @@ public class FrameRateCalculator : Form
 	private void InitializeComponent()
 	{
 		components = new Container();
-		ComponentResourceManager componentResourceManager = new global::Ralralin.Pref.FallbackResourceManager(typeof(FrameRateCalculator), true);
+		ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(FrameRateCalculator));
 		cmbCamModel = new ComboBox();
 		label1 = new Label();
 		toolTip1 = new ToolTip(components);

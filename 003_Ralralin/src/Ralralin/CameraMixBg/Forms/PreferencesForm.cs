@@ -13,7 +13,7 @@ namespace Ralralin.Pref
 		{
 			this.components = new global::System.ComponentModel.Container();
 			global::System.Windows.Forms.Button button8;
-			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::Ralralin.Pref.FallbackResourceManager(typeof(global::Ralralin.Pref.PreferencesForm), false, FallbackItemText);
+			global::System.ComponentModel.ComponentResourceManager resourceManager = new global::Ralralin.Pref.FallbackResourceManager(typeof(global::Ralralin.Pref.PreferencesForm), FallbackItemText);
 			this.textBoxDefaultSampleReplacementName = new global::System.Windows.Forms.TextBox();
 			this.textBoxReplacementName = new global::System.Windows.Forms.TextBox();
 			this.cbxModuleButtonC = new global::SAGAControlsLib1.ColorSelector();
