@@ -120,10 +120,12 @@ namespace Ralralin.Utility_classes
 		}
 
 		/// <summary>
-		/// Loads a copy of an image file, leaving the file free (and without its encoder parameters)
+		/// Loads a copy of an image file, leaving the file free (and without its encoder parameters); null when there is no such file
 		/// </summary>
 		public static Image ImageFromFile(string fileName)
 		{
+			if (!File.Exists(fileName))
+				return null;
 			using (MemoryStream ms = new MemoryStream(File.ReadAllBytes(fileName)))
 			using (Image image = Image.FromStream(ms))
 				return new Bitmap(image);
