@@ -10,6 +10,7 @@ namespace Ralralin.DocClasses.Markers_Classes
 
     public class Marker
     {
+        public const string MARKER_CHAR_NAME = "Arial";   // font of the marker names drawn on the video
         #region Constructors
 
         public Marker()

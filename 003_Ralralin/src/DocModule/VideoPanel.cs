@@ -8,20 +8,13 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using Ralralin.Document_Forms.Markers;
-using Ralralin.DocClasses.Data_Classes;
 using Ralralin.Pref;
-using Ralralin.DataStructure;
-using Ralralin.DocClasses.Segments_Analyse_Classes;
 using NR4B;
 using System.Windows.Forms.VisualStyles;
-using Ralralin.DocClasses.Tools_Classes;
 using Ralralin.Measure;
 using Ralralin.DocClasses;
-using Ralralin.DocClasses.Setting_Classes;
 using Ralralin.DocClasses.Markers_Classes;
 using Ralralin.UserControls;
-using Ralralin.DocClasses.Curves_Classes;
-using Ralralin.DocClasses.Video_Classes;
 using Ralralin.Document_Forms.ViewForms;
 
 namespace Ralralin
@@ -90,7 +83,7 @@ namespace Ralralin
         private ContextMenuStrip _contextMenuStrip;
         private ToolStripMenuItem _videoMenuItem;
         private ToolStripMenuItem _zoomMenuItem;
-        private SliderValueToolStrip _zoomSlider;
+        private SliderToolStrip _zoomSlider;
         private ToolStripMenuItem _cameraMenuItem;
         private VideoCaptureGraphMenuItem _cameraPropertiesMenuItem;
         private ToolStripMenuItem _formatMenuItem;
@@ -111,7 +104,7 @@ namespace Ralralin
         private ToolStripMenuItem _contrastMenuItem;
         private ToolStripMenuItem _exposureMenuItem;
         private ToolStripMenuItem _exposureAutoMenuItem;
-        private SliderToolStrip _exposureSlider;
+        private SliderValueToolStrip _exposureSlider;
         private ToolStripMenuItem _gainMenuItem;
         private ToolStripMenuItem _gainAutoMenuItem;
         private SliderToolStrip _gainSlider;
@@ -206,6 +199,7 @@ namespace Ralralin
             _scaleBarUnits = new SizeF(0, 0);
             _activeLinePos = new Point(0, 0);
             _allCoords = new List<PointD>();
+            Paint += OnPaintFrame;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -436,7 +436,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PaintAllMeasures(float a_TimeValue)
         {
-            if (m_MeasureInfo.Measures.CountMeasures(m_VideoId, a_TimeValue) > 0 && m_MeasureInfo.MixingMode == MixModes.Car && !m_MeasureInfo.HideMeasures)
+            if (m_MeasureInfo.Measures.CountMeasures(m_VideoId, a_TimeValue) > 0 && m_MeasureInfo.MixingMode == MixingModes.None && !m_MeasureInfo.HideMeasures)
             {
                 if (PrepareForEditing() == null)
                     return;
@@ -477,7 +477,7 @@ namespace Ralralin
             Graphics g = this.PrepareForEditing();
             if (g == null) return;
             Pen pen = new Pen(Color.Aquamarine, 3);
-            Size sz = m_Container.Size;
+            Size sz = m_VideoSize;
             foreach (PointD d in m_Data3D)
             {
                 Point p = new Point((int)d.X + sz.Width / 2, sz.Height / 2 - (int)d.Y);

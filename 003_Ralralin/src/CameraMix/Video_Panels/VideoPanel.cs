@@ -56,12 +56,12 @@ namespace Ralralin
                 gainMenuItem.DropDownItems.Add((ToolStripItem)menuItem);
                 menuItem = (ToolStripMenuItem)new GainModeMenuItemDS(GainAutoModes.gainAutoContinuous, videoCaptureGraph);
                 gainMenuItem.DropDownItems.Add((ToolStripItem)menuItem);
-                gainMenuItem.DropDownOpening += new EventHandler(OnGainDropDownOpening);
+                gainMenuItem.DropDownOpening += new EventHandler(GainAutoModeMenu_DropDownOpening);
                 menu.Items.Add((ToolStripItem)gainMenuItem);
                 if (videoCaptureGraph.SupportGainBoost)
                 {
                     gainBoostMenuItem = new VideoCaptureGraphMenuItem(videoCaptureGraph, StringDecoder.Decode(3264));
-                    gainBoostMenuItem.Click += new EventHandler(OnGainBoostClick);
+                    gainBoostMenuItem.Click += new EventHandler(GainBoostMenuItem_Click);
                     menu.Items.Add((ToolStripItem)gainBoostMenuItem);
                 }
                 whiteBalanceMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3288)));
@@ -71,14 +71,14 @@ namespace Ralralin
                 whiteBalanceMenuItem.DropDownItems.Add((ToolStripItem)menuItem1);
                 menuItem1 = (ToolStripMenuItem)new WhiteBalanceMenuItemDS(WhiteBalanceModes.balanceWhiteAutoContinuous, videoCaptureGraph);
                 whiteBalanceMenuItem.DropDownItems.Add((ToolStripItem)menuItem1);
-                whiteBalanceMenuItem.DropDownOpening += new EventHandler(OnWhiteBalanceDropDownOpening);
+                whiteBalanceMenuItem.DropDownOpening += new EventHandler(WhiteBalanceModeMenu_DropDownOpening);
                 menu.Items.Add((ToolStripItem)whiteBalanceMenuItem);
                 bool supportFlipHorizontal = videoCaptureGraph.SupportFlipHorizontal;
                 if (supportFlipHorizontal)
                 {
                     menu.Items.Add((ToolStripItem)new ToolStripSeparator());
                     flipHorizontalMenuItem = new VideoCaptureGraphMenuItem(videoCaptureGraph, GetLocalizedText(StringDecoder.Decode(3324)), (Image)MenuImages.FlipHorizontalImage());
-                    flipHorizontalMenuItem.Click += new EventHandler(OnFlipHorizontalClick);
+                    flipHorizontalMenuItem.Click += new EventHandler(CameraFlipHorizontalMenuItem_Click);
                     menu.Items.Add((ToolStripItem)flipHorizontalMenuItem);
                 }
                 if (videoCaptureGraph.SupportFlipVertical)
@@ -86,18 +86,18 @@ namespace Ralralin
                     if (!supportFlipHorizontal)
                         menu.Items.Add((ToolStripItem)new ToolStripSeparator());
                     flipVerticalMenuItem = new VideoCaptureGraphMenuItem(videoCaptureGraph, GetLocalizedText(StringDecoder.Decode(3344)), (Image)MenuImages.FlipVerticalImage());
-                    flipVerticalMenuItem.Click += new EventHandler(OnFlipVerticalClick);
+                    flipVerticalMenuItem.Click += new EventHandler(CameraFlipVerticalMenuItem_Click);
                     menu.Items.Add((ToolStripItem)flipVerticalMenuItem);
                 }
                 if (optionalCommandVisible)
                 {
                     menu.Items.Add((ToolStripItem)optionalCommandSeparator);
                     optionalCommandMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3364)), (Image)MenuImages.OptionalCommandImage());
-                    optionalCommandMenuItem.Click += new EventHandler(OnOptionalCommandClick);
+                    optionalCommandMenuItem.Click += new EventHandler(CapturePhotoMenuItem_Click);
                     menu.Items.Add((ToolStripItem)optionalCommandMenuItem);
                 }
                 copyMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3386)), (Image)MenuImages.Copy);
-                copyMenuItem.Click += new EventHandler(OnCopyClick);
+                copyMenuItem.Click += new EventHandler(CopyImageMenuItem_Click);
                 menu.Items.Add((ToolStripItem)copyMenuItem);
                 menu.Items.Add((ToolStripItem)new ToolStripSeparator());
                 cameraSettingsMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(3398)));
@@ -105,10 +105,10 @@ namespace Ralralin
                 if (cameraSettingsMenuItem.DropDownItems.Count > 0)
                     menu.Items.Add((ToolStripItem)cameraSettingsMenuItem);
                 firstFooterMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(23834)), (Image)MenuImages.FirstFooterImage());
-                firstFooterMenuItem.Click += new EventHandler(OnFirstFooterClick);
+                firstFooterMenuItem.Click += new EventHandler(EditCameraPropertiesMenuItem_Click);
                 menu.Items.Add((ToolStripItem)firstFooterMenuItem);
                 secondFooterMenuItem = new ToolStripMenuItem(GetLocalizedText(StringDecoder.Decode(23858)), (Image)MenuImages.SecondFooterImage());
-                secondFooterMenuItem.Click += new EventHandler(OnSecondFooterClick);
+                secondFooterMenuItem.Click += new EventHandler(EditPinCapturePropertiesMenuItem_Click);
                 menu.Items.Add((ToolStripItem)secondFooterMenuItem);
                 menu.Opening += new CancelEventHandler(OnCameraContextMenuOpening);
                 return menu;

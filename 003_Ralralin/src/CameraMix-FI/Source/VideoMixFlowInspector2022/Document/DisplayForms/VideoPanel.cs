@@ -12,14 +12,11 @@ using System.Drawing.Imaging;
 using DraleTix;
 using Ralralin.Pref;
 using Ralralin.Document_Forms.Markers;
-using Ralralin.Cameras;
 using Ralralin.Document_Forms.ViewForms;
 using Ralralin.Measure;
 using Ralralin.DocClasses;
 using Ralralin.DocClasses.Markers_Classes;
-using Ralralin.DocClasses.Pressures;
 using Ralralin.Document_Forms.Pressures;
-using Ralralin.Cameras.Video;
 
 namespace Ralralin
 {
@@ -268,7 +265,7 @@ namespace Ralralin
         private void DrawDynMeasures(float imageTime)
         {
 
-            if ((this.videoForm.MixingMode == MixModes.Mix_FI) && (this.cDocument.DynMeasures.Count > 0))
+            if ((this.videoForm.MixingMode == MixingModes.None) && (this.cDocument.DynMeasures.Count > 0))
             {
 
                 Graphics g = this.GetLGraphics();

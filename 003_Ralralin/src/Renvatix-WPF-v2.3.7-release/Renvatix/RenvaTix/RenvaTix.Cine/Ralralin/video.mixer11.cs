@@ -464,7 +464,7 @@ namespace Ralralin
 					videoScaleX = (float)videoSize.Width / (float)Size.Width;
 					videoScaleY = (float)videoSize.Height / (float)Size.Height;
 
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						mixingDragActive = true;
 						mixingDragStart = lastMousePoint;
@@ -479,7 +479,7 @@ namespace Ralralin
 						}
 						else if (activeMarkerTool == null)
 						{
-							if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.Off)
+							if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.None)
 							{
 								MouseDown_Measure(e);
 							}
@@ -503,7 +503,7 @@ namespace Ralralin
 				{
 					Point mousePoint = new Point(e.X, e.Y);
 
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						MouseMove_Mixing(mousePoint);
 
@@ -526,7 +526,7 @@ namespace Ralralin
 			{
 				if (videoMixer.PlayingMode)
 				{
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						mixingDragActive = false;
 						Cursor = System.Windows.Forms.Cursors.Default;
@@ -549,7 +549,7 @@ namespace Ralralin
 			{
 				if (videoMixer.PlayingMode)
 				{
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						videoMixer.GetMixingSubMode();
 						if (videoMixer.CurrMainMode == MIXER_MODE.Divide)
@@ -577,7 +577,7 @@ namespace Ralralin
 					{
 						if (zoomRatio < 1.0f) Cursor = EmbedUtils.GetCursor(CursorsEmbedded.ZoomOut); else Cursor = System.Windows.Forms.Cursors.Default;
 					}
-					else if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.Off)
+					else if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.None)
 					{
 						Cursor = System.Windows.Forms.Cursors.Cross;
 					}
@@ -600,7 +600,7 @@ namespace Ralralin
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			protected override void OnMouseLeave(EventArgs e)
 			{
-				if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+				if (videoMixer.MixingMode != MixingModes.None)
 				{
 					Cursor = System.Windows.Forms.Cursors.Default;
 				}

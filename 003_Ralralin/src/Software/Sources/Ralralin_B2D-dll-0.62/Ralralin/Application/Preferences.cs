@@ -28,7 +28,7 @@ namespace Ralralin.Pref
 
         public enum MarkerTextTypes { Num2D, Name, ShortName }
 
-        public enum Marker2DDisplayModes { Graphic, Num, Name, ShortName }
+        public enum Marker2DDisplayModes { Graphic, Num, Name, ShortName, SphericalRender, CylindricalRender, OutlinedSphericalRender, OutlinedCylindricalRender, Point = Graphic }
 
         #endregion
         #region ------------  static strings ----------
