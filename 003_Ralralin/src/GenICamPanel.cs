@@ -252,7 +252,7 @@ namespace Ralralin
             if (genICamera.UpDownMirrorAvailable)
                 menu.Items.Add(ToggleMenuItem(menu, GetLocalizedText(StringDecoder.Decode(3344)), () => genICamera.UpDownMirror, on => genICamera.UpDownMirror = on));
             if (genICamera.AoiAvailable)
-                menu.Items.Add(ToggleMenuItem(menu, GetLocalizedText("AOI"), () => genICamera.AoiIndividualized, on =>
+                menu.Items.Add(ToggleMenuItem(menu, "AOI", () => genICamera.AoiIndividualized, on =>
                 {
                     genICamera.AoiIndividualized = on;
                     if (AoiChanged != null)
@@ -282,7 +282,7 @@ namespace Ralralin
             foreach (T mode in modes)
             {
                 T itemMode = mode;
-                menuItem.DropDownItems.Add(new ToolStripMenuItem(GetLocalizedText(mode.ToString()), null, delegate { setMode(itemMode); }) { Tag = mode });
+                menuItem.DropDownItems.Add(new ToolStripMenuItem(mode.ToString(), null, delegate { setMode(itemMode); }) { Tag = mode });
             }
             menuItem.DropDownOpening += delegate
             {

@@ -13,7 +13,7 @@ namespace Ralralin
 		private DraleTix.GainAutoModes mode;
 
 		public GainModeMenuItemDS(DraleTix.GainAutoModes mode, VideoCaptureGraph videoCaptureGraph)
-			: base(videoCaptureGraph, VideoPanel.GetLocalizedText(mode.ToString()))
+			: base(videoCaptureGraph, mode.ToString())
 		{
 			this.mode = mode;
 		}
@@ -34,7 +34,7 @@ namespace Ralralin
 		private DraleTix.WhiteBalanceModes mode;
 
 		public WhiteBalanceMenuItemDS(DraleTix.WhiteBalanceModes mode, VideoCaptureGraph videoCaptureGraph)
-			: base(videoCaptureGraph, VideoPanel.GetLocalizedText(mode.ToString()))
+			: base(videoCaptureGraph, mode.ToString())
 		{
 			this.mode = mode;
 		}

@@ -107,7 +107,7 @@ namespace Ralralin
         // zoom: shown part of the native video, native video rectangle, scale panel -> video
         private ref Rectangle rectangleToBeDisplayed => ref _videoRect;
         private ref Rectangle fync1SD9rF => ref _videoRect;
-        private ref Rectangle videoSize => ref _videoSize;
+        private ref Rectangle videoSize => ref _videoRect;
         private ref Rectangle H6ecsYQou5 => ref _videoSize;
         private ref float zoomRatio => ref _zoomFactor;
         private ref float f => ref videoScaleX;
@@ -227,6 +227,11 @@ namespace Ralralin
                 m_Gr = null;
             }
             m_GrGs = null;
+            if (zoomBitmap != null)
+            {
+                zoomBitmap.Dispose();
+                zoomBitmap = null;
+            }
             m_Play3DView = IntPtr.Zero;
             m_VideoSize = Size.Empty;
             m_Cleared = false;

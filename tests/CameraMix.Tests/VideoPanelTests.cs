@@ -1,11 +1,7 @@
-using System.Collections.Generic;
 using System.Drawing;
-using System.Windows.Forms;
-using DraleTix;
 using Ralralin;
 using Ralralin.DocClasses;
 using Ralralin.DocClasses.Markers_Classes;
-using Ralralin.Document_Forms.ViewForms;
 using Ralralin.Measure;
 using Ralralin.Pref;
 using Xunit;
@@ -14,38 +10,6 @@ namespace CameraMix.Tests
 {
     public class VideoPanelTests
     {
-        private class PlayForm : IVideoForm
-        {
-            public PlayForm(CDocument document, float currentTime) { Document = document; CurrentTime = currentTime; }
-            public CDocument Document { get; }
-            public float CurrentTime { get; }
-            public CMeasureArray Measures { get; } = new CMeasureArray();
-            public bool PlayingMode => true;
-            public bool Playing => false;
-            public MixingModes MixingMode => MixingModes.None;
-            public uint CurrMainMode => 0;
-            public int CurrPointedStream { get; set; }
-            public int CurrNbStream => 1;
-            public StaticMeasure.MeasureModes MeasureMode => StaticMeasure.MeasureModes.None;
-            public bool HideMeasures => false;
-            public bool Mute => true;
-            public float GetVideoOffset(int nuVideo) => 0f;
-            public NormRect[] StreamRect => null;
-            public void GetMixingSubMode() { }
-            public List<IVideoPanel> VideoPanels => null;
-            public ProjectorCalibForm ProjectorCalibrationForm { get; set; }
-            public bool EnterCalibPtsMode => false;
-            public ToolTip ToolTip => null;
-            public int NbVideo => 1;
-            public int FillingVideoIdx => -1;
-            public Image GetCurrentImage(int nuVideo) => null;
-            public void OnVideoPlayerDoubleClic(int nuVideo) { }
-            public bool ShiftKeyDown => false;
-            public bool CtrlKeyDown => false;
-            public bool CtrlShiftKeysDown => false;
-            public void CtrlShiftKeysClear() { }
-        }
-
         [Fact]
         public void PanelDrawsTheMarkersOfTheImageAtTheCurrentTime()
         {
@@ -69,7 +33,10 @@ namespace CameraMix.Tests
             Preferences.B3DView.Marker2DDisplayMode = Preferences.Marker2DDisplayModes.SphericalRender;
             try
             {
-                using (VideoPanel panel = new VideoPanel(0, new PlayForm(document, 10f)) { Size = new Size(80, 60) })
+                CMeasureArray measures = new CMeasureArray();
+                IVideoForm form = InterfaceStub.Create<IVideoForm>(name => name == "get_Document" ? document
+                    : name == "get_Measures" ? measures : name == "get_CurrentTime" ? (object)10f : null);
+                using (VideoPanel panel = new VideoPanel(0, form) { Size = new Size(80, 60) })
                 using (Bitmap bitmap = new Bitmap(80, 60))
                 {
                     panel.TrajectoriesVisible = panel.AllKinegramsVisible = false;
