@@ -465,7 +465,7 @@ namespace Ralralin
 					videoScaleX = (float)videoSize.Width / (float)Size.Width;
 					videoScaleY = (float)videoSize.Height / (float)Size.Height;
 
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						mixingDragActive = true;
 						mixingDragStart = lastMousePoint;
@@ -480,7 +480,7 @@ namespace Ralralin
 						}
 						else if (activeMarkerTool == null)
 						{
-							if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.Off)
+							if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.None)
 							{
 								MouseDown_Measure(e);
 							}
@@ -504,7 +504,7 @@ namespace Ralralin
 				{
 					Point mousePoint = new Point(e.X, e.Y);
 
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						MouseMove_Mixing(mousePoint);
 
@@ -527,7 +527,7 @@ namespace Ralralin
 			{
 				if (videoMixer.PlayingMode)
 				{
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						mixingDragActive = false;
 						Cursor = System.Windows.Forms.Cursors.Default;
@@ -550,7 +550,7 @@ namespace Ralralin
 			{
 				if (videoMixer.PlayingMode)
 				{
-					if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+					if (videoMixer.MixingMode != MixingModes.None)
 					{
 						videoMixer.GetMixingSubMode();
 						if (videoMixer.CurrMainMode == MIXER_MODE.Divide)
@@ -578,7 +578,7 @@ namespace Ralralin
 					{
 						if (zoomRatio < 1.0f) Cursor = EmbedUtils.GetCursor(CursorsEmbedded.ZoomOut); else Cursor = System.Windows.Forms.Cursors.Default;
 					}
-					else if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.Off)
+					else if (videoMixer.MeasureMode != StaticMeasure.MeasureModes.None)
 					{
 						Cursor = System.Windows.Forms.Cursors.Cross;
 					}
@@ -601,7 +601,7 @@ namespace Ralralin
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			protected override void OnMouseLeave(EventArgs e)
 			{
-				if (videoMixer.MixingMode != Mixer.Mixer.MixingMode.Off)
+				if (videoMixer.MixingMode != MixingModes.None)
 				{
 					Cursor = System.Windows.Forms.Cursors.Default;
 				}
