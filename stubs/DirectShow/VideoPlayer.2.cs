@@ -349,6 +349,8 @@ namespace DraleTix
             return GetVolume(streamNum);
         }
 
+        private bool muted;
+
         private void SetMute(int streamNum, bool mute)
         {
             // no audio renderer in the stand-in graph

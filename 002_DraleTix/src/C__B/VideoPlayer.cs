@@ -790,9 +790,11 @@ namespace DraleTix
 
 		public unsafe bool Mute
 		{
+			get { return muted; }
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
+				muted = value;
 				int num = 0;
 				if (0 < pBasicAudioTab.Length)
 				{
