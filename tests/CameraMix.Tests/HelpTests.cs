@@ -29,8 +29,8 @@ namespace CameraMix.Tests
         [Fact]
         public void SupportMailReachesTheReceiverWithBodyAndAttachment()
         {
-            string attached = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
-            File.WriteAllText(attached, "camera log 42");
+            string attached = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
+            File.WriteAllText(attached, "<log>camera 42</log>");
             string settings = "<SettingsCategory name=\"SupportForm\"><FromMailName>Ann Lee</FromMailName><FromAddress>ann@lab.test</FromAddress>"
                 + "<UseSsl>false</UseSsl><MailHost>127.0.0.1</MailHost><SupportMailAddress>help@lab.test</SupportMailAddress></SettingsCategory>";
             using (XmlReader reader = XmlReader.Create(new StringReader(settings)))
@@ -58,7 +58,7 @@ namespace CameraMix.Tests
                     Assert.Contains("Ann Lee", mail.Parts[0].Text);
                     Assert.EndsWith("The capture stops after 3 s.", mail.Parts[0].Text);
                     MailPart part = mail.Parts.Find(p => p.FileName == Path.GetFileName(attached));
-                    Assert.Equal("camera log 42", Encoding.ASCII.GetString(part.Content));
+                    Assert.Equal("<log>camera 42</log>", Encoding.ASCII.GetString(part.Content));
                 }
             }
             finally

@@ -55,15 +55,9 @@ namespace CameraMix.Tests
         [Fact]
         public void PkmasFileGivesTwoEventsPerStepWithTheShippedFormats()
         {
-            string dir = Path.GetDirectoryName(typeof(TimeEventsTests).Assembly.Location);
-            string ini = null;
-            for (; dir != null && ini == null; dir = Path.GetDirectoryName(dir))
-            {
-                string candidate = Path.Combine(dir, "003_Ralralin/src/Blender/CameraMix-FI/Time_Events/MLSFormats.ini");
-                if (File.Exists(candidate))
-                    ini = candidate;
-            }
-            Assert.NotNull(ini);
+            // the formats file ships beside the program
+            string ini = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MLSFormats.ini");
+            Assert.True(File.Exists(ini));
 
             string folder = TempFolder();
             string previousFolder = Preferences.UserFolderPath;
