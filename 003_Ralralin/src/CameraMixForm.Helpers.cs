@@ -109,7 +109,13 @@ namespace Ralralin
 
         private static string C2YYv1QyLL => Path.Combine(Preferences.UserFolderPath ?? "", "GenICamSettings.xml");
 
-        private static CameraSettings kgk12gUa9w(XmlReader reader) => CameraMix.ExtendedCameraSettings.FromXml(reader);
+        /// <summary>settings of a GenICam camera read back: those of the IDS camera, the one GenICamera there is</summary>
+        private static CameraSettings kgk12gUa9w(XmlReader reader)
+        {
+            IdsCameraSettings settings = new IdsCameraSettings();
+            settings.ReadFrom(reader);
+            return settings;
+        }
         #endregion
 
         #region capture
@@ -185,7 +191,7 @@ namespace Ralralin
         private void CreateVideoPlayers(int count)
         {
             if (count > 0 && !document.VideoFilesInPreparation)
-                SetPlayModeAppearence(true, false, true);
+                SetPlayModeAppearence(true, true, true);
         }
 
         private void ApplyRecordedFrameRate(float frameRate)

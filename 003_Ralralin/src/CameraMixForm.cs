@@ -288,10 +288,6 @@ namespace Ralralin
             A8iO3ISBIw.Data2DPresent = RTTracking2DSettings.Tracking2DEnabled;
             jKvYr2k38R.FreeBuffers(true);
             lyGEDOPkIF(true);
-            if (CaptOptionsForm.AutoSave)
-            {
-                DoSaveAs(CaptOptionsForm.NextCmxFileName);
-            }
         }
 
         

@@ -96,7 +96,7 @@ namespace Ralralin
 			get
 			{
 				string fileName = SaveFolderName + Path.DirectorySeparatorChar + SaveBaseName +
-					NextFileCount.ToString(NumberFormatInfo.InvariantInfo) + ".bmp";
+					NextFileCount.ToString(NumberFormatInfo.InvariantInfo) + ".cmx";
 				++NextFileCount;
 				if (Instance != null)
 					Instance.nNextFile.Value = decimal.Parse(NextFileCount.ToString(NumberFormatInfo.InvariantInfo),

@@ -32,6 +32,7 @@ namespace Ralralin
         private ToolStripMenuItem exposureMenuItem;
         private ToolStripMenuItem autoExposureMenuItem;
         private SliderValueToolStrip exposureSlider;
+        private Target[] targetsToDisplay;
 
         public event EventHandler<AoiChangesEventArgs> AoiChanged;
         public event EventHandler<PhotoEventArgs> PhotoCapturedEvent;
@@ -85,8 +86,11 @@ namespace Ralralin
             {
                 try
                 {
-                    Bitmap bitmap = CameraBitmap;
-                    return bitmap == null ? null : (Bitmap)bitmap.Clone();
+                    lock (genICamera)   // the camera replaces its last image under this lock
+                    {
+                        Bitmap bitmap = CameraBitmap;
+                        return bitmap == null ? null : (Bitmap)bitmap.Clone();
+                    }
                 }
                 catch
                 {
@@ -171,8 +175,9 @@ namespace Ralralin
         {
             if (markerDisplayMode == MarkersDisplayModes.None || !IsHandleCreated)
                 return;
-            using (Graphics g = CreateGraphics())
-                DrawTargets(g, e.Targets);
+            // drawn by OnPaint on the UI thread: Mono's X display is drawn on from that thread only
+            targetsToDisplay = e.Targets;
+            BeginInvoke(new MethodInvoker(Invalidate));
         }
 
         /// <summary>Draws the targets found in the camera image (blob coordinates, magnified) over the image.</summary>
@@ -398,6 +403,9 @@ namespace Ralralin
                 return;
             e.Graphics.DrawImage(image, ClientRectangle);
             image.Dispose();
+            Target[] targets = targetsToDisplay;
+            if (targets != null && markerDisplayMode != MarkersDisplayModes.None)
+                DrawTargets(e.Graphics, targets);
         }
 
         protected override void Dispose(bool disposing)

@@ -388,7 +388,7 @@ namespace uEye
                 }
             }
 
-            int radius = Math.Max(3, h / 60);
+            int radius = Math.Max(3, h / 96);   // about 80 pixels at 480 lines: within the blob sizes the tracking settings start with (4 to 100)
             for (int s = 0; s < SpotCount; s++)
             {
                 double phase = s * 1.7 + device.DeviceId;

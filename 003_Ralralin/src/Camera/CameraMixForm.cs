@@ -378,7 +378,7 @@ namespace Ralralin
 
                 BackgroundWorker worker = sender as BackgroundWorker;
                 while (!worker.CancellationPending)
-                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(1);   // not DoEvents: off the UI thread, Mono's would read the X display
                 jKvYr2k38R.StopCapture(true);
             }
             catch { }

@@ -730,6 +730,8 @@ namespace Ralralin
 			{
 				this.OnRecordingCompleted(recordingError);
 				this.SetRecordingControlsState(false);
+				if (CaptOptionsForm.AutoSave)	// once the recorded videos are the document's
+					this.DoSaveAs(CaptOptionsForm.NextCmxFileName);
 			}
 			else
 			{

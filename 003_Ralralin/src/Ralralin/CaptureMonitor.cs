@@ -134,9 +134,10 @@ namespace Ralralin
             timer.Start();
             progressTime = startingTime;
 
-            while (!timerElapsed && !forceStop)
+            // the clock as well: Mono ticks no WinForms timer made on this thread
+            while (!timerElapsed && !forceStop && (DateTime.Now - startingTime).TotalMilliseconds < maximumTime)
             {
-                Application.DoEvents();
+                System.Threading.Thread.Sleep(1);   // not DoEvents: off the UI thread, Mono's would read the X display
                 EvaluateProgress(RecordingStages.NotStarted);
             }
             timer.Dispose();
@@ -160,7 +161,7 @@ namespace Ralralin
 
             while (!directShowCaptureComplete && !forceStop)
             {
-                Application.DoEvents();
+                System.Threading.Thread.Sleep(1);   // not DoEvents: off the UI thread, Mono's would read the X display
                 EvaluateProgress(captureProceed ? RecordingStages.RecordingWasMinimumDurationMet : RecordingStages.Recording);
             }
 
@@ -173,7 +174,7 @@ namespace Ralralin
                 {
                     endAcquisitionCallBack(0);
                     while (!directShowCaptureComplete)
-                        Application.DoEvents();
+                        System.Threading.Thread.Sleep(1);   // not DoEvents: off the UI thread, Mono's would read the X display
                 }
                 endAcquisitionCallBack(capturedDuration);
             }

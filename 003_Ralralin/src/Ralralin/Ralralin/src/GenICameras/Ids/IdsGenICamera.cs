@@ -1417,6 +1417,7 @@ namespace Ralralin
                     else
                         c.Memory.ToBitmap(memNum, out bitmap);
                 }
+                bool recordedFrame = recordAviInProgress;
                 if (recordAviInProgress)
                 {
                     if (capturedImCount == 0)
@@ -1465,6 +1466,7 @@ namespace Ralralin
                 if (bitmap != null && pri_DoesBitmapHaveToBeDisplayed())
                     pri_PrepareBitmapDisplayed(bitmap);
                 if (bitmap != null)
+                lock (this)     // the panel copies the last image under the same lock
                 {
                     if (lastCameraBitmap != null)
                         lastCameraBitmap.Dispose();
@@ -1498,7 +1500,7 @@ namespace Ralralin
                         if (targets != null)
                         {
                             TargetsEventArgs args = new TargetsEventArgs(targets, capturedImCount - 1, videoIdx);
-                            if (TargetsCaptured != null)
+                            if (recordedFrame && TargetsCaptured != null)     // "détecté en mode capture": the recorded frames only
                                 TargetsCaptured(this, args);
                             if ((imDispCnt % displayEverySoManyFrames) == 0 && TargetsToDisplay != null)
                                 TargetsToDisplay(this, args);
@@ -1584,12 +1586,8 @@ namespace Ralralin
         private void pri_DisplayBitmap(Bitmap bitmap)
         {
             if (bitmap == null) return;
-            Graphics gra = displayControl.CreateGraphics();
-            if (gra != null && bitmap != null)
-            {
-                gra.DrawImage(bitmap, displayControl.DisplayRectangle, 0, 0, Width, Height, GraphicsUnit.Pixel);
-                gra.Dispose();
-            }
+            // the panel paints the last image on the UI thread: Mono's X display is drawn on from that thread only
+            displayControl.BeginInvoke(new MethodInvoker(displayControl.Invalidate));
         }
         #endregion
         #region Live et capture methodes propres a ueye
