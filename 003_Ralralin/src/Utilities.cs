@@ -202,7 +202,7 @@ namespace Ralralin
                     }
                 }
             }
-            catch { }
+            catch (PlatformNotSupportedException) { isaccessible = Directory.Exists(path); } catch { } // no access rules on this platform
             return isaccessible;
         }
         //

@@ -173,7 +173,7 @@ namespace Microsoft.VisualBasic.ApplicationServices
         int InstancePort()
         {
             Assembly entry = Assembly.GetEntryAssembly() ?? GetType().Assembly;
-            string id = entry.FullName + "|" + Environment.UserName;
+            string id = entry.Location + "|" + Environment.UserName;
             uint hash = 2166136261;
             foreach (char c in id)
                 hash = (hash ^ c) * 16777619;

@@ -167,6 +167,25 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void DetailsTabShowsTheTimeOfTheOpenedTest()
+        {
+            string dir = NewFolder();
+            string avi = Path.Combine(dir, "capture.avi");
+            WriteAvi(avi, "CameraMix");
+            CDocument doc = new CDocument();
+            doc.SetVideoCaptureFileNames(new StringCollection { avi });
+            doc.FileName = Path.Combine(dir, "Run.cmx");
+            doc.SaveFile();
+
+            using (CameraMixForm form = new CameraMixForm(doc.FileName))
+            {
+                System.Windows.Forms.Label time = (System.Windows.Forms.Label)typeof(CameraMixForm)
+                    .GetField("detailsLabel10", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.Equal(doc.Time, time.Text);
+            }
+        }
+
+        [Fact]
         public void TextSagaFileGivesItsVersionAndValues()
         {
             string file = Path.Combine(NewFolder(), "Doe.018");

@@ -436,7 +436,7 @@ namespace Ralralin
 			nameTextBox.Text=document.Name;
 			testNumberTextBox.Text=document.TestNumber.ToString();
 			dateLabel.Text=document.Date;
-			timeLabel.Text=document.Time;
+			info2DetailTextBox.Text=document.Time;
 			durationLabel.Text=document.DurationInSec;
 			frameRateLabel.Text=document.FrameRate.ToString("");
 			videoCountLabel.Text=document.NbVideo.ToString();
@@ -491,7 +491,7 @@ namespace Ralralin
 		void UpdateDateTimeFields()
 		{
 			dateLabel.Text=document.Date;
-			timeLabel.Text=document.Time;
+			info2DetailTextBox.Text=document.Time;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -513,7 +513,7 @@ namespace Ralralin
 		{
 			if (document.VideoFilesPresent && document.GetChanged()) {
 				DialogResult result;
-				if ((result=Utilities.ShowMessage(this,"","",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Exclamation)) == DialogResult.Yes) {
+				if ((result=Utilities.ShowMessage(this,"SaveChangesTitle","SaveChangesMsg",MessageBoxButtons.YesNoCancel,MessageBoxIcon.Exclamation)) == DialogResult.Yes) {
 					return Save(false);
 				}
 				if (result == DialogResult.No) {
