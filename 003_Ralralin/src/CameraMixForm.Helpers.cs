@@ -37,6 +37,7 @@ namespace Ralralin
                 plotViewForm.ChangeDoc(document);
             MarkersEditor.ChangeOfDoc(document);
             SticksEditor.ChangeOfDoc(document);
+            DynMeasuresEditor.ChangeOfDoc(document);
             RefreshFootscanForm();
         }
 
@@ -387,10 +388,13 @@ namespace Ralralin
 
         private void DeleteUnreferencedOverlayImages() => Application_Forms.Pref.VideoScreenOverlaySetupForm.CleanOverlay();
 
-        /// <summary>the screen images saved for the export are written as PNG beside the AVI path</summary>
+        /// <summary>the screen images saved for the export are written as image00000.png... in the PNG export folder
+        /// (a folder named after the AVI when the export did not choose one)</summary>
         private void ExportSnapshotsToPngs(string aviPath)
         {
-            string baseName = Path.Combine(Path.GetDirectoryName(aviPath), Path.GetFileNameWithoutExtension(aviPath));
+            if (targetPngExportFolder == null)
+                targetPngExportFolder = Path.Combine(Path.GetDirectoryName(aviPath), Path.GetFileNameWithoutExtension(aviPath));
+            Directory.CreateDirectory(targetPngExportFolder);
             string ext = "." + Preferences.VideoScreen.ExportImageFormat.ToString();
             for (int i = 0; i < savedFrameCount; i++)
             {
@@ -398,7 +402,7 @@ namespace Ralralin
                 if (!File.Exists(source))
                     continue;
                 using (Image image = Image.FromFile(source))
-                    image.Save(baseName + "_" + i.ToString("00000") + ".png", ImageFormat.Png);
+                    image.Save(Path.Combine(targetPngExportFolder, "image" + i.ToString("00000") + ".png"), ImageFormat.Png);
             }
         }
         #endregion

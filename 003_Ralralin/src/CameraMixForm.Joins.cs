@@ -354,7 +354,7 @@ namespace Ralralin
         private readonly ToolStripMenuItem quickSummaryMenuItem = new ToolStripMenuItem();
         private readonly ToolStripMenuItem menuStripHorizontalSplitter = new ToolStripMenuItem();
         private readonly ContextMenuStrip explorerDropDown = new ContextMenuStrip();
-        private readonly TextBox videoFpsTextBox = new TextBox();
+        private Label videoFpsTextBox => detailsLabel14;
         private readonly TextBox toolTipTB = new TextBox();
         private readonly Button buttonSetOffset = new Button();
         private ToolStripMenuItem copyPhotoMenuItem, pastePhotoMenuItem;

@@ -190,8 +190,8 @@ namespace Ralralin
             // video group
             soundButton.SetBounds(8, 20, 32, 32);
             videoDropDownButton.SetBounds(44, 20, 32, 32);
-            videoPanel.SetBounds(84, 14, 600, 76);
-            videoPanel.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
+            videoGroupBox.Padding = new Padding(84, 3, 3, 3);
+            videoPanel.Dock = DockStyle.Fill;
             videoStatusLabel.Dock = DockStyle.Top;
             videoTrackBar.Dock = DockStyle.Fill;
 
@@ -209,6 +209,7 @@ namespace Ralralin
             pauseToolStripButton.Click += PauseButtonOnClick;
             formatToolStripButton.Click += FormatButtonOnClick;
             showHidePanelToolStripButton.Click += ShowHidePanelToolStripButtonOnClick;
+            InitPlayback();
             itemsTreeView.AllowDrop = true;
             itemsTreeView.DragEnter += Folder_DragEnter;
             itemsTreeView.DragOver += Folder_DragOver;

@@ -113,9 +113,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         void MixModeButton_ShowPalette(object sender, EventArgs e)
         {
-            Point location = PointToScreen(new Point(
-                mixToolStrip.Location.X + ((Control)mixModeButton).Left + mainSplitContainer.Panel1.Width + toolStripContainer.LeftToolStripPanel.Width,
-                mixToolStrip.Location.Y + ((Control)mixModeButton).Bottom + topMenuStrip.Height + toolStripContainer.TopToolStripPanel.Height));
+            Point location = ((Control)mixModeButton).PointToScreen(new Point(0, ((Control)mixModeButton).Height));
             paletteVideoMixModes.Show(location.X, location.Y);
             ((Control)mixModeButton).Select();
         }

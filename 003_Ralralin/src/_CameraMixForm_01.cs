@@ -54,6 +54,7 @@ namespace Ralralin
             BeforeStartPlaying();
             MyPlayer.Play(true, true);
             playing = true;
+            StartPlaying();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -75,6 +76,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PauseVideoAction()
         {
+            StopPlaying();
             MyPlayer.Play(false, false);
             VideoTimesChanged();
             for (int i = 0; i < playbackThreads.Length; i++)

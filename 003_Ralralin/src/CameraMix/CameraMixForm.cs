@@ -114,7 +114,7 @@ namespace Ralralin {
         // =============================================================
         private void DoAnimationAction(int action, object param)
         {
-            if ((int) measureMode == 0)
+            if ((int) bMixingMode == 0)
             {
                 switch (action)
                 {
@@ -164,7 +164,7 @@ namespace Ralralin {
         // =============================================================
         private void StartPlaying()
         {
-            if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves && (int) measureMode == 0)
+            if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves && (int) bMixingMode == 0)
             {
                 if (VideoPlayers.Count > 1)
                 {
@@ -193,7 +193,7 @@ namespace Ralralin {
                 player.SetPositions(position, stop);
                 player.DoAction(dsConst.MC_Run);
             }
-            else if ((int) measureMode != 0 && !mTimeScaleBarEx1.AutoPlayEnabled)
+            else if ((int) bMixingMode != 0 && !mTimeScaleBarEx1.AutoPlayEnabled)
             {
                 PrepareMixPlayer();
                 _stopSyncThread = false;
@@ -279,7 +279,7 @@ namespace Ralralin {
                 if (!PlayingMode || !Playing)
                     return;
 
-                if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves || (int) measureMode != 0)
+                if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves || (int) bMixingMode != 0)
                 {
                     _stopSyncThread = true;
                     foreach (VideoPlayer vp in VideoPlayers)
@@ -427,7 +427,7 @@ namespace Ralralin {
         // =============================================================
 		private void InitPilotVideo(object sender, EventArgs e)
 		{
-		    if (_videoPlayerInitialized && (int) measureMode != 0 && _pilotVideoId >= 0)
+		    if (_videoPlayerInitialized && (int) bMixingMode != 0 && _pilotVideoId >= 0)
 		    {
 		        miCopyVideoTime.Enabled = true;
 		        miPilotVideo.Enabled = true;

@@ -496,7 +496,7 @@ namespace Ralralin {
 			{
 				measuresWindow = new Measure.MeasuresWindow();
 				measuresWindow.RegisterDoc(document);
-				measuresWindow.Show();
+				measuresWindow.Show(this);
 			}
 			else measuresWindow.BringToFront();
 		}

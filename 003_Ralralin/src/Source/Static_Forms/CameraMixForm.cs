@@ -56,7 +56,7 @@ namespace Ralralin
                 if (Preferences.VideoScreen.UseExternalAviTool)
                 {
                     string aviPath = videoInfo.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true,
-                        "aviExt", true);
+                        ".avi", true);
                     ExportSnapshotsToPngs(aviPath);
 
                     cancelPanelsExport = true;
@@ -66,9 +66,10 @@ namespace Ralralin
                 }
                 else
                 {
-                    AviMaker am = new AviMaker(targetPngExportFolder + @"\image%5d." + Ralralin.Pref.Preferences.VideoScreen.ExportImageFormat.ToString(), sortedValidProjectList, frameRate / Ralralin.Pref.Preferences.VideoScreen.SlowMotionFactor);
+                    ExportSnapshotsToPngs(null);
+                    AviMaker am = new AviMaker(Path.Combine(targetPngExportFolder, "image00000.png"), sortedValidProjectList, frameRate / Ralralin.Pref.Preferences.VideoScreen.SlowMotionFactor);
                     am.OnProgress += OnAviMakerProgress;
-                    string aviPath = videoInfo.GetStandardFilePath(Ralralin.Pref.Preferences.VideoScreen.VideoScreenExportFolder, true, "aviExt", true);
+                    string aviPath = videoInfo.GetStandardFilePath(Ralralin.Pref.Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
                     am.MakeAvi(aviPath, Preferences.VideoScreen.CompressorName);
                 }
             }
@@ -176,7 +177,7 @@ namespace Ralralin
             try
             {
                 // recording stream
-                ffmpegAviPath = videoInfo.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true, "aviExt", true);
+                ffmpegAviPath = videoInfo.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
 
                 if (showVideoScreenExportSaveAsDialog)
                 {
