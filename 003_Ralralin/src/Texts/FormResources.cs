@@ -47,6 +47,8 @@ namespace Ralralin.ResourcesMgr
         public override object GetObject(string name, CultureInfo culture)
         {
             string text = GetString(name, culture);
+            if (text == null && name.EndsWith(".ImageStream", StringComparison.Ordinal))
+                return Ralralin.Pref.FallbackResourceManager.BlankImages(32, 16);
             int dot = name.LastIndexOf('.');
             Type owner = dot < 0 ? null : OwnerType(name.Substring(0, dot));
             PropertyDescriptor property = owner == null ? null : TypeDescriptor.GetProperties(owner)[name.Substring(dot + 1)];
