@@ -467,6 +467,8 @@ namespace Ralralin
             calibPointsCount = CalibImagePoints.Count;
             startupErrorsSupIndex = 0;
             UpdateZoom();
+            if (projectorCalibrationForm != null)
+                ProjectorCalibForm.ShowProjectorCalibForm(_idVideo, this);
         }
 
         private void ClearCalibPoints(bool repaint)

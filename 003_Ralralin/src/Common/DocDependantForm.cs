@@ -96,6 +96,22 @@ namespace Ralralin
             toolStripContainer1.PerformLayout();
         }
 
+        /// <summary>
+        /// Mono range les barres d'outils du panneau du haut en lignes à l'affichage sans agrandir le panneau:
+        /// il prend la hauteur de ses lignes, sans quoi les barres des lignes suivantes sont cachées.
+        /// </summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            ToolStripPanel panel = toolStripContainer1.TopToolStripPanel;
+            ToolStripPanelRow[] rows = panel.Rows;
+            if (rows.Length > 1 && rows[rows.Length - 1].Bounds.Bottom > panel.Height)
+            {
+                panel.AutoSize = false;
+                panel.Height = rows[rows.Length - 1].Bounds.Bottom;
+            }
+        }
+
         /// <summary>Aperçu avant impression du contenu de la fenêtre.</summary>
         protected virtual void DoPreview()
         {

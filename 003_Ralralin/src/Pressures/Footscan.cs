@@ -1605,7 +1605,7 @@ namespace Ralralin.Document_Forms.Pressures
                 {
                     Rectangle fillRect = new System.Drawing.Rectangle(0, 0, this.origPanelSize.Width, this.origPanelSize.Height);
                     Rectangle boundsRect = new System.Drawing.Rectangle(0, 0, this.footPanel.Size.Width, this.footPanel.Size.Height);
-                    GraphicsContainer state = graph.BeginContainer(boundsRect, fillRect, GraphicsUnit.Pixel);
+                    GraphicsContainer state = GraphicsContainers.Begin(graph, boundsRect, fillRect);
                     graph.DrawPath(this.CoP_rollOff_line, this.rollOffPath);
                     if ((index >= this.minStepFrame) && ((index <= this.maxStepFrame) && (this.globalCoPs[index].X >= 0)))
                     {
@@ -1703,7 +1703,7 @@ namespace Ralralin.Document_Forms.Pressures
             if (this.drawCoP && !this.drawRollOff)
             {
                 Rectangle srcRect = new System.Drawing.Rectangle(0, 0, descr.Width * 5, descr.Height * 7);
-                GraphicsContainer state = graph.BeginContainer(dest, srcRect, GraphicsUnit.Pixel);
+                GraphicsContainer state = GraphicsContainers.Begin(graph, dest, srcRect);
                 graph.DrawPath(this.CoP_rollOff_line, step.CoPGraphicsPath);
                 if (step.CoP[imIndex].X >= 0)
                 {
