@@ -196,7 +196,8 @@ namespace Ralralin
             videoTrackBar.Dock = DockStyle.Fill;
 
             // items the designer part has no place for
-            viewMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), spareMenuItem, stopRecordingToolStripMenuItem, quickSummaryMenuItem });
+            // the screen recording items (the original's Video menu) go in the Play menu, which the recording leaves enabled
+            drawingMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), spareMenuItem, stopRecordingToolStripMenuItem, quickSummaryMenuItem });
             ToolStripMenuItem importTimeEventsMenuItem = new ToolStripMenuItem("Import time events...");
             importTimeEventsMenuItem.Click += (sender, e) => ImportTimeEvents();
             analysisMenuItem.DropDownItems.Insert(analysisMenuItem.DropDownItems.IndexOf(analysisMenuItem2) + 1, importTimeEventsMenuItem);

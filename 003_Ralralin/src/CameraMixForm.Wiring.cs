@@ -111,7 +111,11 @@ namespace Ralralin
         #endregion
 
         #region Play menu (drawing)
-        private void drawingMenuItem_DropDownOpening(object sender, EventArgs e) => playToolStripMenuItem_DropDownOpening(sender, e);
+        private void drawingMenuItem_DropDownOpening(object sender, EventArgs e)
+        {
+            playToolStripMenuItem_DropDownOpening(sender, e);
+            videoToolStripMenuItem_DropDownOpening(sender, e);
+        }
         private void drawingBackColorMenuItem_Click(object sender, EventArgs e) => startPlayToolStripMenuItem_Click(sender, e);
         private void drawingBorderColorMenuItem_Click(object sender, EventArgs e) => pausePlayToolStripMenuItem_Click(sender, e);
         private void drawingDeleteMenuItem_Click(object sender, EventArgs e) => previousFrameToolStripMenuItem_Click(sender, e);
@@ -137,7 +141,6 @@ namespace Ralralin
         private void viewMenuItem_DropDownOpening(object sender, EventArgs e)
         {
             withoutScalingToolStripMenuItem_Click(sender, e);
-            videoToolStripMenuItem_DropDownOpening(sender, e);
         }
         private void viewMenuItem1_Click(object sender, EventArgs e) => withoutScalingToolStripMenuItem_Click_1(sender, e);
         private void viewMenuItem2_Click(object sender, EventArgs e) => withoutScalingToolStripMenuItem1_Click(sender, e);

@@ -249,6 +249,13 @@ namespace Ralralin.Pref
 		}
 		#endregion
 
+		// Closing the window validates the active control only (.NET's Form.WmClose calls Validate); Mono's
+		// validates every control of every tab, so an untouched GenICam rate (-1 by default) complained at each OK or Cancel.
+		public override bool ValidateChildren()
+		{
+			return Validate();
+		}
+
 		#region Handlers InitializeComponent wires
 		private void ScaleConversionTab_DragEnter(object sender, DragEventArgs e) { ImageDropContainer_DragOver(sender, e); }
 		private void ScaleConversionTab_DragOver(object sender, DragEventArgs e) { ImageDropContainer_DragOver(sender, e); }

@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.IO;
 using System.ServiceModel;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using PelneVex;
 using Ralralin;
 using Ralralin.Services;
@@ -34,10 +36,14 @@ namespace CameraMix.Tests
             try
             {
                 ICmxService client = factory.CreateChannel();
-                Assert.True(client.OpenTest(file));
-                Assert.Equal("Jump", client.GetTestName());
-                Assert.Equal(new[] { "Take-off" }, client.GetTimeEventsNames());
-                Assert.Equal(120f, client.GetTimeEventTime("Take-off"));
+                // each call runs on the main form's thread (this one, the host opened here): it pumps while the client waits
+                Task<object[]> calls = Task.Run(() => new object[] { client.OpenTest(file), client.GetTestName(), client.GetTimeEventsNames(), client.GetTimeEventTime("Take-off") });
+                while (!calls.Wait(10))
+                    Application.DoEvents();
+                Assert.True((bool)calls.Result[0]);
+                Assert.Equal("Jump", calls.Result[1]);
+                Assert.Equal(new[] { "Take-off" }, calls.Result[2]);
+                Assert.Equal(120f, calls.Result[3]);
             }
             finally
             {

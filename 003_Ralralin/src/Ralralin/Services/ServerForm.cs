@@ -303,6 +303,7 @@ namespace Ralralin.Services
                 //
                 ServiceMetadataBehavior smb = new ServiceMetadataBehavior();
                 serviceHost.Description.Behaviors.Add(smb);
+                serviceHost.Description.Behaviors.Add(new SynchronizationContextBehavior());
 
                 // Start the service host now.
                 serviceHost.Open();
@@ -360,6 +361,7 @@ namespace Ralralin.Services
                 //
                 ServiceMetadataBehavior smb = new ServiceMetadataBehavior();
                 serviceHost.Description.Behaviors.Add(smb);
+                serviceHost.Description.Behaviors.Add(new SynchronizationContextBehavior());
 
                 // Start the service host now.
                 serviceHost.Open();
