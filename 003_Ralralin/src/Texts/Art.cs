@@ -18,9 +18,14 @@ namespace EmbeddedRsrc
             this.size = size;
         }
 
+        /// <summary>A blank picture: transparent, with a light frame so that a button showing it can be found.</summary>
         public static Bitmap Image(int width, int height)
         {
-            return new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            Bitmap image = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            if (width > 2 && height > 2)
+                using (Graphics g = Graphics.FromImage(image))
+                    g.DrawRectangle(Pens.Silver, 1, 1, width - 3, height - 3);
+            return image;
         }
 
         public static Bitmap Image(int size)
