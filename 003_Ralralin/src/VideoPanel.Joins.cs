@@ -261,6 +261,15 @@ namespace Ralralin
         private void updateVideoMeasure(int reason, object measure)
         {
             OnMeasureChange(reason, measure);
+            if (reason == kStaticMeasureChgReasons.Added)
+                Refresh();   // the measure just made with the mouse is drawn with the others
+        }
+
+        private void dynMeasureChanged(int reason, object measure)
+        {
+            OnDynMeasureChange(reason, measure);
+            if (reason == (int)DynMeasures.Changed.mkAdd)
+                Refresh();
         }
 
         private void docChanged(kDocChgReasons reason, object details)

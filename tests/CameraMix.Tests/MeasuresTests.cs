@@ -92,6 +92,52 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void SegmentSwingingAcrossTheVerticalHasItsInclinationOnBothSides()
+        {
+            var data = new CData2DAccess();
+            data.ReserveData2D(2);
+            // the segment points down, 10 pixels right then left of the vertical (quadrants 1 and 4)
+            data.Data2D[0].Points = new[] { new SPoint2D(100, 100, 1, 5), new SPoint2D(110, 200, 2, 5) };
+            data.Data2D[1].Points = new[] { new SPoint2D(100, 100, 1, 5), new SPoint2D(90, 200, 2, 5) };
+            var finder = new Angle2DVRangeFinder(data, 1, 2, true);
+            finder.FindAngleRange();
+
+            Assert.Equal(-90, finder.AngleMini);
+            Assert.Equal(90, finder.AngleMaxi);
+            Assert.True(finder.ComputeAngle(0, out double right));
+            Assert.True(finder.ComputeAngle(1, out double left));
+            Assert.Equal(5.711, right, 3);
+            Assert.Equal(-5.711, left, 3);
+        }
+
+        [Fact]
+        public void AngleVariableInitialisedAgainKeepsItsValues()
+        {
+            var doc = LegDocument("Hip", "Knee");
+            doc.FrameRate = 25;
+            var voie = new VoieVideo3D(doc, 0);
+            voie.CreateData2DAccess();
+            voie.data2DAccess.ReserveData2D(2, 2);
+            voie.data2DAccess.Data2D[0].Points = new[] { new SPoint2D(100, 100, 1, 5), new SPoint2D(100, 200, 2, 5) };
+            voie.data2DAccess.Data2D[1].Points = new[] { new SPoint2D(100, 100, 1, 5), new SPoint2D(200, 200, 2, 5) };
+            doc.voies.Add(voie);
+            // the dynamic measures editor initialises the variable each time it draws or exports it
+            var hip = new CDynAngle2DHVar(doc, 0, "Hip", "Knee");
+            doc.tabvar.Add(hip);
+            hip.InitVar();
+            hip.SetUpUse(true);
+            Assert.True(hip.Calvar(0, out double first));
+
+            hip.InitVar();
+            Assert.True(hip.Calvar(0, out double again));
+            Assert.True(hip.Calvar(1, out double next));
+
+            Assert.Equal(-90.0, first, 3);
+            Assert.Equal(first, again, 3);
+            Assert.Equal(-45.0, next, 3);
+        }
+
+        [Fact]
         public void SticksDefinitionSavedIsLoadedByMarkerNames()
         {
             string dir = Path.Combine(Path.GetTempPath(), "cmx_sticks_" + Guid.NewGuid().ToString("N"));

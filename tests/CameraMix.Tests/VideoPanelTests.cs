@@ -1,4 +1,10 @@
+using System;
 using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using DraleTix;
+using PelneVex;
 using Ralralin;
 using Ralralin.DocClasses;
 using Ralralin.DocClasses.Markers_Classes;
@@ -52,6 +58,69 @@ namespace CameraMix.Tests
             {
                 Preferences.B3DView.Marker2DDisplayMode = displayMode;
             }
+        }
+
+        static void Mouse(Control panel, string what, int x, int y)
+        {
+            typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(panel, new object[] { new MouseEventArgs(what == "Move" ? MouseButtons.None : MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        static void ClickDistance(Control panel, Point from, Point to)
+        {
+            Mouse(panel, "Down", from.X, from.Y);
+            Mouse(panel, "Up", from.X, from.Y);
+            Mouse(panel, "Move", to.X, to.Y);
+            Mouse(panel, "Down", to.X, to.Y);
+            Mouse(panel, "Up", to.X, to.Y);
+        }
+
+        [Fact]
+        public void UnlicensedPanelRefusesTheFourthStaticMeasure()
+        {
+            string avi = Path.Combine(Path.GetTempPath(), "cmx_panel_" + Guid.NewGuid().ToString("N") + ".avi");
+            using (AviRiffWriter writer = new AviRiffWriter(avi, 64, 48, 24, 25, false, "CameraMix"))
+            using (Bitmap frame = new Bitmap(64, 48))
+                for (int i = 0; i < 3; i++)
+                    writer.WriteFrame(frame);
+            CMeasureArray measures = new CMeasureArray();
+            measures.Add(new StaticMeasureDistance { Name = "a" });
+            measures.Add(new StaticMeasureDistance { Name = "b" });
+            IVideoForm form = InterfaceStub.Create<IVideoForm>(name => name == "get_Document" ? new CDocument()
+                : name == "get_Measures" ? measures : name == "get_PlayingMode" ? (object)true
+                : name == "get_MeasureMode" ? (object)StaticMeasure.MeasureModes.Distance : null);
+            int messages = 0;
+            using (Timer closer = new Timer { Interval = 50 })
+            using (VideoPanel panel = new VideoPanel(0, form) { Size = new Size(64, 48) })
+            {
+                // the evaluation message is closed as soon as it shows
+                closer.Tick += (s, e) =>
+                {
+                    foreach (Form shown in Application.OpenForms)
+                        if (shown.Visible && shown.GetType().Name.Contains("MessageBox"))
+                        {
+                            messages++;
+                            shown.Close();
+                            return;
+                        }
+                };
+                closer.Start();
+                panel.CreateControl();
+                VideoPlayer player = new VideoPlayer(panel, RendererTypes.VMR9, 0);
+                Assert.Equal(0, player.AddSrcFileName(avi));
+                player.SetPosition(0.0);
+                panel.VideoPlayer = player;
+
+                ClickDistance(panel, new Point(5, 5), new Point(40, 5));
+                Assert.Equal(3, measures.Count);
+                Assert.Equal(0, messages);
+
+                ClickDistance(panel, new Point(5, 20), new Point(40, 20));
+                Assert.Equal(3, measures.Count);
+                Assert.Equal(1, messages);
+                ((DSGraph)player).Dispose();
+            }
+            File.Delete(avi);
         }
     }
 }

@@ -96,6 +96,35 @@ namespace Ralralin
             toolStripContainer1.PerformLayout();
         }
 
+        /// <summary>Les barres du haut se suivent de gauche à droite (Mono les pose toutes en x = 0).</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            int x = 0;
+            foreach (Control strip in toolStripContainer1.TopToolStripPanel.Controls)
+            {
+                strip.Location = new Point(x, 0);
+                x += strip.PreferredSize.Width;
+            }
+            base.OnLoad(e);
+        }
+
+        /// <summary>
+        /// Mono range les barres en rangées à la première mise en page, d'après des largeurs provisoires, et ne
+        /// montre que la première rangée; une rangée reste une fois créée: les barres vont toutes dans la dernière.
+        /// </summary>
+        protected override void OnShown(EventArgs e)
+        {
+            ToolStripPanel top = toolStripContainer1.TopToolStripPanel;
+            if (top.Rows.Length > 1)
+            {
+                Control[] strips = new Control[top.Controls.Count];
+                top.Controls.CopyTo(strips, 0);
+                top.Controls.Clear();
+                top.Controls.AddRange(strips);
+            }
+            base.OnShown(e);
+        }
+
         /// <summary>Aperçu avant impression du contenu de la fenêtre.</summary>
         protected virtual void DoPreview()
         {

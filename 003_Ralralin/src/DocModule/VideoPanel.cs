@@ -249,7 +249,7 @@ namespace Ralralin
                 _document.MarkersDef.listChange += _segmentChangeHandler;
                 _listMarkerRemoveHandler = OnSegmentChange;
                 _document.Segments.listChange += _listMarkerRemoveHandler;
-                _dynMeasureChangeHandler = OnDynMeasureChange;
+                _dynMeasureChangeHandler = dynMeasureChanged;
                 _document.DynMeasures.listChange += _dynMeasureChangeHandler;
                 _docChangeDlg = docChanged;
                 _document.docChangeDlg += _docChangeDlg;

@@ -294,6 +294,7 @@ private void All_Visible(object sender, EventArgs e)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 private void refreshDataGridView()
 		{
+			if (dataGridView.IsCurrentCellInEditMode) return; // Mono commits the edit again when the rows are rebound
 			((CurrencyManager)dataGridView.BindingContext[thisDoc.MarkersDef]).Refresh();
 		}
 

@@ -253,6 +253,7 @@ namespace Ralralin.Document_Forms.Markers
         private void RefreshMarkerList()
 		{
 			// To update the list after a change
+			if (DataGridMarkers.IsCurrentCellInEditMode) return; // Mono commits the edit again when the rows are rebound
 			((CurrencyManager)DataGridMarkers.BindingContext[thisDoc.DynMeasures]).Refresh();
 		}
 

@@ -270,6 +270,7 @@ namespace Ralralin.Document_Forms.Markers
 
         private void RefreshBinding()
         {
+            if (dataGridView.IsCurrentCellInEditMode) return; // Mono commits the edit again when the rows are rebound
             ((CurrencyManager)dataGridView.BindingContext[thisDoc.Segments]).Refresh();
         }
 

@@ -235,6 +235,7 @@ namespace Ralralin.DocClasses.Variable_Classes
             {
                 itsDataAccess = thisDoc.voies[cameraNum].data2DAccess;
             }
+            dirty = true;   // each kind has just built its range finder anew: its range is to be found again
             base.InitVar();
             
         }

@@ -427,19 +427,12 @@ namespace Ralralin.DocClasses.Graph_Classes
 				if (System.Windows.Forms.Form.ActiveForm == itsContainer.FindForm() || externChange)
 				{
 
-					IntPtr h = itsContainer.Handle;
-					IntPtr dc = GetDC(h);
-
 					oldBmp = new Bitmap(dx, dy);
 
 					Graphics gSrc = Graphics.FromImage(oldBmp);
 
-					IntPtr hDc = gSrc.GetHdc();
+					gSrc.CopyFromScreen(itsContainer.PointToScreen(new Point(x, y)), Point.Empty, new Size(dx, dy));
 
-					BitBlt(hDc, 0, 0, dx, dy, dc, x, y, 0x00CC0020);
-
-					ReleaseDC(h, dc);
-					gSrc.ReleaseHdc(hDc);
 					gSrc.Dispose();
 					if (oldBitmap != null)
 						oldBitmap.Dispose();

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using CellEditors;
 
-public class ColorCell : DataGridViewTextBoxCell
+public class ColorCell : DataGridViewCell
 {
     public ColorCell()
         : base()

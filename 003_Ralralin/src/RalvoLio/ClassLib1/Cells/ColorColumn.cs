@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 public class ColorColumn : DataGridViewColumn
 {
+    public ColorColumn() : base(new ColorCell()) { }
+
     public override DataGridViewCell CellTemplate
     {
         get { return base.CellTemplate; }

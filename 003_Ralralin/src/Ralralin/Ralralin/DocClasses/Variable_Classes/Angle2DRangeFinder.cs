@@ -31,8 +31,8 @@ namespace Ralralin.DocClasses.Variable_Classes
         protected static short[,] range3cadran = new short[,] { { 0, 270 }, { -270, 0 }, { -180, 90 }, { -90, 180 } };
         protected static short[,] range4cadran = new short[,] { { 0, 360 }, { -270, 90 }, { -180, 180 }, { -90, 270 } };
 
-        protected static string[] parcours2cadran = new string[] {  "12", "23", "34", "41" };
-        protected static string[] parcours3cadran = new string[] {  "123", "234", "341", "412" };
+        protected static string[] parcours2cadran = new string[] {  "12", "23", "34", "14" };
+        protected static string[] parcours3cadran = new string[] {  "123", "234", "134", "124" };
         protected static string[] parcours4cadran = new string[] { "1234", "2341", "3412", "4123" };
 
                 
