@@ -96,6 +96,18 @@ namespace Ralralin
             toolStripContainer1.PerformLayout();
         }
 
+        /// <summary>Les barres du haut se suivent de gauche à droite (Mono les pose toutes en x = 0).</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            int x = 0;
+            foreach (Control strip in toolStripContainer1.TopToolStripPanel.Controls)
+            {
+                strip.Location = new Point(x, 0);
+                x += strip.PreferredSize.Width;
+            }
+            base.OnLoad(e);
+        }
+
         /// <summary>
         /// Mono range les barres d'outils du panneau du haut en lignes à l'affichage sans agrandir le panneau:
         /// il prend la hauteur de ses lignes, sans quoi les barres des lignes suivantes sont cachées.
