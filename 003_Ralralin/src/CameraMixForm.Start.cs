@@ -405,12 +405,7 @@ namespace Ralralin
         /// <summary>the tool bars of the top panel follow each other from left to right (Mono puts them all at x = 0)</summary>
         protected override void OnLoad(EventArgs e)
         {
-            int x = 0;
-            foreach (Control strip in toolStripContainer.TopToolStripPanel.Controls)
-            {
-                strip.Location = new Point(x, 0);
-                x += strip.PreferredSize.Width;
-            }
+            Utilities.PlaceToolStripsSideBySide(toolStripContainer.TopToolStripPanel);
             base.OnLoad(e);
         }
 

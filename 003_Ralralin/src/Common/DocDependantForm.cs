@@ -99,12 +99,7 @@ namespace Ralralin
         /// <summary>Les barres du haut se suivent de gauche à droite (Mono les pose toutes en x = 0).</summary>
         protected override void OnLoad(EventArgs e)
         {
-            int x = 0;
-            foreach (Control strip in toolStripContainer1.TopToolStripPanel.Controls)
-            {
-                strip.Location = new Point(x, 0);
-                x += strip.PreferredSize.Width;
-            }
+            Utilities.PlaceToolStripsSideBySide(toolStripContainer1.TopToolStripPanel);
             base.OnLoad(e);
         }
 

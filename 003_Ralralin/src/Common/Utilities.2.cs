@@ -27,5 +27,16 @@ namespace Ralralin
         {
             return Icon.ExtractAssociatedIcon(Application.ExecutablePath);
         }
+
+        /// <summary>Les barres d'un panneau se suivent de gauche à droite (Mono les pose toutes en x = 0).</summary>
+        public static void PlaceToolStripsSideBySide(ToolStripPanel panel)
+        {
+            int x = 0;
+            foreach (Control strip in panel.Controls)
+            {
+                strip.Location = new Point(x, 0);
+                x += strip.PreferredSize.Width;
+            }
+        }
     }
 }
