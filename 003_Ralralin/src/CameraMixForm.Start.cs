@@ -190,13 +190,14 @@ namespace Ralralin
             // video group
             soundButton.SetBounds(8, 20, 32, 32);
             videoDropDownButton.SetBounds(44, 20, 32, 32);
-            videoPanel.SetBounds(84, 14, 600, 76);
-            videoPanel.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
+            videoGroupBox.Padding = new Padding(84, 3, 3, 3);
+            videoPanel.Dock = DockStyle.Fill;
             videoStatusLabel.Dock = DockStyle.Top;
             videoTrackBar.Dock = DockStyle.Fill;
 
             // items the designer part has no place for
-            viewMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), spareMenuItem, stopRecordingToolStripMenuItem, quickSummaryMenuItem });
+            // the screen recording items (the original's Video menu) go in the Play menu, which the recording leaves enabled
+            drawingMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), spareMenuItem, stopRecordingToolStripMenuItem, quickSummaryMenuItem });
             ToolStripMenuItem importTimeEventsMenuItem = new ToolStripMenuItem("Import time events...");
             importTimeEventsMenuItem.Click += (sender, e) => ImportTimeEvents();
             analysisMenuItem.DropDownItems.Insert(analysisMenuItem.DropDownItems.IndexOf(analysisMenuItem2) + 1, importTimeEventsMenuItem);
@@ -209,6 +210,7 @@ namespace Ralralin
             pauseToolStripButton.Click += PauseButtonOnClick;
             formatToolStripButton.Click += FormatButtonOnClick;
             showHidePanelToolStripButton.Click += ShowHidePanelToolStripButtonOnClick;
+            InitPlayback();
             itemsTreeView.AllowDrop = true;
             itemsTreeView.DragEnter += Folder_DragEnter;
             itemsTreeView.DragOver += Folder_DragOver;
@@ -398,6 +400,13 @@ namespace Ralralin
         private void UpdateToolStripZOrder()
         {
             toolStripContainer.BringToFront();
+        }
+
+        /// <summary>the tool bars of the top panel follow each other from left to right (Mono puts them all at x = 0)</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            Utilities.PlaceToolStripsSideBySide(toolStripContainer.TopToolStripPanel);
+            base.OnLoad(e);
         }
 
         private void SetSizeOfAllToolStrip()
