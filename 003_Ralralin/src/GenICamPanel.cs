@@ -101,7 +101,19 @@ namespace Ralralin
 
         #region Real-time 2D tracking
         public bool RTMarkersIdentification { get; set; }
-        public Tracker2DRT Tracker { get; set; }
+        private Tracker2DRT tracker;
+
+        /// <summary>the tracker of the recording: numbers as many markers as the panel's blobs</summary>
+        public Tracker2DRT Tracker
+        {
+            get { return tracker; }
+            set
+            {
+                tracker = value;
+                if (value != null)
+                    value.BlobsCount = BlobsCount;
+            }
+        }
 
         public MarkersDisplayModes MarkerDisplayMode
         {

@@ -138,7 +138,7 @@ namespace PelneVex
                 }
                 Blob blob;
                 Module1.InitializeBlob(&blob, &shape, MagnificationBits);
-                targets.Add(new Target(blob.x, blob.y, targets.Count, blob.size));
+                targets.Add(new Target(blob.x, blob.y, 0, blob.size));    // num 0: not identified, the trackers number them
             }
             fields[Module1.FinderBlobCountIndex] = targets.Count;
             m_elapsed = DateTime.Now - start;

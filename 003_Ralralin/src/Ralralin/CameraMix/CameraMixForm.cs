@@ -174,7 +174,7 @@ namespace Ralralin {
                 else {
                     GenICamPanel gipan = videoPanels[index] as GenICamPanel;
                     if (gipan != null)
-                        image = (Bitmap)gipan.CameraBitmap.Clone();
+                        image = gipan.CurrentImage;
                 }
                 if (image != null)
                 {
@@ -238,7 +238,7 @@ namespace Ralralin {
                     tiRelat = (int)(tiRelat / Tps) * Tps;
                     te = new Time_Events.TimeEvent(document.itsTimeEventArray.Count, (float)tiRelat, videoPanels.Count);
 					foreach(GenICamPanel m in videoPanels)
-						te.PushImage((Bitmap)m.CameraBitmap.Clone());
+						te.PushImage(m.CurrentImage);
 					document.itsTimeEventArray.Add(te);
 				}
 			}
