@@ -351,6 +351,7 @@ namespace Ralralin
         {
             InitGenICam(true);
             camError = cameraCount == 0;
+            recordButton.Enabled = !camError;   // nothing to record until a camera is added (camera count)
             if (camError && showNoControlMessage)
                 Utilities.ShowMessage(this, "Info", "NoCameraFound", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }

@@ -187,9 +187,8 @@ namespace Ralralin
         {
             if (markerDisplayMode == MarkersDisplayModes.None || !IsHandleCreated)
                 return;
-            // drawn by OnPaint on the UI thread: Mono's X display is drawn on from that thread only
+            // drawn by OnPaint with the next image, on the UI thread: Mono's X display is drawn on from that thread only
             targetsToDisplay = e.Targets;
-            BeginInvoke(new MethodInvoker(Invalidate));
         }
 
         /// <summary>Draws the targets found in the camera image (blob coordinates, magnified) over the image.</summary>

@@ -358,7 +358,7 @@ namespace Ralralin
         {
             if (jKvYr2k38R != null)
             {
-                jKvYr2k38R.StopCapture(true);
+                jKvYr2k38R.StopCapture(!ePLYuSa4Oh.IsBusy);  // a running live worker stops, and waits for, the capture it may start again
                 if (ePLYuSa4Oh.IsBusy)
                 {
                     ePLYuSa4Oh.CancelAsync();

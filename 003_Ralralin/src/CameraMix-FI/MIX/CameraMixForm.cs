@@ -274,7 +274,7 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Space) TAYSX5VZTi = false;
+            if (e.KeyCode == Keys.Space) { e.Handled = TAYSX5VZTi; TAYSX5VZTi = false; }  // a time event's key: not a click of the focused button (Mono clicks it on key up)
             base.OnKeyUp(e);
         }
 

@@ -1586,8 +1586,8 @@ namespace Ralralin
         private void pri_DisplayBitmap(Bitmap bitmap)
         {
             if (bitmap == null) return;
-            // the panel paints the last image on the UI thread: Mono's X display is drawn on from that thread only
-            displayControl.BeginInvoke(new MethodInvoker(displayControl.Invalidate));
+            // the panel paints the last image on the UI thread, at its pace: Mono's X display is drawn on from that thread only
+            displayControl.BeginInvoke(new MethodInvoker(displayControl.Invalidate)).AsyncWaitHandle.WaitOne(1000);
         }
         #endregion
         #region Live et capture methodes propres a ueye

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DraleTix;
+using Utilities = Ralralin.Utilities;
+using Ralralin;
+using Ralralin.DocClasses;
+using Ralralin.Document_Forms.Markers;
+using Ralralin.Pref;
+using Xunit;
+
+namespace CameraMix.Tests
+{
+    public class CaptureTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>the main window on its cameras as when it is first shown (DirectShow test camera or uEye stand-ins)</summary>
+        private static CameraMixForm StartCameras(bool directShow, int cameras, float frameRate)
+        {
+            Preferences.UserFolderPath = Path.Combine(Path.GetTempPath(), "cmxcapt_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Preferences.UserFolderPath);
+            File.WriteAllText(Path.Combine(Preferences.UserFolderPath, "ReleaseReadInfo.txt"), Utilities.GetProductVersion());
+            Preferences.Capture.DirectShowUsedToCapture = directShow;
+            Preferences.Capture.NumOfCam = cameras;
+            Preferences.Capture.FrameRate = Preferences.Capture.GenICamFrameRate = frameRate;
+            CameraMixForm form = new CameraMixForm();
+            Program.startup = form;
+            typeof(CameraMixForm).GetField("firstInterfaceInitDone", Private).SetValue(form, true); // no question about the test folders
+            form.Show();
+            typeof(CameraMixForm).GetMethod("StartVideoDevices", Private).Invoke(form, new object[] { false });
+            return form;
+        }
+
+        /// <summary>the Record command, unlicensed; the duration (ms) the recording ends with, once the new videos play</summary>
+        private static long Record(CameraMixForm form)
+        {
+            long duration = 0;
+            form.StartRecording(d => Interlocked.Exchange(ref duration, d));
+            DateTime limit = DateTime.Now.AddSeconds(30);
+            while ((Interlocked.Read(ref duration) <= 0 || form.RecordingInProgress) && DateTime.Now < limit)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+            Assert.True(form.PlayingMode);
+            return duration;
+        }
+
+        private static void Close(CameraMixForm form)
+        {
+            form.Dispose();
+            Preferences.Capture.DirectShowUsedToCapture = false;
+            Preferences.Capture.NumOfCam = 0;
+        }
+
+        [Fact]
+        public void UnlicensedGenICamRecordingStopsAtFiftyImagesWrittenToAuthoredAvis()
+        {
+            CameraMixForm form = StartCameras(false, 2, 50);
+            try
+            {
+                Record(form);
+                // unlicensed: 50000 / frame rate ms, i.e. 1 s at 50 images/s, so 51 images for each camera
+                Assert.Equal(2, form.Document.NbVideo);
+                for (int v = 1; v <= 2; v++)
+                    using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(v)))
+                    {
+                        Assert.Equal(51, avi.FrameCount);
+                        Assert.Equal(0.02, avi.FramePeriod, 6);
+                        Assert.Equal(Utilities.GetProductNameAndVersion(), avi.Author);
+                    }
+                Assert.Equal(2, form.VideoPlayers.Count);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void UnlicensedDirectShowRecordingStopsAfterHalfASecond()
+        {
+            CameraMixForm form = StartCameras(true, 1, 25);
+            try
+            {
+                long duration = Record(form);
+                Assert.InRange(duration, 500, 900);
+                Assert.Equal(1, form.Document.NbVideo);
+                using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
+                {
+                    // the test camera's images of half a second (the graphs start and stop around the monitor's clock)
+                    Assert.InRange(avi.FrameCount, 0.5 / avi.FramePeriod - 2, 1.0 / avi.FramePeriod);
+                    Assert.Equal(Utilities.GetProductNameAndVersion(), avi.Author);
+                }
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void TrackingNumbersTheTargetsOfEachRecordedImageFromTopToBottom()
+        {
+            RTTracking2DSettings.Tracking2DEnabled = true;
+            RTTracking2DSettings.Nbf = 4;                   // the bright spots of a stand-in camera
+            CameraMixForm form = StartCameras(false, 1, 50);
+            try
+            {
+                Record(form);
+                Assert.True(form.Document.Data2DPresent);
+                CData2DAccess data = form.Document.voies[0].data2DAccess;
+                Assert.Equal(51, data.Data2D.Count);            // the targets of each recorded image
+                // numbered from top to bottom in the first image showing the four spots apart (crossing spots make one
+                // blob, too big for the finder), then followed from image to image: never two targets with one number
+                int first = 0;
+                while (data.Get_nbMarkersAtIm(first) != 4)
+                    first++;
+                List<SPoint2D> points = new List<SPoint2D>(data.Data2D[first].Points);
+                points.Sort((a, b) => a.y.CompareTo(b.y));
+                Assert.Equal(new short[] { 1, 2, 3, 4 }, points.ConvertAll(p => p.num).ToArray());
+                Assert.Equal(4, data.Get_nbIdentMarkersAtIm(first + 1) + (4 - data.Get_nbMarkersAtIm(first + 1)));
+                foreach (Image2D image in data.Data2D)
+                {
+                    List<short> numbers = new List<short>(Array.ConvertAll(image.Points, p => p.num)).FindAll(n => n > 0);
+                    Assert.Equal(numbers.Count, new HashSet<short>(numbers).Count);
+                    Assert.All(numbers, n => Assert.InRange(n, (short)1, (short)4));
+                }
+            }
+            finally
+            {
+                RTTracking2DSettings.Tracking2DEnabled = false;
+                RTTracking2DSettings.Nbf = 7;
+                Close(form);
+            }
+        }
+    }
+}
