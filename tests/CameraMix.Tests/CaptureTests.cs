@@ -55,6 +55,7 @@ namespace CameraMix.Tests
             form.Dispose();
             Preferences.Capture.DirectShowUsedToCapture = false;
             Preferences.Capture.NumOfCam = 0;
+            Directory.Delete(Preferences.UserFolderPath, true);
         }
 
         [Fact]
