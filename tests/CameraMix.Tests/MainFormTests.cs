@@ -1,3 +1,6 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Ralralin;
@@ -32,6 +35,39 @@ namespace CameraMix.Tests
                 measures.DropDownItems[0].PerformClick();
                 Assert.Equal(StaticMeasure.MeasureModes.None, form.MeasureMode);
             }
+        }
+
+        // the Browse tool bar's delete button deletes the selected test, not the one a context menu last opened on
+        [Fact]
+        public void DeleteButtonDeletesTheSelectedTestOnly()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            foreach (string name in new[] { "GaitB", "GaitD" })
+                new CDocument { FileName = Path.Combine(folder, name + ".cmx"), Name = name }.SaveFile();
+            using (var form = new CameraMixForm())
+                try
+                {
+                    const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+                    var tree = FormField<TreeView>(form, "itemsTreeView");
+                    typeof(CameraMixForm).GetMethod("AddFolderNode", Private).Invoke(form, new object[] { folder });
+                    TreeNode[] tests = tree.Nodes[0].Nodes.Cast<TreeNode>().OrderBy(n => n.Text).ToArray();
+                    // right-click GaitB (its context menu opens), Escape, left-click GaitD, the button
+                    typeof(CameraMixForm).GetField("wOqSoZJJrv", Private).SetValue(form, tests[0]);
+                    typeof(CameraMixForm).GetMethod("m_spotContextMenu_Opening", Private).Invoke(form, new object[] { null, new CancelEventArgs() });
+                    tree.SelectedNode = tests[1];
+                    typeof(CameraMixForm).GetMethod("DeleteSelectedDocument", Private).Invoke(form, null);
+                    Assert.Equal(new[] { "GaitB.cmx" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+                    Assert.Equal(new[] { tests[0] }, tree.Nodes[0].Nodes.Cast<TreeNode>());
+                    // nothing selected: the button does nothing
+                    tree.SelectedNode = null;
+                    FormField<ToolStripButton>(form, "deleteToolStripButton").PerformClick();
+                    Assert.True(File.Exists(Path.Combine(folder, "GaitB.cmx")));
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.IO;
 using System.ServiceModel;
@@ -13,12 +14,9 @@ namespace CameraMix.Tests
 {
     public class ServiceTests
     {
-        // A remote caller over net.tcp on the loopback: the running main form opens a saved test, read back through the service.
-        [Fact]
-        public void ClientOpensASavedTestAndReadsItsNameAndTimeEvents()
+        /// <summary>a saved test, Jump.cmx of one video and the time event "Take-off", in a new folder</summary>
+        private static string SaveJumpTest()
         {
-            ICameraMixForm previous = Program.startup;
-            Program.startup = new CameraMixForm();
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "Jump.cmx");
@@ -30,27 +28,53 @@ namespace CameraMix.Tests
             doc.Name = "Jump";
             doc.itsTimeEventArray.Add(new TimeEvent("Take-off", "TO", 120f, 1));
             doc.SaveFile();
+            return file;
+        }
 
+        /// <summary>the calls of a remote caller over net.tcp on the loopback, made on the running main form, with their results</summary>
+        private static object[] CallService(string file, Func<ICmxService, object[]> calls)
+        {
+            ICameraMixForm previous = Program.startup;
+            Program.startup = new CameraMixForm();
             ServerForm.RunTcpServer("127.0.0.1", true);
             ChannelFactory<ICmxService> factory = new ChannelFactory<ICmxService>(new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:8010/SampleServerApp/");
             try
             {
                 ICmxService client = factory.CreateChannel();
                 // each call runs on the main form's thread (this one, the host opened here): it pumps while the client waits
-                Task<object[]> calls = Task.Run(() => new object[] { client.OpenTest(file), client.GetTestName(), client.GetTimeEventsNames(), client.GetTimeEventTime("Take-off") });
-                while (!calls.Wait(10))
+                Task<object[]> results = Task.Run(() => calls(client));
+                while (!results.Wait(10))
                     Application.DoEvents();
-                Assert.True((bool)calls.Result[0]);
-                Assert.Equal("Jump", calls.Result[1]);
-                Assert.Equal(new[] { "Take-off" }, calls.Result[2]);
-                Assert.Equal(120f, calls.Result[3]);
+                return results.Result;
             }
             finally
             {
                 factory.Abort();
                 Program.startup = previous;
-                Directory.Delete(folder, true);
+                Directory.Delete(Path.GetDirectoryName(file), true);
             }
+        }
+
+        // A remote caller over net.tcp on the loopback: the running main form opens a saved test, read back through the service.
+        [Fact]
+        public void ClientOpensASavedTestAndReadsItsNameAndTimeEvents()
+        {
+            string file = SaveJumpTest();
+            object[] results = CallService(file, client => new object[] { client.OpenTest(file), client.GetTestName(), client.GetTimeEventsNames(), client.GetTimeEventTime("Take-off") });
+            Assert.True((bool)results[0]);
+            Assert.Equal("Jump", results[1]);
+            Assert.Equal(new[] { "Take-off" }, results[2]);
+            Assert.Equal(120f, results[3]);
+        }
+
+        // the time event made by the service is saved with the test, which opens back whole
+        [Fact]
+        public void TimeEventCreatedByTheClientIsSavedAndOpenedBack()
+        {
+            string file = SaveJumpTest();
+            object[] results = CallService(file, client => new object[] { client.OpenTest(file), client.CreateTimeEvent(200, "Toe off"), client.SaveTest(),
+                client.OpenTest(file), client.GetTimeEventsNames(), client.GetTimeEventTime("Toe off"), File.Exists(Path.ChangeExtension(file, ".000")) });
+            Assert.Equal(new object[] { true, "Toe off", true, true, new[] { "Take-off", "Toe off" }, 200f, false }, results);
         }
     }
 }

@@ -552,6 +552,11 @@ namespace Ralralin
 		}
 		public void StartRecording(EndAcqCallBack endRecordingCallBack)
 		{
+			if (this.cameraCount == 0)
+			{
+				endRecordingCallBack?.Invoke(0L);
+				return;
+			}
 			this.PrepareRecording();
 			this.SetRecordingControlsState(true);
 			this.itsDocument.NewDocRecorded = false;

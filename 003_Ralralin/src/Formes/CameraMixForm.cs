@@ -865,7 +865,7 @@ namespace Ralralin
                     {
                         if (!skipAlerts)
                         {
-                            Utilities.ShowMessage(this, I18n.XPG("Message:NoVideoInThePMIMsg"), Utilities.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(this, I18n.XPG("Message:NoVideoInThePMIMsg"), Utilities.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
                         return false;
                     }
@@ -890,7 +890,7 @@ namespace Ralralin
             {
                 if (!skipAlerts)
                 {
-                    Utilities.ShowMessage(this, I18n.XPG("Message:BrokenPMIMsg"), Utilities.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
+                    MessageBox.Show(this, I18n.XPG("Message:BrokenPMIMsg"), Utilities.MessageBoxTitle, MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 }
             }
             return false;

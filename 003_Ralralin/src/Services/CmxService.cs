@@ -549,7 +549,7 @@ namespace Ralralin.Services
                         name = "TE" + num;
                     }
 
-                    te = new TimeEvent(name, null, (float)time, startup.NbVideo);
+                    te = new TimeEvent(name, "Ev" + (num - 1), (float)time, startup.NbVideo);
                     startup.CurrentDocument.itsTimeEventArray.Add(te);
                     startup.CurrentDocument.itsTimeEventArray.ReorderTimeEvent();
                     startup.SetChanged(true);

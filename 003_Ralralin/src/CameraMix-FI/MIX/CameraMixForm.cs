@@ -612,7 +612,7 @@ namespace Ralralin
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
                     o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(e.FullPath) as IineeGGvZURQF3QV0E;
                 if (o != null)
-                    RacpnRpQrR.Nodes.Remove(o);
+                    o.Remove();
             }
             catch
             { }
@@ -697,7 +697,7 @@ namespace Ralralin
             {
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
                 {
-                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).nSAyv5H89e(folderBrowserDialog.SelectedPath, NodeImageIndex.folder) != null)
+                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(folderBrowserDialog.SelectedPath) != null)
                     {
                         Ralralin.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

@@ -691,6 +691,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateModeAppearence(bool a_visible)
         {
+            m_useCameraCaptureDuration = a_visible;
             triggerPanel.Visible = !a_visible;
             playPanel.Visible = a_visible;
 

@@ -549,7 +549,7 @@ namespace Ralralin
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return playingMode == false && recordButton.Enabled == false;
+				return playingMode == false && isRecording;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set

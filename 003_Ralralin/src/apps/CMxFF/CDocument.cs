@@ -1261,6 +1261,8 @@ namespace Ralralin
                     for (int i = count - 1; i >= 0; i--)
                     {
                         string destFileName = baseFileName + (i + 1).ToString() + ".avi";
+                        if (File.Exists(destFileName))
+                            File.Delete(destFileName);
                         File.Move(fileNames_r[i], destFileName);
                         Utilities.AddReadAccessRightdToAllUsersTo(destFileName);
 

@@ -341,6 +341,9 @@ namespace Ralralin {
 		}
 
 		private void m_deleteSessionMenuItem_Click(object sender, EventArgs e) {
+			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (aNode == null || !aNode.TBcyRBEj57())
+				return;
 			dugOfM6AKX(false);
 
 			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
@@ -351,11 +354,12 @@ namespace Ralralin {
 		}
 
 		private void DeleteSelectedDocument() {
+			MN7SNGYpxZ = new DocInfo(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC());
 			if (MN7SNGYpxZ != null && MN7SNGYpxZ.isValid) {
 				if (!CloseDocumentIfSelected(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC())) {
 					MN7SNGYpxZ.DeleteFiles();
 					IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-					this.RacpnRpQrR.Nodes.Remove(node);
+					node.Remove();
 				} else
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7764), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
