@@ -353,7 +353,7 @@ namespace Ralralin
             camError = cameraCount == 0;
             recordButton.Enabled = !camError;   // nothing to record until a camera is added (camera count)
             if (camError && showNoControlMessage)
-                Utilities.ShowMessage(this, "Info", "NoCameraFound", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                Utilities.ShowMessage(this, "information", "NoCameraFound", MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>builds the DirectShow capture graphs and their panels</summary>

@@ -9,7 +9,7 @@ namespace Ralralin
         public static readonly Font stdFont = SystemFonts.DefaultFont;
 
         /// <summary>Code du texte affiché quand aucun compresseur n'est choisi.</summary>
-        public const string GUINoCompressor = "NoCompressor";
+        public const string GUINoCompressor = "noCompressor";
 
         // Préférences de compression (XML)
         public const string GenICamRTCompressorXmlElt = "GenICamRTCompressor";

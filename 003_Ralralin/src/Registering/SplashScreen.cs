@@ -131,7 +131,7 @@ namespace Ralralin.Registering
             this.embellishments_Label.Name = "embellishments_Label";
             this.embellishments_Label.Size = new System.Drawing.Size(93, 13);
             this.embellishments_Label.TabIndex = 5;
-            this.embellishments_Label.Text = "embellishments_Label";
+            this.embellishments_Label.Text = "";
             // 
             // copyright_Label
             // 

@@ -903,7 +903,7 @@ namespace Ralralin.Time_Events
 
         // jpeg compression rate
         saveFileDialog.Controls.Add(new CommonFileDialogLabel(Utilities.GetString("ExportImagesJpegQuality")));
-        CommonFileDialogTextBox txtRate = new CommonFileDialogTextBox("JpegQuality");
+        CommonFileDialogTextBox txtRate = new CommonFileDialogTextBox("100");
         saveFileDialog.Controls.Add(txtRate);
 
         // checks jpeg compression rate

@@ -140,7 +140,7 @@ namespace Ralralin.Pref
 		{
 			if (yRRRJJPmaZ.Value <= 0.0) {
 				Utilities.ShowMessage(null,
-					Utilities.GetString(612),
+					StringTable.Get(612),
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Hand);
 				yRRRJJPmaZ.Value = 1.0;

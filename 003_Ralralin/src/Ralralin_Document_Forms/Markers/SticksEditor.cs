@@ -186,7 +186,7 @@ namespace Ralralin.Document_Forms.Markers
             {
                 Name = "Visible",
                 DataPropertyName = "Visible",
-                HeaderText = "H" + Utilities.GetString(CategoryMess.Info, "Tab2-col3-header") + "le",
+                HeaderText = Utilities.GetString(CategoryMess.Info, "Tab2-col3-header"),
                 Width = 65,
                 ToolTipText = Utilities.GetString(CategoryMess.Info, "Tab2-tooltip3")
             };

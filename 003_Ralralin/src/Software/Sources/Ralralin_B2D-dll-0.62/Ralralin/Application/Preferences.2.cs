@@ -41,14 +41,14 @@ namespace Ralralin.Pref
             public CapturePref()
             {
                 this.TempAviStorageFolders = new List<string>();
-                this.CompressorName = this.GenICamCompressorName = Utilities.GUINoCompressor;
+                this.CompressorName = this.GenICamCompressorName = Utilities.GetString(Utilities.GUINoCompressor);
                 // one compressor for each camera, read by number from Preferences.xml:
                 // 4 DirectShow cameras (the number of cameras the window allows), 8 GenICam ones (its master cameras)
                 this.CompressorsNames = new List<string>();
                 this.CompressionsQualities = new List<int>();
                 for (int i = 0; i < 4; i++)
                 {
-                    this.CompressorsNames.Add(Utilities.GUINoCompressor);
+                    this.CompressorsNames.Add(Utilities.GetString(Utilities.GUINoCompressor));
                     this.CompressionsQualities.Add(AviSettings.DEFAULT_COMPRESSION_QUALITY);
                 }
                 this.GenICamCompressorsNames = new List<string>();
@@ -57,7 +57,7 @@ namespace Ralralin.Pref
                 this.GenICamRTCompressionsQualities = new List<int>();
                 for (int i = 0; i < 8; i++)
                 {
-                    this.GenICamCompressorsNames.Add(Utilities.GUINoCompressor);
+                    this.GenICamCompressorsNames.Add(Utilities.GetString(Utilities.GUINoCompressor));
                     this.GenICamCompressionsQualities.Add(this.GenICamCompQuality);
                     this.GenICamRTCompressorsTypes.Add(this.GenICamCompressorType);
                     this.GenICamRTCompressionsQualities.Add(this.GenICamRTCompQuality);
