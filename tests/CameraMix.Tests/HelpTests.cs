@@ -32,7 +32,7 @@ namespace CameraMix.Tests
             string attached = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".xml");
             File.WriteAllText(attached, "<log>camera 42</log>");
             string settings = "<SettingsCategory name=\"SupportForm\"><FromMailName>Ann Lee</FromMailName><FromAddress>ann@lab.test</FromAddress>"
-                + "<UseSsl>false</UseSsl><MailHost>127.0.0.1</MailHost><SupportMailAddress>help@lab.test</SupportMailAddress></SettingsCategory>";
+                + "<UseSsl>false</UseSsl><MailHost>127.0.0.1</MailHost></SettingsCategory>";
             using (XmlReader reader = XmlReader.Create(new StringReader(settings)))
             {
                 reader.MoveToContent();
@@ -53,7 +53,7 @@ namespace CameraMix.Tests
                     Assert.True(receiver.WaitForMessages(1, 10000));
                     ReceivedMail mail = receiver.Messages[0];
                     Assert.Equal("ann@lab.test", mail.From);
-                    Assert.Equal(new[] { "help@lab.test" }, mail.To);
+                    Assert.Equal(new[] { "support@example.com" }, mail.To);
                     Assert.Equal("Capture stops", mail.Subject);
                     Assert.Contains("Ann Lee", mail.Parts[0].Text);
                     Assert.EndsWith("The capture stops after 3 s.", mail.Parts[0].Text);

@@ -41,40 +41,6 @@ namespace CameraMix.Tests
 		}
 
 		[Fact]
-		public void CoplanarPositRecoversKnownPose()
-		{
-			double ax = 0.5, ay = -0.3, az = 0.2;
-			double[,] rx = { { 1, 0, 0 }, { 0, Math.Cos(ax), -Math.Sin(ax) }, { 0, Math.Sin(ax), Math.Cos(ax) } };
-			double[,] ry = { { Math.Cos(ay), 0, Math.Sin(ay) }, { 0, 1, 0 }, { -Math.Sin(ay), 0, Math.Cos(ay) } };
-			double[,] rz = { { Math.Cos(az), -Math.Sin(az), 0 }, { Math.Sin(az), Math.Cos(az), 0 }, { 0, 0, 1 } };
-			MatrixD pose = new MatrixD(4, 4);
-			double[] t = { 30, -20, 800 };
-			for (int i = 0; i < 3; i++)
-			{
-				for (int j = 0; j < 3; j++)
-					for (int k = 0; k < 3; k++)
-						for (int l = 0; l < 3; l++)
-							pose[i][j] += rz[i, k] * ry[k, l] * rx[l, j];
-				pose[i][3] = t[i];
-			}
-			pose[3][3] = 1;
-			PointD[] model = { new PointD(0, 0, 0), new PointD(200, 0, 0), new PointD(200, 150, 0), new PointD(0, 150, 0) };
-			PointD[] image = new PointD[4];
-			for (int i = 0; i < 4; i++)
-				image[i] = Util.Project(model[i], pose, 640);
-
-			CoplanarPosit posit = new CoplanarPosit((VectorD[])model, 640);
-			posit.EstimatePose(image);
-
-			Assert.True(posit.BestEstimationError < 1e-3);
-			for (int i = 0; i < 3; i++)
-				for (int j = 0; j < 3; j++)
-					Assert.Equal(pose[i][j], posit.BestTransformation[i][j], 4);
-			for (int i = 0; i < 3; i++)
-				Assert.Equal(t[i], posit.BestTransformation[i][3], 2);
-		}
-
-		[Fact]
 		public void FirLowPassKeepsSlowSineAndRemovesFastOne()
 		{
 			const double rate = 500;

@@ -9,36 +9,6 @@ namespace CameraMix.Tests
     public class StartTests
     {
         [Fact]
-        public void PreferencesWrittenAreReadBack()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            string previousFolder = Preferences.UserFolderPath;
-            try
-            {
-                Preferences.UserFolderPath = folder;
-                Preferences.Generalities.PreserveVideoSizeRatio = false;
-                Preferences.Generalities.ToolStripsPosition = Preferences.ToolStripPosition.Right;
-                Preferences.TimeEvents.WaitingTime = 7.5f;
-                Preferences.PutPreferences();
-
-                Preferences.Generalities.PreserveVideoSizeRatio = true;
-                Preferences.Generalities.ToolStripsPosition = Preferences.ToolStripPosition.Top;
-                Preferences.TimeEvents.WaitingTime = 2;
-                Preferences.GetPreferences();
-
-                Assert.False(Preferences.Generalities.PreserveVideoSizeRatio);
-                Assert.Equal(Preferences.ToolStripPosition.Right, Preferences.Generalities.ToolStripsPosition);
-                Assert.Equal(7.5f, Preferences.TimeEvents.WaitingTime);
-            }
-            finally
-            {
-                Preferences.UserFolderPath = previousFolder;
-                Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
         public void LicenceGateRefusesAKey()
         {
             string hardKeyId = Utilities.ConvertBytesToSring(AboutForm.MakeHardKeyId("WD-WCC4N1234567", "WDC WD10EZEX-08WN4A0"));

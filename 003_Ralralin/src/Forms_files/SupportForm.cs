@@ -30,11 +30,9 @@ namespace Ralralin.Application_Forms
   private static string fromMailAddress;
   private static string fromMailName;
   private static bool enableSsl = true;
-  // SMTP hosts, support mailbox and its password: from the settings, the encrypted strings by default
+  // SMTP hosts: from the settings, the encrypted strings by default
   private static string mailHost = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76544);
   private static string mailSslHost = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56940);
-  private static string supportMailAddress = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56616);
-  private static string supportMailPassword = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56658);
   #endregion
 
   #region Static Fields and Constants
@@ -488,8 +486,8 @@ namespace Ralralin.Application_Forms
     EventArgs e
   )
   {
-    string fromAddress = supportMailAddress;
-    string fromName = supportMailPassword;
+    string fromAddress = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56616);
+    string fromName = OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(56658);
 
     try
     {
@@ -666,16 +664,6 @@ namespace Ralralin.Application_Forms
             reader.MoveToContent();
             SupportForm.mailSslHost = reader.ReadElementContentAsString();
           }
-          else if(reader.Name.Equals("SupportMailAddress"))
-          {
-            reader.MoveToContent();
-            SupportForm.supportMailAddress = reader.ReadElementContentAsString();
-          }
-          else if(reader.Name.Equals("SupportMailPassword"))
-          {
-            reader.MoveToContent();
-            SupportForm.supportMailPassword = reader.ReadElementContentAsString();
-          }
           else
           {
             XmlUtilities.SkipElement(reader);
@@ -708,8 +696,6 @@ namespace Ralralin.Application_Forms
     XmlUtilities.WriteElement(writer, OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(76774), SupportForm.enableSsl);
     XmlUtilities.WriteElement(writer, "MailHost", SupportForm.mailHost);
     XmlUtilities.WriteElement(writer, "MailSslHost", SupportForm.mailSslHost);
-    XmlUtilities.WriteElement(writer, "SupportMailAddress", SupportForm.supportMailAddress);
-    XmlUtilities.WriteElement(writer, "SupportMailPassword", SupportForm.supportMailPassword);
 
     writer.WriteEndElement();
   }
