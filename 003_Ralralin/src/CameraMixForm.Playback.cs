@@ -46,6 +46,8 @@ namespace Ralralin
                 EndExportImages();
                 return;
             }
+            if (Registering.AboutForm.IsVisible(3) != DialogResult.OK)
+                return;
             protectedScreenArea = ScreenZoneForm.GetScreenZoneBounds(Preferences.VideoScreen.VideoScreenMode);
             if (!FolderCreationConfirmedOK("User_warned"))
                 return;

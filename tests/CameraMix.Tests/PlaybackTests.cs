@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using DraleTix;
 using PelneVex;
 using Ralralin;
+using SAGAControlsLib1;
 using Xunit;
 
 namespace CameraMix.Tests
@@ -80,6 +81,33 @@ namespace CameraMix.Tests
                 form.StepCurrentTime(-7);
                 Assert.Equal(0, form.GetCurrentTime());
                 Assert.Equal(new double[] { 0, 80 }, Positions(form));
+            }
+        }
+
+        /// <summary>whether the mixed panel shows "No camera" once the mixer has been moved</summary>
+        private static bool MixedPanelShowsNoImage(CameraMixForm form)
+        {
+            Thread mixer = (Thread)typeof(CameraMixForm).GetField("syncWorker", Private).GetValue(form);
+            if (mixer != null)
+                mixer.Join();
+            return (bool)typeof(VideoPanel).GetField("m_NoImage", Private).GetValue(form.VideoPanels[0]);
+        }
+
+        [Fact]
+        public void MixedVideosShowAgainOnceTheCursorIsBackWhereAllHaveAnImage()
+        {
+            using (CameraMixForm form = OpenTest(NewTest(400)))
+            {
+                typeof(CameraMixForm).GetMethod("PaletteVideoMixModes_ItemClick", Private)
+                    .Invoke(form, new object[] { null, new ImageListPopupEventArgs((int)MixingModes.PIP) });
+
+                // video 2 starts at 400 ms: before, the mixed panel has no image
+                form.StepCurrentTime(-5);
+                Assert.Equal(200, form.GetCurrentTime());
+                Assert.True(MixedPanelShowsNoImage(form));
+                form.StepCurrentTime(10);
+                Assert.Equal(600, form.GetCurrentTime());
+                Assert.False(MixedPanelShowsNoImage(form));
             }
         }
 

@@ -1,6 +1,10 @@
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
+using Ralralin;
 using Ralralin.Document_Forms.Pressures;
 using Xunit;
 
@@ -14,9 +18,10 @@ namespace CameraMix.Tests
         {
             text.Append("\r\nStep=").Append(foot).Append("\r\nStartFrame=").Append(startFrame)
                 .Append("\r\nframeNo=").Append(frames.Length).Append("\r\nFrameRate=100\r\nxDim=32\r\nyDim=64")
-                .Append("\r\nBottom=10\r\nLeft=").Append(foot == "Left" ? 4 : 20).Append("\r\nWidth=2\r\nHeight=2\r\n");
+                .Append("\r\nBottom=10\r\nLeft=").Append(foot == "Left" ? 4 : 20).Append("\r\nWidth=").Append(frames[0][0].Split('\t').Length)
+                .Append("\r\nHeight=").Append(frames[0].Length).Append("\r\n");
             for (int j = 0; j < frames.Length; j++)
-                text.Append("Frame=").Append(j).Append("\r\n").Append(frames[j][0]).Append("\r\n").Append(frames[j][1]).Append("\r\n");
+                text.Append("Frame=").Append(j).Append("\r\n").Append(string.Join("\r\n", frames[j])).Append("\r\n");
         }
 
         static Footscan LoadTwoSteps(string folder)
@@ -34,6 +39,68 @@ namespace CameraMix.Tests
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             return folder;
+        }
+
+        /// <summary>the user answers the next file dialog with the file</summary>
+        static void AnswerFileDialog(string file)
+        {
+            Timer user = new Timer { Interval = 100 };
+            user.Tick += delegate
+            {
+                foreach (Form open in Application.OpenForms)
+                {
+                    ComboBox name = open.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                    Button ok = open.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "Open");
+                    if (open.Visible && name != null && ok != null)
+                    {
+                        user.Dispose();
+                        name.Text = file;
+                        ok.PerformClick();
+                        return;
+                    }
+                }
+            };
+            user.Start();
+        }
+
+        [Fact]
+        public void FileOfAnotherProgramLeavesTheTestAsItWasAndAFootscanFileLoadsAfter()
+        {
+            string folder = TempFolder();
+            string good = Path.Combine(folder, "step.txt");
+            string other = Path.Combine(folder, "other.txt");
+            // one step of a sole 12 cells wide and 40 long (a window for smaller soles is too small to draw in)
+            StringBuilder text = new StringBuilder("Software=footscan 7\r\n");
+            string[] sole = Enumerable.Repeat(string.Join("\t", Enumerable.Repeat("1.0", 12)), 40).ToArray();
+            AppendStep(text, "Left", 0, new[] { sole, sole });
+            File.WriteAllText(good, text.ToString());
+            File.WriteAllText(other, text.ToString().Replace("footscan", "other plate"));
+            ICameraMixForm previous = Program.startup;
+            try
+            {
+                using (CameraMixForm form = new CameraMixForm())
+                {
+                    Program.startup = form;
+                    ToolStripItem pressures = (ToolStripItem)typeof(CameraMixForm)
+                        .GetField("analysisMenuItem3", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+                    AnswerFileDialog(other);
+                    pressures.PerformClick();
+                    Assert.Null(form.Document.footscan);
+                    Assert.Null(form.GetFootscanForm());
+
+                    AnswerFileDialog(good);
+                    pressures.PerformClick();
+                    Assert.Equal(1, form.Document.footscan.StepsCount);
+                    Assert.True(form.GetFootscanForm().Visible);
+                    form.GetFootscanForm().Close();
+                }
+            }
+            finally
+            {
+                Program.startup = previous;
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -79,7 +79,10 @@ namespace Ralralin {
 			}
 
 		    if (isPositionOk)
+		    {
+		        vp.DrawMeasures((float) time);
                 VideoPlayers[0].SetPositions(positions);
+		    }
             else
                 vp.DrawNoImage();
 

@@ -105,14 +105,15 @@ namespace Ralralin
 
         /// <summary>
         /// Mono range les barres d'outils du panneau du haut en lignes à l'affichage sans agrandir le panneau:
-        /// il prend la hauteur de ses lignes, sans quoi les barres des lignes suivantes sont cachées.
+        /// il prend la hauteur de ses lignes, sans quoi les barres des lignes suivantes sont cachées (même s'il l'a
+        /// à l'affichage, sa hauteur automatique revient ensuite à une ligne).
         /// </summary>
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
             ToolStripPanel panel = toolStripContainer1.TopToolStripPanel;
             ToolStripPanelRow[] rows = panel.Rows;
-            if (rows.Length > 1 && rows[rows.Length - 1].Bounds.Bottom > panel.Height)
+            if (rows.Length > 1)
             {
                 panel.AutoSize = false;
                 panel.Height = rows[rows.Length - 1].Bounds.Bottom;

@@ -539,14 +539,13 @@ namespace Ralralin.Document_Forms.Markers
             try
             {
                 CVarArray v = ExtractMeasureVarsFromEditor();
-                if ((v != null) && (v.Count > 0))
+                int begin, end;
+                if ((v != null) && (v.Count > 0) && GetTimeBoundaries(out begin, out end))
                 {
                     DocClasses.Graph_Classes.CMultiVarGraph graph = 
                         new DocClasses.Graph_Classes.CMultiVarGraph(thisDoc, v, "Cinematic" + (thisDoc.AnimatedViewCount+1).ToString());
                     Graph_Forms.GraphicView gv = new Document_Forms.Graph_Forms.GraphicView();
                     gv.RegisterDoc(thisDoc);
-                    int begin, end;
-                    GetTimeBoundaries(out begin, out end);
                     thisDoc.SetDBImag(thisDoc.ConvTimeToImage(begin));
                     thisDoc.SetFNImag(thisDoc.ConvTimeToImage(end));
                     gv.InitView(graph);
@@ -575,8 +574,8 @@ namespace Ralralin.Document_Forms.Markers
                     if (fileName != null)
                     {
                         int begin, end;
-                        GetTimeBoundaries(out begin, out end);
-                        v.ExportVarValues(fileName, begin, end);
+                        if (GetTimeBoundaries(out begin, out end))
+                            v.ExportVarValues(fileName, begin, end);
                     }
                 }
             }

@@ -123,14 +123,14 @@ namespace Ralralin.Document_Forms.Graph_Forms
 					nameLabels[z] = new Label();
 					nameLabels[z].Anchor = AnchorStyles.Left;
 					nameLabels[z].ForeColor = varList[z].GetColor();
-					nameLabels[z].Height = 13;
+					nameLabels[z].Height = 16; // a line of the font is taller than 13: Mono draws none in a shorter label
 					nameLabels[z].Width = this.Width-2;
 					nameLabels[z].Location = new Point(2, (int)(2+z*s));
 					nameLabels[z].Text = nameLabels[z].Name = varList[z].GetName();
 					valueLabels[z] = new Label();
 					valueLabels[z].Anchor = AnchorStyles.Left;
 					valueLabels[z].ForeColor = varList[z].GetColor();
-					valueLabels[z].Height = 13;
+					valueLabels[z].Height = 16;
 					valueLabels[z].Width = this.Width-2;
 					valueLabels[z].Location = new Point(2, (int)(20+z*s));
 					valueLabels[z].Name = "Value_" + varList[z].GetName();
@@ -138,7 +138,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 					deltaLabels[z] = new Label();
 					deltaLabels[z].Anchor = AnchorStyles.Left;
 					deltaLabels[z].ForeColor = varList[z].GetColor();
-					deltaLabels[z].Height = 13;
+					deltaLabels[z].Height = 16;
 					deltaLabels[z].Width = this.Width-2;
 					deltaLabels[z].Location = new Point(2, (int)(38+z*s));
 					deltaLabels[z].Name = "Delta_" + varList[z].GetName();
@@ -150,7 +150,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 				deltaTimeLabel  = new Label();
 				deltaTimeLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
 				deltaTimeLabel.ForeColor = Color.Black;
-				deltaTimeLabel.Height = 13;
+				deltaTimeLabel.Height = 16;
 				deltaTimeLabel.Width = this.Width-2;
 				deltaTimeLabel.Location = new Point(2, (int)(Height-20));
 				deltaTimeLabel.Name = "delta_t";

@@ -120,7 +120,10 @@ namespace Ralralin
                             }
                             else
                             {
-                                this.A8iO3ISBIw.footscan = new Footscan(commonOpenFileDialog.FileName, Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
+                                Footscan footscan = new Footscan(commonOpenFileDialog.FileName, Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
+                                if (footscan.StepsCount == 0)
+                                    return;     // not a footscan export: the test stays as it was
+                                this.A8iO3ISBIw.footscan = footscan;
 
                                 this.A8iO3ISBIw.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
                                 this.ShowFootscanForm();
