@@ -200,9 +200,10 @@ namespace Ralralin
             SetFrameRate(frameRate);
         }
 
+        /// <summary>the recorded document's fields and windows; its photo stays, unsaved as it may be</summary>
         private void UpdateDocumentViews()
         {
-            ShowParams();
+            FillDocumentFields();
             ShowInterceptions();
             UpdateCommands(true);
         }
@@ -353,6 +354,8 @@ namespace Ralralin
             StopVideo(false);
             if (!Preferences.Capture.DirectShowUsedToCapture)
                 RemoveGenICamPanels();   // the players take the panels' places
+            else
+                DisposeCaptureGraphs(false);   // the players take the panels, which let their capture graphs go
             capturePanel.Visible = false;
             displayPanel.Visible = true;
         }

@@ -416,6 +416,8 @@ namespace Ralralin
             {
                 toolStrip.ImageScalingSize = new Size(32, 32);
                 toolStrip.AutoSize = true;
+                toolStrip.Height = 39;  // Mono sizes a tool strip by its set height, not by its images
+                toolStrip.Width = toolStrip.PreferredSize.Width;    // widened later by its panel row, Mono puts it back at x = 0
             }
         }
 

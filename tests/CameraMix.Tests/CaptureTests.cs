@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using DraleTix;
 using Utilities = Ralralin.Utilities;
 using Ralralin;
+using Ralralin.Application_Forms.Pref;
 using Ralralin.DocClasses;
 using Ralralin.Document_Forms.Markers;
 using Ralralin.Pref;
@@ -101,6 +102,57 @@ namespace CameraMix.Tests
             finally
             {
                 Close(form);
+            }
+        }
+
+        [Fact]
+        public void DirectShowRecordsAgainAfterTheLiveCaptureButton()
+        {
+            CameraMixForm form = StartCameras(true, 1, 25);
+            try
+            {
+                Record(form);
+                form.Document.NewDocRecorded = false;   // no question about exporting the first recording
+                ((ToolStripButton)typeof(CameraMixForm).GetField("videoToolStripButton", Private).GetValue(form)).PerformClick();
+                Assert.False(form.PlayingMode);
+                Assert.InRange(Record(form), 500, 900);
+                using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
+                    Assert.InRange(avi.FrameCount, 0.5 / avi.FramePeriod - 2, 1.0 / avi.FramePeriod);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void CompressorChosenForTheFirstCameraCompressesItsNextRecording()
+        {
+            Preferences.CapturePref preferences = Preferences.Capture.Copy();
+            CameraMixForm form = null;
+            try
+            {
+                Preferences.Capture.SameCompressorForAllCameras = false;
+                using (CompressorsSelectorForm selector = new CompressorsSelectorForm(false, Preferences.Capture.CompressorName, Preferences.Capture.CompressionQuality,
+                    Preferences.Capture.CompressorsNames, Preferences.Capture.CompressionsQualities, Preferences.Capture.MjpegCompatible))
+                {
+                    DataGridView grid = (DataGridView)typeof(CompressorsSelectorForm).GetField("dataGridCompressors", Private).GetValue(selector);
+                    grid.Rows[0].Cells[1].Value = DraleTix.Utilities.MjpegCompressorName;
+                    selector.GetValues(ref Preferences.Capture.SameCompressorForAllCameras, ref Preferences.Capture.CompressorName, ref Preferences.Capture.CompressionQuality,
+                        ref Preferences.Capture.CompressorsNames, ref Preferences.Capture.CompressionsQualities, ref Preferences.Capture.MjpegCompatible);
+                }
+                form = StartCameras(true, 1, 25);
+                Record(form);
+                byte[] header = new byte[512];
+                using (FileStream avi = File.OpenRead(form.Document.GetVideoFileName(1)))
+                    avi.Read(header, 0, header.Length);
+                Assert.Contains("vidsMJPG", System.Text.Encoding.ASCII.GetString(header));
+            }
+            finally
+            {
+                if (form != null)
+                    Close(form);
+                Preferences.Capture = preferences;
             }
         }
 

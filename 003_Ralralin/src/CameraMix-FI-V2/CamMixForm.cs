@@ -142,6 +142,7 @@ namespace Ralralin
 					videoPanel = (VideoPanel)this.videoPanels[index];
 				}
 				cameraGraph = new VideoCaptureGraph(videoPanel, Preferences.Capture.CaptureRendererType, index, withPreview);
+				this.ApplyCaptureSettings(index, cameraGraph);
 				this.RegisterCaptureGraph(index, cameraGraph);
 				hr = cameraGraph.SelectDevice(deviceName, true);
 				bool flag4 = hr == 0;
@@ -602,6 +603,7 @@ namespace Ralralin
 			this.layoutButton.Enabled = !recording;
 			this.pauseButton.Enabled = (this.recordButton.Enabled = (this.captureSettingsButton.Enabled = !recording));
 			this.isRecording = (this.stopButton.Enabled = recording);
+			this.UpdateCommands(true);
 		}
 		private void OnStartAcquisition(CallBackStatus status)
 		{

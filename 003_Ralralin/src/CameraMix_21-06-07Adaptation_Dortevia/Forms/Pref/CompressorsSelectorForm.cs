@@ -285,6 +285,7 @@ namespace Ralralin.Application_Forms.Pref
             // dataGridCompressors
             // 
             resources.ApplyResources(this.dataGridCompressors, "dataGridCompressors");
+            this.dataGridCompressors.AllowUserToAddRows = false;
             this.dataGridCompressors.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridCompressors.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.compressorNumber,
