@@ -406,7 +406,7 @@ namespace Ralralin
         /// <summary>the tool bars of the top panel follow each other from left to right (Mono puts them all at x = 0)</summary>
         protected override void OnLoad(EventArgs e)
         {
-            Utilities.PlaceToolStripsSideBySide(toolStripContainer.TopToolStripPanel);
+            FitToolStripsInTheirRow();
             base.OnLoad(e);
         }
 
@@ -417,8 +417,25 @@ namespace Ralralin
                 toolStrip.ImageScalingSize = new Size(32, 32);
                 toolStrip.AutoSize = true;
                 toolStrip.Height = 39;  // Mono sizes a tool strip by its set height, not by its images
-                toolStrip.Width = toolStrip.PreferredSize.Width;    // widened later by its panel row, Mono puts it back at x = 0
             }
+        }
+
+        /// <summary>
+        /// the tool bars keep their one row (the panel is 39 pixels high at most): a bar that passes the window's
+        /// width puts its last buttons in its overflow menu, which Mono does only for a bar narrower than its buttons
+        /// </summary>
+        private void FitToolStripsInTheirRow()
+        {
+            int x = 0;
+            foreach (Control strip in toolStripContainer.TopToolStripPanel.Controls)
+            {
+                strip.MaximumSize = Size.Empty;
+                strip.Width = Math.Max(ClientSize.Width - x, 1);   // Mono lays the buttons that have room back from the overflow menu
+                strip.MaximumSize = new Size(Math.Max(Math.Min(strip.PreferredSize.Width, ClientSize.Width - x), 1), 0);
+                strip.Width = strip.MaximumSize.Width;
+                x += strip.Width;
+            }
+            Utilities.PlaceToolStripsSideBySide(toolStripContainer.TopToolStripPanel);
         }
 
         /// <summary>the print settings of the last session, and the photo shown if it still exists</summary>

@@ -182,7 +182,11 @@ namespace Ralralin
 
         #region form
         private void CameraMixForm_Activated(object sender, EventArgs e) => UpdateCommands(false);
-        private void CameraMixForm_Resize(object sender, EventArgs e) => DoOnResize(sender, e);
+        private void CameraMixForm_Resize(object sender, EventArgs e)
+        {
+            FitToolStripsInTheirRow();
+            DoOnResize(sender, e);
+        }
         private void CameraMixFormOnResizeEnd(object sender, EventArgs e) => DoOnResize(sender, e);
         #endregion
     }
