@@ -693,7 +693,9 @@ namespace Ralralin
             M4lOQv4ZpJ = false;
             if (Preferences.Capture.DirectShowUsedToCapture)
             {
+                qlwOpMewKH = true;
                 RefreshCaptureDevices();
+                qlwOpMewKH = false;
                 N4lO5IWVZI = ((Preferences.Capture.NumOfCam < videoDeviceNames.Count) ? Preferences.Capture.NumOfCam : videoDeviceNames.Count);
                 vcWnlmLPSt.Value = N4lO5IWVZI;
                 StartVideoPanels(oldIteractive: false);

@@ -106,6 +106,23 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void SwitchingFromTwoGenICamCamerasToDirectShowLeavesItsOneCameraRecording()
+        {
+            CameraMixForm form = StartCameras(false, 2, 25);
+            try
+            {
+                Preferences.Capture.DirectShowUsedToCapture = true;   // Preferences' "Capture with DirectShow", then OK
+                form.ReRunVideoPanels();
+                Assert.InRange(Record(form), 500, 900);
+                Assert.Equal(1, form.Document.NbVideo);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void DirectShowRecordsAgainAfterTheLiveCaptureButton()
         {
             CameraMixForm form = StartCameras(true, 1, 25);

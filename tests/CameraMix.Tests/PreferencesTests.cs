@@ -79,6 +79,29 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void CompressorOfEachCameraIsWrittenAndReadBesideTheCommonOne()
+        {
+            InFolder(() =>
+            {
+                string none = Preferences.Capture.CompressorName;
+                Preferences.Capture.CompressorsNames[0] = DraleTix.Utilities.MjpegCompressorName;
+                Preferences.Capture.CompressionsQualities[0] = 60;
+                Preferences.Capture.GenICamCompressorsNames[1] = DraleTix.Utilities.MjpegCompressorName;
+                Preferences.PutPreferences();
+
+                Preferences.Capture.CompressorsNames[0] = Preferences.Capture.GenICamCompressorsNames[1] = none;
+                Preferences.Capture.CompressionsQualities[0] = 75;
+                Preferences.GetPreferences();
+
+                Assert.Equal(DraleTix.Utilities.MjpegCompressorName, Preferences.Capture.CompressorsNames[0]);
+                Assert.Equal(60, Preferences.Capture.CompressionsQualities[0]);
+                Assert.Equal(DraleTix.Utilities.MjpegCompressorName, Preferences.Capture.GenICamCompressorsNames[1]);
+                Assert.Equal(none, Preferences.Capture.CompressorName);
+                Preferences.Capture.CompressorsNames[0] = Preferences.Capture.GenICamCompressorsNames[1] = none;
+            });
+        }
+
+        [Fact]
         public void CategoriesAreFoundByTheirNameAttribute()
         {
             InFolder(() =>

@@ -343,6 +343,7 @@ namespace Ralralin
             SolidBrush sb = new SolidBrush(Color.FromArgb(180, Color.LightCoral));
             g.DrawString(s, f, sb, x, y);
             sb.Dispose();
+            f.Dispose();
 
             g.Dispose();
             m_NoImage = true;

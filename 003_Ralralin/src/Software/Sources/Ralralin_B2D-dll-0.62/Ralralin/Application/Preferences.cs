@@ -860,7 +860,7 @@ namespace Ralralin.Pref
                                 reader.MoveToContent();
                                 this.SameCompressorForAllCameras = reader.ReadElementContentAsBoolean();
                             }
-                            else if (reader.Name.Equals("Compressor"))
+                            else if (reader.Name.Equals("Compressor") && !reader.HasAttributes)
                             {
                                 reader.MoveToContent();
                                 string compressorName = reader.ReadElementContentAsString();
@@ -1012,7 +1012,7 @@ namespace Ralralin.Pref
                                 reader.MoveToContent();
                                 this.GenICamSameCompressorForAllCameras = reader.ReadElementContentAsBoolean();
                             }
-                            else if (reader.Name.Equals("GenICamCompressor"))
+                            else if (reader.Name.Equals("GenICamCompressor") && !reader.HasAttributes)
                             {
                                 reader.MoveToContent();
                                 string compressorName = reader.ReadElementContentAsString();
