@@ -3,7 +3,8 @@
 // true by default) gets its calls through that context. Opened on the main window's thread (the
 // WindowsFormsSynchronizationContext), each call then runs on that thread. Mono keeps the context in
 // DispatchRuntime.SynchronizationContext but never uses it: this behaviour sends each operation
-// through the context captured when the host opens.
+// through the context captured when the host opens. .NET's dispatcher also calls an asynchronous
+// operation's End once its result completes; Mono's calls it right after Begin, so End waits for it here.
 using System;
 using System.Collections.ObjectModel;
 using System.ServiceModel;
@@ -101,6 +102,7 @@ namespace Ralralin.Services
             public object InvokeEnd(object instance, out object[] outputs, IAsyncResult result)
             {
                 object[] outs = null;
+                result.AsyncWaitHandle.WaitOne();   // on a dispatcher thread: the main window's thread stays free to end the operation
                 object value = Send(() => inner.InvokeEnd(instance, out outs, result));
                 outputs = outs;
                 return value;

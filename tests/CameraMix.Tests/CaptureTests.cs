@@ -20,7 +20,7 @@ namespace CameraMix.Tests
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
         /// <summary>the main window on its cameras as when it is first shown (DirectShow test camera or uEye stand-ins)</summary>
-        private static CameraMixForm StartCameras(bool directShow, int cameras, float frameRate)
+        internal static CameraMixForm StartCameras(bool directShow, int cameras, float frameRate)
         {
             Preferences.UserFolderPath = Path.Combine(Path.GetTempPath(), "cmxcapt_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Preferences.UserFolderPath);
@@ -51,7 +51,7 @@ namespace CameraMix.Tests
             return duration;
         }
 
-        private static void Close(CameraMixForm form)
+        internal static void Close(CameraMixForm form)
         {
             form.Dispose();
             Preferences.Capture.DirectShowUsedToCapture = false;

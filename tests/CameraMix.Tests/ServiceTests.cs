@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.ServiceModel;
@@ -31,11 +32,11 @@ namespace CameraMix.Tests
             return file;
         }
 
-        /// <summary>the calls of a remote caller over net.tcp on the loopback, made on the running main form, with their results</summary>
-        private static object[] CallService(string file, Func<ICmxService, object[]> calls)
+        /// <summary>the calls of a remote caller over net.tcp on the loopback, made on the running main form (a new one if none), with their results</summary>
+        private static object[] CallService(string file, Func<ICmxService, object[]> calls, ICameraMixForm form = null)
         {
             ICameraMixForm previous = Program.startup;
-            Program.startup = new CameraMixForm();
+            Program.startup = form ?? new CameraMixForm();
             ServerForm.RunTcpServer("127.0.0.1", true);
             ChannelFactory<ICmxService> factory = new ChannelFactory<ICmxService>(new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:8010/SampleServerApp/");
             try
@@ -51,7 +52,8 @@ namespace CameraMix.Tests
             {
                 factory.Abort();
                 Program.startup = previous;
-                Directory.Delete(Path.GetDirectoryName(file), true);
+                if (file != null)
+                    Directory.Delete(Path.GetDirectoryName(file), true);
             }
         }
 
@@ -75,6 +77,29 @@ namespace CameraMix.Tests
             object[] results = CallService(file, client => new object[] { client.OpenTest(file), client.CreateTimeEvent(200, "Toe off"), client.SaveTest(),
                 client.OpenTest(file), client.GetTimeEventsNames(), client.GetTimeEventTime("Toe off"), File.Exists(Path.ChangeExtension(file, ".000")) });
             Assert.Equal(new object[] { true, "Toe off", true, true, new[] { "Take-off", "Toe off" }, 200f, false }, results);
+        }
+
+        // the record call of a client returns once the recording has ended, with its duration: unlicensed, half a second
+        [Fact]
+        public void RecordCallReturnsWhenTheRecordingHasEndedWithItsDuration()
+        {
+            CameraMixForm form = CaptureTests.StartCameras(true, 1, 25);
+            try
+            {
+                object[] results = CallService(null, client =>
+                {
+                    Stopwatch watch = Stopwatch.StartNew();
+                    double duration = client.EndRecord(client.BeginRecord(500, null, null));
+                    return new object[] { duration, watch.ElapsedMilliseconds, client.Recording };
+                }, form);
+                Assert.InRange((double)results[0], 500, 900);
+                Assert.True((long)results[1] >= (double)results[0]);
+                Assert.False((bool)results[2]);
+            }
+            finally
+            {
+                CaptureTests.Close(form);
+            }
         }
     }
 }
