@@ -415,6 +415,7 @@ namespace Ralralin
             foreach (ToolStrip toolStrip in new ToolStrip[] { mainToolStrip, setupToolStrip })
             {
                 toolStrip.ImageScalingSize = new Size(32, 32);
+                toolStrip.OverflowButton.DropDown.ImageScalingSize = toolStrip.ImageScalingSize;  // Mono measures an item by the bar holding it: narrower in the overflow menu, it went back to a bar without room
                 toolStrip.AutoSize = true;
                 toolStrip.Height = 39;  // Mono sizes a tool strip by its set height, not by its images
             }
@@ -426,6 +427,7 @@ namespace Ralralin
         /// </summary>
         private void FitToolStripsInTheirRow()
         {
+            Utilities.PlaceToolStripsSideBySide(toolStripContainer.TopToolStripPanel);   // under Mono a bar whose width changes goes back to where it was
             int x = 0;
             foreach (Control strip in toolStripContainer.TopToolStripPanel.Controls)
             {

@@ -164,6 +164,7 @@ namespace Ralralin
 					cineFilmToolStrip.Location=new Point(0,0);
 					break;
 			}
+			FitToolStripsInTheirRow();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
