@@ -432,7 +432,7 @@ namespace Ralralin
             foreach (Control strip in toolStripContainer.TopToolStripPanel.Controls)
             {
                 strip.MaximumSize = Size.Empty;
-                strip.Width = Math.Max(ClientSize.Width - x, 1);   // Mono lays the buttons that have room back from the overflow menu
+                strip.Width = strip.PreferredSize.Width;   // all the buttons back from the overflow menu, at the width the panel's row gives
                 strip.MaximumSize = new Size(Math.Max(Math.Min(strip.PreferredSize.Width, ClientSize.Width - x), 1), 0);
                 strip.Width = strip.MaximumSize.Width;
                 x += strip.Width;
