@@ -2,7 +2,7 @@
 // colour cameras (752 x 480 Bayer sensor) with image memories in unmanaged memory, a capture thread
 // filling the memory sequence at the frame rate (EventFrame after each frame, EventSequence when the
 // sequence wraps; a frame meeting a locked memory is lost and counted) and the frame generator:
-// diagonal colour stripes drifting with time, brightness from exposure and hardware gains, and
+// diagonal colour stripes drifting from frame to frame, brightness from exposure and hardware gains, and
 // saturated spots moving on Lissajous paths, mirrored by the ROP effect.
 using System;
 using System.Collections.Generic;
@@ -143,7 +143,7 @@ namespace uEye
 
         void CaptureLoop()
         {
-            double next = sceneClock.Elapsed.TotalMilliseconds;
+            double next = sceneClock.Elapsed.TotalMilliseconds, exposed = next;
             while (capturing)
             {
                 double period = 1000.0 / frameRate;
@@ -167,7 +167,7 @@ namespace uEye
                         lostFrames++;
                         continue;
                     }
-                    GenerateFrame(m, sceneClock.Elapsed.TotalSeconds);
+                    GenerateFrame(m, (exposed += period) / 1000);   // one frame period later than the last frame, however late this one is
                     pos = (pos + 1) % ids.Count;
                     activeMemory = ids[pos];
                     wrapped = pos == 0 && sequence.Count > 0;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Xml;
 using Ralralin;
 using Ralralin.Pref;
@@ -15,13 +16,21 @@ namespace CameraMix.Tests
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
             string previousFolder = Preferences.UserFolderPath;
+            // the test changes preferences of its own: the other tests keep theirs (temporary AVI folders, compress mode...)
+            FieldInfo[] categories = System.Array.FindAll(typeof(Preferences).GetFields(BindingFlags.Public | BindingFlags.Static),
+                f => f.FieldType.DeclaringType == typeof(Preferences));
+            object[] previous = System.Array.ConvertAll(categories, f => f.GetValue(null));
             try
             {
                 Preferences.UserFolderPath = folder;
+                foreach (FieldInfo category in categories)
+                    category.SetValue(null, System.Activator.CreateInstance(category.FieldType));
                 test();
             }
             finally
             {
+                for (int i = 0; i < categories.Length; i++)
+                    categories[i].SetValue(null, previous[i]);
                 Preferences.UserFolderPath = previousFolder;
                 Directory.Delete(folder, true);
             }

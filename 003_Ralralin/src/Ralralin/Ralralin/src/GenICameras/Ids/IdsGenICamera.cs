@@ -1585,9 +1585,10 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void pri_DisplayBitmap(Bitmap bitmap)
         {
-            if (bitmap == null) return;
+            Control control = displayControl;   // the panel lets the camera go on the UI thread, maybe while an image waits here
+            if (bitmap == null || control == null) return;
             // the panel paints the last image on the UI thread, at its pace: Mono's X display is drawn on from that thread only
-            displayControl.BeginInvoke(new MethodInvoker(displayControl.Invalidate)).AsyncWaitHandle.WaitOne(1000);
+            control.BeginInvoke(new MethodInvoker(control.Invalidate)).AsyncWaitHandle.WaitOne(1000);
         }
         #endregion
         #region Live et capture methodes propres a ueye
