@@ -106,7 +106,6 @@ namespace CameraMix.Tests
                 Assert.Equal(60, Preferences.Capture.CompressionsQualities[0]);
                 Assert.Equal(DraleTix.Utilities.MjpegCompressorName, Preferences.Capture.GenICamCompressorsNames[1]);
                 Assert.Equal(none, Preferences.Capture.CompressorName);
-                Preferences.Capture.CompressorsNames[0] = Preferences.Capture.GenICamCompressorsNames[1] = none;
             });
         }
 
