@@ -215,7 +215,7 @@ namespace DraleTix
                     }
                     recorder?.Close();
                     bool mjpeg = m_videoCompressorShortName != null && Utilities.GetStdVideoCompressors().Contains(m_videoCompressorShortName);
-                    recorder = new AviRiffWriter(aviFileName, m_AOI_Size.Width, m_AOI_Size.Height, 24, m_frameRate, mjpeg, authorName);
+                    recorder = new AviRiffWriter(aviFileName, m_AOI_Size.Width, m_AOI_Size.Height, 24, m_frameRate, mjpeg, authorName) { JpegQuality = quality };
                     m_processedFramesCount = m_historyProcessedFramesCount;
                 }
                 else if (action == dsConst.MC_StopRecording || action == dsConst.MC_Stop || action == dsConst.MC_Pause)

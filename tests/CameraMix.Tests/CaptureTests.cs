@@ -142,8 +142,8 @@ namespace CameraMix.Tests
             }
         }
 
-        [Fact]
-        public void CompressorChosenForTheFirstCameraCompressesItsNextRecording()
+        /// <summary>Preferences' compressors grid gives the first camera the MJPEG compressor at this quality, then the Record command: what is read from its AVI</summary>
+        private static T RecordWithTheFirstCameraCompressor<T>(int quality, Func<string, T> readAvi)
         {
             Preferences.CapturePref preferences = Preferences.Capture.Copy();
             CameraMixForm form = null;
@@ -155,15 +155,13 @@ namespace CameraMix.Tests
                 {
                     DataGridView grid = (DataGridView)typeof(CompressorsSelectorForm).GetField("dataGridCompressors", Private).GetValue(selector);
                     grid.Rows[0].Cells[1].Value = DraleTix.Utilities.MjpegCompressorName;
+                    grid.Rows[0].Cells[2].Value = quality;
                     selector.GetValues(ref Preferences.Capture.SameCompressorForAllCameras, ref Preferences.Capture.CompressorName, ref Preferences.Capture.CompressionQuality,
                         ref Preferences.Capture.CompressorsNames, ref Preferences.Capture.CompressionsQualities, ref Preferences.Capture.MjpegCompatible);
                 }
                 form = StartCameras(true, 1, 25);
                 Record(form);
-                byte[] header = new byte[512];
-                using (FileStream avi = File.OpenRead(form.Document.GetVideoFileName(1)))
-                    avi.Read(header, 0, header.Length);
-                Assert.Contains("vidsMJPG", System.Text.Encoding.ASCII.GetString(header));
+                return readAvi(form.Document.GetVideoFileName(1));
             }
             finally
             {
@@ -171,6 +169,25 @@ namespace CameraMix.Tests
                     Close(form);
                 Preferences.Capture = preferences;
             }
+        }
+
+        [Fact]
+        public void CompressorChosenForTheFirstCameraCompressesItsNextRecording()
+        {
+            byte[] header = RecordWithTheFirstCameraCompressor(75, avi => File.ReadAllBytes(avi));
+            Assert.Contains("vidsMJPG", System.Text.Encoding.ASCII.GetString(header, 0, 512));
+        }
+
+        // the quality of the camera's compressor reaches its frames: at a low one, they are smaller
+        [Fact]
+        public void FramesOfTheFirstCameraAreSmallerAtALowerQualityOfItsCompressor()
+        {
+            Func<string, double> bytesPerFrame = avi =>
+            {
+                using (AviRiffReader reader = new AviRiffReader(avi))
+                    return new FileInfo(avi).Length / (double)reader.FrameCount;
+            };
+            Assert.InRange(RecordWithTheFirstCameraCompressor(20, bytesPerFrame), 0, 0.7 * RecordWithTheFirstCameraCompressor(90, bytesPerFrame));
         }
 
         [Fact]

@@ -79,6 +79,21 @@ namespace CameraMix.Tests
             Assert.Equal(new object[] { true, "Toe off", true, true, new[] { "Take-off", "Toe off" }, 200f, false }, results);
         }
 
+        // unlicensed, the sequences a client asks for play nothing: the program's message shows, and the call still ends
+        [Fact]
+        public void PlaySequencesCallOfTheUnlicensedProgramPlaysNothingAndEnds()
+        {
+            string file = SaveJumpTest();
+            int messages = 0;
+            using (VideoPanelTests.MessageBoxCloser(() => messages++))
+            {
+                object[] results = CallService(file, client => new object[] { client.OpenTest(file),
+                    client.EndPlaySequences(client.BeginPlaySequences(new double[] { 0, 80 }, new double[] { 40, 160 }, 50, null, null)), client.CurrentTime });
+                Assert.Equal(new object[] { true, true, 0.0 }, results);
+            }
+            Assert.Equal(1, messages);
+        }
+
         // the record call of a client returns once the recording has ended, with its duration: unlicensed, half a second
         [Fact]
         public void RecordCallReturnsWhenTheRecordingHasEndedWithItsDuration()

@@ -75,6 +75,24 @@ namespace CameraMix.Tests
             Mouse(panel, "Up", to.X, to.Y);
         }
 
+        /// <summary>a timer closing each message box as soon as it shows, after telling closed</summary>
+        internal static Timer MessageBoxCloser(Action closed)
+        {
+            Timer closer = new Timer { Interval = 50 };
+            closer.Tick += (s, e) =>
+            {
+                foreach (Form shown in Application.OpenForms)
+                    if (shown.Visible && shown.GetType().Name.Contains("MessageBox"))
+                    {
+                        closed();
+                        shown.Close();
+                        return;
+                    }
+            };
+            closer.Start();
+            return closer;
+        }
+
         [Fact]
         public void UnlicensedPanelRefusesTheFourthStaticMeasure()
         {
@@ -90,21 +108,9 @@ namespace CameraMix.Tests
                 : name == "get_Measures" ? measures : name == "get_PlayingMode" ? (object)true
                 : name == "get_MeasureMode" ? (object)StaticMeasure.MeasureModes.Distance : null);
             int messages = 0;
-            using (Timer closer = new Timer { Interval = 50 })
+            using (MessageBoxCloser(() => messages++))   // the evaluation message is closed as soon as it shows
             using (VideoPanel panel = new VideoPanel(0, form) { Size = new Size(64, 48) })
             {
-                // the evaluation message is closed as soon as it shows
-                closer.Tick += (s, e) =>
-                {
-                    foreach (Form shown in Application.OpenForms)
-                        if (shown.Visible && shown.GetType().Name.Contains("MessageBox"))
-                        {
-                            messages++;
-                            shown.Close();
-                            return;
-                        }
-                };
-                closer.Start();
                 panel.CreateControl();
                 VideoPlayer player = new VideoPlayer(panel, RendererTypes.VMR9, 0);
                 Assert.Equal(0, player.AddSrcFileName(avi));

@@ -188,7 +188,7 @@ namespace PelneVex
             int bitCount = m_srcBytesPerPixel == 4 ? 32 : m_srcBytesPerPixel == 1 && !m_bayerFrames ? 8 : 24;
             try
             {
-                m_riffWriter = new AviRiffWriter(m_fileName, m_width, m_height, bitCount, m_frameRate, WritesMjpeg, m_authorName);
+                m_riffWriter = new AviRiffWriter(m_fileName, m_width, m_height, bitCount, m_frameRate, WritesMjpeg, m_authorName) { JpegQuality = m_quality };
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {

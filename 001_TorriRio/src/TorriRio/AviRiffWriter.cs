@@ -17,7 +17,6 @@ namespace PelneVex
     {
         private const int AVIF_HASINDEX = 0x10;
         private const int AVIIF_KEYFRAME = 0x10;
-        private const long JpegQuality = 90;
 
         private readonly BinaryWriter writer;
         private readonly int width;
@@ -47,6 +46,9 @@ namespace PelneVex
         }
 
         public int FramesWritten => index.Count;
+
+        /// <summary>Quality (0-100) of the MJPEG frames.</summary>
+        public long JpegQuality { get; set; } = 90;
 
         private int Stride => (width * bitCount / 8 + 3) & ~3;
 

@@ -21,7 +21,7 @@ namespace DraleTix
             StopAviFileStream();
             int bitCount = pixelFormat == DSPixelFormatGenICam.Mono8 ? 8
                 : pixelFormat == DSPixelFormatGenICam.RGBA8Packed || pixelFormat == DSPixelFormatGenICam.BGRA8Packed ? 32 : 24;
-            streamWriter = new AviRiffWriter(fileName, WidthI, HeightI, bitCount, frameRate, mjpeg, author);
+            streamWriter = new AviRiffWriter(fileName, WidthI, HeightI, bitCount, frameRate, mjpeg, author) { JpegQuality = quality };
             frameCount = 0;
             cancelled = false;
             streamStarted = preDecompress;

@@ -50,13 +50,13 @@ namespace Ralralin.Services
         }
     }
 
-    /// <summary>Lecture de séquences lancée par le service.</summary>
+    /// <summary>Lecture de séquences lancée par le service, si la licence le permet.</summary>
     public class PlaySequencesAsyncResult : ServiceAsyncResult
     {
         public PlaySequencesAsyncResult(double[] begin, double[] end, float interSequenceTime, AsyncCallback callback, object state)
             : base(callback, state)
         {
-            Program.startup.BeginPlaySequences(begin, end, interSequenceTime, ar => Complete());
+            LicencedCallsWrapper.LCWrapperCalls.BeginPlaySequences(begin, end, interSequenceTime, ar => Complete());
         }
     }
 }
