@@ -1,6 +1,6 @@
 // Stands in for DirectShow: the device half of the DraleTix VideoCaptureGraph (capture filter,
 // stream config, camera and video proc amp properties, preview renderer, AVI mux and file writer).
-// The device is a test camera giving a moving pattern with a frame counter on a timer; recording
+// The device is a test camera giving a moving pattern with a binary frame counter on a timer; recording
 // goes through PelneVex.AviRiffWriter.
 using System;
 using System.Drawing;
@@ -277,7 +277,7 @@ namespace DraleTix
         }
 
         /// <summary>
-        /// the picture of the test camera: moving colour bars, a frame counter, the camera settings applied
+        /// the picture of the test camera: moving colour bars, a binary frame counter, the camera settings applied
         /// </summary>
         private Bitmap DrawTestPattern(long number)
         {
@@ -309,9 +309,15 @@ namespace DraleTix
                     }
                 }
                 g.ResetTransform();
-                using (Font font = new Font(FontFamily.GenericMonospace, Math.Max(8, h / 12), FontStyle.Bold, GraphicsUnit.Pixel))
+                // the frame counter in binary, a white square for each bit set: text drawn by libgdiplus off the
+                // UI thread, beside the program's own, corrupts the heap
+                int bit = Math.Max(4, h / 24);
+                for (int i = 0; i < 16; i++)
                 {
-                    g.DrawString("Frame " + number, font, Brushes.White, 8, h * 2 / 3 + 4);
+                    if ((number >> i & 1) != 0)
+                    {
+                        g.FillRectangle(Brushes.White, 8 + (15 - i) * (bit + 2), h * 2 / 3 + 4, bit, bit);
+                    }
                 }
             }
             return frame;
