@@ -394,7 +394,9 @@ namespace Ralralin
         /// <summary>DirectShow: lists the devices again</summary>
         private void ExtractDirectShowDevicesFromCapture()
         {
+            qlwOpMewKH = true;
             RefreshCaptureDevices();
+            qlwOpMewKH = false;
         }
 
         /// <summary>places the tool bars at the front, so that docking lays out the menu and status bar first</summary>

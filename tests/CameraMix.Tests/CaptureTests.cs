@@ -123,6 +123,26 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void TheLiveCaptureButtonAfterATwoCameraGenICamRecordingGoesLiveOnTheOneDirectShowCamera()
+        {
+            CameraMixForm form = StartCameras(false, 2, 25);
+            try
+            {
+                Record(form);
+                form.Document.NewDocRecorded = false;   // no question about exporting the recording
+                Preferences.Capture.DirectShowUsedToCapture = true;   // Preferences' "Capture with DirectShow", then OK, during playback
+                ((ToolStripButton)typeof(CameraMixForm).GetField("videoToolStripButton", Private).GetValue(form)).PerformClick();
+                Assert.False(form.PlayingMode);
+                Assert.InRange(Record(form), 500, 900);
+                Assert.Equal(1, form.Document.NbVideo);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
+        [Fact]
         public void DirectShowRecordsAgainAfterTheLiveCaptureButton()
         {
             CameraMixForm form = StartCameras(true, 1, 25);
