@@ -396,6 +396,7 @@ namespace Ralralin
         {
             qlwOpMewKH = true;
             RefreshCaptureDevices();
+            N4lO5IWVZI = (int)vcWnlmLPSt.Value;   // the counter kept within the devices: the cameras to open
             qlwOpMewKH = false;
         }
 
