@@ -162,6 +162,26 @@ namespace CameraMix.Tests
             }
         }
 
+        [Fact]
+        public void DirectShowCameraTakenAwayByTheCounterComesBackWithIt()
+        {
+            CameraMixForm form = StartCameras(true, 0, 25);
+            try
+            {
+                NumericUpDown cameras = (NumericUpDown)typeof(CameraMixForm).GetField("cameraNumericUpDown", Private).GetValue(form);
+                cameras.Value = 1;
+                cameras.Value = 0;
+                cameras.Value = 1;
+                Assert.Equal(1, cameras.Value);
+                Assert.InRange(Record(form), 500, 900);
+                Assert.Equal(1, form.Document.NbVideo);
+            }
+            finally
+            {
+                Close(form);
+            }
+        }
+
         /// <summary>Preferences' compressors grid gives the first camera the MJPEG compressor at this quality, then the Record command: what is read from its AVI</summary>
         private static T RecordWithTheFirstCameraCompressor<T>(int quality, Func<string, T> readAvi)
         {

@@ -361,6 +361,7 @@ namespace Ralralin
 						bool flag5 = flag2;
 						if (flag5)
 						{
+							this.deviceNames.Remove(this.captureGraphs[i].DeviceName);
 							this.captureGraphs[i].Dispose();
 							this.captureGraphs.RemoveAt(i);
 						}
