@@ -211,6 +211,12 @@ namespace Ralralin
             formatToolStripButton.Click += FormatButtonOnClick;
             showHidePanelToolStripButton.Click += ShowHidePanelToolStripButtonOnClick;
             InitPlayback();
+            // the sound capture switch beside the capture settings, checked while sound capture is on
+            audioButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
+            audioButton.Text = audioButton.ToolTipText = "Sound capture";
+            audioButton.Click += OnAudioButtonClick;
+            setupToolStrip.Items.Insert(setupToolStrip.Items.IndexOf(captureSettingsButton) + 1, audioButton);
+            UpdateAudioButtonImage();
             itemsTreeView.AllowDrop = true;
             itemsTreeView.DragEnter += Folder_DragEnter;
             itemsTreeView.DragOver += Folder_DragOver;
@@ -220,6 +226,17 @@ namespace Ralralin
             ResumeLayout(true);
             if (mainSplitContainer.Width - mainSplitContainer.Panel2MinSize > 280)
                 mainSplitContainer.SplitterDistance = 280;
+        }
+
+        /// <summary>sound capture on or off; the live DirectShow cameras are built again, taking or leaving their microphones</summary>
+        private void OnAudioButtonClick(object sender, EventArgs e)
+        {
+            ToggleAudioCapture();
+            if (Preferences.Capture.DirectShowUsedToCapture && captureGraphs.Count > 0)
+            {
+                DisposeCaptureGraphs(false);
+                StartVideoPanels(false);
+            }
         }
 
         private static void SetTexts(ToolStripItem[] items, params string[] texts)

@@ -1,5 +1,5 @@
 // Stands in for DirectShow's AVI splitter and video decoders: reads the video stream of an
-// AVI 1.0 RIFF file (uncompressed DIB frames or MJPG frames) and the IART author tag.
+// AVI 1.0 RIFF file (uncompressed DIB frames or MJPG frames), whether it has an audio stream, and the IART author tag.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,6 +32,7 @@ namespace DraleTix
         public int Height { get; private set; }
         public double FramePeriod { get; private set; }
         public string Author { get; private set; }
+        public bool HasAudio { get; private set; }
 
         public AviRiffReader(string file)
         {
@@ -103,7 +104,9 @@ namespace DraleTix
                     microSecPerFrame = reader.ReadInt32();
                     break;
                 case "strh":
-                    inVideoStream = ReadFourCC() == "vids";
+                    string type = ReadFourCC();
+                    inVideoStream = type == "vids";
+                    HasAudio |= type == "auds";
                     if (inVideoStream)
                     {
                         stream.Position = start + 20;

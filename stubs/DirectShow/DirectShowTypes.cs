@@ -106,6 +106,6 @@ namespace m
     public struct Wa { public int timeFormat; }   // IMediaSeeking (its time format)
     public struct hd { }   // IMediaEventEx
     public struct YB { }   // IBaseFilter
-    public struct hb { }   // IBasicAudio
+    public struct hb { public bool muted; }   // IBasicAudio (muted: its volume at -10000)
     // the GDI handle types (kV, fy, ko, J0, JX, he) are declared beside Module1's gdi32/user32 imports
 }

@@ -1,5 +1,5 @@
 // Stands in for DirectShow's system device enumerator (video and audio capture categories):
-// the only capture device here is the stand-in test camera of VideoCaptureGraph; no audio device.
+// the capture devices here are the stand-in test camera and test microphone of VideoCaptureGraph.
 using System.Collections.Specialized;
 
 namespace DraleTix
@@ -39,12 +39,15 @@ namespace DraleTix
 
     public partial class AudioInputDevices
     {
+        public const string TestMicrophoneName = "CameraMix Test Microphone";
+
         public static StringCollection GetAudioDevices(bool rebuild)
         {
             if (rebuild || devNameList == null)
             {
                 devNameList = new StringCollection();
-                audioInDevMonikerCount = 0;
+                audioInDevMonikerCount = 1;
+                AddUniqueDevName(TestMicrophoneName);
             }
             return devNameList;
         }

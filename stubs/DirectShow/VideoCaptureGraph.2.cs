@@ -1,7 +1,7 @@
 // Stands in for DirectShow: the device half of the DraleTix VideoCaptureGraph (capture filter,
 // stream config, camera and video proc amp properties, preview renderer, AVI mux and file writer).
-// The device is a test camera giving a moving pattern with a binary frame counter on a timer; recording
-// goes through PelneVex.AviRiffWriter.
+// The device is a test camera giving a moving pattern with a binary frame counter on a timer, with a test
+// microphone giving a 440 Hz tone; recording goes through PelneVex.AviRiffWriter (the tone as a second stream).
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -22,6 +22,7 @@ namespace DraleTix
         private static readonly Size[] modeSizes = { new Size(640, 480), new Size(320, 240), new Size(1280, 720), new Size(640, 480) };
         private static readonly float[] modeRates = { 30f, 30f, 30f, 60f };
         private static readonly double[] zoomFactors = { 1.0, 1.5, 2.0, 3.0, 4.0 };
+        private const int MicrophoneSamplesPerSecond = 22050;
 
         private bool deviceSelected;
         private bool graphBuilt;
@@ -34,6 +35,10 @@ namespace DraleTix
         private bool flipVertical;
         private bool flipHorizontal;
         private int focusValue;
+        private long microphoneSamples;
+
+        /// <summary>the audio capture device selected for this camera, null when none</summary>
+        public string AudioDeviceName { get; private set; }
 
         public int SelectDevice(string deviceName, bool readSettings)
         {
@@ -69,7 +74,12 @@ namespace DraleTix
 
         public int SelectAudioDevice(string deviceName, bool useAsClock)
         {
-            return AudioInputDevices.GetAudioDevices(false).Contains(deviceName) ? 0 : VFW_E_NOT_FOUND;
+            if (deviceName == null || !AudioInputDevices.GetAudioDevices(false).Contains(deviceName))
+            {
+                return VFW_E_NOT_FOUND;
+            }
+            AudioDeviceName = deviceName;
+            return 0;
         }
 
         public int SelectFrameRateMode(int mode, ref Size size, ref float frameRate)
@@ -215,7 +225,9 @@ namespace DraleTix
                     }
                     recorder?.Close();
                     bool mjpeg = m_videoCompressorShortName != null && Utilities.GetStdVideoCompressors().Contains(m_videoCompressorShortName);
-                    recorder = new AviRiffWriter(aviFileName, m_AOI_Size.Width, m_AOI_Size.Height, 24, m_frameRate, mjpeg, authorName) { JpegQuality = quality };
+                    recorder = new AviRiffWriter(aviFileName, m_AOI_Size.Width, m_AOI_Size.Height, 24, m_frameRate, mjpeg, authorName,
+                        AudioDeviceName != null ? MicrophoneSamplesPerSecond : 0) { JpegQuality = quality };
+                    microphoneSamples = 0;
                     m_processedFramesCount = m_historyProcessedFramesCount;
                 }
                 else if (action == dsConst.MC_StopRecording || action == dsConst.MC_Stop || action == dsConst.MC_Pause)
@@ -259,6 +271,10 @@ namespace DraleTix
                 m_SyncFilter?.Receive(frame, tStart, tStart + (long)(10000000 / m_frameRate));
                 m_historyProcessedFramesCount++;
                 recorder?.WriteFrame(frame);
+                if (recorder != null && AudioDeviceName != null)
+                {
+                    WriteMicrophoneSamples();
+                }
             }
             if (previewRendered)
             {
@@ -321,6 +337,22 @@ namespace DraleTix
                 }
             }
             return frame;
+        }
+
+        /// <summary>
+        /// the test microphone's samples up to the end of the frames written: a 440 Hz tone, 16-bit PCM
+        /// </summary>
+        private void WriteMicrophoneSamples()
+        {
+            long end = (long)Math.Round(recorder.FramesWritten * (double)MicrophoneSamplesPerSecond / m_frameRate);
+            byte[] samples = new byte[2 * (end - microphoneSamples)];
+            for (int i = 0; i < samples.Length; i += 2, microphoneSamples++)
+            {
+                short sample = (short)(8000 * Math.Sin(2 * Math.PI * 440 * microphoneSamples / MicrophoneSamplesPerSecond));
+                samples[i] = (byte)sample;
+                samples[i + 1] = (byte)(sample >> 8);
+            }
+            recorder.WriteAudio(samples, samples.Length);
         }
 
         private static int Adjust(int component, float contrast, int brightness)

@@ -1,6 +1,7 @@
 // Stands in for DirectShow: the playback half of the DraleTix VideoPlayer (file source, AVI
 // splitter and decoders, media seeking, media control). The AVI files are read by AviRiffReader,
-// frames advance on a timer and are painted into the container; audio does nothing.
+// frames advance on a timer and are painted into the container; each audio stream has an audio renderer
+// that only keeps whether it is muted (nothing is heard).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -56,6 +57,11 @@ namespace DraleTix
                 }
                 sources.Clear();
                 srcCount = 0;
+                foreach (m.hb* renderer in pBasicAudioTab)
+                {
+                    Marshal.FreeHGlobal((IntPtr)renderer);
+                }
+                pBasicAudioTab = new m.hb*[0];
             }
             if (pMediaSeeking != null)
             {
@@ -64,7 +70,7 @@ namespace DraleTix
             }
         }
 
-        public int AddSrcFileName(string fileName)
+        public unsafe int AddSrcFileName(string fileName)
         {
             AviRiffReader source;
             try
@@ -92,6 +98,17 @@ namespace DraleTix
                 videoRect = Append(videoRect, rect);
                 positions = Append(positions, 0.0);
                 volumes = Append(volumes, 0);
+                if (source.HasAudio)
+                {
+                    m.hb*[] renderers = new m.hb*[pBasicAudioTab.Length + 1];
+                    for (int i = 0; i < pBasicAudioTab.Length; i++)
+                    {
+                        renderers[i] = pBasicAudioTab[i];
+                    }
+                    renderers[pBasicAudioTab.Length] = (m.hb*)Marshal.AllocHGlobal(sizeof(m.hb));
+                    renderers[pBasicAudioTab.Length]->muted = muted;
+                    pBasicAudioTab = renderers;
+                }
             }
             return 0;
         }
@@ -123,7 +140,7 @@ namespace DraleTix
             return 0;
         }
 
-        public bool AudioPresent => false;
+        public unsafe bool AudioPresent => pBasicAudioTab.Length > 0;
 
         public int GetDuration(ref double duration)
         {
@@ -351,9 +368,9 @@ namespace DraleTix
 
         private bool muted;
 
-        private void SetMute(int streamNum, bool mute)
+        private unsafe void SetMute(int streamNum, bool mute)
         {
-            // no audio renderer in the stand-in graph
+            pBasicAudioTab[streamNum]->muted = mute;
         }
 
         private void OnPlayTimer(object unused)

@@ -182,6 +182,54 @@ namespace CameraMix.Tests
             }
         }
 
+        [Fact]
+        public void SoundCaptureSwitchedOnRecordsTheMicrophoneAndItsSoundIsMutedInPlayback()
+        {
+            CameraMixForm form = StartCameras(true, 1, 25);
+            try
+            {
+                Preferences.Play.VideosPlayThemselves = true;
+                ToolStripButton audio = (ToolStripButton)typeof(CameraMixForm).GetField("audioButton", Private).GetValue(form);
+                audio.PerformClick();
+                Assert.True(audio.Checked);
+                Assert.InRange(Record(form), 500, 900);
+                using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
+                    Assert.True(avi.HasAudio);
+                Control sound = (Control)typeof(CameraMixForm).GetField("soundButton", Private).GetValue(form);
+                Assert.True(sound.Enabled);
+                typeof(Control).GetMethod("OnClick", Private).Invoke(sound, new object[] { EventArgs.Empty });
+                Assert.All(form.VideoPlayers, player => Assert.True(player.Mute));
+            }
+            finally
+            {
+                CameraMixForm.audioCaptureEnabled = Preferences.Play.VideosPlayThemselves = false;
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void DirectShowCameraTakenAwayByTheCounterComesBackWithItsMicrophone()
+        {
+            CameraMixForm form = StartCameras(true, 0, 25);
+            try
+            {
+                ((ToolStripButton)typeof(CameraMixForm).GetField("audioButton", Private).GetValue(form)).PerformClick();
+                NumericUpDown cameras = (NumericUpDown)typeof(CameraMixForm).GetField("cameraNumericUpDown", Private).GetValue(form);
+                cameras.Value = 1;
+                cameras.Value = 0;
+                cameras.Value = 1;
+                Record(form);
+                Assert.Equal(1, form.Document.NbVideo);
+                using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
+                    Assert.True(avi.HasAudio);
+            }
+            finally
+            {
+                CameraMixForm.audioCaptureEnabled = false;
+                Close(form);
+            }
+        }
+
         /// <summary>Preferences' compressors grid gives the first camera the MJPEG compressor at this quality, then the Record command: what is read from its AVI</summary>
         private static T RecordWithTheFirstCameraCompressor<T>(int quality, Func<string, T> readAvi)
         {

@@ -10,8 +10,9 @@ namespace PelneVex
 {
     /// <summary>
     /// Writes an AVI 1.0 (RIFF) file with one video stream: uncompressed DIB frames ('00db': 8-bit grey
-    /// palette, 24 or 32 bits, bottom-up rows, stride padded to 4) or MJPEG frames ('00dc'), an INFO list
-    /// with the author name ('IART') and an idx1 index. Close writes the index and patches the headers.
+    /// palette, 24 or 32 bits, bottom-up rows, stride padded to 4) or MJPEG frames ('00dc'), and, when given
+    /// a sample rate, a 16-bit mono PCM audio stream ('01wb'), an INFO list with the author name ('IART') and
+    /// an idx1 index. Close writes the index and patches the headers.
     /// </summary>
     public sealed class AviRiffWriter : IDisposable
     {
@@ -24,13 +25,14 @@ namespace PelneVex
         private readonly int bitCount;
         private readonly double framesPerSecond;
         private readonly bool mjpeg;
-        private readonly List<KeyValuePair<int, int>> index = new List<KeyValuePair<int, int>>();
+        private readonly int audioSamplesPerSecond;
+        private readonly List<Tuple<string, int, int>> index = new List<Tuple<string, int, int>>();
         private long riffSizePos, maxBytesPerSecPos, totalFramesPos, avihBufferSizePos;
-        private long lengthPos, strhBufferSizePos, moviSizePos, moviPos;
-        private int largestFrame;
+        private long lengthPos, strhBufferSizePos, moviSizePos, moviPos, audioLengthPos, audioBufferSizePos;
+        private int largestFrame, framesWritten, audioBytes, largestAudioChunk;
         private bool closed;
 
-        public AviRiffWriter(string fileName, int width, int height, int bitCount, double framesPerSecond, bool mjpeg, string author)
+        public AviRiffWriter(string fileName, int width, int height, int bitCount, double framesPerSecond, bool mjpeg, string author, int audioSamplesPerSecond = 0)
         {
             if (!mjpeg && bitCount != 8 && bitCount != 24 && bitCount != 32)
             {
@@ -41,11 +43,12 @@ namespace PelneVex
             this.bitCount = mjpeg ? 24 : bitCount;
             this.framesPerSecond = framesPerSecond;
             this.mjpeg = mjpeg;
+            this.audioSamplesPerSecond = audioSamplesPerSecond;
             writer = new BinaryWriter(new FileStream(fileName, FileMode.Create, FileAccess.Write));
             WriteHeaders(author);
         }
 
-        public int FramesWritten => index.Count;
+        public int FramesWritten => framesWritten;
 
         /// <summary>Quality (0-100) of the MJPEG frames.</summary>
         public long JpegQuality { get; set; } = 90;
@@ -55,16 +58,30 @@ namespace PelneVex
         /// <summary>Writes one frame: DIB rows (uncompressed) or one JPEG image (MJPEG).</summary>
         public void WriteFrame(byte[] data, int length)
         {
+            WriteChunk(mjpeg ? "00dc" : "00db", data, length);
+            framesWritten++;
+            largestFrame = Math.Max(largestFrame, length);
+        }
+
+        /// <summary>Writes 16-bit mono PCM samples (little-endian) of the audio stream.</summary>
+        public void WriteAudio(byte[] samples, int length)
+        {
+            WriteChunk("01wb", samples, length);
+            audioBytes += length;
+            largestAudioChunk = Math.Max(largestAudioChunk, length);
+        }
+
+        private void WriteChunk(string fourCC, byte[] data, int length)
+        {
             int offset = (int)(writer.BaseStream.Position - moviPos);
-            WriteFourCC(mjpeg ? "00dc" : "00db");
+            WriteFourCC(fourCC);
             writer.Write(length);
             writer.Write(data, 0, length);
             if ((length & 1) != 0)
             {
                 writer.Write((byte)0);
             }
-            index.Add(new KeyValuePair<int, int>(offset, length));
-            largestFrame = Math.Max(largestFrame, length);
+            index.Add(Tuple.Create(fourCC, offset, length));
         }
 
         /// <summary>Writes a bitmap in the file's format.</summary>
@@ -124,19 +141,24 @@ namespace PelneVex
             PatchSize(moviSizePos);
             WriteFourCC("idx1");
             writer.Write(index.Count * 16);
-            foreach (KeyValuePair<int, int> entry in index)
+            foreach (Tuple<string, int, int> entry in index)
             {
-                WriteFourCC(mjpeg ? "00dc" : "00db");
+                WriteFourCC(entry.Item1);
                 writer.Write(AVIIF_KEYFRAME);
-                writer.Write(entry.Key);
-                writer.Write(entry.Value);
+                writer.Write(entry.Item2);
+                writer.Write(entry.Item3);
             }
             PatchSize(riffSizePos);
-            Patch(maxBytesPerSecPos, (int)Math.Ceiling(largestFrame * framesPerSecond));
-            Patch(totalFramesPos, index.Count);
-            Patch(avihBufferSizePos, largestFrame + 8);
-            Patch(lengthPos, index.Count);
+            Patch(maxBytesPerSecPos, (int)Math.Ceiling(largestFrame * framesPerSecond) + 2 * audioSamplesPerSecond);
+            Patch(totalFramesPos, framesWritten);
+            Patch(avihBufferSizePos, Math.Max(largestFrame, largestAudioChunk) + 8);
+            Patch(lengthPos, framesWritten);
             Patch(strhBufferSizePos, largestFrame + 8);
+            if (audioSamplesPerSecond > 0)
+            {
+                Patch(audioLengthPos, audioBytes / 2);
+                Patch(audioBufferSizePos, largestAudioChunk);
+            }
             writer.Close();
         }
 
@@ -163,7 +185,7 @@ namespace PelneVex
             totalFramesPos = writer.BaseStream.Position;
             writer.Write(0);
             writer.Write(0);                        // initial frames
-            writer.Write(1);                        // streams
+            writer.Write(audioSamplesPerSecond > 0 ? 2 : 1);   // streams
             avihBufferSizePos = writer.BaseStream.Position;
             writer.Write(0);
             writer.Write(width);
@@ -171,26 +193,7 @@ namespace PelneVex
             writer.Write(new byte[16]);             // reserved
 
             long strl = BeginList("strl");
-            WriteFourCC("strh");
-            writer.Write(56);
-            WriteFourCC("vids");
-            WriteFourCC(mjpeg ? "MJPG" : "DIB ");
-            writer.Write(0);                        // flags
-            writer.Write(0);                        // priority, language
-            writer.Write(0);                        // initial frames
-            writer.Write(1000);                     // scale
-            writer.Write((int)Math.Round(framesPerSecond * 1000));  // rate
-            writer.Write(0);                        // start
-            lengthPos = writer.BaseStream.Position;
-            writer.Write(0);
-            strhBufferSizePos = writer.BaseStream.Position;
-            writer.Write(0);
-            writer.Write(-1);                       // quality
-            writer.Write(0);                        // sample size
-            writer.Write((short)0);
-            writer.Write((short)0);
-            writer.Write((short)width);
-            writer.Write((short)height);
+            WriteStreamHeader("vids", mjpeg ? "MJPG" : "DIB ", 1000, (int)Math.Round(framesPerSecond * 1000), 0, width, height, out lengthPos, out strhBufferSizePos);
 
             bool palette = bitCount == 8;
             WriteFourCC("strf");
@@ -218,6 +221,10 @@ namespace PelneVex
                 writer.Write(new byte[] { (byte)i, (byte)i, (byte)i, 0 });
             }
             PatchSize(strl);
+            if (audioSamplesPerSecond > 0)
+            {
+                WriteAudioStreamHeaders();
+            }
             PatchSize(hdrl);
 
             if (!string.IsNullOrEmpty(author))
@@ -236,6 +243,50 @@ namespace PelneVex
 
             moviSizePos = BeginList("movi");
             moviPos = moviSizePos + 4;
+        }
+
+        /// <summary>A stream header ('strh'); gives the positions of its length and of its buffer size.</summary>
+        private void WriteStreamHeader(string type, string handler, int scale, int rate, int sampleSize, int right, int bottom,
+            out long lengthPosition, out long bufferSizePosition)
+        {
+            WriteFourCC("strh");
+            writer.Write(56);
+            WriteFourCC(type);
+            WriteFourCC(handler);
+            writer.Write(0);                        // flags
+            writer.Write(0);                        // priority, language
+            writer.Write(0);                        // initial frames
+            writer.Write(scale);
+            writer.Write(rate);
+            writer.Write(0);                        // start
+            lengthPosition = writer.BaseStream.Position;
+            writer.Write(0);
+            bufferSizePosition = writer.BaseStream.Position;
+            writer.Write(0);
+            writer.Write(-1);                       // quality
+            writer.Write(sampleSize);
+            writer.Write((short)0);
+            writer.Write((short)0);
+            writer.Write((short)right);
+            writer.Write((short)bottom);
+        }
+
+        /// <summary>The audio stream's list: its header ('auds') and its WAVEFORMATEX (PCM, mono, 16 bits).</summary>
+        private void WriteAudioStreamHeaders()
+        {
+            long strl = BeginList("strl");
+            // scale: the block align, rate: bytes per second, sample size: the block align
+            WriteStreamHeader("auds", "\0\0\0\0", 2, 2 * audioSamplesPerSecond, 2, 0, 0, out audioLengthPos, out audioBufferSizePos);
+            WriteFourCC("strf");
+            writer.Write(18);
+            writer.Write((short)1);                 // WAVE_FORMAT_PCM
+            writer.Write((short)1);                 // channels
+            writer.Write(audioSamplesPerSecond);
+            writer.Write(2 * audioSamplesPerSecond);   // bytes per second
+            writer.Write((short)2);                 // block align
+            writer.Write((short)16);                // bits per sample
+            writer.Write((short)0);                 // extra size
+            PatchSize(strl);
         }
 
         private void WriteFourCC(string fourCC)

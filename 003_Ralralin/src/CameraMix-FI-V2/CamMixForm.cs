@@ -362,6 +362,8 @@ namespace Ralralin
 						if (flag5)
 						{
 							this.deviceNames.Remove(this.captureGraphs[i].DeviceName);
+							this.audioDeviceNames.Remove(this.captureGraphs[i].AudioDeviceName);
+							this.aviFileNames.RemoveAt(i);
 							this.captureGraphs[i].Dispose();
 							this.captureGraphs.RemoveAt(i);
 						}
@@ -510,6 +512,7 @@ namespace Ralralin
 		private void UpdateAudioButtonImage()
 		{
 			this.audioButton.Image = (Image)(audioCaptureEnabled ? CaptureImages.AudioEnabledImage() : CaptureImages.AudioDisabledImage());
+			this.audioButton.Checked = audioCaptureEnabled;
 		}
 		private bool AudioCaptureEnabled
 		{
@@ -608,6 +611,7 @@ namespace Ralralin
 			this.cameraCountPicture.Enabled = (this.cameraCountUpDown.Enabled && this.sizeModeSelector.Enabled);
 			this.layoutButton.Enabled = !recording;
 			this.pauseButton.Enabled = (this.recordButton.Enabled = (this.captureSettingsButton.Enabled = !recording));
+			this.audioButton.Enabled = !recording;
 			this.isRecording = (this.stopButton.Enabled = recording);
 			this.UpdateCommands(true);
 		}
