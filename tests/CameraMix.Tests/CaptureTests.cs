@@ -131,7 +131,7 @@ namespace CameraMix.Tests
                 Record(form);
                 form.Document.NewDocRecorded = false;   // no question about exporting the recording
                 Preferences.Capture.DirectShowUsedToCapture = true;   // Preferences' "Capture with DirectShow", then OK, during playback
-                ((ToolStripButton)typeof(CameraMixForm).GetField("videoToolStripButton", Private).GetValue(form)).PerformClick();
+                MainFormTests.FormField<ToolStripButton>(form, "videoToolStripButton").PerformClick();
                 Assert.False(form.PlayingMode);
                 Assert.InRange(Record(form), 500, 900);
                 Assert.Equal(1, form.Document.NbVideo);
@@ -150,7 +150,7 @@ namespace CameraMix.Tests
             {
                 Record(form);
                 form.Document.NewDocRecorded = false;   // no question about exporting the first recording
-                ((ToolStripButton)typeof(CameraMixForm).GetField("videoToolStripButton", Private).GetValue(form)).PerformClick();
+                MainFormTests.FormField<ToolStripButton>(form, "videoToolStripButton").PerformClick();
                 Assert.False(form.PlayingMode);
                 Assert.InRange(Record(form), 500, 900);
                 using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
@@ -168,7 +168,7 @@ namespace CameraMix.Tests
             CameraMixForm form = StartCameras(true, 0, 25);
             try
             {
-                NumericUpDown cameras = (NumericUpDown)typeof(CameraMixForm).GetField("cameraNumericUpDown", Private).GetValue(form);
+                NumericUpDown cameras = MainFormTests.FormField<NumericUpDown>(form, "cameraNumericUpDown");
                 cameras.Value = 1;
                 cameras.Value = 0;
                 cameras.Value = 1;
@@ -189,13 +189,13 @@ namespace CameraMix.Tests
             try
             {
                 Preferences.Play.VideosPlayThemselves = true;
-                ToolStripButton audio = (ToolStripButton)typeof(CameraMixForm).GetField("audioButton", Private).GetValue(form);
+                ToolStripButton audio = MainFormTests.FormField<ToolStripButton>(form, "audioButton");
                 audio.PerformClick();
                 Assert.True(audio.Checked);
                 Assert.InRange(Record(form), 500, 900);
                 using (AviRiffReader avi = new AviRiffReader(form.Document.GetVideoFileName(1)))
                     Assert.True(avi.HasAudio);
-                Control sound = (Control)typeof(CameraMixForm).GetField("soundButton", Private).GetValue(form);
+                Control sound = MainFormTests.FormField<Control>(form, "soundButton");
                 Assert.True(sound.Enabled);
                 typeof(Control).GetMethod("OnClick", Private).Invoke(sound, new object[] { EventArgs.Empty });
                 Assert.All(form.VideoPlayers, player => Assert.True(player.Mute));
@@ -213,8 +213,8 @@ namespace CameraMix.Tests
             CameraMixForm form = StartCameras(true, 0, 25);
             try
             {
-                ((ToolStripButton)typeof(CameraMixForm).GetField("audioButton", Private).GetValue(form)).PerformClick();
-                NumericUpDown cameras = (NumericUpDown)typeof(CameraMixForm).GetField("cameraNumericUpDown", Private).GetValue(form);
+                MainFormTests.FormField<ToolStripButton>(form, "audioButton").PerformClick();
+                NumericUpDown cameras = MainFormTests.FormField<NumericUpDown>(form, "cameraNumericUpDown");
                 cameras.Value = 1;
                 cameras.Value = 0;
                 cameras.Value = 1;

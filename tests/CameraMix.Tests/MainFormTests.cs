@@ -11,7 +11,7 @@ namespace CameraMix.Tests
 {
     public class MainFormTests
     {
-        private static T FormField<T>(CameraMixForm form, string name)
+        internal static T FormField<T>(CameraMixForm form, string name)
         {
             return (T)typeof(CameraMixForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
