@@ -340,7 +340,7 @@ namespace PelneVex
 
         public virtual int GetHashCode( CameraInfo cameraInfo )
         {
-            return cameraInfo.GetHashCode() ;
+            return ( cameraInfo.Name == null ) ? 0 : cameraInfo.Name.GetHashCode() ;
         }
     }
 
