@@ -198,6 +198,10 @@ namespace PelneVex
                                             settingsList.Add(settings);
                                         }
                                     }
+                                    else
+                                    {
+                                        reader.Skip();
+                                    }
                                 }
                                 else
                                 {
