@@ -52,6 +52,7 @@ namespace PelneVex
                         }
 
                         rslt = Utilities.icvBayer2BGR_8u_C1C3R(m_comprMtx, dstImage, *roi2, CV_Bayer.GB2BGR);
+                        Module1.delete((void*)roi2);
 						break;
 					case PixelFormatGenICam.BayerGB8:
 						CvSize * roi1Ptr = (CvSize*) Module1.@new(8);
@@ -73,6 +74,7 @@ namespace PelneVex
 						}
 
                         rslt = Utilities.icvBayer2BGR_8u_C1C3R(m_comprMtx, dstImage, *roi1, CV_Bayer.GR2BGR);
+                        Module1.delete((void*)roi1);
 						break;
 					case PixelFormatGenICam.BayerBG8:
 						CvSize * roi = (CvSize*)Module1.@new(8);
@@ -94,6 +96,7 @@ namespace PelneVex
 						}
 
                         rslt = Utilities.icvBayer2BGR_8u_C1C3R(m_comprMtx, dstImage, *roi0, CV_Bayer.RG2BGR);
+                        Module1.delete((void*)roi0);
 						break;
 				}
 			}
