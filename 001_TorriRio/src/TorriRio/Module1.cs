@@ -369,7 +369,7 @@ internal partial class Module1
         fields[FinderMaxShapesIndex] = maxShapes;
         fields[FinderBlobCountIndex] = 0;
         fields[FinderShapeCountIndex] = 0;
-        uint size = (uint)(maxShapes * 4);
+        uint size = (uint)(maxShapes * sizeof(void*));
         pointers[FinderShapeBufferIndex] = @new(size);
         pointers[FinderBlobsIndex] = @new(size);
         fields[FinderMinSizeIndex] = 0;
@@ -922,7 +922,7 @@ internal partial class Module1
                             global::System.IntPtr grown = global::System.Runtime.InteropServices.Marshal.ReAllocHGlobal(new global::System.IntPtr(begin), new global::System.IntPtr((int)(*__pexit_list_size * 4 + 8)));
                             end = (delegate*<void>*)((byte*)grown.ToPointer() + offset);
                             begin = (delegate*<void>*)grown.ToPointer();
-                            *__pexit_list_size += 4;
+                            *__pexit_list_size += 2;
                         }
                     }
                     *end = func;
