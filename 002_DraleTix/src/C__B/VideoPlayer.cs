@@ -435,7 +435,7 @@ namespace DraleTix
 						videoRect[2].top = 0f;
 						videoRect[2].left = 0.5f;
 						videoRect[2].bottom = 1f;
-						videoRect[2].right = 1f;
+						videoRect[2].right = 1.5f;
 					}
 					else
 					{
@@ -719,7 +719,7 @@ namespace DraleTix
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				if (value && videoRect[0].right > videoRect[0].left)
+				if (value ? videoRect[0].right > videoRect[0].left : videoRect[0].right < videoRect[0].left)
 				{
 					MirrorH(0);
 				}
@@ -756,7 +756,7 @@ namespace DraleTix
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				if (value && videoRect[0].bottom > videoRect[0].top)
+				if (value ? videoRect[0].bottom > videoRect[0].top : videoRect[0].bottom < videoRect[0].top)
 				{
 					MirrorV(0);
 				}
