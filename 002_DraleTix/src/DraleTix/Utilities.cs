@@ -35,7 +35,7 @@ namespace DraleTix
         // Get the error message
         public static unsafe string GetErrorMessage(int hr)
         {
-            IntPtr value = Marshal.AllocCoTaskMem(512);
+            IntPtr value = Marshal.AllocCoTaskMem(512 * sizeof(char));
             NativeMethods.AMGetErrorTextW(hr, (char*)((void*)value), 512u);
             string result = Marshal.PtrToStringUni(value);
             Marshal.FreeCoTaskMem(value);
