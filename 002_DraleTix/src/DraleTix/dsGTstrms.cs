@@ -233,7 +233,7 @@ namespace DraleTix
             [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return !cancelled;
+                return cancelled;
             }
         }
 
