@@ -138,6 +138,13 @@ namespace Ralralin.Document_Forms.Markers
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void SetMarkerArrayDocument(CDocument a)
 		{
+            if (thisDoc != null)
+            {
+                thisDoc.DynMeasures.listChange -= docListChangeDlg;
+                thisDoc.MarkersDef.listChange -= markerDefListChangeDlg;
+                thisDoc.docChangeDlg -= docChgDlg;
+                thisDoc.itsTimeEventArray.listChange -= new listChangeHandler(itsTimeEventArray_listChange);
+            }
             base.RegisterDoc(a);
 
             saveddMs = thisDoc.DynMeasures.Copy();
@@ -146,6 +153,9 @@ namespace Ralralin.Document_Forms.Markers
 
             markerDefListChangeDlg = new listChangeHandler(MarkerDefClass_Changed);
             thisDoc.MarkersDef.listChange += markerDefListChangeDlg;
+
+			thisDoc.docChangeDlg += docChgDlg;
+			thisDoc.itsTimeEventArray.listChange += new listChangeHandler(itsTimeEventArray_listChange);
 
 			DataGridMarkers.DataSource = null;
 			DataGridMarkers.DataSource = thisDoc.DynMeasures;
@@ -162,6 +172,7 @@ namespace Ralralin.Document_Forms.Markers
 
            thisDoc.DynMeasures.listChange -= docListChangeDlg;
             thisDoc.MarkersDef.listChange -= markerDefListChangeDlg;
+            thisDoc.itsTimeEventArray.listChange -= new listChangeHandler(itsTimeEventArray_listChange);
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -277,7 +288,8 @@ namespace Ralralin.Document_Forms.Markers
 			DataGridView.HitTestInfo hti = DataGridMarkers.HitTest(p.X, p.Y);
 
 			int x0 = DataGridMarkers.RowHeadersWidth + DataGridMarkers.Columns[0].Width
-				+ DataGridMarkers.Columns[1].Width + DataGridMarkers.Columns[2].Width;
+				+ DataGridMarkers.Columns[1].Width + DataGridMarkers.Columns[2].Width
+				+ DataGridMarkers.Columns[3].Width;
 
 			if (hti.Type == DataGridViewHitTestType.ColumnHeader
 				&& p.X < x0+ DataGridMarkers.Columns[4].Width) 
@@ -369,6 +381,7 @@ namespace Ralralin.Document_Forms.Markers
                     fromTEComboBox.DataSource = null;
                     fromTEComboBox.DataSource = thisDoc.itsTimeEventArray;
                     toTEComboBox.DataSource = null;
+                    toTEComboBox.BindingContext = new BindingContext();
                     toTEComboBox.DataSource = thisDoc.itsTimeEventArray;
                     break;
             }           
