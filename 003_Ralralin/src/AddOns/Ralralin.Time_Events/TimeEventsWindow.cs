@@ -195,6 +195,8 @@ namespace Ralralin.Time_Events
     /// <param name="aDoc">The new document to display.</param>
     public void ChangeDoc(CDocument aDoc)
     {
+      if (thisDoc != null && listChange != null)
+        thisDoc.itsTimeEventArray.listChange -= listChange;
       thisDoc = aDoc;
 
       listChange = new listChangeHandler(OnListChanged);
