@@ -114,7 +114,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 			{
 				SuspendLayout();
 				int z;
-				int s = this.Height/varList.Count; // Höhe der Labels
+				int s = varList.Count > 0 ? this.Height/varList.Count : this.Height; // Höhe der Labels
 				nameLabels = new Label[varList.Count];
 				valueLabels = new Label[varList.Count];
 				deltaLabels  = new Label[varList.Count];
@@ -170,7 +170,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 			{
 				SuspendLayout();
 				int z;
-				int s = this.Height/varList.Count; // Höhe der Labels
+				int s = varList.Count > 0 ? this.Height/varList.Count : this.Height; // Höhe der Labels
 				for(z=0; z < varList.Count; z++)
 				{
 					nameLabels[z].Location = new Point(2, 2+z*s);
