@@ -954,8 +954,7 @@ namespace Ralralin
             if (compressedImag == IntPtr.Zero)
             {
                 BuildCompressedEmptyBitmap();
-                RTCompressor.CloneImageBuffer(compressedEmptyImag, compEmptyImagSize);
-                imagList.Add(compressedEmptyImag);
+                imagList.Add(RTCompressor.CloneImageBuffer(compressedEmptyImag, compEmptyImagSize));
                 compImagSizes.Add(compEmptyImagSize);
                 lostImCount++;
             }
@@ -973,7 +972,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void FreeRecordedImageBuffers()
         {
-            if (compressedEmptyImag == IntPtr.Zero)
+            if (compressedEmptyImag != IntPtr.Zero)
             {
                 RTCompressor.FreeImageBuffer(compressedEmptyImag);
                 compressedEmptyImag = IntPtr.Zero;
@@ -1017,6 +1016,10 @@ namespace Ralralin
             if (fromIdx < imagList.Count)
             {
                 imagList.RemoveRange(fromIdx, imagList.Count - fromIdx);
+                if (compImagSizes != null && fromIdx < compImagSizes.Count)
+                {
+                    compImagSizes.RemoveRange(fromIdx, compImagSizes.Count - fromIdx);
+                }
             }
         }
 
