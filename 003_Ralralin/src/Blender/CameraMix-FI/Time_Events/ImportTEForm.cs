@@ -254,7 +254,7 @@ namespace Ralralin.Time_Events
                 {
                     string[] array = text.Split(separator);
                     SingleFormat singleFormat = null;
-                    int num = formatData.FormatList.Count - 1;
+                    int num = (array.Length < 4) ? (-1) : (formatData.FormatList.Count - 1);
                     while (num >= 0 && !array[1].StartsWith(formatData.FormatList[num].TEFile))
                     {
                         num--;
@@ -401,7 +401,7 @@ namespace Ralralin.Time_Events
                         }
                         cTimeEventArray = new CTimeEventArray();
                     }
-                    if (cTimeEventArray != null)
+                    if (cTimeEventArray != null && array.Length > num)
                     {
                         num2 = GetDouble(array[num]);
                         if (num == 0)
@@ -656,7 +656,7 @@ namespace Ralralin.Time_Events
         {
             if (_importedTimeEvents != null)
             {
-                double num = (double)_importedTimeEvents[dataGridViewEvents.SelectedRows[0].Index].Time - (double)TimeValue;
+                double num = (dataGridViewEvents.SelectedRows.Count == 0) ? 0.0 : ((double)_importedTimeEvents[dataGridViewEvents.SelectedRows[0].Index].Time - (double)TimeValue);
                 foreach (TimeEvent importedTimeEvent in _importedTimeEvents)
                 {
                     importedTimeEvent.Time = (float)((double)importedTimeEvent.Time - num);
