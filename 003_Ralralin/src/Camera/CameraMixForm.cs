@@ -302,6 +302,7 @@ namespace Ralralin
                 AddPlaceCameraMenu(e.Cam1);
                 cameraDispInfoList = GetDisplayedCameraInfoList();
             }
+            this.ResumeLayout();
             RunLiveGenICamGrabbing(false);
         }
         private PelneVex.CameraInfoList GetDisplayedCameraInfoList()
