@@ -97,7 +97,7 @@ namespace Ralralin.DocClasses.Variable_Classes
 				if (cVariable.GetVarType() == 19)
 				{
 					int indexByName = theDoc.tabvar.GetIndexByName(cVariable.GetName());
-					if (indexByName > 0)
+					if (indexByName >= 0)
 					{
 						CVariable cVariable2 = theDoc.tabvar.GetCopyByIndex(indexByName);
 						CVariable cVariable3 = cVariable2;
