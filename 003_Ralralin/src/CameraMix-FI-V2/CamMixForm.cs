@@ -196,7 +196,7 @@ namespace Ralralin
 					}
 					videoPanel.VideoCaptureGraph = cameraGraph;
 					string textParam = this.GetTemporaryAviFileName(index);
-					this.aviFileNames.Insert(index, textParam);
+					this.aviFileNames.Insert(Math.Min(index, this.aviFileNames.Count), textParam);
 					bool flag12 = withPreview;
 					if (flag12)
 					{
@@ -304,11 +304,17 @@ namespace Ralralin
 				bool flag = vcg != null;
 				if (flag)
 				{
+					this.captureGraphs.Remove(vcg);
+					this.deviceNames.Remove(vcg.DeviceName);
 					vcg.Dispose();
 				}
 				bool flag2 = vpan != null;
 				if (flag2)
 				{
+					if (index < this.aviFileNames.Count)
+					{
+						this.aviFileNames.RemoveAt(index);
+					}
 					this.videoPanels.Remove(vpan);
 					vpan.Dispose();
 				}
