@@ -351,7 +351,7 @@ namespace Ralralin.DocClasses.Markers_Classes
                 // try to insert tarting from first
                 marker = lastBaton.Number1;
                 stick = lastBaton.Number1 + 1;
-                if (aDoc.Get_Nbf_t() >= stick)
+                if (baton == null && aDoc.Get_Nbf_t() >= stick)
                 {
                     if (FindStick((short)stick, (short)marker) == null)
                         baton = new Baton((short)stick, (short)marker, lastBaton.Color);
