@@ -727,13 +727,13 @@ namespace Ralralin
 
             for (int camNo = 0; camNo < cameras.Count; camNo++)
             {
-                targetMemoryRequirements += cameras[camNo].Width * cameras[camNo].Height * nbImRT;
+                targetMemoryRequirements += (long)cameras[camNo].Width * cameras[camNo].Height * nbImRT;
             }
             if (rtCompressorType == BayerCompressors.Dortevia2 || rtCompressorType == BayerCompressors.LossLess)
             {
                 for (int camNo = 0; camNo < cameras.Count; camNo++)
                 {
-                    targetMemoryRequirements += cameras[camNo].Width * cameras[camNo].Height * nbImToCapture * 7 / 10; 
+                    targetMemoryRequirements += (long)cameras[camNo].Width * cameras[camNo].Height * nbImToCapture * 7 / 10; 
                 }
             }
             targetMemoryRequirements += (targetMemoryRequirements * 5 / 100);       // margin of 5%
