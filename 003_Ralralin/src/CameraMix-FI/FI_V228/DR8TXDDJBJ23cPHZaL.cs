@@ -31,7 +31,14 @@ namespace CameraMix
 
             ((ExtendedCameraSettings)v).hasWhiteBalance = hasWhiteBalance;
 
-            ((ExtendedCameraSettings)v).whiteBalanceMethod = whiteBalanceMethod;
+            ((ExtendedCameraSettings)v).whiteBalanceMethod = (whiteBalanceMethod == null) ? null : new Ralralin.WhiteBalanceMethod
+            {
+                Hardware = whiteBalanceMethod.Hardware,
+                Algorithm = whiteBalanceMethod.Algorithm,
+                AlgorithmName = whiteBalanceMethod.AlgorithmName,
+                Model = whiteBalanceMethod.Model,
+                ModelName = whiteBalanceMethod.ModelName
+            };
 
             ((ExtendedCameraSettings)v).hasBalanceAutoMode = hasBalanceAutoMode;
 
