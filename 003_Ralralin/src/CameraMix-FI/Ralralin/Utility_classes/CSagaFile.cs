@@ -514,7 +514,12 @@ namespace Ralralin.Utility_classes
 					if (this.oldPreserved)
 					{
 						this.Close();
-						File.Move(this.oldFilePath, this.filePath);
+						if (File.Exists(this.filePath))
+						{
+							File.Copy(this.filePath, this.oldFilePath, true);
+							File.Delete(this.filePath);
+						}
+						this.filePath = string.Copy(this.oldFilePath);
 						this.oldPreserved = false;
 					}
 				}
@@ -619,7 +624,7 @@ namespace Ralralin.Utility_classes
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FormDefaultName()
 		{
-			this.filePath = FormDefaultName(this.document, this.document.FileName, this.fileType);
+			this.filePath = FormDefaultName(this.document, (this.document != null) ? this.document.FileName : this.filePath, this.fileType);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1041,7 +1046,7 @@ namespace Ralralin.Utility_classes
 				{
 					return this.binaryReader.ReadByte();
 				}
-				return 0;
+				return (byte)this.textReader.ReadInt();
 			}
 			catch (Exception)
 			{
@@ -1075,7 +1080,7 @@ namespace Ralralin.Utility_classes
 				{
 					return (this.binaryReader.ReadByte() != 0);
 				}
-				return (this.textReader.Read() != 0);
+				return (this.textReader.ReadInt() != 0);
 			}
 			catch (Exception)
 			{
