@@ -440,6 +440,10 @@ namespace Ralralin
                 {
                     if (i >= mySegmentsPens.Count)
                     {
+                        while (mySegmentsPens.Count < i)
+                        {
+                            mySegmentsPens.Add(new Pen((Color)cDocument.Segments[mySegmentsPens.Count].Color, theBatonF));
+                        }
                         mySegmentsPens.Add(new Pen((Color)baton.Color, theBatonF));
                     }
                     else
