@@ -350,9 +350,29 @@ namespace Ralralin.Time_Events
         //  Read images from stream.
         public void GetImagesFrom(System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter, System.IO.Stream aStream)
         {
-            bool[] imagesUpdated = (bool[])formatter.Deserialize(aStream);
-            ImageUpdate = new List<bool>(imagesUpdated);
-            tImages = (ArrayList)formatter.Deserialize(aStream);
+            System.Runtime.Serialization.SerializationBinder previousBinder = formatter.Binder;
+            formatter.Binder = new ImagesBinder();
+            try
+            {
+                bool[] imagesUpdated = (bool[])formatter.Deserialize(aStream);
+                ImageUpdate = new List<bool>(imagesUpdated);
+                tImages = (ArrayList)formatter.Deserialize(aStream);
+            }
+            finally
+            {
+                formatter.Binder = previousBinder;
+            }
+        }
+
+        //  Restricts the types read by GetImagesFrom to those of the images data.
+        private sealed class ImagesBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = Type.GetType(typeName + ", " + assemblyName);
+                if (t == typeof(bool[]) || t == typeof(object[]) || t == typeof(ArrayList) || t == typeof(Bitmap)) return t;
+                throw new System.Runtime.Serialization.SerializationException("Unexpected type in images data: " + typeName);
+            }
         }
 
         //  Write the update states and the images to the writer.
@@ -376,6 +396,7 @@ namespace Ralralin.Time_Events
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -391,7 +412,8 @@ namespace Ralralin.Time_Events
             {
                 int count = reader.ReadInt32();
                 MemoryStream mIn = new MemoryStream(reader.ReadBytes(count));
-                Image anImage = System.Drawing.Bitmap.FromStream(mIn);
+                Image anImage;
+                using (Image loaded = System.Drawing.Bitmap.FromStream(mIn)) anImage = new Bitmap(loaded);
                 tImages.Add(anImage);
                 mIn.Dispose();
             }
@@ -405,6 +427,7 @@ namespace Ralralin.Time_Events
             int video = 1;
             foreach (Image img in tImages)
             {
+                if (img == null) { video++; continue; }
                 String name = baseName + @"." + shortName + @"." + video.ToString() + @".jpg";
                 if (scale > 0 && scale < 1)
                 {
