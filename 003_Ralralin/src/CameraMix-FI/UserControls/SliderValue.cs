@@ -101,6 +101,8 @@ namespace Ralralin.UserControls
 
         public void SetLimits(double minimum, double maximum, double value)
             {
+            this.minimum = minimum;
+            this.maximum = maximum;
             int min = 0;
             int max = (int)((maximum - minimum) / valueScale);
 
@@ -176,7 +178,7 @@ namespace Ralralin.UserControls
 
         public double ScaledValue
             {
-            get { return this.trackBar.Value * this.valueScale; }
+            get { return (this.trackBar.Value - this.trackBar.Minimum) * this.valueScale + this.minimum; }
 
             set
                 {
