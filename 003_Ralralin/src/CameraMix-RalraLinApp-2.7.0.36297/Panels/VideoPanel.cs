@@ -564,8 +564,8 @@ namespace Ralralin
                 {
                     if (image2D.Points[index].num < 0)
                     {
-                        Marker marker = kWCcAAMwNF.MarkersDef[(-num) - 1];
-                        marker.Number = (short)(-marker.Number);
+                        Marker marker = kWCcAAMwNF.MarkersDef[(-num) - 1].Copy();
+                        marker.Number = (short)num;
                         marker.Index = index;
                         return marker;
                     }
