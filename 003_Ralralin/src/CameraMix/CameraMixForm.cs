@@ -259,7 +259,6 @@ namespace Ralralin {
             if (_syncCounter == null)
                 return;
 
-            _stopSyncThread = false;
             while (!_stopSyncThread)
             {
                 while (!_syncCounter.CountDown && !_stopSyncThread)
@@ -422,7 +421,10 @@ namespace Ralralin {
             finally
             {
                 _sequenceEnded = true;
-                lblSequence.Visible = false;
+                if (InvokeRequired)
+                    BeginInvoke((MethodInvoker) delegate { lblSequence.Visible = false; });
+                else
+                    lblSequence.Visible = false;
                 _playRate = rate;
             }
         }
