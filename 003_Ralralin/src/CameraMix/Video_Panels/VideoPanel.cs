@@ -267,9 +267,11 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnFocusDropDownOpening(object sender, EventArgs e)
         {
-            autoFocusMenuItem.Checked = videoCaptureGraph.AutoFocus;
-            focusSlider.Enabled = !autoFocusMenuItem.Checked;
-            if (autoFocusMenuItem.Checked)
+            if (autoFocusMenuItem != null)
+                autoFocusMenuItem.Checked = videoCaptureGraph.AutoFocus;
+            bool autoFocus = autoFocusMenuItem != null && autoFocusMenuItem.Checked;
+            focusSlider.Enabled = !autoFocus;
+            if (autoFocus)
                 return;
             focusSlider.Value = videoCaptureGraph.Focus;
         }
