@@ -429,7 +429,7 @@ namespace Ralralin.DocClasses.Graph_Classes
             }
             else
             {
-                step = (int)(variable.XGraduation/thisDoc.GetImageTimeBase());
+                step = Math.Max(1, (int)(variable.XGraduation/thisDoc.GetImageTimeBase()));
                 if (first % step != 0)
                 {
                     position = (first/step + 1)*step;
