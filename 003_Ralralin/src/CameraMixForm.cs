@@ -254,7 +254,7 @@ namespace Ralralin
                 {
                     DateTime startTime = jKvYr2k38R.Cameras[j].StartTime;
                     YJqYXV3FuY[j] = (double)startTime.Subtract(now)
-                                             .Milliseconds;
+                                             .TotalMilliseconds;
                 }
                 R1wY2fqHSJ.GenICamEnded((long)((capturedImCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
                 A8iO3ISBIw.Nbf = RTTracking2DSettings.Tracking2DEnabled ? RTTracking2DSettings.Nbf : 0;
