@@ -16,6 +16,7 @@ namespace Ralralin.Application_Forms.Pref
         private List<String> mCompressorsNames = null;
         private List<String> mCompressorsDisplayNames = null;
         private List<String> mBayerCompressorsNames = null;
+        private HashSet<int> mWarnedCompressorRows = new HashSet<int>();
 
         /// <summary>
         /// Constructeur
@@ -79,7 +80,7 @@ namespace Ralralin.Application_Forms.Pref
         {
             if (e.ColumnIndex == 1)
             {
-                if ((mCompressorsDisplayNames != null) && (e.Exception.HResult == -2147024809))
+                if ((mCompressorsDisplayNames != null) && (e.Exception.HResult == -2147024809) && mWarnedCompressorRows.Add(e.RowIndex))
                 {
                     String lCompressorDisplayName = mCompressorsDisplayNames[e.RowIndex];
                     String lMsgCompressorDisplayName = "The compressor \"" + lCompressorDisplayName + "\" of camera " + (e.RowIndex + 1) + " is not available.";
