@@ -43,6 +43,7 @@ namespace Ralralin
 			cbAutoSave.Checked = AutoCaptEnabled;
 			tbFolder.Text = SaveFolderName;
 			tbFileBaseName.Text = SaveBaseName;
+			nNextFile.Maximum = int.MaxValue;
 			nNextFile.Value = NextFileCount;
 			cbDelay.Checked = DelayCaptEnabled;
 			fdDelay.Value = DelayCaptTime;
