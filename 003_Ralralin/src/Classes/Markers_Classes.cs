@@ -794,6 +794,10 @@ namespace Ralralin.DocClasses.Markers_Classes
 
             if (k != 0)
             {
+                while (GetIndexByName(newName + "_" + k.ToString()) >= 0)
+                {
+                    k++;
+                }
                 newName = newName + "_" + k.ToString();
             }
         }
