@@ -357,11 +357,19 @@ namespace Ralralin.InOut
 
 		private void EnableButton(bool enabled)
 		{
+			if(InvokeRequired) { BeginInvoke(new Action<bool>(EnableButton), enabled); return; }
 			btnClose.Enabled = !enabled;
 			bnOpenSaveVideoDialog.Enabled = !enabled;
 			btnExport.Enabled = enabled;
 			rbNoCompress.Enabled = !enabled;
 			rbCompress.Enabled = !enabled;
+		}
+
+		private void SetProgress(int value, int maximum)
+		{
+			if(InvokeRequired) { BeginInvoke(new Action<int, int>(SetProgress), value, maximum); return; }
+			if(maximum >= 0) pr_ExportVideo.Maximum = maximum;
+			if(value >= 0) pr_ExportVideo.Value = Math.Min(value, pr_ExportVideo.Maximum);
 		}
 		
 		void BtnExportClick(object sender, EventArgs e)
@@ -369,7 +377,7 @@ namespace Ralralin.InOut
 			
 			if(rbCompress.Checked)
 			{
-				if(exportThread != null && exportThread.ThreadState == ThreadState.Running) exportThread.Abort();
+				if(exportThread != null && exportThread.IsAlive) { exportThread.Abort(); exportThread.Join(); }
 				
 				if(imagesToAvi != null)
 				{
@@ -386,7 +394,7 @@ namespace Ralralin.InOut
 			}
 			else
 			{
-				if(exportThread2 != null && exportThread2.ThreadState == ThreadState.Running) exportThread2.Abort();
+				if(exportThread2 != null && exportThread2.IsAlive) { exportThread2.Abort(); exportThread2.Join(); }
 				if(Directory.Exists(strConvertedPath))
 				{
 					var directory = strConvertedPath + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(strConvertedPath);
@@ -400,8 +408,7 @@ namespace Ralralin.InOut
 					Directory.Delete(strConvertedPath);
 				}
 			}
-			SetInfo(Strings.InfoExportCanceled);
-			EnableButton(false);
+			BeginInvoke(new Action(() => { SetInfo(Strings.InfoExportCanceled); EnableButton(false); }));
 		}
 		
 		void exportNoCompression()
@@ -409,7 +416,7 @@ namespace Ralralin.InOut
 			try
 			{
 				SetInfo(Strings.InfoExportVideo);
-				pr_ExportVideo.Maximum = nbFrames;
+				SetProgress(-1, nbFrames);
 				Directory.CreateDirectory(strConvertedPath);
 				var directory = strConvertedPath + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(strConvertedPath);
 				int cur = 0;
@@ -419,7 +426,7 @@ namespace Ralralin.InOut
 				{
 					destFile = directory + '_' + cur.ToString() + strImageFileExtension;
 					File.Copy(srcFile, destFile);
-					pr_ExportVideo.Value = cur;
+					SetProgress(cur, -1);
 					cur++;
 				}
 				
@@ -427,8 +434,12 @@ namespace Ralralin.InOut
 				SetInfo(null);
 				Utilities.PlaySound(kSound.Completed);
 			}
-			catch
+			catch(ThreadAbortException)
 			{
+			}
+			catch(Exception exc)
+			{
+				BeginInvoke(new Action(() => { MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error); EnableButton(false); }));
 			}
 		}
 		
@@ -444,7 +455,7 @@ namespace Ralralin.InOut
 					else
 						File.Move(outputFile, inputFile);
 				}
-				pr_ExportVideo.Value = 0;
+				SetProgress(0, -1);
 				EnableButton(false);
 				if(success)
 				{
@@ -454,8 +465,12 @@ namespace Ralralin.InOut
 				else
 					Utilities.PlaySound(kSound.Error);
 			}
-			catch
+			catch(ThreadAbortException)
 			{
+			}
+			catch(Exception exc)
+			{
+				BeginInvoke(new Action(() => { MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error); EnableButton(false); }));
 			}
 		}
 
@@ -471,11 +486,12 @@ namespace Ralralin.InOut
 				imagesToAvi = new ImagesToAvi(IntPtr.Zero, false);
 				imagesToAvi.InitWriter(strImagesFolder + "signal00000" + strImageFileExtension, nbFrames, txtFrameRate.Value, this.imSize, outputFileName, false);
 
-				duration = pr_ExportVideo.Maximum = (int)(nbFrames * 1000 / txtFrameRate.Value);
+				duration = (int)(nbFrames * 1000 / txtFrameRate.Value);
+				SetProgress(-1, (int)duration);
 				while(!imagesToAvi.WaitForCompletion(100))
 				{
 					imagesToAvi.GetCurrentPosition(ref cur);
-					if(duration >= cur) pr_ExportVideo.Value = (int)(cur);
+					if(duration >= cur) SetProgress((int)(cur), -1);
 				}
 				
 				imagesToAvi.Dispose();
@@ -503,14 +519,13 @@ namespace Ralralin.InOut
 				SetInfo(Strings.InfoCompressingFile);
 				int cr = compress2Avi.CompressToFile(outputFileName, cAviFileName);
 				compress2Avi.GetDuration(ref d);
-				pr_ExportVideo.Value = 0;
-				pr_ExportVideo.Maximum = (int)d;
+				SetProgress(0, (int)d);
 				if(cr == 0)
 				{
 					while(!compress2Avi.WaitForCompletion(100))
 					{
 						compress2Avi.GetCurrentPosition(ref cur);
-						pr_ExportVideo.Value = (int)(cur);
+						SetProgress((int)(cur), -1);
 					};
 				}
 				else SetInfo(Strings.ErrorCompressingFile);
@@ -672,6 +687,7 @@ namespace Ralralin.InOut
 		
 		void SetInfo(string text)
 		{
+			if(InvokeRequired) { BeginInvoke(new Action<string>(SetInfo), text); return; }
 			if(text != null) lblState.Text = Utilities.GetString(CategoryMess.Info, text);
 			else lblState.Text = Utilities.GetString(CategoryMess.Info, Strings.Ready);
 		}
