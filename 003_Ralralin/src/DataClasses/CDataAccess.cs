@@ -17,7 +17,7 @@ namespace Ralralin.DocClasses
         public virtual void ClearMarkerCoordinates(int number, int P, int D)
         {
             for (int i = P; i <= D; i++)
-                ClearMarkerCoordinatesAtIm(number, i);
+                ClearMarkerCoordinatesAtIm(i, number);
         }
 
         public virtual void ClearMarkerCoordinatesAtIm(int Im, int number)
