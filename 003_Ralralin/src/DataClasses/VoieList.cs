@@ -19,6 +19,7 @@ namespace Ralralin.DocClasses
         }
         public void SetDocument(CDocument doc)
         {
+            thisDoc = doc;
            foreach(VoieVideo3D v in this)
             { 
                 v.Document = doc;
@@ -96,7 +97,6 @@ namespace Ralralin.DocClasses
                         nCameras = Convert.ToInt32(magic);
                     }
                 }
-                file.Close();
                 if (multiCameraFile)
                 {
                     result = true;
