@@ -245,14 +245,17 @@ namespace Ralralin
             {
                 _Overlapped = null;
                 _document = newDoc;
-                _segmentChangeHandler = OnMarkerChange;
-                _document.MarkersDef.listChange += _segmentChangeHandler;
-                _listMarkerRemoveHandler = OnSegmentChange;
-                _document.Segments.listChange += _listMarkerRemoveHandler;
-                _dynMeasureChangeHandler = dynMeasureChanged;
-                _document.DynMeasures.listChange += _dynMeasureChangeHandler;
-                _docChangeDlg = docChanged;
-                _document.docChangeDlg += _docChangeDlg;
+                if (_document != null)
+                {
+                    _segmentChangeHandler = OnMarkerChange;
+                    _document.MarkersDef.listChange += _segmentChangeHandler;
+                    _listMarkerRemoveHandler = OnSegmentChange;
+                    _document.Segments.listChange += _listMarkerRemoveHandler;
+                    _dynMeasureChangeHandler = dynMeasureChanged;
+                    _document.DynMeasures.listChange += _dynMeasureChangeHandler;
+                    _docChangeDlg = docChanged;
+                    _document.docChangeDlg += _docChangeDlg;
+                }
             }
             if (_document != null && _idVideo < _document.voies.Count)
             {
@@ -496,7 +499,10 @@ namespace Ralralin
                 {
                     _videoRect = _videoSize = new Rectangle(new Point(0, 0), _captureGraph.GetVideoSize());
                 }
-                _videoForm.ToolTip.SetToolTip(this, null);
+                if (_videoForm.ToolTip != null)
+                {
+                    _videoForm.ToolTip.SetToolTip(this, null);
+                }
             }
         }
         public int RefreshLatency
