@@ -115,6 +115,10 @@ namespace Ralralin.Document_Forms.Markers
 			UseSegmenttoIdentify = chkUseSegment.Checked;
 			IdentifyMarkersRT = chkIdentifyMarkers.Checked;
 
+			if (fVideoPanels != null)
+				foreach (IVideoPanel videoPanel in fVideoPanels)
+					((GenICamPanel)videoPanel).EndThresholdAuto -= new EventHandler<ThresholdAutoEventArgs>(GenICamPanel_EndThresholdAuto);
+
 			base.OnClosing(e);
 		}
 
@@ -185,7 +189,9 @@ namespace Ralralin.Document_Forms.Markers
 
 		private void GenICamPanel_EndThresholdAuto(object sender, ThresholdAutoEventArgs e)
 		{
-			Thresholds[fThresholdAutoPanelsCount++] = e.threshold;
+			int panelIndex = fVideoPanels.IndexOf((IVideoPanel)sender);
+			fThresholdAutoPanelsCount++;
+			if (Thresholds != null) Thresholds[panelIndex] = e.threshold;
 			SetThresholdText(sender as GenICamPanel, e.threshold);
 		}
 
