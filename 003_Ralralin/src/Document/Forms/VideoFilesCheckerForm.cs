@@ -33,7 +33,9 @@ namespace Ralralin.Document_Forms
     {
       while (doc != null && doc.VideoFilesInPreparation)
         Thread.Sleep(100); 
-      Close();
+      while (!IsHandleCreated)
+        Thread.Sleep(10);
+      BeginInvoke(new MethodInvoker(Close));
     }
     protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
     {
