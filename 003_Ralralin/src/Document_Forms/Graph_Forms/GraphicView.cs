@@ -305,6 +305,7 @@ namespace Ralralin.Document_Forms.Graph_Forms
 				return;
 			}
 			UpdateDocInfo();
+			valuesPaneWidth = 100;
 			int duration = (int)( thisDoc.Duration );
 			if(duration>10000) 
 			{
@@ -535,6 +536,8 @@ namespace Ralralin.Document_Forms.Graph_Forms
 		}
 		private void zoomInButton_Click(object sender, System.EventArgs e)
 		{
+			if (zoomLevel >= zoomStarts.Length - 1)
+				return;
 			zoomLevel++;
 			zoomStarts[zoomLevel] = curve.GetMarkIm(0)<curve.GetMarkIm(1) 
 				? curve.GetMarkIm(0)
