@@ -445,6 +445,7 @@ namespace Ralralin.Document_Forms.ViewForms
 
 		private VideoDltCalibator DltProjectorCalibration()
 		{
+			if (currentItem == null) return null;
 			var projector = new VideoDltCalibator(nuVideo);
 
 			projector.Calibrate(videoPanels[nuVideo], currentItem.CalibTargets,
