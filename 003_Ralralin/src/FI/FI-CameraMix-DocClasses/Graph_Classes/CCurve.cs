@@ -280,8 +280,8 @@ namespace Ralralin.DocClasses.Graph_Classes
                     destVar = srcVar.Copy();
 					itsVarList.Add(destVar);
 					itsSourceViewedVarList.Add(srcVar);
-					theObjectChange_Handlers[i] = new Handler_ObjectChange(ReactOnVarChange);
-					srcVar.ObjectChange += theObjectChange_Handlers[i];
+					theObjectChange_Handlers[nbVar] = new Handler_ObjectChange(ReactOnVarChange);
+					srcVar.ObjectChange += theObjectChange_Handlers[nbVar];
 					nbVar++;
 				}
 			}
