@@ -293,27 +293,31 @@ namespace Ralralin
             videosParentHeight -= isizeCmd; // Rest 'command' for FitToVideo.
         }
 
+        readonly System.Collections.Generic.List<Rectangle> smallVideoBounds = new System.Collections.Generic.List<Rectangle>();
+
         void SaveOldVideoPanels()
         {
             smallVideos.Clear();
+            smallVideoBounds.Clear();
             foreach (IVideoPanel obj in pVideos)
             {
                 IVideoPanel control = obj as IVideoPanel;
                 if (control != null)
                 {
                     smallVideos.Add(control as IVideoPanel);
+                    smallVideoBounds.Add(new Rectangle(control.Location, control.Size));
                 }
             }
         }
 
         bool RestoreOldVideoPanels()
         {
-            if (this.pVideos.Count == this.smallVideos.Count)
+            if (this.pVideos.Count == this.smallVideos.Count && this.pVideos.Count == this.smallVideoBounds.Count)
             {
                 for (int i = 0; i < pVideos.Count; i++)
                 {
-                    pVideos[i].Size = smallVideos[i].Size;
-                    pVideos[i].Location = smallVideos[i].Location;
+                    pVideos[i].Size = smallVideoBounds[i].Size;
+                    pVideos[i].Location = smallVideoBounds[i].Location;
                 }
                 return true;
             }
