@@ -306,6 +306,7 @@ public class CGraphContainer : ScrollableControl
 				itsGraph.DoBeforeDrawing();
 				itsGraph.DrawGraph(graphics);
 				itsGraph.ShowMovables();
+				graphics.Dispose();
 			}
 		}
 		catch (Exception ex)
