@@ -693,7 +693,7 @@ namespace Ralralin
                 long sample = itsTimeScale.TimeInMillisecToSample(position + itsVideos.SyncOffsets[0]);
                 if (cursorSlider.CursorValue != sample)
                 {
-                    currentTimeMs = position;
+                    currentTimeMs = position + itsVideos.SyncOffsets[0];
                     ShowTitleTime(currentTimeMs);
                     itsVideos.BroadcastDocChanged(kDocChgReasons.NewCurrentTime, this);
                     cursorSlider.CursorValue = sample;
