@@ -93,6 +93,10 @@ public override void RegisterDoc(CDocument aDoc)
 		[MethodImpl(MethodImplOptions.NoInlining)]
 private void RegisterDoc2(CDocument aDoc)
 		{
+			if (listChangeHandler != null && thisDoc != null)
+			{
+				thisDoc.MarkersDef.listChange -= listChangeHandler;
+			}//if
 			base.RegisterDoc(aDoc);
 			markersdef = thisDoc.MarkersDef.Copy();
 			listChangeHandler = new Ralralin.listChangeHandler(OnListChanged);
