@@ -97,6 +97,7 @@ namespace Ralralin.Measure
                         measure = ComputeSweepAngle(measure);
                         if (Math.Abs((float)(sweepAngle - previousAngle)) > 180f)
                         {
+                            measure = StaticMeasure.GetAngleToHoriz(pt, Pt0Video);
                             sweepAngle = FixStartAngle(angleToHoriz);
                         }
                     }
