@@ -116,7 +116,7 @@ namespace NR4B
 				{
 					if (sb.Length > 0)
 						sb.Append(' ');
-					sb.Append(d.ToString("R", format));
+					sb.Append(d.ToString("R", CultureInfo.InvariantCulture));
 				}
 			writer.WriteString(sb.ToString());
 			writer.WriteEndElement();
