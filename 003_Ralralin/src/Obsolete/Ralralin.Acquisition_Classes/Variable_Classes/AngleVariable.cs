@@ -251,7 +251,9 @@ namespace Ralralin.DocClasses.Variable_Classes
         {
             try
             {
-                return angle2DRangeFinder.ComputeAngle(index + ((CData2DAccess)itsDataAccess).DecallageIm,out valeur);                
+                bool ok = angle2DRangeFinder.ComputeAngle(index + ((CData2DAccess)itsDataAccess).DecallageIm,out valeur);
+                valeur = AccordToUnit(valeur);
+                return ok;
             }
 
             catch
