@@ -157,7 +157,7 @@ namespace Ralralin
         {
             try
             {
-                string[] constituents = reader.ReadElementContentAsString().Split(new char[] { ',' });
+                string[] constituents = reader.ReadElementContentAsString().Split(new char[] { ',' }, 3);
 
                 return new Font(constituents[0], float.Parse(constituents[1], iNumberFormatInfo), (FontStyle)Enum.Parse(typeof(FontStyle), constituents[2]));
             }
@@ -201,7 +201,7 @@ namespace Ralralin
             Image xImage = null;
             try
             {
-                using (MemoryStream xMemoryStream = new MemoryStream())
+                MemoryStream xMemoryStream = new MemoryStream();
                 {
                     byte[] buffer = Convert.FromBase64String(reader.ReadElementContentAsString());
                     xMemoryStream.Write(buffer, 0, buffer.Length);
