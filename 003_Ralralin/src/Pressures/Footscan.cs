@@ -609,6 +609,11 @@ namespace Ralralin.Document_Forms.Pressures
             }
             catch
             {
+                this.footscanState = FootscanReasons.ready;
+                if (this.OnLoaded != null)
+                {
+                    this.OnLoaded(this.steps.Count);
+                }
             }
         }
 
@@ -965,7 +970,6 @@ namespace Ralralin.Document_Forms.Pressures
                         this.buildThread = null;
                         return true;
                     }
-                    this.buildThread = null;
                     return false;
                 }
                 return true;
@@ -1125,6 +1129,7 @@ namespace Ralralin.Document_Forms.Pressures
                 Graphics main = this.footPanel.CreateGraphics();
                 main.DrawImage(bitmap, 0, 0);
                 main.Dispose();
+                bitmap.Dispose();
             }
         }
 
@@ -1504,7 +1509,7 @@ namespace Ralralin.Document_Forms.Pressures
                     this.maxStepFrame = step.Descriptor.frameNo + firstFrame;
                 }
             }
-            this.totalFrames = (this.maxStepFrame - this.minStepFrame) + 1;
+            this.totalFrames = this.maxStepFrame + 1;
             this.globalCoPs = new Point[this.totalFrames];
             this.globalTotPressures = new double[this.totalFrames];
             for (int i = 0; i < this.totalFrames; i++)
