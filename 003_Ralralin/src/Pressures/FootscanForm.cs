@@ -126,6 +126,7 @@ namespace Ralralin.Document_Forms.Pressures {
             videoTrackBar.Play(isPlaying, false);
         }
         public void ChangeRegisteredDoc(Ralralin.CDocument aDoc) {
+            thisDoc.docChangeDlg -= docChangeHandler;
             base.RegisterDoc(aDoc);
             thisDoc.footscan.FootPanel = footPanel;
             System.Drawing.Size footSize = thisDoc.footscan.MaxFootSize;
@@ -136,6 +137,7 @@ namespace Ralralin.Document_Forms.Pressures {
             UpdateStatus();
             UpdateTrackbar();
             thisDoc.footscan.FootscanHdl += footscanHandler;
+            thisDoc.docChangeDlg += docChangeHandler;
         }
         public override void DoOnClosing() {
             base.DoOnClosing();
