@@ -90,7 +90,7 @@ namespace Ralralin.DocClasses
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPoint(SPoint2D p2d)
         {
-            int nbp = this.Points.Length;
+            int nbp = this.Length;
             var pts = new SPoint2D[nbp + 1];
             for (int j = 0; j < nbp; j++)
                 pts[j] = this.Points[j];
