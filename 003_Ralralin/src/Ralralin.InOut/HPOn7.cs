@@ -193,7 +193,7 @@ using DraleTix;
 
 					result = true;
 				}
-				if (deleteSource)
+				if (deleteSource && result)
 				{
 					System.IO.File.Delete(sourceFile);
 				}
