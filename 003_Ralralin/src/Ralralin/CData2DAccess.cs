@@ -111,6 +111,9 @@ namespace Ralralin.DocClasses
             res.nbf = this.nbf;
             res.mDistorsionCorrected = this.mDistorsionCorrected;
             res.mData2DIdentified = this.mData2DIdentified;
+            res.mCameraImageSize = this.mCameraImageSize;
+            res.mBlobsMagnification = this.mBlobsMagnification;
+            res.mRoiSize = this.mRoiSize;
 
             int n = this.NbImages;
             List<Image2D> tmp = new List<Image2D>(n);
@@ -647,6 +650,8 @@ namespace Ralralin.DocClasses
                         iMin = j;
                     }
                 }
+                if (iMin < 0)
+                    break;
                 im.Points[iMin].num = num++;
             }
         }
@@ -670,6 +675,8 @@ namespace Ralralin.DocClasses
                         iMax = j;
                     }
                 }
+                if (iMax < 0)
+                    break;
                 im.Points[iMax].num = num++;
             }
         }
@@ -730,6 +737,9 @@ namespace Ralralin.DocClasses
                     tRes[j++] = i;
                 i++;
             }
+            if (j == 0)
+                return null;
+            Array.Resize(ref tRes, j);
             return tRes;
         }
 
@@ -742,7 +752,7 @@ namespace Ralralin.DocClasses
                 return 0;
             int nbRem = tidx.Length;
             int i = 0;
-            for (; i < nbRem; i++)
+            for (; i < tidx.Length; i++)
             {
                 int iMax = 0, numoint = 0, nbSticksMax = 0;
                 int minErrAdj = maxErr;
@@ -959,8 +969,8 @@ namespace Ralralin.DocClasses
         {
             file.WriteInt(voie);	      /* number of the data_path */
             int nbIm = lastIm - firstIm + 1;
-            if (nbIm > data2D.Count)
-                nbIm = data2D.Count;
+            if (nbIm > data2D.Count - firstIm)
+                nbIm = data2D.Count - firstIm;
             file.WriteInt(nbIm);             /* number of the data per trame for sych3d */
             file.WriteInt(nbf);
             file.WriteInt(0);
