@@ -263,6 +263,7 @@ namespace Ralralin {
                     document.itsTimeEventArray.Add(te);
                     document.itsTimeEventArray.ReorderTimeEvent();
                 }
+                SetChanged(true);
                 ShowTimeEventsWindow();
             }
         }
