@@ -202,7 +202,7 @@ namespace Ralralin.DocClasses.Variable_Classes
             filteredValues = aVariable.filteredValues;
             SetSameGenCaractAs(aVariable);
             SetSameScalesAs(aVariable);
-            unit = string.Copy(aVariable.unit);
+            unit = aVariable.unit == null ? null : string.Copy(aVariable.unit);
             dT_count = aVariable.dT_count;
             mustComputeAllPoints = aVariable.mustComputeAllPoints;
             inUse = 0;
@@ -249,7 +249,7 @@ namespace Ralralin.DocClasses.Variable_Classes
             SetSamePreProcessSpecAs(aVariable);
             SetSameGenCaractAs(aVariable);
             SetSameScalesAs(aVariable);
-            unit = string.Copy(aVariable.unit);
+            unit = aVariable.unit == null ? null : string.Copy(aVariable.unit);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2462,20 +2462,13 @@ namespace Ralralin.DocClasses.Variable_Classes
                         {
                             if (peakAtCenter)
                             {
-                                if ((index - initialIndexOfMax) >= indexOfMax_2)
+                                if ((initialIndexOfMax - index) >= indexOfMax_2)
                                     peakIndex = initialIndexOfMax;
                             }
                             else
                                 peakIndex = initialIndexOfMax;
                         }
                     }
-                    if (peakAtCenter)
-                    {
-                        if ((index - initialIndexOfMax) >= indexOfMax_2)
-                            peakIndex = initialIndexOfMax;
-                    }
-                    else
-                        peakIndex = initialIndexOfMax;
                 }
                 index--;
             }
@@ -2909,7 +2902,7 @@ namespace Ralralin.DocClasses.Variable_Classes
                         {
                             if (peakAtCenter)
                             {
-                                if ((index - initialIndexOfMin) >= indexOfMax_2)
+                                if ((initialIndexOfMin - index) >= indexOfMax_2)
                                     peakIndex = initialIndexOfMin;
                             }
                             else
