@@ -64,7 +64,7 @@ namespace Ralralin.DocClasses.Variable_Classes
             int nbIm = data2DAccess.NbImages - decal;
             for (int im = -decal; im < nbIm; im++)
             {
-                char v = FindCadran(im - decal);
+                char v = FindCadran(im + decal);
                 if (v != '0')
                     // On recherche si le caractère à ajouter n'est pas identique à celui qui pourrait déjà être à la fin de la suite de caractère
                     InsertCadran(valeurs, v);
