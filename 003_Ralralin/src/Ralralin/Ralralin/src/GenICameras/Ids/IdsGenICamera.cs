@@ -201,7 +201,7 @@ namespace Ralralin
                     reqTriggerMode = Defines.TriggerMode.Off;
                 Defines.TriggerMode triggerMode;
                 camera.Trigger.GetSupported(out triggerMode);
-                if ((reqTriggerMode & triggerMode) != reqTriggerMode)
+                if ((reqTriggerMode & triggerMode) == reqTriggerMode)
                     camera.Trigger.Set(reqTriggerMode);
             }
             catch { }
@@ -489,7 +489,7 @@ namespace Ralralin
         public override bool BlackAndWhite
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return (colorMode == Defines.ColorMode.Mono8 || colorMode == Defines.ColorMode.Mono12 || colorMode == Defines.ColorMode.Mono16); }
+            get { Defines.ColorMode cmode; camera.PixelFormat.Get(out cmode); return (cmode == Defines.ColorMode.Mono8 || cmode == Defines.ColorMode.Mono12 || cmode == Defines.ColorMode.Mono16); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -672,10 +672,10 @@ namespace Ralralin
             {
                 int binning;
                 camera.Size.Binning.GetFactorHorizontal(out binning);
-                if ((binning & 2) != 0) return BinningFactor.x2;
-                if ((binning & 8) != 0) return BinningFactor.x4;
-                if ((binning & 2048) != 0) return BinningFactor.x8;
-                if ((binning & 8192) != 0) return BinningFactor.x16;
+                if (binning == 2) return BinningFactor.x2;
+                if (binning == 4) return BinningFactor.x4;
+                if (binning == 8) return BinningFactor.x8;
+                if (binning == 16) return BinningFactor.x16;
                 return BinningFactor.Disable;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1451,7 +1451,7 @@ namespace Ralralin
                         c.Information.GetCaptureStatus(out captureStatus);
                         if (EndOfImagesCapture != null)
                             EndOfImagesCapture(this, new ImagesCaptureEventArgs(capturedImCount, captureStatus.Total));
-                        if (Preferences.Capture.GenICamCompressMode != CompressMode.RealTimeStreaming && IdsAviFileWriter == null)
+                        if (IdsAviFileWriter == null)
                             WriteAviFile();
                         else
                         {
@@ -1776,7 +1776,7 @@ namespace Ralralin
 
             if (!recordAviSettingsAlreadyDone) return;
 
-            if (Ralralin.Pref.Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeStreaming)
+            if (Ralralin.Pref.Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeStreaming && IdsAviFileWriter != null)
                 IdsAviFileWriter.StartAviFileStream();
             bool started;
             camera.Acquisition.HasStarted(out started);        // si la capture n'est pas encore lancée, lance la capture
@@ -1806,6 +1806,12 @@ namespace Ralralin
                 if (aviWriter != null)
                     aviWriter.CancelWriting();
                 recordAviInProgress = recordAviSettingsAlreadyDone = false;
+                if (IdsAviFileWriter != null)
+                {
+                    IdsAviFileWriter.StopAviFileStream();
+                    IdsAviFileWriter.Dispose();
+                    IdsAviFileWriter = null;
+                }
                 return true;
             }
             return false;
@@ -2046,7 +2052,7 @@ namespace Ralralin
                     return PixelFormatGenICam.BGR8Packed;
                 return PixelFormatGenICam.BGRA8Packed;
             }
-            return pri_PixelFormatGenICam(cmode);
+            return GenICamPixelFormat;
         }
         /// <summary>
         /// Calcule le seuil auto sur l'image d'index idx
