@@ -194,7 +194,7 @@ namespace Ralralin
             Thread ttt = new Thread(new ParameterizedThreadStart(ExecuteScreenZone));
             ttt.Start(videoScreenMode);
             Thread.Sleep(10);
-            while ((!ttt.IsAlive) || (screenZoneForm == null))
+            while (ttt.IsAlive && (screenZoneForm == null))
             {
                 Thread.Sleep(10);
             }
@@ -210,6 +210,7 @@ namespace Ralralin
                 screenZoneForm = newScreenZoneForm;
                 while (!(screenZoneForm.CloseRequested))
                 {
+                    Application.DoEvents();
                     Thread.Sleep(10);
                 }
                 screenZoneForm.Close();
