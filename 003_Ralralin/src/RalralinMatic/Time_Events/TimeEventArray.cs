@@ -251,7 +251,7 @@ namespace Ralralin.Time_Events
 					}
 				}
 			}
-		return  thePos <= 0 ? null : this[thePos];
+		return  thePos < 0 ? null : this[thePos];
 		}
 
 		public	TimeEvent FindEventAfter(float time, string nameStart)
@@ -265,7 +265,7 @@ namespace Ralralin.Time_Events
 					break;
 				}
 			}
-			return thePos <= 0 ? null : this[thePos];
+			return thePos < 0 ? null : this[thePos];
 		}
 
 		public	string[] Categories
@@ -295,11 +295,12 @@ namespace Ralralin.Time_Events
 
 		public	void SetTime(int TimeEventNumber, float aTime)
 		{
-		this[TimeEventNumber].SetTime(aTime);
+		TimeEvent aTimeEvent = this[TimeEventNumber];
+		aTimeEvent.SetTime(aTime);
 		ReorderTimeEvent();
 
 		if (listChange != null)
-			listChange(BinderChange.Changed, (TimeEvent)this[TimeEventNumber]);
+			listChange(BinderChange.Changed, aTimeEvent);
 		}
 
 		public	void SetName(int TimeEventNumber, string aName)
