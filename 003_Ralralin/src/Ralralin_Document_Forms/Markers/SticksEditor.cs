@@ -88,6 +88,8 @@ namespace Ralralin.Document_Forms.Markers
 
         private void SwitchDocument(CDocument doc)
         {
+            thisDoc.Segments.listChange -= segmentsChangeHandler;
+            thisDoc.MarkersDef.listChange -= markersChangeHandler;
             base.RegisterDoc(doc);
             originalSegments = thisDoc.Segments.Copy();
             segmentsChangeHandler = Segments_ListChange;
@@ -390,7 +392,8 @@ namespace Ralralin.Document_Forms.Markers
                     if (commonSaveFileDialog.ShowDialog(Program.startup.Handle) == CommonFileDialogResult.Ok)
                     {
                         string fileName = commonSaveFileDialog.FileName;
-                        activeDoc.SfM_s_segmt(ref fileName);
+                        if (!activeDoc.SfM_s_segmt(ref fileName))
+                            Utilities.ShowMessage(null, "unknownError", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                 }
             }
