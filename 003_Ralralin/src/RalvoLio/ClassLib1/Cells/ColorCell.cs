@@ -18,7 +18,7 @@ public class ColorCell : DataGridViewCell
         // Set the value of the editing control to the current cell value.
         base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
 #pragma warning disable 0436
-        (DataGridView.EditingControl as ColorEditingControl).Color = (Color)this.Value;
+        (DataGridView.EditingControl as ColorEditingControl).Color = this.Value is Color ? (Color)this.Value : Color.Empty;
 #pragma warning restore 0436
     }
 
