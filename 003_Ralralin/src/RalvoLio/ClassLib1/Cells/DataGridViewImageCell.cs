@@ -84,7 +84,10 @@ public class DGVComboBoxImagesCell : DataGridViewTextBoxCell
 		SolidBrush brush = new SolidBrush(cellStyle.BackColor);
 		graphics.FillRectangle(brush, cellBounds);
 		brush.Dispose();
-		if (sizeMode_ == ImageColumnSizeMode.Normal)
+		if (images == null || !(value is int))
+		{
+		}
+		else if (sizeMode_ == ImageColumnSizeMode.Normal)
 		{
 			graphics.DrawImage(images.Images[(int)value], cellBounds.X + 1, cellBounds.Y + 1);
 		}
