@@ -91,7 +91,7 @@ namespace Ralralin
 			{
 				base.OnMouseUp(e);
 				int index = (e.Y / cell) * columns + e.X / cell;
-				if (e.X / cell < columns && index < colors.Length)
+				if (e.X >= 0 && e.Y >= 0 && e.X / cell < columns && index < colors.Length)
 					Picked(colors[index]);
 				else if (moreColors && e.Y >= Height - cell - 2)
 					Picked(Color.Empty);
