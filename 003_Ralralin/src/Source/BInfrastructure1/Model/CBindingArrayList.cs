@@ -98,7 +98,10 @@ namespace Ralralin
             foreach (object thisObj in c)
             {
                 int myPos = this.IndexOf(thisObj);
-                base.RemoveAt(myPos);
+                if ((myPos >= 0))
+                {
+                    base.RemoveAt(myPos);
+                }
             }
             if ((this.listChange != null))
             {
