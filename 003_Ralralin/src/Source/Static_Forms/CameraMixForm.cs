@@ -81,6 +81,11 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnAviMakerProgress(object sender, AviMakerProgressEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke((MethodInvoker)(() => OnAviMakerProgress(sender, e)));
+                return;
+            }
             switch (e.Status)
             {
                 case AviMakerStatus.Started:
@@ -115,6 +120,11 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AppendAviMakerResult(AviMakerProgressEventArgs e)
         {
+            if (InvokeRequired)
+            {
+                Invoke((MethodInvoker)(() => AppendAviMakerResult(e)));
+                return;
+            }
             toolTipTB.Visible = false;
 
             if (e != null)
