@@ -114,7 +114,7 @@ namespace Ralralin
             string strDirToUri = pf1(dirToUri);
             Uri u1 = new Uri(strFileToUri);
             Uri u2 = new Uri(strDirToUri);
-            return u2.MakeRelativeUri(u1).OriginalString.Replace("/", "\\");
+            return Uri.UnescapeDataString(u2.MakeRelativeUri(u1).OriginalString).Replace("/", "\\");
         }
         //
         public static bool RenameDirectory(string oldPath, string newPath)
@@ -370,7 +370,7 @@ namespace Ralralin
                     str = ts.Minutes.ToString("00") + ":" + ts.Seconds.ToString("00") + "." + hundreds.ToString("00000");
                     break;
                 case TimeFormat.TotalSec:
-                    str = time.ToString("######.00");
+                    str = ts.TotalSeconds.ToString("######.00");
                     break;
             }
             return str;
