@@ -331,6 +331,8 @@ namespace Ralralin
             }
             if (zoomBitmap == null || zoomBitmap.Size != size)
             {
+                if (m_Gr != null) { m_Gr.Dispose(); m_Gr = null; }
+                m_GrGs = null;
                 if (zoomBitmap != null) zoomBitmap.Dispose();
                 zoomBitmap = new Bitmap(size.Width, size.Height);
             }
