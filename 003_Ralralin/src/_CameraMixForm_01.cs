@@ -368,7 +368,11 @@ namespace Ralralin
                 protectedScreenArea = stripItem.ScreenZoneBounds;
                 if (Preferences.VideoScreen.ScreenAviStreamEnabled && !PrepareAviStream(true))
                     return;
-                FolderCreationConfirmedOK("Capturing_to_AVI_file");
+                if (!FolderCreationConfirmedOK("Capturing_to_AVI_file"))
+                {
+                    PushVideoToStream();
+                    return;
+                }
                 recordScreenBtn.Enabled = false;
                 MyPlayer.UseAccurateTimer = false;
                 Wait1SecondThenStartRecording();
