@@ -1070,7 +1070,7 @@ namespace Ralralin
                 }
                 FixSeqMax();
             }
-            catch { }
+            catch { throw; }
         }
 
         #endregion
@@ -1158,6 +1158,7 @@ namespace Ralralin
             BinaryWriter bw = null;
             string fileName = null;
             string backupFileName = null;
+            bool movedToBackup = false;
 
             try
             {
@@ -1168,6 +1169,7 @@ namespace Ralralin
                     if (File.Exists(backupFileName))
                         File.Delete(backupFileName);
                     File.Move(fileName, backupFileName);
+                    movedToBackup = true;
                 }
 
                 bw = new BinaryWriter(File.Create(fileName), Encoding.Default);
@@ -1238,7 +1240,18 @@ namespace Ralralin
                 this.SetChanged(false);		        // marquage du document inchange
                 this.NewDocRecorded = false;
             }
-            catch { }
+            catch
+            {
+                if (bw != null)
+                    bw.Close();
+                if (movedToBackup && File.Exists(backupFileName))
+                {
+                    if (File.Exists(fileName))
+                        File.Delete(fileName);
+                    File.Move(backupFileName, fileName);
+                }
+                throw;
+            }
         }
 
         /// <summary>
