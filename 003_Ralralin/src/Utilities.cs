@@ -833,7 +833,7 @@ namespace Ralralin
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetWinErrorMessage(int hResult)
         {
-            IntPtr ptr = Marshal.AllocHGlobal(512);
+            IntPtr ptr = Marshal.AllocHGlobal(512 * sizeof(char));
             AMGetErrorTextW(hResult, ptr, 512);
             string errText = Marshal.PtrToStringUni(ptr);
             Marshal.FreeHGlobal(ptr);

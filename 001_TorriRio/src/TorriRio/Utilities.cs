@@ -16,7 +16,7 @@ namespace PelneVex
 
 		public unsafe static string GetErrorMessage(int hr)
 		{
-			IntPtr pointer = Marshal.AllocCoTaskMem(512);
+			IntPtr pointer = Marshal.AllocCoTaskMem(512 * sizeof(char));
 			Module1.AMGetErrorTextW(hr, (char*)pointer.ToPointer(), 512);
 			string str = Marshal.PtrToStringUni(pointer);
 			Marshal.FreeCoTaskMem(pointer);
