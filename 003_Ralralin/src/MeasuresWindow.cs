@@ -63,6 +63,8 @@ namespace Ralralin.Measure
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangeDoc(CDocument aDoc)
         {
+            if (this.thisDoc != null)
+                this.thisDoc.itsMeasures.listChange -= this.measuresChangeHandler;
             this.thisDoc = aDoc;
             this.measuresChangeHandler = new listChangeHandler(this.OnMeasuresListChange);
             this.thisDoc.itsMeasures.listChange += this.measuresChangeHandler;
