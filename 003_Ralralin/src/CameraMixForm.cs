@@ -593,7 +593,7 @@ namespace Ralralin
                     }
                     videoPanel.VideoCaptureGraph = videoCaptureGraph;
                     string temporaryAviFileName = GetTemporaryAviFileName(videoIndex);
-                    gDhOw6oJtb.Insert(videoIndex, temporaryAviFileName);
+                    gDhOw6oJtb.Insert(Math.Min(videoIndex, gDhOw6oJtb.Count), temporaryAviFileName);
                     num = videoCaptureGraph.SetFileName(temporaryAviFileName);
                     xpiJFoWfK9(num, text);
                     num = videoCaptureGraph.AddAuthorName(Utilities.GetProductNameAndVersion());
