@@ -120,6 +120,7 @@ namespace Ralralin.DocClasses.Markers_Classes
 					measure = ComputeSweepAngle(measure);
 					if (Math.Abs(sweepAngle - previousAngle) > 180)
 					{
+						measure = StaticMeasure.GetAngleToHoriz(currPtVideo, Pt0Video);
 						sweepAngle = FixStartAngle(newAngle, radius + AxisOffset); 
 					}
 				}
