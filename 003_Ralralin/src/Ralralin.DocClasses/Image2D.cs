@@ -71,7 +71,7 @@ namespace Ralralin.DocClasses
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Image2D Copy()
         {
-            int tend = this.Points.Length;
+            int tend = this.Length;
             var im2d = new Image2D(tend);
             for (int t = 0; t < tend; t++)
                 im2d.Points[t] = this.Points[t];
@@ -81,7 +81,7 @@ namespace Ralralin.DocClasses
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CopyTo(Image2D im2d)
         {
-            int tend = this.Points.Length;
+            int tend = this.Length;
             im2d.Points = new SPoint2D[tend];
             for (int t = 0; t < tend; t++)
                 im2d.Points[t] = this.Points[t];
@@ -143,7 +143,7 @@ namespace Ralralin.DocClasses
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PutTo(CSagaFile file)
         {
-            int nbp = this.Points.Length;
+            int nbp = this.Length;
             file.WriteInt(nbp);
             for (int j = 0; j < nbp; j++)
             {
