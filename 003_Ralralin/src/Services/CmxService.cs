@@ -137,7 +137,14 @@ namespace Ralralin.Services
         /// <returns>True on success</returns>
         public bool SaveTest()
         {
-            return startup.Save(true);
+            try
+            {
+                return startup.Save(true);
+            }
+            catch
+            {
+                return false;
+            }
         }
 
         /// <summary>
