@@ -1,3 +1,4 @@
+using System.IO;
 using Ralralin;
 using Ralralin.DocClasses.Markers_Classes;
 using Ralralin.Utility_classes;
@@ -51,6 +52,17 @@ namespace CameraMix.Tests
             Assert.Equal("Hip", doc.MarkersDef[0].Name);
             undo.Redo();
             Assert.Equal("Knee", doc.MarkersDef[0].Name);
+        }
+
+        [Fact]
+        public void RelativePathKeepsTheSpacesAndTotalSecondsAreSeconds()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "session");
+            string file = Path.Combine(dir, "Doe", "left knee.cmx");
+            Assert.Equal("Doe\\left knee.cmx", Utilities.GetRelativePath(file, dir));
+
+            string shown = Utilities.GetTimeString(12500, Utilities.TimeFormat.TotalSec);   // ms
+            Assert.Equal(12.5, double.Parse(shown));
         }
     }
 }

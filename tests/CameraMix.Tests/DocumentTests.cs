@@ -141,6 +141,26 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void SaveThatCannotBeWrittenFailsAndKeepsThePreviousFile()
+        {
+            string cmx = Path.Combine(NewFolder(), "Doe.cmx");
+            CDocument doc = new CDocument();
+            doc.FileName = cmx;
+            doc.Name = "Doe";
+            doc.SaveFile();
+
+            TimeEvent strike = new TimeEvent("Heel strike", "HS", 10f, 2);
+            strike.SetImage(1, new Bitmap(32, 24));     // an image of the second camera only
+            doc.itsTimeEventArray.Add(strike);
+            Assert.ThrowsAny<Exception>(() => doc.SaveFile());
+
+            CDocument back = new CDocument();
+            Assert.True(back.InitDoc(cmx));
+            Assert.Equal("Doe", back.Name);
+            Assert.Empty(back.itsTimeEventArray);
+        }
+
+        [Fact]
         public void AviOfAnUnknownAuthorIsRefusedUnlessJustRecorded()
         {
             string dir = NewFolder();
@@ -197,6 +217,20 @@ namespace CameraMix.Tests
             Assert.Equal(2, fi.Version);
             Assert.Equal(250, fi.ReadInt());
             Assert.Equal(100.5, fi.ReadDouble());
+            fi.Close();
+        }
+
+        [Fact]
+        public void TextSagaFileGivesItsByteAndFalseBoolThenTheValueAfterThem()
+        {
+            string file = Path.Combine(NewFolder(), "Doe.018");
+            File.WriteAllText(file, "AV2\r\n7 0 250\r\n", Encoding.ASCII);
+
+            CSagaFile fi = new CSagaFile(file, TreeFolderNames.MarkersDefinitions);
+            Assert.Equal(kError.NoError, fi.tvers(2, 1));
+            Assert.Equal(7, fi.ReadByte());
+            Assert.False(fi.ReadBool());
+            Assert.Equal(250, fi.ReadInt());
             fi.Close();
         }
     }

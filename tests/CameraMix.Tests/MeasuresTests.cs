@@ -75,6 +75,21 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void MarkersStillUnnumberedAreNumberedAroundTheNumberedOnes()
+        {
+            var data = new CData2DAccess();
+            data.ReserveData2D(2);
+            data.Data2D[0].Points = new[] { new SPoint2D(50, 300, 0, 5), new SPoint2D(60, 20, 9, 5), new SPoint2D(40, 150, 0, 5) };
+            data.Data2D[1].Points = new[] { new SPoint2D(50, 300, 0, 5), new SPoint2D(60, 20, 0, 5), new SPoint2D(40, 150, 9, 5) };
+
+            data.NumberTopDown(0);
+            data.NumberDownTop(1);
+
+            Assert.Equal(new short[] { 2, 9, 1 }, Array.ConvertAll(data.Data2D[0].Points, p => p.num));
+            Assert.Equal(new short[] { 1, 2, 9 }, Array.ConvertAll(data.Data2D[1].Points, p => p.num));
+        }
+
+        [Fact]
         public void ThreePointAngleIsTheAngleAtTheFirstMarker()
         {
             var data = new CData2DAccess();
@@ -232,6 +247,24 @@ namespace CameraMix.Tests
                 Assert.InRange(angle2v.Measure, 44.99f, 45.01f);
                 Assert.InRange(angleH.Measure, 59.96f, 59.98f);
                 Assert.InRange(angleV.Measure, 30.02f, 30.04f);
+            }
+        }
+
+        [Fact]
+        public void HorizontalAngleCrossingTheHorizontalBackIsTheSmallAngle()
+        {
+            using (var panel = VideoArea())
+            {
+                Point p0 = new Point(100, 200);
+                var angleH = new StaticMeasureAngleH(panel, panel.Size, p0);
+                angleH.OnMouseDown(p0);
+                angleH.OnMouseUp(p0);
+                angleH.OnMouseMove(new Point(200, 190));
+                angleH.OnMouseMove(new Point(200, 210));
+                angleH.OnMouseUp(new Point(200, 210));
+
+                Assert.True(angleH.MeasureEnded);
+                Assert.InRange(angleH.Measure, 5.70f, 5.72f);
             }
         }
 

@@ -133,6 +133,31 @@ namespace CameraMix.Tests
         }
 
         [Fact]
+        public void TotalPressureOfTheLastFrameIsKnownWhenTheFirstStepStartsLater()
+        {
+            string folder = TempFolder();
+            try
+            {
+                StringBuilder text = new StringBuilder("Software=footscan 7\r\n");
+                AppendStep(text, "Left", 2, new[] { new[] { "1.0\t0.0", "0.0\t0.0" }, new[] { "2.0\t0.0", "0.0\t0.0" } });
+                AppendStep(text, "Right", 3, new[] { new[] { "1.0\t0.0", "0.0\t0.0" }, new[] { "3.0\t0.0", "0.0\t0.0" }, new[] { "0.0\t0.0", "0.0\t2.5" } });
+                string file = Path.Combine(folder, "steps.txt");
+                File.WriteAllText(file, text.ToString());
+                Footscan footscan = new Footscan(file, new Size(3, 3), false);
+
+                PressureVect last = footscan.GetGlobalPressureAt(50.0);
+                Assert.NotNull(last);
+                Assert.Equal(25.0, last.Pressure);
+                Assert.Equal(25.0, footscan.GetTotalPressure(5));
+                Assert.Equal(30.0, footscan.GetTotalPressure(3));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void ClapOfTheLeftStepMovesOnlyTheLeftStep()
         {
             string folder = TempFolder();
