@@ -73,7 +73,7 @@ namespace PelneVex
                     x3 = width1;
                     int x2 = height1;
                     ((int*)bfp)[Module1.FinderCurrentIndex] = 0;
-                    Module1.fh(bfp, x);
+                    Module1.AllocateBlobsFinder(bfp, x);
                     ((int*)bfp)[Module1.FinderWidthIndex] = x3;
                     ((int*)bfp)[Module1.FinderHeightIndex] = x4;
                     byte* ptr = (byte*)Module1.@new((uint)(int)(width1 * x2 * 3));
@@ -111,7 +111,7 @@ namespace PelneVex
 			BlobsFinder* tmpbf = bf;
 			if (tmpbf != null)
 			{
-				Module1.fi(tmpbf);
+				Module1.FreeBlobsFinderBuffers(tmpbf);
 				Module1.delete((void*)tmpbf);
 				bf = null;
 			}

@@ -1,28 +1,28 @@
 internal partial class Module1
 {
     // State of the C++ runtime start-up code (mstartup): what the module has initialised.
-    internal static bool ed;                    // per-process part initialised
-    internal static bool ee;                    // default domain entered
-    internal static bool ef;                    // native part initialised
-    internal static bool eo;                    // native part initialised from the module constructor
-    internal static int eg;                     // application domains using the module
-    internal static uint es;                    // capacity of the per-process exit list
-    internal static unsafe delegate*<void>* et; // per-process exit list, begin (encoded)
-    internal static unsafe delegate*<void>* eu; // per-process exit list, end (encoded)
+    internal static bool perProcessInitialized;                // per-process part initialised
+    internal static bool defaultDomainEntered;                 // default domain entered
+    internal static bool nativeInitialized;                    // native part initialised
+    internal static bool nativeInitializedByModuleConstructor; // native part initialised from the module constructor
+    internal static int domainCount;                           // application domains using the module
+    internal static uint exitListCapacity;                     // capacity of the per-process exit list
+    internal static unsafe delegate*<void>* exitListBegin;     // per-process exit list, begin (encoded)
+    internal static unsafe delegate*<void>* exitListEnd;       // per-process exit list, end (encoded)
     internal static int __native_startup_state;
     internal static uint __native_dllmain_reason = uint.MaxValue;
 
     // This managed build has neither per-process nor native initialisers.
-    internal static bool gi() => false;
+    internal static bool HasPerProcess() => false;
 
-    internal static bool gj() => false;
+    internal static bool HasNative() => false;
 
-    internal static void gm()
+    internal static void EnterDefaultDomain()
     {
-        ee = true;
+        defaultDomainEntered = true;
     }
 
-    internal static unsafe void ia(global::h.Of* module)
+    internal static unsafe void InitializeDomain(global::h.Of* module)
     {
         if (NeedsInitialization())
         {
@@ -32,21 +32,21 @@ internal partial class Module1
         domainInitialized = 1;
     }
 
-    internal static unsafe void id()
+    internal static unsafe void UninitializeDefaultDomain()
     {
         if (NeedsUninitialization())
         {
             OnDefaultDomainExit(null);
-            ee = false;
+            defaultDomainEntered = false;
         }
     }
 
-    internal static unsafe void ir(object value)
+    internal static unsafe void AllocateLockHandle(object value)
     {
         lockHandle = global::System.Runtime.InteropServices.GCHandle.ToIntPtr(global::System.Runtime.InteropServices.GCHandle.Alloc(value)).ToPointer();
     }
 
-    internal static unsafe object it()
+    internal static unsafe object GetLockObject()
     {
         if (lockHandle == null)
         {
@@ -55,7 +55,7 @@ internal partial class Module1
         return global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(lockHandle)).Target;
     }
 
-    internal static unsafe void iu()
+    internal static unsafe void FreeLockHandle()
     {
         if (lockHandle != null)
         {
@@ -66,7 +66,7 @@ internal partial class Module1
 
     internal static unsafe void _app_exit_callback() => RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
 
-    internal static unsafe void _exit_callback() => RunExitList(ref et, ref eu);
+    internal static unsafe void _exit_callback() => RunExitList(ref exitListBegin, ref exitListEnd);
 
     /// <summary>Calls the registered exit functions, last registered first, and frees the list.</summary>
     private static unsafe void RunExitList(ref delegate*<void>* begin, ref delegate*<void>* end)
@@ -106,7 +106,7 @@ internal partial class Module1
     }
 
     /// <summary>Blob constructor body: centre and size of the shape, scaled by 2^magnificationBits.</summary>
-    internal static unsafe void fe(global::PelneVex.Blob* blob, global::PelneVex.Shape* shape)
+    internal static unsafe void SetBlobFromShape(global::PelneVex.Blob* blob, global::PelneVex.Shape* shape)
     {
         int area = shape->area;
         int bits = blob->magnificationBits;
@@ -115,11 +115,8 @@ internal partial class Module1
         blob->size = area;
     }
 
-    /// <summary>The blob finder's allocation (AllocateBlobsFinder).</summary>
-    internal static unsafe void fh(global::PelneVex.BlobsFinder* finder, int maxShapes) => AllocateBlobsFinder(finder, maxShapes);
-
     /// <summary>The blob finder's destructor body: frees its blob, shape and work buffers.</summary>
-    internal static unsafe void fi(global::PelneVex.BlobsFinder* finder)
+    internal static unsafe void FreeBlobsFinderBuffers(global::PelneVex.BlobsFinder* finder)
     {
         void** pointers = (void**)finder;
         int[] buffers = { FinderBlobsIndex, FinderShapeBufferIndex, FinderWorkBufferIndex };

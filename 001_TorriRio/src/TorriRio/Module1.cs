@@ -320,13 +320,13 @@ internal partial class Module1
     internal static unsafe global::PelneVex.Blob* InitializeBlob(global::PelneVex.Blob* blob, global::PelneVex.Shape* shape, int magnificationBits)
     {
         *(int*)((byte*)blob + BlobMagnificationBitsOffset) = magnificationBits;
-        fe(blob, shape);
+        SetBlobFromShape(blob, shape);
         return blob;
     }
 
     internal static unsafe void* DestroyBlobsFinder(global::PelneVex.BlobsFinder* finder, uint flags)
     {
-        fi(finder);
+        FreeBlobsFinderBuffers(finder);
         if ((flags & 1u) != 0u)
         {
             delete(finder);
@@ -588,9 +588,9 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static bool NeedsInitialization() => (gi() && !ed) || (gj() && !ef && __native_startup_state == 0);
+    internal static bool NeedsInitialization() => (HasPerProcess() && !perProcessInitialized) || (HasNative() && !nativeInitialized && __native_startup_state == 0);
 
-    internal static bool NeedsUninitialization() => ee;
+    internal static bool NeedsUninitialization() => defaultDomainEntered;
 
     internal static void ResetDomainInitialized()
     {
@@ -631,7 +631,7 @@ internal partial class Module1
     internal static unsafe void InitializeDefaultDomain(global::h.Of* module)
     {
         SetHandleMessage((cq*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        gm();
+        EnterDefaultDomain();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -649,14 +649,14 @@ internal partial class Module1
     internal static unsafe int OnDefaultDomainExit(void* cookie)
     {
         _exit_callback();
-        ed = false;
-        if (eo)
+        perProcessInitialized = false;
+        if (nativeInitializedByModuleConstructor)
         {
             _cexit();
             __native_startup_state = 0;
-            eo = false;
+            nativeInitializedByModuleConstructor = false;
         }
-        ef = false;
+        nativeInitialized = false;
         return 0;
     }
 
@@ -667,11 +667,11 @@ internal partial class Module1
         {
             return;
         }
-        bool flag = global::System.Threading.Interlocked.Decrement(ref eg) == 0;
+        bool flag = global::System.Threading.Interlocked.Decrement(ref domainCount) == 0;
         RunAppExitCallbacks();
         if (flag)
         {
-            id();
+            UninitializeDefaultDomain();
         }
     }
 
@@ -681,11 +681,11 @@ internal partial class Module1
     {
         try
         {
-            bool flag = global::System.Threading.Interlocked.Decrement(ref eg) == 0;
+            bool flag = global::System.Threading.Interlocked.Decrement(ref domainCount) == 0;
             RunAppExitCallbacks();
             if (flag)
             {
-                id();
+                UninitializeDefaultDomain();
             }
         }
         catch (global::System.Exception nestedException)
@@ -725,10 +725,10 @@ internal partial class Module1
             }
             finally
             {
-                global::System.Threading.Interlocked.Increment(ref eg);
+                global::System.Threading.Interlocked.Increment(ref domainCount);
                 incremented = true;
             }
-            ia(module);
+            InitializeDomain(module);
         }
         catch (global::System.Exception ex)
         {
@@ -793,11 +793,11 @@ internal partial class Module1
     internal static unsafe void SetLockObject(object value)
     {
         lockHandle = null;
-        ir(value);
+        AllocateLockHandle(value);
     }
 
     [System.Security.SecuritySafeCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static bool IsLockCreated() => it() != null;
+    internal static bool IsLockCreated() => GetLockObject() != null;
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
     internal static void AddLockReference()
@@ -816,20 +816,20 @@ internal partial class Module1
         lockRefCount--;
         if (lockRefCount == 0)
         {
-            iu();
+            FreeLockHandle();
         }
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
     internal static void EnterLock()
     {
-        global::System.Threading.Monitor.Enter(it());
+        global::System.Threading.Monitor.Enter(GetLockObject());
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
     internal static void ExitLock()
     {
-        global::System.Threading.Monitor.Exit(it());
+        global::System.Threading.Monitor.Exit(GetLockObject());
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
@@ -952,9 +952,9 @@ internal partial class Module1
         if (CreateLock() == flag)
         {
             global::System.IntPtr value = global::System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            et = (delegate*<void>*)EncodePointer(value.ToPointer());
-            eu = et;
-            es = 32u;
+            exitListBegin = (delegate*<void>*)EncodePointer(value.ToPointer());
+            exitListEnd = exitListBegin;
+            exitListCapacity = 32u;
             result = 1;
         }
         return result;
