@@ -28,7 +28,7 @@ namespace DraleTix
         private double[] runStartPositions;
         private int shownFrame;
 
-        private unsafe void u()
+        private unsafe void InitializeMembers()
         {
             srcCount = 0;
             videoRect = new NormRect[0];
@@ -46,7 +46,7 @@ namespace DraleTix
             return 0;
         }
 
-        private unsafe void W()
+        private unsafe void ReleaseUnmanaged()
         {
             StopClock();
             lock (sources)

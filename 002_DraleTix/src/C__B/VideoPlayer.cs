@@ -76,7 +76,7 @@ namespace DraleTix
 
 		private unsafe void Initialize(Control container, IntPtr hwndApp, RendererTypes rendererType, int nbStreams, int id)
 		{
-			u();
+			InitializeMembers();
 			itsContainer = container;
 			int num3 = InitGraphBuilder();
 			buildError = num3;
@@ -165,7 +165,7 @@ namespace DraleTix
 
 		private void ReleasePlayer()
 		{
-			W();
+			ReleaseUnmanaged();
 		}
 
 		public SyncCounter SyncPlayersCounter
@@ -933,7 +933,7 @@ namespace DraleTix
 			}
 			try
 			{
-				W();
+				ReleaseUnmanaged();
 			}
 			finally
 			{

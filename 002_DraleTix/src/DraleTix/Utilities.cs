@@ -13,7 +13,7 @@ namespace DraleTix
         {
         }
 
-        private void ru()
+        private void DisposeManaged()
         {
         }
 
@@ -187,7 +187,7 @@ namespace DraleTix
         {
             if (disposing)
             {
-                ru();
+                DisposeManaged();
             }
         }
 

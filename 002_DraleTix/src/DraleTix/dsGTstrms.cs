@@ -55,12 +55,12 @@ namespace DraleTix
             Dispose(false);
         }
 
-        private void se()
+        private void DisposeManaged()
         {
-            B();
+            ReleaseUnmanaged();
         }
 
-        private void B()
+        private void ReleaseUnmanaged()
         {
             if (codecInfoIterator != IntPtr.Zero)
             {
@@ -295,10 +295,10 @@ namespace DraleTix
         {
             if (disposing)
             {
-                B();
+                ReleaseUnmanaged();
                 return;
             }
-            B();
+            ReleaseUnmanaged();
         }
 
         public void Dispose()

@@ -16,11 +16,11 @@ namespace DraleTix
         {
         }
 
-        private void rt()
+        private void DisposeManaged()
         {
         }
 
-        private void B()
+        private void ReleaseUnmanaged()
         {
         }
 

@@ -24,11 +24,11 @@ namespace DraleTix
             Dispose(false);
         }
 
-        private void ry()
+        private void DisposeManaged()
         {
         }
 
-        private void B()
+        private void ReleaseUnmanaged()
         {
         }
 
@@ -85,10 +85,10 @@ namespace DraleTix
         {
             if (disposing)
             {
-                ry();
+                DisposeManaged();
                 return;
             }
-            B();
+            ReleaseUnmanaged();
         }
 
         public void Dispose()
