@@ -81,8 +81,10 @@ namespace DraleTix
     public struct ICaptureGraphBuilder2 { }
     public struct IGraphBuilder { }
     public struct IMediaControl { }
-    public struct IMediaSeeking { }
+    public struct IMediaSeeking { public int timeFormat; }   // its time format
     public struct IMediaEventEx { }
+    public struct IVideoFrameStep { }
+    public struct IBasicAudio { public bool muted; }   // muted: its volume at -10000
     public struct IAMTimeline { }
     public struct IAMTimelineObj { }
     public struct IAMTimelineGroup { }
@@ -102,10 +104,5 @@ namespace DraleTix
 // the native types of the mixed-mode DraleTix library, named by the obfuscator
 namespace m
 {
-    public struct hc { }   // IVideoFrameStep
-    public struct Wa { public int timeFormat; }   // IMediaSeeking (its time format)
-    public struct hd { }   // IMediaEventEx
-    public struct YB { }   // IBaseFilter
-    public struct hb { public bool muted; }   // IBasicAudio (muted: its volume at -10000)
     // the GDI handle types (kV, fy, ko, J0, JX, he) are declared beside Module1's gdi32/user32 imports
 }

@@ -34,14 +34,14 @@ namespace DraleTix
             videoRect = new NormRect[0];
             positions = new double[0];
             volumes = new int[0];
-            pBasicAudioTab = new m.hb*[0];
+            pBasicAudioTab = new IBasicAudio*[0];
             rate = 1.0;
             shownFrame = -1;
         }
 
         private unsafe int CreateInterfaces()
         {
-            pMediaSeeking = (m.Wa*)Marshal.AllocHGlobal(sizeof(m.Wa));
+            pMediaSeeking = (IMediaSeeking*)Marshal.AllocHGlobal(sizeof(IMediaSeeking));
             pMediaSeeking->timeFormat = (int)TimeFormat.MediaTime;
             return 0;
         }
@@ -57,11 +57,11 @@ namespace DraleTix
                 }
                 sources.Clear();
                 srcCount = 0;
-                foreach (m.hb* renderer in pBasicAudioTab)
+                foreach (IBasicAudio* renderer in pBasicAudioTab)
                 {
                     Marshal.FreeHGlobal((IntPtr)renderer);
                 }
-                pBasicAudioTab = new m.hb*[0];
+                pBasicAudioTab = new IBasicAudio*[0];
             }
             if (pMediaSeeking != null)
             {
@@ -100,12 +100,12 @@ namespace DraleTix
                 volumes = Append(volumes, 0);
                 if (source.HasAudio)
                 {
-                    m.hb*[] renderers = new m.hb*[pBasicAudioTab.Length + 1];
+                    IBasicAudio*[] renderers = new IBasicAudio*[pBasicAudioTab.Length + 1];
                     for (int i = 0; i < pBasicAudioTab.Length; i++)
                     {
                         renderers[i] = pBasicAudioTab[i];
                     }
-                    renderers[pBasicAudioTab.Length] = (m.hb*)Marshal.AllocHGlobal(sizeof(m.hb));
+                    renderers[pBasicAudioTab.Length] = (IBasicAudio*)Marshal.AllocHGlobal(sizeof(IBasicAudio));
                     renderers[pBasicAudioTab.Length]->muted = muted;
                     pBasicAudioTab = renderers;
                 }

@@ -23,19 +23,19 @@ namespace DraleTix
 
 		private bool audioRendererEnabled;
 
-		protected unsafe m.hc* pVideoFrameStep;
+		protected unsafe IVideoFrameStep* pVideoFrameStep;
 
-		protected unsafe m.Wa* pMediaSeeking;
+		protected unsafe IMediaSeeking* pMediaSeeking;
 
-		protected unsafe m.Wa*[] pMediaSeekingTab;
+		protected unsafe IMediaSeeking*[] pMediaSeekingTab;
 
-		protected unsafe m.hd* pMediaEvent;
+		protected unsafe IMediaEventEx* pMediaEvent;
 
-		protected unsafe m.YB* pDeinterlaceFilter;
+		protected unsafe IBaseFilter* pDeinterlaceFilter;
 
-		protected unsafe m.YB*[] pDirectSoundRendererTab;
+		protected unsafe IBaseFilter*[] pDirectSoundRendererTab;
 
-		protected unsafe m.hb*[] pBasicAudioTab;
+		protected unsafe IBasicAudio*[] pBasicAudioTab;
 
 		protected int srcCount;
 

@@ -43,12 +43,12 @@ namespace DraleTix
             return VFW_E_NOT_FOUND;
         }
 
-        public static unsafe int GetTimeFormatW(m.Wa* pMediaSeeking)
+        public static unsafe int GetTimeFormatW(IMediaSeeking* pMediaSeeking)
         {
             return pMediaSeeking == null ? E_POINTER : pMediaSeeking->timeFormat;
         }
 
-        public static unsafe int SetTimeFormat(TimeFormat format, m.Wa* pMediaSeeking)
+        public static unsafe int SetTimeFormat(TimeFormat format, IMediaSeeking* pMediaSeeking)
         {
             if (pMediaSeeking == null)
             {
