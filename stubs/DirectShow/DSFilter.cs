@@ -121,7 +121,7 @@ namespace DraleTix
             return 0;
         }
 
-        public unsafe int PrepareToBlend(IntPtr hdc, bool blend, float alpha, int width, int height, m.kV* memDC, m.fy* memBM)
+        public unsafe int PrepareToBlend(IntPtr hdc, bool blend, float alpha, int width, int height, HDC__* memDC, HBITMAP__* memBM)
         {
             return 0;
         }

@@ -90,6 +90,11 @@ namespace DraleTix
     public struct IAMTimelineGroup { }
     public struct IRenderEngine { }
     public struct HWND__ { }
+    public struct HDC__ { }
+    public struct HBITMAP__ { }
+    public struct HPEN__ { }
+    public struct HBRUSH__ { }
+    public struct HFONT__ { }
 
     public enum VideoProcAmpProperty
     {
@@ -99,10 +104,4 @@ namespace DraleTix
         BacklightCompensation = 8,
         Gain = 9
     }
-}
-
-// the native types of the mixed-mode DraleTix library, named by the obfuscator
-namespace m
-{
-    // the GDI handle types (kV, fy, ko, J0, JX, he) are declared beside Module1's gdi32/user32 imports
 }

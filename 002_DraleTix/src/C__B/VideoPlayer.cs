@@ -47,9 +47,9 @@ namespace DraleTix
 
 		protected double[] stopTimes;
 
-		protected unsafe m.kV* memDC;
+		protected unsafe HDC__* memDC;
 
-		protected unsafe m.fy* memBM;
+		protected unsafe HBITMAP__* memBM;
 
 		protected IntPtr szFile;
 
@@ -93,7 +93,7 @@ namespace DraleTix
 			itsContainer = container;
 			if (hwndApp.ToPointer() != null)
 			{
-				theHWND = (m.ko*)hwndApp.ToPointer();
+				theHWND = (HWND__*)hwndApp.ToPointer();
 			}
 			else
 			{
@@ -810,10 +810,10 @@ namespace DraleTix
 
 		public unsafe void DrawLine(Color color, Point pt1, Point pt2)
 		{
-			m.J0* ptr = global::Module1.CreatePen(0, 2, (uint)((((color.B << 8) | color.G) << 8) | color.R));
+			HPEN__* ptr = global::Module1.CreatePen(0, 2, (uint)((((color.B << 8) | color.G) << 8) | color.R));
 			global::Module1.SelectObject(memDC, ptr);
 			global::Module1.MoveToEx(memDC, pt1.X, pt1.Y, null);
-			m.kV* ptr2 = memDC;
+			HDC__* ptr2 = memDC;
 			int x = pt2.X;
 			Point point = pt2;
 			global::Module1.LineTo(ptr2, x, point.Y);
@@ -822,7 +822,7 @@ namespace DraleTix
 
 		public unsafe void DrawArc(Color color, int x, int y, int width, int height, float startAngle, float sweepAnle)
 		{
-			m.J0* ptr = global::Module1.CreatePen(0, 2, (uint)((((color.B << 8) | color.G) << 8) | color.R));
+			HPEN__* ptr = global::Module1.CreatePen(0, 2, (uint)((((color.B << 8) | color.G) << 8) | color.R));
 			global::Module1.SelectObject(memDC, ptr);
 			if (sweepAnle < 0f)
 			{
@@ -841,7 +841,7 @@ namespace DraleTix
 
 		public unsafe void FillPie(Color color, int x, int y, int width, int height, float startAngle, float sweepAnle)
 		{
-			m.JX* ptr = global::Module1.CreateSolidBrush((uint)((((color.B << 8) | color.G) << 8) | color.R));
+			HBRUSH__* ptr = global::Module1.CreateSolidBrush((uint)((((color.B << 8) | color.G) << 8) | color.R));
 			global::Module1.SelectObject(memDC, ptr);
 			if (sweepAnle < 0f)
 			{
@@ -860,7 +860,7 @@ namespace DraleTix
 
 		public unsafe void DrawString(string text, Font font, Color color, float x, float y)
 		{
-			m.he* font2 = CreateThisFont(font);
+			HFONT__* font2 = CreateThisFont(font);
 			global::Module1.SelectObject(memDC, font2);
 			global::Module1.SetBkColor(memDC, 0u);
 			uint textColor = (uint)((((color.B << 8) | color.G) << 8) | color.R);
@@ -873,7 +873,7 @@ namespace DraleTix
 
 		public unsafe void DrawString(string text, IntPtr font, Color color, float x, float y)
 		{
-			m.he* font2 = (m.he*)font.ToPointer();
+			HFONT__* font2 = (HFONT__*)font.ToPointer();
 			global::Module1.SelectObject(memDC, font2);
 			global::Module1.SetBkColor(memDC, 0u);
 			uint textColor = (uint)((((color.B << 8) | color.G) << 8) | color.R);
@@ -883,20 +883,20 @@ namespace DraleTix
 			Marshal.FreeHGlobal(intPtr);
 		}
 
-		public unsafe m.he* CreateThisFont(Font font)
+		public unsafe HFONT__* CreateThisFont(Font font)
 		{
 			IntPtr intPtr = Marshal.StringToHGlobalUni(font.Name);
-			m.he* result = global::Module1.CreateFontW(font.Height, 0, 0, 0, 1000, font.Italic ? 1u : 0u, font.Underline ? 1u : 0u, font.Strikeout ? 1u : 0u, 1u, 8u, 1u, 5u, 0u, (char*)intPtr.ToPointer());
+			HFONT__* result = global::Module1.CreateFontW(font.Height, 0, 0, 0, 1000, font.Italic ? 1u : 0u, font.Underline ? 1u : 0u, font.Strikeout ? 1u : 0u, 1u, 8u, 1u, 5u, 0u, (char*)intPtr.ToPointer());
 			Marshal.FreeHGlobal(intPtr);
 			return result;
 		}
 
 		public unsafe IntPtr GetOverlayDC(IntPtr hWnd, int width, int height)
 		{
-			m.kV* ptr = global::Module1.GetDC((m.ko*)hWnd.ToPointer());
+			HDC__* ptr = global::Module1.GetDC((HWND__*)hWnd.ToPointer());
 			memDC = global::Module1.CreateCompatibleDC(ptr);
 			memBM = global::Module1.CreateCompatibleBitmap(ptr, width, height);
-			global::Module1.ReleaseDC((m.ko*)hWnd.ToPointer(), ptr);
+			global::Module1.ReleaseDC((HWND__*)hWnd.ToPointer(), ptr);
 			global::Module1.SelectObject(memDC, memBM);
 			return (IntPtr)memDC;
 		}
