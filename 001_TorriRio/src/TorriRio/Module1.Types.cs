@@ -11,7 +11,6 @@ namespace h
 {
     using System;
     using System.Runtime.Serialization;
-    using PelneVex.Runtime;
 
     /// <summary>The C++ module-load exception (&lt;CrtImplementationDetails&gt;::ModuleLoadException).</summary>
     [Serializable]
@@ -22,23 +21,6 @@ namespace h
         public R7(string message, Exception innerException) : base(message, innerException) { }
 
         protected R7(SerializationInfo info, StreamingContext context) : base(info, context) { }
-    }
-
-    /// <summary>The module-load exception that carries a nested exception.</summary>
-    [Serializable]
-    internal class RI : CompoundException
-    {
-        public RI(string message, Exception innerException, Exception nestedException)
-            : base(message, innerException, nestedException) { }
-    }
-
-    /// <summary>Registration of domain-unload handlers.</summary>
-    internal static class RW
-    {
-        internal static class S
-        {
-            internal static void h(EventHandler handler) => UnloadHandlerStack.Instance.Register(handler);
-        }
     }
 
     /// <summary>Progress of the module start-up (default: not started).</summary>

@@ -565,13 +565,13 @@ internal partial class Module1
 
     internal static bool IsSafeForManagedCode() => __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
 
-    internal static void ThrowNestedModuleLoadException(global::System.Exception innerException, global::System.Exception nestedException) => throw new global::h.RI("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+    internal static void ThrowNestedModuleLoadException(global::System.Exception innerException, global::System.Exception nestedException) => throw new global::PelneVex.Runtime.CompoundException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 
     internal static void ThrowModuleLoadException(string errorMessage) => throw new global::h.R7(errorMessage);
 
     internal static void ThrowModuleLoadException(string errorMessage, global::System.Exception innerException) => throw new global::h.R7(errorMessage, innerException);
 
-    internal static void AddUnloadHandler(global::System.EventHandler handler) => global::h.RW.S.h(handler);
+    internal static void AddUnloadHandler(global::System.EventHandler handler) => global::PelneVex.Runtime.UnloadHandlerStack.Instance.Register(handler);
 
     [System.Security.SecuritySafeCritical]
     internal static unsafe global::System.Guid ToGuid(global::h.az* guid)
