@@ -22,7 +22,7 @@ internal partial class Module1
         defaultDomainEntered = true;
     }
 
-    internal static unsafe void InitializeDomain(global::h.Of* module)
+    internal static unsafe void InitializeDomain(global::PelneVex.Runtime.LanguageSupport* module)
     {
         if (NeedsInitialization())
         {

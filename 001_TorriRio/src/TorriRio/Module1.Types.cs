@@ -2,44 +2,49 @@
 // short names the decompiler gave them. Only the members Module1 uses are declared.
 
 /// <summary>The module handle of the C++ runtime start-up code: one GC handle slot (msclr gcroot).</summary>
-internal unsafe struct cq
+internal unsafe struct gcroot<T>
 {
     internal void* handle;
 }
 
-namespace h
+namespace PelneVex.Runtime
 {
     using System;
     using System.Runtime.Serialization;
 
     /// <summary>The C++ module-load exception (&lt;CrtImplementationDetails&gt;::ModuleLoadException).</summary>
     [Serializable]
-    internal class R7 : Exception
+    internal class ModuleLoadException : Exception
     {
-        public R7(string message) : base(message) { }
+        public ModuleLoadException(string message) : base(message) { }
 
-        public R7(string message, Exception innerException) : base(message, innerException) { }
+        public ModuleLoadException(string message, Exception innerException) : base(message, innerException) { }
 
-        protected R7(SerializationInfo info, StreamingContext context) : base(info, context) { }
+        protected ModuleLoadException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 
     /// <summary>Progress of the module start-up (default: not started).</summary>
-    internal static class OD
+    internal static class Progress
     {
-        internal enum OV { }
+        internal enum State { }
     }
 
     /// <summary>A type of this module (its Module gives the module handle).</summary>
-    internal sealed class OI { }
+    internal sealed class ThisModule { }
 
     /// <summary>The module state the start-up code passes around: its message handle.</summary>
-    internal struct Of
+    internal struct LanguageSupport
     {
-        internal cq handle;
+        internal gcroot<string> handle;
     }
+}
 
-    /// <summary>A C++ exception record.</summary>
-    internal struct Ou { }
+/// <summary>A C++ exception record.</summary>
+internal struct EHExceptionRecord { }
+
+namespace h
+{
+    using System;
 
     /// <summary>GUID.</summary>
     internal unsafe struct az

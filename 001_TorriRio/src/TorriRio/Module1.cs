@@ -25,17 +25,17 @@ internal partial class Module1
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int unloadStarted;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static global::h.OD.OV nativeState;
+    internal static global::PelneVex.Runtime.Progress.State nativeState;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
     internal static bool initializedFlag;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static global::h.OD.OV vtablesState;
+    internal static global::PelneVex.Runtime.Progress.State vtablesState;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
     internal static int domainInitialized;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static global::h.OD.OV processState;
+    internal static global::PelneVex.Runtime.Progress.State processState;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
-    internal static global::h.OD.OV domainState;
+    internal static global::PelneVex.Runtime.Progress.State domainState;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
     internal static uint __exit_list_size_app_domain;
     [global::System.Runtime.CompilerServices.FixedAddressValueType]
@@ -237,7 +237,7 @@ internal partial class Module1
     internal extern static void _cexit();
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("msvcr100.dll", EntryPoint = "__FrameUnwindFilter", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
-    internal extern static unsafe int __FrameUnwindFilter(global::h.Ou* exception);
+    internal extern static unsafe int __FrameUnwindFilter(global::EHExceptionRecord* exception);
 
 
     internal static unsafe int DeleteFile(char* lpFileName) => DeleteFileW(lpFileName);
@@ -567,9 +567,9 @@ internal partial class Module1
 
     internal static void ThrowNestedModuleLoadException(global::System.Exception innerException, global::System.Exception nestedException) => throw new global::PelneVex.Runtime.CompoundException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
 
-    internal static void ThrowModuleLoadException(string errorMessage) => throw new global::h.R7(errorMessage);
+    internal static void ThrowModuleLoadException(string errorMessage) => throw new global::PelneVex.Runtime.ModuleLoadException(errorMessage);
 
-    internal static void ThrowModuleLoadException(string errorMessage, global::System.Exception innerException) => throw new global::h.R7(errorMessage, innerException);
+    internal static void ThrowModuleLoadException(string errorMessage, global::System.Exception innerException) => throw new global::PelneVex.Runtime.ModuleLoadException(errorMessage, innerException);
 
     internal static void AddUnloadHandler(global::System.EventHandler handler) => global::PelneVex.Runtime.UnloadHandlerStack.Instance.Register(handler);
 
@@ -609,36 +609,36 @@ internal partial class Module1
 
     internal static void ResetProcessState()
     {
-        processState = default(global::h.OD.OV);
+        processState = default(global::PelneVex.Runtime.Progress.State);
     }
 
     internal static void ResetVtablesState()
     {
-        vtablesState = default(global::h.OD.OV);
+        vtablesState = default(global::PelneVex.Runtime.Progress.State);
     }
 
     internal static void ResetDomainState()
     {
-        domainState = default(global::h.OD.OV);
+        domainState = default(global::PelneVex.Runtime.Progress.State);
     }
 
     internal static void ResetNativeState()
     {
-        nativeState = default(global::h.OD.OV);
+        nativeState = default(global::PelneVex.Runtime.Progress.State);
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe void InitializeDefaultDomain(global::h.Of* module)
+    internal static unsafe void InitializeDefaultDomain(global::PelneVex.Runtime.LanguageSupport* module)
     {
-        SetHandleMessage((cq*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleMessage((gcroot<string>*)module, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         EnterDefaultDomain();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical]
-    internal static unsafe void RegisterDomainUnload(global::h.Of* module)
+    internal static unsafe void RegisterDomainUnload(global::PelneVex.Runtime.LanguageSupport* module)
     {
-        SetHandleMessage((cq*)module, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((gcroot<string>*)module, "The C++ module failed to load during registration for the unload events.\n");
         AddUnloadHandler(DomainUnload);
     }
 
@@ -677,7 +677,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough]
     [System.Security.SecurityCritical, System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void CleanupAfterFailure(global::h.Of* module, global::System.Exception innerException)
+    internal static unsafe void CleanupAfterFailure(global::PelneVex.Runtime.LanguageSupport* module, global::System.Exception innerException)
     {
         try
         {
@@ -699,26 +699,26 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe global::h.Of* InitializeModuleState(global::h.Of* module)
+    internal static unsafe global::PelneVex.Runtime.LanguageSupport* InitializeModuleState(global::PelneVex.Runtime.LanguageSupport* module)
     {
-        AllocateHandle((cq*)module);
+        AllocateHandle((gcroot<string>*)module);
         return module;
     }
 
     [System.Security.SecurityCritical]
-    internal static unsafe void ReleaseModuleState(global::h.Of* module)
+    internal static unsafe void ReleaseModuleState(global::PelneVex.Runtime.LanguageSupport* module)
     {
-        FreeHandle((cq*)module);
+        FreeHandle((gcroot<string>*)module);
     }
 
     [System.Security.SecurityCritical, System.Runtime.ConstrainedExecution.ReliabilityContract(global::System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, global::System.Runtime.ConstrainedExecution.Cer.Success), System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void InitializeModule(global::h.Of* module)
+    internal static unsafe void InitializeModule(global::PelneVex.Runtime.LanguageSupport* module)
     {
         bool incremented = false;
         global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetHandleMessage((cq*)module, "The C++ module failed to load.\n");
+            SetHandleMessage((gcroot<string>*)module, "The C++ module failed to load.\n");
             global::System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             {
@@ -736,7 +736,7 @@ internal partial class Module1
             {
                 CleanupAfterFailure(module, ex);
             }
-            ThrowModuleLoadException(GetHandleMessage((cq*)module), ex);
+            ThrowModuleLoadException(GetHandleMessage((gcroot<string>*)module), ex);
         }
         catch
         {
@@ -744,12 +744,12 @@ internal partial class Module1
             {
                 CleanupAfterFailure(module, null);
             }
-            ThrowModuleLoadException(GetHandleMessage((cq*)module), null);
+            ThrowModuleLoadException(GetHandleMessage((gcroot<string>*)module), null);
         }
     }
 
     [System.Security.SecuritySafeCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe cq* AllocateHandle(cq* handle)
+    internal static unsafe gcroot<string>* AllocateHandle(gcroot<string>* handle)
     {
         global::System.IntPtr pointer = global::System.Runtime.InteropServices.GCHandle.ToIntPtr(global::System.Runtime.InteropServices.GCHandle.Alloc(null));
         *(void**)handle = pointer.ToPointer();
@@ -757,7 +757,7 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(cq* handle)
+    internal static unsafe void FreeHandle(gcroot<string>* handle)
     {
         global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
         gcHandle.Free();
@@ -765,7 +765,7 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCritical, System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe cq* SetHandleMessage(cq* handle, string t)
+    internal static unsafe gcroot<string>* SetHandleMessage(gcroot<string>* handle, string t)
     {
         global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
         gcHandle.Target = t;
@@ -773,7 +773,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe string GetHandleMessage(cq* handle)
+    internal static unsafe string GetHandleMessage(gcroot<string>* handle)
     {
         global::System.Runtime.InteropServices.GCHandle gcHandle = global::System.Runtime.InteropServices.GCHandle.FromIntPtr(new global::System.IntPtr(*(void**)handle));
         return (string)gcHandle.Target;
@@ -977,7 +977,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static global::System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(global::h.OI).Module.ModuleHandle;
+        return typeof(global::PelneVex.Runtime.ThisModule).Module.ModuleHandle;
     }
 
     [System.Diagnostics.DebuggerStepThrough, System.Security.SecurityCritical]

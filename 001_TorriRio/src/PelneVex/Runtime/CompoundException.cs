@@ -12,7 +12,7 @@ namespace PelneVex.Runtime
     /// Exception that carries a nested exception besides its inner exception.
     /// </summary>
     [Serializable]
-    internal class CompoundException : global::h.R7
+    internal class CompoundException : ModuleLoadException
     {
         #region Private Fields
 
