@@ -90,7 +90,7 @@ internal partial class Module1
     }
 
     /// <summary>FreeMediaType of the DirectShow base classes: frees the format block and the unknown.</summary>
-    internal static unsafe void FreeMediaType(global::h.be* pmt)
+    internal static unsafe void FreeMediaType(global::_AMMediaType* pmt)
     {
         if (pmt->cbFormat != 0)
         {

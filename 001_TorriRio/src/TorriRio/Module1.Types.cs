@@ -42,58 +42,50 @@ namespace PelneVex.Runtime
 /// <summary>A C++ exception record.</summary>
 internal struct EHExceptionRecord { }
 
+/// <summary>GUID.</summary>
+internal unsafe struct _GUID
+{
+    internal uint Data1;
+    internal ushort Data2;
+    internal ushort Data3;
+    internal fixed byte Data4[8];
+}
+
+/// <summary>VARIANT (opaque, 16 bytes on 32-bit Windows).</summary>
+internal unsafe struct tagVARIANT
+{
+    internal fixed byte data[16];
+}
+
+/// <summary>DMO_PARTIAL_MEDIATYPE.</summary>
+internal struct _DMO_PARTIAL_MEDIATYPE
+{
+    internal _GUID type;
+    internal _GUID subtype;
+}
+
+internal struct IEnumDMO { }
+
+internal struct IUnknown { }
+
+internal struct IStorage { }
+
+/// <summary>AM_MEDIA_TYPE.</summary>
+internal unsafe struct _AMMediaType
+{
+    internal _GUID majortype;
+    internal _GUID subtype;
+    internal int bFixedSizeSamples;
+    internal int bTemporalCompression;
+    internal uint lSampleSize;
+    internal _GUID formattype;
+    internal System.IntPtr pUnk;
+    internal uint cbFormat;
+    internal byte* pbFormat;
+}
+
 namespace h
 {
-    using System;
-
-    /// <summary>GUID.</summary>
-    internal unsafe struct az
-    {
-        internal uint Data1;
-        internal ushort Data2;
-        internal ushort Data3;
-        internal fixed byte Data4[8];
-    }
-
-    /// <summary>VARIANT (opaque, 16 bytes on 32-bit Windows).</summary>
-    internal unsafe struct bk
-    {
-        internal fixed byte data[16];
-    }
-
-    /// <summary>DMO_PARTIAL_MEDIATYPE.</summary>
-    internal struct ca
-    {
-        internal az type;
-        internal az subtype;
-    }
-
-    /// <summary>IEnumDMO.</summary>
-    internal struct bz { }
-
-    /// <summary>IUnknown.</summary>
-    internal struct ce { }
-
-    /// <summary>IStorage.</summary>
-    internal struct cj { }
-
-    /// <summary>AM_MEDIA_TYPE.</summary>
-    internal unsafe struct be
-    {
-        internal az majortype;
-        internal az subtype;
-        internal int bFixedSizeSamples;
-        internal int bTemporalCompression;
-        internal uint lSampleSize;
-        internal az formattype;
-        internal IntPtr pUnk;
-        internal uint cbFormat;
-        internal byte* pbFormat;
-    }
-
-    /// <summary>HWND.</summary>
-    internal struct tL { }
-
     /// <summary>IppStatus (0 = no error).</summary>
     internal enum t4 { }
 

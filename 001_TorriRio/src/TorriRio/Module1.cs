@@ -66,22 +66,22 @@ internal partial class Module1
     public extern static unsafe void* EncodePointer(void* Ptr);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("oleaut32.dll", EntryPoint = "VariantClear", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe int VariantClear(global::h.bk* variant);
+    internal extern static unsafe int VariantClear(global::tagVARIANT* variant);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("oleaut32.dll", EntryPoint = "VariantInit", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe void VariantInit(global::h.bk* variant);
+    internal extern static unsafe void VariantInit(global::tagVARIANT* variant);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("msdmo.dll", EntryPoint = "DMOEnum", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe int DMOEnum(global::h.az* category, uint flags, uint inputTypeCount, global::h.ca* inputTypes, uint outputTypeCount, global::h.ca* outputTypes, global::h.bz** enumerator);
+    internal extern static unsafe int DMOEnum(global::_GUID* category, uint flags, uint inputTypeCount, global::_DMO_PARTIAL_MEDIATYPE* inputTypes, uint outputTypeCount, global::_DMO_PARTIAL_MEDIATYPE* outputTypes, global::IEnumDMO** enumerator);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ole32.dll", EntryPoint = "CoCreateInstance", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe int CoCreateInstance(global::h.az* classId, global::h.ce* outer, uint context, global::h.az* interfaceId, void** instance);
+    internal extern static unsafe int CoCreateInstance(global::_GUID* classId, global::IUnknown* outer, uint context, global::_GUID* interfaceId, void** instance);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ole32.dll", EntryPoint = "CoTaskMemFree", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
     internal extern static unsafe void CoTaskMemFree(void* memory);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ole32.dll", EntryPoint = "StgCreateDocfile", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe int StgCreateDocfile(char* name, uint mode, uint reserved, global::h.cj** storage);
+    internal extern static unsafe int StgCreateDocfile(char* name, uint mode, uint reserved, global::IStorage** storage);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("msvcr100.dll", EntryPoint = "__CxxUnregisterExceptionObject", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError = true)]
     internal extern static unsafe void __CxxUnregisterExceptionObject(void* storage, int rethrow);
@@ -219,7 +219,7 @@ internal partial class Module1
     internal extern static unsafe int _vsnwprintf(char* buffer, uint count, char* format, sbyte* arguments);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("user32.dll", EntryPoint = "MessageBoxW", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe int MessageBoxW(global::h.tL* window, char* text, char* caption, uint type);
+    internal extern static unsafe int MessageBoxW(global::DraleTix.HWND__* window, char* text, char* caption, uint type);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
     internal extern static unsafe void* _getFiberPtrId();
@@ -242,7 +242,7 @@ internal partial class Module1
 
     internal static unsafe int DeleteFile(char* lpFileName) => DeleteFileW(lpFileName);
 
-    internal static unsafe void DeleteMediaType(global::h.be* pmt)
+    internal static unsafe void DeleteMediaType(global::_AMMediaType* pmt)
     {
         if (pmt != null)
         {
@@ -476,7 +476,7 @@ internal partial class Module1
         fileStream.Close();
     }
 
-    internal static unsafe int MessageBox(global::h.tL* hWnd, char* lpText, char* lpCaption, uint uType) => MessageBoxW(hWnd, lpText, lpCaption, uType);
+    internal static unsafe int MessageBox(global::DraleTix.HWND__* hWnd, char* lpText, char* lpCaption, uint uType) => MessageBoxW(hWnd, lpText, lpCaption, uType);
 
     internal static unsafe int ValidateDestination(char* pszDest, uint cchDest, uint cchMax)
     {
@@ -574,7 +574,7 @@ internal partial class Module1
     internal static void AddUnloadHandler(global::System.EventHandler handler) => global::PelneVex.Runtime.UnloadHandlerStack.Instance.Register(handler);
 
     [System.Security.SecuritySafeCritical]
-    internal static unsafe global::System.Guid ToGuid(global::h.az* guid)
+    internal static unsafe global::System.Guid ToGuid(global::_GUID* guid)
     {
         byte* bytes = (byte*)guid;
         return new global::System.Guid(*(uint*)bytes, *(ushort*)(bytes + 4), *(ushort*)(bytes + 6), bytes[8], bytes[9], bytes[10], bytes[11], bytes[12], bytes[13], bytes[14], bytes[15]);
