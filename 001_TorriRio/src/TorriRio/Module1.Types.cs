@@ -84,36 +84,33 @@ internal unsafe struct _AMMediaType
     internal byte* pbFormat;
 }
 
+/// <summary>IppStatus (0 = no error).</summary>
+internal enum IppStatus { }
+
+internal struct IppiSize
+{
+    internal int width;
+    internal int height;
+}
+
+internal struct IppiRect
+{
+    internal int x;
+    internal int y;
+    internal int width;
+    internal int height;
+}
+
+internal enum IppiBayerGrid
+{
+    BGGR = 0,
+    RGGB = 1,
+    GBRG = 2,
+    GRBG = 3,
+}
+
 namespace h
 {
-    /// <summary>IppStatus (0 = no error).</summary>
-    internal enum t4 { }
-
-    /// <summary>IppiSize.</summary>
-    internal struct ta
-    {
-        internal int width;
-        internal int height;
-    }
-
-    /// <summary>IppiRect.</summary>
-    internal struct RV
-    {
-        internal int x;
-        internal int y;
-        internal int width;
-        internal int height;
-    }
-
-    /// <summary>IppiBayerGrid.</summary>
-    internal enum Ra
-    {
-        BGGR = 0,
-        RGGB = 1,
-        GBRG = 2,
-        GRBG = 3,
-    }
-
     // The JPEG encoder and TIFF writer of the native part (classes, streams and their enums).
     internal struct t7 { }
     internal struct t9 { }

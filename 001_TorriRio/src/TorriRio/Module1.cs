@@ -105,7 +105,7 @@ internal partial class Module1
     internal extern static unsafe global::h.tD EncoderClose(global::h.t7* encoder);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal extern static unsafe global::h.tD EncoderWriteImage(global::h.t7* encoder, byte* data, int step, global::h.ta size, int channels, global::h.tp color, global::h.te sampling, int precision, global::h.tf mode);
+    internal extern static unsafe global::h.tD EncoderWriteImage(global::h.t7* encoder, byte* data, int step, global::IppiSize size, int channels, global::h.tp color, global::h.te sampling, int precision, global::h.tf mode);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
     internal extern static unsafe global::h.tD EncoderGetParams(global::h.t7* encoder, int* width, int* height, int* channels, global::h.tp* color, global::h.te* sampling, int* precision);
@@ -135,37 +135,37 @@ internal partial class Module1
     internal static unsafe void delete(void* memory) => global::System.Runtime.InteropServices.Marshal.FreeHGlobal(new global::System.IntPtr(memory));
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcc.dll", EntryPoint = "ippiDup_8u_C1C3R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiDup_8u_C1C3R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+    internal extern static unsafe global::IppStatus ippiDup_8u_C1C3R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcc.dll", EntryPoint = "ippiDup_8u_C1C4R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiDup_8u_C1C4R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+    internal extern static unsafe global::IppStatus ippiDup_8u_C1C4R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiHistogramRange_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiHistogramRange_8u_C1R(byte* source, int sourceStep, global::h.ta size, int* histogram, int* levels, int levelCount);
+    internal extern static unsafe global::IppStatus ippiHistogramRange_8u_C1R(byte* source, int sourceStep, global::IppiSize size, int* histogram, int* levels, int levelCount);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcv.dll", EntryPoint = "ippiMean_StdDev_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiMean_StdDev_8u_C1R(byte* source, int sourceStep, global::h.ta size, double* mean, double* standardDeviation);
+    internal extern static unsafe global::IppStatus ippiMean_StdDev_8u_C1R(byte* source, int sourceStep, global::IppiSize size, double* mean, double* standardDeviation);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiMinMax_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiMinMax_8u_C1R(byte* source, int sourceStep, global::h.ta size, byte* minimum, byte* maximum);
+    internal extern static unsafe global::IppStatus ippiMinMax_8u_C1R(byte* source, int sourceStep, global::IppiSize size, byte* minimum, byte* maximum);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiComputeThreshold_Otsu_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiComputeThreshold_Otsu_8u_C1R(byte* source, int sourceStep, global::h.ta size, byte* threshold);
+    internal extern static unsafe global::IppStatus ippiComputeThreshold_Otsu_8u_C1R(byte* source, int sourceStep, global::IppiSize size, byte* threshold);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiLUTPalette_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiLUTPalette_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte* table, int bitCount);
+    internal extern static unsafe global::IppStatus ippiLUTPalette_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size, byte* table, int bitCount);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippj.dll", EntryPoint = "ippiPackBitsRow_TIFF_8u_C1", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiPackBitsRow_TIFF_8u_C1(byte* source, int length, byte* destination, int* packedLength, int bufferLength);
+    internal extern static unsafe global::IppStatus ippiPackBitsRow_TIFF_8u_C1(byte* source, int length, byte* destination, int* packedLength, int bufferLength);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcc.dll", EntryPoint = "ippiRGBToGray_8u_C3C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiRGBToGray_8u_C3C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+    internal extern static unsafe global::IppStatus ippiRGBToGray_8u_C3C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiThreshold_GTVal_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiThreshold_GTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte threshold, byte value);
+    internal extern static unsafe global::IppStatus ippiThreshold_GTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size, byte threshold, byte value);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiThreshold_LTVal_8u_C1R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiThreshold_LTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size, byte threshold, byte value);
+    internal extern static unsafe global::IppStatus ippiThreshold_LTVal_8u_C1R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size, byte threshold, byte value);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
     internal extern static unsafe int WriterGetCount(global::h.Ry* writer);
@@ -183,7 +183,7 @@ internal partial class Module1
     internal extern static unsafe global::h.tD WriterSetFormat(global::h.Ry* writer, global::h.tH format, global::h.tp color, global::h.te sampling, int width, int height, int channels);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
-    internal extern static unsafe global::h.tD WriterWriteImage(global::h.Ry* writer, byte* data, int step, global::h.ta size, int channels, global::h.tp color, global::h.te sampling, int precision);
+    internal extern static unsafe global::h.tD WriterWriteImage(global::h.Ry* writer, byte* data, int step, global::IppiSize size, int channels, global::h.tp color, global::h.te sampling, int precision);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | global::System.Runtime.CompilerServices.MethodImplOptions.PreserveSig), global::System.Security.SuppressUnmanagedCodeSecurity]
     internal extern static unsafe global::h.tD WriterAttach(global::h.Ry* writer, global::h.RS* stream);
@@ -204,13 +204,13 @@ internal partial class Module1
     internal extern static unsafe global::h.Ry* WriterCreate(global::h.Ry* writer);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippi.dll", EntryPoint = "ippiCFAToRGB_8u_C1C3R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiCFAToRGB_8u_C1C3R(byte* source, global::h.RV sourceRoi, global::h.ta sourceSize, int sourceStep, byte* destination, int destinationStep, global::h.Ra grid, int interpolation);
+    internal extern static unsafe global::IppStatus ippiCFAToRGB_8u_C1C3R(byte* source, global::IppiRect sourceRoi, global::IppiSize sourceSize, int sourceStep, byte* destination, int destinationStep, global::IppiBayerGrid grid, int interpolation);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcc.dll", EntryPoint = "ippiBGRToYCbCr422_8u_C3C2R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiBGRToYCbCr422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+    internal extern static unsafe global::IppStatus ippiBGRToYCbCr422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("ippcc.dll", EntryPoint = "ippiRGBToYUV422_8u_C3C2R", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
-    internal extern static unsafe global::h.t4 ippiRGBToYUV422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::h.ta size);
+    internal extern static unsafe global::IppStatus ippiRGBToYUV422_8u_C3C2R(byte* source, int sourceStep, byte* destination, int destinationStep, global::IppiSize size);
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Unmanaged), global::System.Security.SuppressUnmanagedCodeSecurity, global::System.Runtime.InteropServices.DllImport("quartz.dll", EntryPoint = "AMGetErrorTextW", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError = true)]
     internal extern static unsafe uint AMGetErrorTextW(int result, char* buffer, uint length);
@@ -377,10 +377,10 @@ internal partial class Module1
         pointers[FinderWorkBufferIndex] = null;
     }
 
-    internal static unsafe global::h.t4 Threshold(global::PelneVex.BlobsFinder* finder, byte* greyBuff, int level)
+    internal static unsafe global::IppStatus Threshold(global::PelneVex.BlobsFinder* finder, byte* greyBuff, int level)
     {
         int* fields = (int*)finder;
-        global::h.ta* size = (global::h.ta*)(fields + FinderWidthIndex);
+        global::IppiSize* size = (global::IppiSize*)(fields + FinderWidthIndex);
         byte* workBuffer = (byte*)((void**)finder)[FinderWorkBufferIndex];
         int cx = fields[FinderWidthIndex];
         ippiThreshold_LTVal_8u_C1R(greyBuff, cx, workBuffer, cx, *size, (byte)level, 0);
@@ -388,13 +388,13 @@ internal partial class Module1
         return ippiThreshold_GTVal_8u_C1R(workBuffer, cx2, greyBuff, cx2, *size, (byte)(level - 1), 255);
     }
 
-    internal static unsafe global::h.t4 Threshold(global::PelneVex.BlobsFinder* finder, byte* rgb24Pixels, byte* greyBuff, int level)
+    internal static unsafe global::IppStatus Threshold(global::PelneVex.BlobsFinder* finder, byte* rgb24Pixels, byte* greyBuff, int level)
     {
         if (rgb24Pixels != null)
         {
             int* fields = (int*)finder;
             int cx = fields[FinderWidthIndex];
-            global::h.t4 result = ippiRGBToGray_8u_C3C1R(rgb24Pixels, cx * 3, greyBuff, cx, *(global::h.ta*)(fields + FinderWidthIndex));
+            global::IppStatus result = ippiRGBToGray_8u_C3C1R(rgb24Pixels, cx * 3, greyBuff, cx, *(global::IppiSize*)(fields + FinderWidthIndex));
             if ((int)result != 0)
             {
                 return result;
@@ -530,22 +530,22 @@ internal partial class Module1
         return result;
     }
 
-    internal static global::h.Ra GetBayerGrid(global::PelneVex.CV_Bayer code)
+    internal static global::IppiBayerGrid GetBayerGrid(global::PelneVex.CV_Bayer code)
     {
-        global::h.Ra result = global::h.Ra.BGGR;
+        global::IppiBayerGrid result = global::IppiBayerGrid.BGGR;
         switch (code)
         {
             case global::PelneVex.CV_Bayer.BG2BGR:
-                result = global::h.Ra.RGGB;
+                result = global::IppiBayerGrid.RGGB;
                 break;
             case global::PelneVex.CV_Bayer.GB2BGR:
-                result = global::h.Ra.GRBG;
+                result = global::IppiBayerGrid.GRBG;
                 break;
             case global::PelneVex.CV_Bayer.RG2BGR:
-                result = global::h.Ra.BGGR;
+                result = global::IppiBayerGrid.BGGR;
                 break;
             case global::PelneVex.CV_Bayer.GR2BGR:
-                result = global::h.Ra.GBRG;
+                result = global::IppiBayerGrid.GBRG;
                 break;
         }
         return result;
