@@ -1,5 +1,6 @@
-// The native types of Module1 (the module code of the mixed-mode PelneVex DLL), under the
-// short names the decompiler gave them. Only the members Module1 uses are declared.
+// The types that Module1 (the module code of the mixed-mode PelneVex DLL) uses: those of the C++
+// runtime start-up code, the Windows SDK and Intel IPP, and in namespace h those of the native JPEG
+// encoder and TIFF writer, whose names nothing shows. Only the members Module1 uses are declared.
 
 /// <summary>The module handle of the C++ runtime start-up code: one GC handle slot (msclr gcroot).</summary>
 internal unsafe struct gcroot<T>
