@@ -253,7 +253,7 @@ namespace DraleTix
 		{
 			if (m_SyncFilter == null)
 			{
-				return -2147467261;
+				return E_POINTER;
 			}
 			return m_SyncFilter.SetCallback(mode);
 		}
@@ -693,7 +693,7 @@ namespace DraleTix
 		//************************************************************************************************
 		public int GetBrightnessRange(ref int brightnessMini, ref int brightnessMaxi, ref int brightnessStep)
 		{
-			int hr = -2147467259;
+			int hr = E_FAIL;
 			if (m_CameraSettings.supportBrightness)
 			{
 				brightnessMini = m_brightnessMin;

@@ -196,10 +196,10 @@ namespace DraleTix
 
 		public int EgaliseAlpha()
 		{
-			int num = -2147467259;
+			int num = E_FAIL;
 			if (pVMRFilter == null)
 			{
-				return -2147467259;
+				return E_FAIL;
 			}
 			int num2 = srcCount;
 			float num3 = ((num2 <= 0) ? 1 : num2);
@@ -219,7 +219,7 @@ namespace DraleTix
 
 		public int SetAlpha(int streamNum, float alpha)
 		{
-			return pVMRFilter?.SetAlpha(streamNum, alpha) ?? (-2147467259);
+			return pVMRFilter?.SetAlpha(streamNum, alpha) ?? E_FAIL;
 		}
 
 		public int GetZOrder(int streamNum, out int order)
@@ -228,26 +228,26 @@ namespace DraleTix
 			if (filter == null)
 			{
 				order = 0;
-				return -2147467259;
+				return E_FAIL;
 			}
 			return filter.GetZOrder(streamNum, out order);
 		}
 
 		public int SetZOrder(int streamNum, int order)
 		{
-			return pVMRFilter?.SetZOrder(streamNum, order) ?? (-2147467259);
+			return pVMRFilter?.SetZOrder(streamNum, order) ?? E_FAIL;
 		}
 
 		public int GetOuputRect(int streamNum, [Out] NormRect aNormRect)
 		{
-			return pVMRFilter?.GetOuputRect(streamNum, aNormRect) ?? (-2147467259);
+			return pVMRFilter?.GetOuputRect(streamNum, aNormRect) ?? E_FAIL;
 		}
 
 		public int SetOuputRect(int streamNum, NormRect aNormRect)
 		{
 			if (pVMRFilter == null)
 			{
-				return -2147467259;
+				return E_FAIL;
 			}
 			int num = pVMRFilter.SetOuputRect(streamNum, aNormRect);
 			if (num >= 0)
@@ -262,7 +262,7 @@ namespace DraleTix
 			DSFilter filter = pVMRFilter;
 			if (filter == null)
 			{
-				return -2147467261;
+				return E_POINTER;
 			}
 			int a = filter.MoveOuputRect(streamNum, dx, dy);
 			if (a >= 0)
@@ -392,12 +392,12 @@ namespace DraleTix
 						if (num == (int)param)
 						{
 							pVMRFilter?.SetAlpha(num, 1f);
-							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 1) : (-2147467259));
+							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 1) : E_FAIL);
 						}
 						else
 						{
 							pVMRFilter?.SetAlpha(num, 0.75f);
-							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 0) : (-2147467259));
+							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 0) : E_FAIL);
 						}
 					}
 				}
@@ -534,12 +534,12 @@ namespace DraleTix
 						if (num == (int)param)
 						{
 							pVMRFilter?.SetAlpha(num, 1f);
-							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 1) : (-2147467259));
+							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 1) : E_FAIL);
 						}
 						else
 						{
 							pVMRFilter?.SetAlpha(num, 0.75f);
-							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 0) : (-2147467259));
+							num2 = ((pVMRFilter != null) ? pVMRFilter.SetZOrder(num, 0) : E_FAIL);
 						}
 					}
 				}
@@ -903,7 +903,7 @@ namespace DraleTix
 
 		public int PrepareToBlend(IntPtr hdc, IntPtr hBitmap, [MarshalAs(UnmanagedType.U1)] bool blend, float alpha, int width, int height)
 		{
-			return pVMRFilter?.PrepareToBlend(hdc, hBitmap, blend, alpha, width, height) ?? (-2147467259);
+			return pVMRFilter?.PrepareToBlend(hdc, hBitmap, blend, alpha, width, height) ?? E_FAIL;
 		}
 
 		public unsafe int PrepareToBlend(IntPtr hdc, [MarshalAs(UnmanagedType.U1)] bool blend, float alpha, int width, int height)
@@ -911,7 +911,7 @@ namespace DraleTix
 			DSFilter filter = pVMRFilter;
 			if (filter == null)
 			{
-				return -2147467259;
+				return E_FAIL;
 			}
 			return filter.PrepareToBlend(hdc, blend, alpha, width, height, memDC, memBM);
 		}
