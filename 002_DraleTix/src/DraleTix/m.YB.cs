@@ -49,8 +49,7 @@ namespace DraleTix
                 {
                     do
                     {
-                        int Num = num;
-                        str = devName + "#" + Num;
+                        str = devName + "#" + num;
                         num++;
                     }
                     while (devNameList.Contains(str));
