@@ -123,7 +123,7 @@ namespace DraleTix
         public int AddBicxDecoderFilter()
         {
             // MJPG frames are decoded by the source itself
-            return pVMRFilter == null ? -2147467261 : 0;
+            return pVMRFilter == null ? E_POINTER : 0;
         }
 
         public string GetAuthorName()
@@ -148,7 +148,7 @@ namespace DraleTix
             {
                 if (sources.Count == 0)
                 {
-                    return -2147467259;
+                    return E_FAIL;
                 }
                 duration = 0;
                 for (int i = 0; i < sources.Count; i++)
@@ -178,7 +178,7 @@ namespace DraleTix
             {
                 if (sources.Count == 0)
                 {
-                    return -2147467259;
+                    return E_FAIL;
                 }
                 framePeriod = sources[0].FramePeriod * 1000.0;
             }
@@ -199,7 +199,7 @@ namespace DraleTix
             {
                 if (sources.Count == 0)
                 {
-                    return -2147467259;
+                    return E_FAIL;
                 }
                 position = CurrentPositions()[0];
             }
@@ -238,7 +238,7 @@ namespace DraleTix
             {
                 if (sources.Count == 0)
                 {
-                    return -2147467259;
+                    return E_FAIL;
                 }
                 state |= StateFlags.Intermediate;
                 try
@@ -291,7 +291,7 @@ namespace DraleTix
             {
                 if (sources.Count == 0)
                 {
-                    return -2147467259;
+                    return E_FAIL;
                 }
                 if (action == dsConst.MC_Run)
                 {
