@@ -129,7 +129,7 @@ namespace Ralralin
         private TimeAndSample video3DDataGatherer => timeAndSample;
 
         private MixingModes bMixingMode { get => mixingMode; set => mixingMode = value; }
-        private int bNkOLTI3nT => (int)mixingMode;
+        private int mixingModeIndex => (int)mixingMode;
         private uint mainMode, subMode;
         private float MKCORSaGMn => zoomFactor;
         private float panelScale => zoomFactor;
@@ -364,51 +364,22 @@ namespace Ralralin
         #endregion
 
         #region helpers written under one name and called under another
-        private void wEuJuhvocJ(object sender, ImagesCaptureEventArgs e) => OnImagesCaptureEnded(sender, e);
-        private void ubSJ0BSsqa(object sender, AviFilesWritingEndedEventArgs e) => OnAviFilesWritingEnded(sender, e);
-        private void jBUJaGekUw(object sender, DoWorkEventArgs e) => GenICamWorker_DoWork(sender, e);
-        private void KoiJ3VMpkE(object sender, RunWorkerCompletedEventArgs e) => GenICamWorker_RunWorkerCompleted(sender, e);
-        private void BD7JreYngL(object sender, TargetsEventArgs e) => OnTargetsDetected(sender, e);
-        private void l8wJNqAIjt() => CreateVideoPanels();
-        private int kAFJppX3Tv(int index) => AddCameraPanel(index);
         private int AddGenICamCamera(int index) => AddCameraPanel(index);
-        private CameraInfoList DcgJ93xoiP() => GetDisplayedCameraInfoList();
         private CameraInfoList GetCameraDisplayInfos() => GetDisplayedCameraInfoList();
-        private void xpiJFoWfK9(int hr, string deviceName) => CheckGraphResult(hr, deviceName);
-        private void WbMqJhcwEg(object sender, PhotoEventArgs e) => Panel_PhotoCaptured(sender, e);
         private void OnPhotoCaptured(object sender, PhotoEventArgs e) => Panel_PhotoCaptured(sender, e);
         private void VideoPanel_PhotoCaptured(object sender, PhotoEventArgs e) => Panel_PhotoCaptured(sender, e);
-        private void FDJJ7r1nw2(bool startLive) => InitGenICam(startLive);
-        private void hBvJYn0YDL() => UpdateCaptureInfo();
-        private void BpaJfLDGQn(bool skip) => ReloadCameras(skip);
-        private void TKvJM0iXBw(bool newFiles, bool withPreview) => ResetCaptureGraphs(newFiles, withPreview);
-        private void xHIbp4fxZ2() => RemoveGenICamPanels();
-        private void fTmJq4iUMt() => RemoveGenICamPanels();
-        private void sewJEEHSwy() => CloseGenICam();
         private string GetCameraDeviceName(int i, out DirectShowCameraSettings settings) => GetVideoDeviceName(i, out settings);
         private void AddAudioCapture(int videoIndex, VideoCaptureGraph v) => SelectAudioDevice(videoIndex, v);
         private void DoGraphAction(int action) => DoActionOnGraphs(action);
         private int AddDirectShowCamera(int videoIndex) => AddDirectShowVideoPanel(videoIndex);
-        private IineeGGvZURQF3QV0E ubYqNmWwl7(string folderPath) => AddFolderNode(folderPath);
         private IineeGGvZURQF3QV0E _addToMainDataDirectory(string folderPath) => AddFolderNode(folderPath);
-        private IineeGGvZURQF3QV0E RFPqCcLBFS(string folder) => GetNodeFromPath(folder);
         private IineeGGvZURQF3QV0E _isInDataDirTree(string folder) => GetNodeFromPath(folder);
-        private void tKyqhZqpxI(string folderPath) => RemoveFolderWatcher(folderPath);
-        private void dugOfM6AKX(bool enabled) => FolderWatchersEnabled = enabled;
-        private void M5nqFKlyOp(string filePath) => iCCSmEh0ZC = LoadDocument(filePath);
+        private void EnableFolderWatchers(bool enabled) => FolderWatchersEnabled = enabled;
+        private void ShowDocInfo(string filePath) => iCCSmEh0ZC = LoadDocument(filePath);
         private void UpdateDocumentFromForm() => UpdateDocumentFromFields();
         private bool CanCloseDocument() => ConfirmSaveChanges();
         private bool CanCloseAndSavePreviousDoc() => ConfirmSaveChanges();
-        private bool y7mJ66xhbT() => ConfirmSaveChanges();
         private void GetMixingModes(out uint main, out uint sub) => GetProgrammingMode(out main, out sub);
-        private void yLx7JKdNn4(bool all) => RefreshPanelSelection(all);
-        private void Dir7E13ydv() => ArrangePanels();
-        private void BcvbCxlc6j(object sender, EventArgs e) => FitPanelsToWindow(sender, e);
-        private void lyGEDOPkIF(bool enable) => UpdateCaptureState(enable);
-        private void RXhbhxOSM9() => StopPlaying();
-        private void tK5ba54UV1() => StartPlaying();
-        private void DBQJzcaXEO(object sender, EventArgs e) => PlayButtonClick(sender, e);
-        private void undJd8vi49(object sender, EventArgs e) => PauseButtonClick(sender, e);
         private void startButton_Click(object sender, EventArgs e) => PlayButtonClick(sender, e);
         private void stopButton_Click(object sender, EventArgs e) => StopButtonClick(sender, e);
         private void recordButton_Click(object sender, EventArgs e) => RecordButtonClick(sender, e);
@@ -425,7 +396,7 @@ namespace Ralralin
         private void OnNewLeftDelimitorValue(object sender, CursorEventArgs e) => timeScaleBarEx1_ValueChanged(sender, e);
         private void OnNewRightDelimitorValue(object sender, CursorEventArgs e) => timeScaleBarEx1_RightValueChanged(sender, e);
         private void OnTrackBarAction(int action, object param) => DoAnimationAction(action, param);
-        private static string BjdJVCEPun(bool value) => Utilities.GetString(value ? "Yes" : "No");
+        private static string YesNoText(bool value) => Utilities.GetString(value ? "Yes" : "No");
         private void OnContextMenuOpening(object sender, CancelEventArgs e) => miPilotVideoID_PopupMenu_Opening(sender, e);
         #endregion
     }

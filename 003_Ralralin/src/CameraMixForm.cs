@@ -129,7 +129,7 @@ namespace Ralralin
             jKvYr2k38R.PrepareToGrabContinuousAdjust(frameCount);
             BCKY05g13j.RunWorkerAsync(MuvYhi1xH5);
             A8iO3ISBIw.VideoFilesInPreparation = true;
-            lyGEDOPkIF(false);
+            UpdateCaptureState(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -287,7 +287,7 @@ namespace Ralralin
             A8iO3ISBIw.VideoFilesInPreparation = false;
             A8iO3ISBIw.Data2DPresent = RTTracking2DSettings.Tracking2DEnabled;
             jKvYr2k38R.FreeBuffers(true);
-            lyGEDOPkIF(true);
+            UpdateCaptureState(true);
         }
 
         
@@ -595,7 +595,7 @@ namespace Ralralin
                     string temporaryAviFileName = GetTemporaryAviFileName(videoIndex);
                     gDhOw6oJtb.Insert(Math.Min(videoIndex, gDhOw6oJtb.Count), temporaryAviFileName);
                     num = videoCaptureGraph.SetFileName(temporaryAviFileName);
-                    xpiJFoWfK9(num, text);
+                    CheckGraphResult(num, text);
                     num = videoCaptureGraph.AddAuthorName(Utilities.GetProductNameAndVersion());
                     if (Preferences.Capture.CaptureRendererType == RendererTypes.EVR)
                     {
@@ -606,12 +606,12 @@ namespace Ralralin
                         videoCaptureGraph.SetMixingPref(num3);
                     }
                     num = videoCaptureGraph.Render();
-                    xpiJFoWfK9(num, text);
+                    CheckGraphResult(num, text);
                     videoPanel.SetSizeToScaledNativeSize(MKCORSaGMn);
                     videoCaptureGraph.FitToContainer(videoPanel);
                     zxpOCtmBKj.Add(videoCaptureGraph);
                     QHyY1uUOvn.Add(videoPanel);
-                    videoPanel.PhotoCapturedEvent += WbMqJhcwEg;
+                    videoPanel.PhotoCapturedEvent += Panel_PhotoCaptured;
                     this.pvYnqNRKGR.Panel2.Controls.Add(videoPanel);
                 }
                 else
@@ -636,7 +636,7 @@ namespace Ralralin
             nnPOKuB3lK.Clear();
             for (int i = 0; i < N4lO5IWVZI; i++)
             {
-                if ((Preferences.Capture.DirectShowUsedToCapture ? AddDirectShowVideoPanel(i) : kAFJppX3Tv(i)) != 0)
+                if ((Preferences.Capture.DirectShowUsedToCapture ? AddDirectShowVideoPanel(i) : AddCameraPanel(i)) != 0)
                 {
                     if (N4lO5IWVZI > 0)
                     {
@@ -654,8 +654,8 @@ namespace Ralralin
                 {
                     _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16);
                 }
-                cameraDispInfoList = DcgJ93xoiP();
-                hBvJYn0YDL();
+                cameraDispInfoList = GetDisplayedCameraInfoList();
+                UpdateCaptureInfo();
                 RTTracking2DSettings.SetBlobsFinderSettings(QHyY1uUOvn);
             }
             else
@@ -669,13 +669,13 @@ namespace Ralralin
                 {
                     return;
                 }
-                yLx7JKdNn4(true);
-                Dir7E13ydv();
+                RefreshPanelSelection(true);
+                ArrangePanels();
             }
             else
             {
-                yLx7JKdNn4(true);
-                BcvbCxlc6j(this, null);
+                RefreshPanelSelection(true);
+                FitPanelsToWindow(this, null);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -683,8 +683,8 @@ namespace Ralralin
         {
             M4lOQv4ZpJ = true;
             DisposeCaptureGraphs(all: true);
-            fTmJq4iUMt();
-            sewJEEHSwy();
+            RemoveGenICamPanels();
+            CloseGenICam();
             for (int i = QHyY1uUOvn.Count - 1; i >= 0; i--)
             {
                 QHyY1uUOvn[i].Dispose();
@@ -702,7 +702,7 @@ namespace Ralralin
             }
             else
             {
-                FDJJ7r1nw2(false);
+                InitGenICam(false);
                 CreateVideoPanels();
                 RunLiveGenICamGrabbing(true);
             }
@@ -713,14 +713,14 @@ namespace Ralralin
         {
             if (Preferences.Capture.DirectShowUsedToCapture)
             {
-                TKvJM0iXBw(oldIteractive, true);
+                ResetCaptureGraphs(oldIteractive, true);
                 N8MpReCVyb.Visible = false;
                 ShowVideoInfo();
             }
             else
             {
-                BpaJfLDGQn(oldIteractive);
-                hBvJYn0YDL();
+                ReloadCameras(oldIteractive);
+                UpdateCaptureInfo();
             }
         }
     }

@@ -46,15 +46,15 @@ namespace Ralralin
                 jKvYr2k38R.FrameRateChanged += GenICamManager_FrameRateChanged;
                 jKvYr2k38R.CamerasSettings = WSuYavLuOo;
                 MXHY3Xrmcv = jKvYr2k38R.GetCameraListInfo(false);
-                jKvYr2k38R.EndOfImagesCaptures += wEuJuhvocJ;
-                jKvYr2k38R.AviFilesWritingEnded += ubSJ0BSsqa;
+                jKvYr2k38R.EndOfImagesCaptures += OnImagesCaptureEnded;
+                jKvYr2k38R.AviFilesWritingEnded += OnAviFilesWritingEnded;
                 ePLYuSa4Oh = new BackgroundWorker();
                 ePLYuSa4Oh.DoWork += LiveWorker_DoWork;
                 ePLYuSa4Oh.RunWorkerCompleted += LiveWorker_RunWorkerCompleted;
                 ePLYuSa4Oh.WorkerSupportsCancellation = true;
                 BCKY05g13j = new BackgroundWorker();
-                BCKY05g13j.DoWork += jBUJaGekUw;
-                BCKY05g13j.RunWorkerCompleted += KoiJ3VMpkE;
+                BCKY05g13j.DoWork += GenICamWorker_DoWork;
+                BCKY05g13j.RunWorkerCompleted += GenICamWorker_RunWorkerCompleted;
                 BCKY05g13j.WorkerSupportsCancellation = true;
                 if (MXHY3Xrmcv != null)
                 {
@@ -67,7 +67,7 @@ namespace Ralralin
                     qlwOpMewKH = previous;
                     if (N4lO5IWVZI > 0 && startLive)
                     {
-                        l8wJNqAIjt();
+                        CreateVideoPanels();
                         RunLiveGenICamGrabbing(false);
                     }
                 }
@@ -132,15 +132,15 @@ namespace Ralralin
             N8MpReCVyb.Visible=true;
             StringCollection sc = new StringCollection();
             sc.Add(Utilities.GetString("FrameRate") + Preferences.Capture.GenICamFrameRate.ToString("F0") + Utilities.GetString(" images/s"));
-            sc.Add(Utilities.GetString("UIAoi") + BjdJVCEPun(Preferences.Capture.GenICamAOIused));
+            sc.Add(Utilities.GetString("UIAoi") + YesNoText(Preferences.Capture.GenICamAOIused));
             if (Preferences.Capture.GenICamAOIused)
                 sc.Add(Utilities.GetString("AOI: ") + Preferences.Capture.GenICamAOIwidth + ", "+ Preferences.Capture.GenICamAOIheight);
             else
-                sc.Add(Utilities.GetString("tool_UIAoiCorrectionDiff") + BjdJVCEPun(Preferences.Capture.GenICamEgalizeAOI));
-            sc.Add(Utilities.GetString("IFTransmitTrigger") + BjdJVCEPun(Preferences.Capture.GenICamTriggerExtern));
+                sc.Add(Utilities.GetString("tool_UIAoiCorrectionDiff") + YesNoText(Preferences.Capture.GenICamEgalizeAOI));
+            sc.Add(Utilities.GetString("IFTransmitTrigger") + YesNoText(Preferences.Capture.GenICamTriggerExtern));
             if (Preferences.Capture.GenICamTriggerExtern && Preferences.Capture.GenICamMasterCam >= 0)
                 sc.Add(Utilities.GetString("IFMasterCamera") + (Preferences.Capture.GenICamMasterCam + 1).ToString());
-            sc.Add(Utilities.GetString("IFRtGeneration") + BjdJVCEPun(Preferences.Capture.GenICamCompressMode != CompressMode.DeferredTimeCompression));
+            sc.Add(Utilities.GetString("IFRtGeneration") + YesNoText(Preferences.Capture.GenICamCompressMode != CompressMode.DeferredTimeCompression));
             int rtCompressQuality;
             if (Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompression)
             {
@@ -176,7 +176,7 @@ namespace Ralralin
                     vcWnlmLPSt.Value = MXHY3Xrmcv.Count;
                 else
                 {
-                    l8wJNqAIjt();
+                    CreateVideoPanels();
                     RunLiveGenICamGrabbing(true);
                 }
             }
@@ -185,7 +185,7 @@ namespace Ralralin
         {
             if (!skip)
             {
-                xHIbp4fxZ2();
+                RemoveGenICamPanels();
                 for (int i = QHyY1uUOvn.Count - 1; i >= 0; i--)
                 {
                     pvYnqNRKGR.Panel2.Controls.Remove(QHyY1uUOvn[i] as System.Windows.Forms.Control);
@@ -200,7 +200,7 @@ namespace Ralralin
                     vcWnlmLPSt.Value = N4lO5IWVZI = Preferences.Capture.NumOfCam < MXHY3Xrmcv.Count ? Preferences.Capture.NumOfCam : MXHY3Xrmcv.Count;
                 if (N4lO5IWVZI > 0)
                 {
-                    l8wJNqAIjt();
+                    CreateVideoPanels();
                     RunLiveGenICamGrabbing(false);
                 }
             }
@@ -268,7 +268,7 @@ namespace Ralralin
                     QHyY1uUOvn.Add(vPanel);
                     AddPlaceCameraMenu(index);
                     vPanel.PhotoCapturedEvent += Panel_PhotoCaptured;
-                    vPanel.TargetsCaptured += BD7JreYngL;
+                    vPanel.TargetsCaptured += OnTargetsDetected;
                     return 0;
                 }
                 return -1;
@@ -279,7 +279,7 @@ namespace Ralralin
         {
             if (!e.AoiIndividualized)
                 e.GenICamera.SetGenICamPreferedSize();
-            BcvbCxlc6j(sender, e);
+            FitPanelsToWindow(sender, e);
         }
         private void AddPlaceCameraMenu(int index)
         {

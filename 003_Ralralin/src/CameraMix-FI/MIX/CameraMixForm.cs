@@ -308,7 +308,7 @@ namespace Ralralin
                     {
                         case Keys.Left:
                         case Keys.Right:
-                            if (bNkOLTI3nT == 0)
+                            if (mixingModeIndex == 0)
                             {
                                 W9UnoMA0tv.ChangeCursorSens();
                                 BroadcastAnimationEvent(this, AnimationEvents.reverse);
@@ -334,10 +334,10 @@ namespace Ralralin
             {
                 if (v9wnhF4RaP.Enabled)
                 {
-                    DBQJzcaXEO(this, null);
+                    PlayButtonClick(this, null);
                 }
                 else if (KSfnv9l7pa.Enabled)
-                    undJd8vi49(this, null);
+                    PauseButtonClick(this, null);
                     
                 return true;
             }
@@ -349,8 +349,8 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void IncreaseSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                RXhbhxOSM9();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StopPlaying();
             if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
             {
                 IoIOVou4jw *= 1.1;
@@ -359,15 +359,15 @@ namespace Ralralin
             }
             else
                 W9UnoMA0tv.IncOrDecPlaybackRate(-1);
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                tK5ba54UV1();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StartPlaying();
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void DecreaseSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                RXhbhxOSM9();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StopPlaying();
             if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
             {
                 IoIOVou4jw *= .9;
@@ -376,15 +376,15 @@ namespace Ralralin
             }
             else
                 W9UnoMA0tv.IncOrDecPlaybackRate(1);
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                tK5ba54UV1();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StartPlaying();
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void NormalSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                RXhbhxOSM9();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StopPlaying();
             if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
             {
                 IoIOVou4jw = 1.0;
@@ -393,8 +393,8 @@ namespace Ralralin
             }
             else
                 W9UnoMA0tv.SetNormalPlaybackRate();
-            if (XE5OemkUSe && KdqOTrIPkh && bNkOLTI3nT != 0)
-                tK5ba54UV1();
+            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                StartPlaying();
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
@@ -444,7 +444,7 @@ namespace Ralralin
                 {
                     for (int i = 0; i < geYS2Q1OHA.Count; i++)
                     {
-                        if (ubYqNmWwl7(geYS2Q1OHA[i]) == null)
+                        if (AddFolderNode(geYS2Q1OHA[i]) == null)
                         {
                             geYS2Q1OHA.RemoveAt(i);
                             i--;
@@ -462,7 +462,7 @@ namespace Ralralin
                 }
                 if (GJnSxaNUna != null)
                 {
-                    IineeGGvZURQF3QV0E o = RFPqCcLBFS(GJnSxaNUna);
+                    IineeGGvZURQF3QV0E o = GetNodeFromPath(GJnSxaNUna);
                     if (o != null)
                     {
                         obESiZFtF8 = o;
@@ -515,7 +515,7 @@ namespace Ralralin
                     IineeGGvZURQF3QV0E o2 = o.kkey2iWoNq(filePath) as IineeGGvZURQF3QV0E;
                     if (o2 != null)
                         o2.EnsureVisible();
-                    M5nqFKlyOp(filePath);
+                    ShowDocInfo(filePath);
                 }
             }
             catch
@@ -637,7 +637,7 @@ namespace Ralralin
             {
                 if (Directory.Exists(e.FullPath))
                 {
-                    IineeGGvZURQF3QV0E o = RFPqCcLBFS(Directory.GetParent(e.FullPath).FullName);
+                    IineeGGvZURQF3QV0E o = GetNodeFromPath(Directory.GetParent(e.FullPath).FullName);
                     if (o != null)
                     {
                         IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(e.FullPath), e.FullPath, NodeImageIndex.folder);
@@ -666,7 +666,7 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void AddTestFileNode(string filePath, bool select = true)
         {
-            IineeGGvZURQF3QV0E o = RFPqCcLBFS(Directory.GetParent(filePath).FullName);
+            IineeGGvZURQF3QV0E o = GetNodeFromPath(Directory.GetParent(filePath).FullName);
             if (o != null)
             {
                 IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(filePath), filePath, NodeImageIndex.testFile);
@@ -677,7 +677,7 @@ namespace Ralralin
                     RacpnRpQrR.SelectedNode = o2;
                     o2.EnsureVisible();
                 }
-                M5nqFKlyOp(filePath);
+                ShowDocInfo(filePath);
                 if (DefaultFolderPath is null)
                 {
                     DefaultFolderPath = o.palyBOjrOC();
@@ -714,7 +714,7 @@ namespace Ralralin
         private IineeGGvZURQF3QV0E AddDefaultFolder(string folderPath)
         {
             FolderWatchersEnabled = false;
-            IineeGGvZURQF3QV0E o = ubYqNmWwl7(folderPath);
+            IineeGGvZURQF3QV0E o = AddFolderNode(folderPath);
             if (o != null)
             {
                 geYS2Q1OHA.Add(folderPath);

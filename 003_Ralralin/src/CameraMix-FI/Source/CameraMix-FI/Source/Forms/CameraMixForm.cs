@@ -239,7 +239,7 @@ namespace Ralralin {
 		}
 
 		private void m_newFolderMenuItem_Click(object sender, EventArgs e) {
-			dugOfM6AKX(false);
+			EnableFolderWatchers(false);
 			String name = Utilities.GetString(CategoryMess.Info, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7452));
 			String path = Utilities.GetUniqueFolderName(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC(), ref name);
 			Directory.CreateDirectory(path);
@@ -250,11 +250,11 @@ namespace Ralralin {
 			this.RacpnRpQrR.SelectedNode = aNode;
 			this.RacpnRpQrR.LabelEdit = true;
 			aNode.BeginEdit();
-			dugOfM6AKX(true);
+			EnableFolderWatchers(true);
 		}
 
 		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
-			dugOfM6AKX(false);
+			EnableFolderWatchers(false);
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 			if (A8iO3ISBIw == null || node.nSAyv5H89e(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
 				Xa3SZCKwul = FolderMenuAction.rename;
@@ -263,11 +263,11 @@ namespace Ralralin {
 			}
 			else
 				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7482), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-			dugOfM6AKX(true);
+			EnableFolderWatchers(true);
 		}
 
 		private void m_deleteFolderMenuItem_Click(object sender, EventArgs e) {
-			dugOfM6AKX(false);
+			EnableFolderWatchers(false);
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 			if (node != null && GJnSxaNUna != null) {
 				if (node.V5QyXoy6KB(GJnSxaNUna) || node.palyBOjrOC().Equals(GJnSxaNUna))
@@ -275,14 +275,14 @@ namespace Ralralin {
 			}
 			if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(node.palyBOjrOC()))
 				wOqSoZJJrv = null;
-			tKyqhZqpxI(node.palyBOjrOC());
+			RemoveFolderWatcher(node.palyBOjrOC());
 			geYS2Q1OHA.Remove(node.palyBOjrOC());
 			this.RacpnRpQrR.Nodes.Remove(node);
-			dugOfM6AKX(true);
+			EnableFolderWatchers(true);
 		}
 
 		private void m_deleteFolderMenuItem_Click_old(object sender, EventArgs e) {
-			dugOfM6AKX(false);
+			EnableFolderWatchers(false);
 
 			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
@@ -290,7 +290,7 @@ namespace Ralralin {
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				else if (node.kPKyxHs0IY()) {
 					if (geYS2Q1OHA.Contains(node.palyBOjrOC())) {
-						tKyqhZqpxI(node.palyBOjrOC());
+						RemoveFolderWatcher(node.palyBOjrOC());
 						geYS2Q1OHA.Remove(node.palyBOjrOC());
 					}
 					if (GJnSxaNUna != null && GJnSxaNUna.Equals(node.palyBOjrOC())) {
@@ -304,7 +304,7 @@ namespace Ralralin {
 				else
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7658), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
-			dugOfM6AKX(true);
+			EnableFolderWatchers(true);
 		}
 
 		private void m_spotContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
@@ -336,7 +336,7 @@ namespace Ralralin {
 		}
 
 		private void OpenDocument(String documentName) {
-			if (y7mJ66xhbT())
+			if (ConfirmSaveChanges())
 				DoOpenDocument(documentName, false);
 		}
 
@@ -344,13 +344,13 @@ namespace Ralralin {
 			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 			if (aNode == null || !aNode.TBcyRBEj57())
 				return;
-			dugOfM6AKX(false);
+			EnableFolderWatchers(false);
 
 			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				DeleteSelectedDocument();
 			}
 
-			dugOfM6AKX(true);
+			EnableFolderWatchers(true);
 		}
 
 		private void DeleteSelectedDocument() {
