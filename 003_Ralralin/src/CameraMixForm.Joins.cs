@@ -404,24 +404,6 @@ namespace Ralralin
 
 namespace Ralralin
 {
-    /// <summary>the obfuscated names of the folder tree node (CameraMix.FileTreeNode) used by the form</summary>
-    internal static class FileTreeNodeNames
-    {
-        public static string palyBOjrOC(this IineeGGvZURQF3QV0E node) => node.getFilePath();
-        public static void K0cyiRh1MP(this IineeGGvZURQF3QV0E node, List<IineeGGvZURQF3QV0E> leaves) => node.getLeaves(leaves);
-        public static IineeGGvZURQF3QV0E nSAyv5H89e(this IineeGGvZURQF3QV0E node, string path, NodeImageIndex image) => node.findDirNode(path, image);
-        public static void gd5ylsVjmZ(this IineeGGvZURQF3QV0E node, ContextMenuStrip folderMenu, ContextMenuStrip fileMenu) => node.createSubNodes(folderMenu, fileMenu);
-        public static string[] XEyymmNv4M(this IineeGGvZURQF3QV0E node, NodeImageIndex image) => node.getFilepathes(image);
-        public static string[] tq3yNC2stj(this IineeGGvZURQF3QV0E node) => node.getFilepaths();
-        public static bool TBcyRBEj57(this IineeGGvZURQF3QV0E node) => node.isTestFile();
-        public static bool kPKyxHs0IY(this IineeGGvZURQF3QV0E node) => node.removeBranch();
-        public static void yD3yoYkcR8(this IineeGGvZURQF3QV0E node, string oldPath, string newPath) => node.updateSubNodesPaths(oldPath, newPath);
-        public static bool V5QyXoy6KB(this IineeGGvZURQF3QV0E node, string path) => node.hasChildNodeOneLevel(path);
-        public static IineeGGvZURQF3QV0E kkey2iWoNq(this IineeGGvZURQF3QV0E node, string path) => node.getNodeOnFilePath(path);
-        public static IineeGGvZURQF3QV0E tScyZeyYS7(this IineeGGvZURQF3QV0E node, string path) => node.expandTreeToSubPath(path);
-        public static void mYayUxRFU0(this IineeGGvZURQF3QV0E node, string path) => node.setFilepath(path);
-    }
-
     /// <summary>a test file seen through its DocInfo: folder and validity</summary>
     internal static class DocInfoNames
     {

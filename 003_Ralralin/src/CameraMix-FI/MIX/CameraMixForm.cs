@@ -486,19 +486,19 @@ namespace Ralralin
             {
                 string text = Path.GetDirectoryName(filePath);  if (text == null) return;
                 IineeGGvZURQF3QV0E o = null;
-                if (obESiZFtF8 != null && obESiZFtF8.palyBOjrOC().Equals(text))
+                if (obESiZFtF8 != null && obESiZFtF8.getFilePath().Equals(text))
                     o = obESiZFtF8;
-                else if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(text))
+                else if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(text))
                     o = wOqSoZJJrv;
                 else
                 {
                     for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).nSAyv5H89e(text, NodeImageIndex.folder);
+                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).findDirNode(text, NodeImageIndex.folder);
                 }
                 if (o == null)
                 {
                     for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).tScyZeyYS7(text);
+                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).expandTreeToSubPath(text);
                     if (o == null)
                     {
                         o = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(text), text, NodeImageIndex.folder);
@@ -508,11 +508,11 @@ namespace Ralralin
                         geYS2Q1OHA.Add(text);
                         AddFolderWatcher(text);
                         if (Directory.GetFileSystemEntries(text).Length > 0)
-                            o.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+                            o.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
                         if (DefaultFolderPath is null)
                             DefaultFolderPath = text;
                     }
-                    IineeGGvZURQF3QV0E o2 = o.kkey2iWoNq(filePath) as IineeGGvZURQF3QV0E;
+                    IineeGGvZURQF3QV0E o2 = o.getNodeOnFilePath(filePath) as IineeGGvZURQF3QV0E;
                     if (o2 != null)
                         o2.EnsureVisible();
                     ShowDocInfo(filePath);
@@ -585,9 +585,9 @@ namespace Ralralin
             {
                 IineeGGvZURQF3QV0E o = null;
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(e.OldFullPath) as IineeGGvZURQF3QV0E;
+                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(e.OldFullPath) as IineeGGvZURQF3QV0E;
                 if (o != null)
-                    o.mYayUxRFU0(e.FullPath);
+                    o.setFilepath(e.FullPath);
                 else if (Path.GetExtension(e.FullPath).Equals(Paths.mixAuxFileExtension))
                     AddTestFileNode(e.FullPath, false);
             }
@@ -613,7 +613,7 @@ namespace Ralralin
             {
                 IineeGGvZURQF3QV0E o = null;
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(e.FullPath) as IineeGGvZURQF3QV0E;
+                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(e.FullPath) as IineeGGvZURQF3QV0E;
                 if (o != null)
                     o.Remove();
             }
@@ -645,7 +645,7 @@ namespace Ralralin
                         o.Nodes.Add(o2);
                         RacpnRpQrR.SelectedNode = o2;
                         if (Directory.GetFileSystemEntries(e.FullPath).Length > 0)
-                            o2.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+                            o2.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
 
                         if (GJnSxaNUna != null && !Directory.Exists(GJnSxaNUna))
                         {
@@ -680,7 +680,7 @@ namespace Ralralin
                 ShowDocInfo(filePath);
                 if (DefaultFolderPath is null)
                 {
-                    DefaultFolderPath = o.palyBOjrOC();
+                    DefaultFolderPath = o.getFilePath();
                 }
             }
         }
@@ -700,7 +700,7 @@ namespace Ralralin
             {
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
                 {
-                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).kkey2iWoNq(folderBrowserDialog.SelectedPath) != null)
+                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(folderBrowserDialog.SelectedPath) != null)
                     {
                         Ralralin.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;

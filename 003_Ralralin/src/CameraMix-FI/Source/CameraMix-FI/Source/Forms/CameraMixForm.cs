@@ -20,10 +20,10 @@ namespace Ralralin {
 			try {
 				List<IineeGGvZURQF3QV0E> paths = new List<IineeGGvZURQF3QV0E>();
 				foreach (var n in RacpnRpQrR.Nodes)
-					((IineeGGvZURQF3QV0E)n).K0cyiRh1MP(paths);
+					((IineeGGvZURQF3QV0E)n).getLeaves(paths);
 				String[] res = new String[paths.Count];
 				for (int i = 0; i < paths.Count; i++)
-					res[i] = paths[i].palyBOjrOC();
+					res[i] = paths[i].getFilePath();
 				return res;
 			} catch {
 				return null;
@@ -34,7 +34,7 @@ namespace Ralralin {
 			try {
 				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
 				if (node != null)
-					return node.tq3yNC2stj();
+					return node.getFilepaths();
 			} catch { }
 			return null;
 		}
@@ -51,7 +51,7 @@ namespace Ralralin {
 			try {
 				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
 				if (node != null)
-					return node.XEyymmNv4M(NodeImageIndex.folder);
+					return node.getFilepathes(NodeImageIndex.folder);
 			} catch { }
 			return null;
 		}
@@ -60,7 +60,7 @@ namespace Ralralin {
 			try {
 				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
 				if (node != null)
-					return node.XEyymmNv4M(NodeImageIndex.testFile);
+					return node.getFilepathes(NodeImageIndex.testFile);
 			} catch { }
 			return null;
 		}
@@ -81,7 +81,7 @@ namespace Ralralin {
 				aNode.ContextMenuStrip = iLxpjTAyoP;
 				aNode.ToolTipText = folderPath;
 				RacpnRpQrR.Nodes.Add(aNode);
-				aNode.gd5ylsVjmZ(iLxpjTAyoP, iXXpgZcPnG);
+				aNode.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
 				Cursor.Current = Cursors.Default;
 				return aNode;
 			} else {
@@ -99,12 +99,12 @@ namespace Ralralin {
 
 		private void m_deleteSpotMenuItem_Click(object sender, EventArgs e) {
 			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-			if (aNode != null && aNode.TBcyRBEj57())
-				OpenDocument(aNode.palyBOjrOC());
+			if (aNode != null && aNode.isTestFile())
+				OpenDocument(aNode.getFilePath());
 		}
 
 		private void m_folderTreeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
-			if (((IineeGGvZURQF3QV0E)e.Node).TBcyRBEj57()) {
+			if (((IineeGGvZURQF3QV0E)e.Node).isTestFile()) {
 				this.RacpnRpQrR.LabelEdit = false;
 				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7268), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
@@ -120,20 +120,20 @@ namespace Ralralin {
 							IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
 							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.defFolder) {
 								if (Xa3SZCKwul == FolderMenuAction.rename) {
-									String parentFolder = Path.GetDirectoryName(node.palyBOjrOC());
+									String parentFolder = Path.GetDirectoryName(node.getFilePath());
 									String newFolderName = parentFolder + Path.DirectorySeparatorChar + e.Label;
 									if (Directory.Exists(newFolderName)) { 
 										Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7316), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 										edit = true;
 									}
-									else if (Utilities.RenameDirectory(node.palyBOjrOC(), newFolderName)) {
-										if (geYS2Q1OHA.Contains(node.palyBOjrOC())) {
-											var ind = geYS2Q1OHA.IndexOf(node.palyBOjrOC());
+									else if (Utilities.RenameDirectory(node.getFilePath(), newFolderName)) {
+										if (geYS2Q1OHA.Contains(node.getFilePath())) {
+											var ind = geYS2Q1OHA.IndexOf(node.getFilePath());
 											geYS2Q1OHA.RemoveAt(ind);
 											geYS2Q1OHA.Insert(ind, newFolderName);
 										}
-										node.yD3yoYkcR8(node.Text, e.Label);
-										node.ToolTipText = node.palyBOjrOC();
+										node.updateSubNodesPaths(node.Text, e.Label);
+										node.ToolTipText = node.getFilePath();
 										if (node.ImageIndex == (int)NodeImageIndex.defFolder)
 											GJnSxaNUna = newFolderName;
 									} else edit = true;
@@ -164,8 +164,8 @@ namespace Ralralin {
 
 		private void m_folderTreeView_AfterSelect(object sender, TreeViewEventArgs e) {
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
-			if (node.TBcyRBEj57())
-				iCCSmEh0ZC = LoadDocument(node.palyBOjrOC());
+			if (node.isTestFile())
+				iCCSmEh0ZC = LoadDocument(node.getFilePath());
 		}
 
 		private DocInfo LoadDocument(String fileName) {
@@ -216,22 +216,22 @@ namespace Ralralin {
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 			if (node != wOqSoZJJrv)
 				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
-			HfcplHYiMD.Enabled = geYS2Q1OHA.Contains(node.palyBOjrOC());
-			bool allowed = Utilities.IsDirectoryAccessAllowed(node.palyBOjrOC()) && Utilities.IsDirectoryWritable(node.palyBOjrOC());
+			HfcplHYiMD.Enabled = geYS2Q1OHA.Contains(node.getFilePath());
+			bool allowed = Utilities.IsDirectoryAccessAllowed(node.getFilePath()) && Utilities.IsDirectoryWritable(node.getFilePath());
 			BxXpGmMnG6.Enabled = aN6pcslqS7.Enabled = elpp49i3hA.Enabled = KKVpvGRIkt.Enabled = allowed;
 		}
 
 		private void m_folderContextMenu_Click(object sender, EventArgs e) {
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-			DefaultFolderPath = node.palyBOjrOC();
-			if (!node.palyBOjrOC().Equals(DefaultFolderPath))
-				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7398), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + node.palyBOjrOC() +
+			DefaultFolderPath = node.getFilePath();
+			if (!node.getFilePath().Equals(DefaultFolderPath))
+				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7398), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + node.getFilePath() +
 					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 		}
 
 		IineeGGvZURQF3QV0E GetNodeFromPath(String folder) {
 			foreach (var node in RacpnRpQrR.Nodes) {
-				IineeGGvZURQF3QV0E res = ((IineeGGvZURQF3QV0E)node).kkey2iWoNq(folder);
+				IineeGGvZURQF3QV0E res = ((IineeGGvZURQF3QV0E)node).getNodeOnFilePath(folder);
 				if (res != null)
 					return res;
 			}
@@ -241,7 +241,7 @@ namespace Ralralin {
 		private void m_newFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			String name = Utilities.GetString(CategoryMess.Info, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7452));
-			String path = Utilities.GetUniqueFolderName(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC(), ref name);
+			String path = Utilities.GetUniqueFolderName(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath(), ref name);
 			Directory.CreateDirectory(path);
 			IineeGGvZURQF3QV0E aNode = new IineeGGvZURQF3QV0E(name, path, NodeImageIndex.folder);
 			aNode.ContextMenuStrip = iLxpjTAyoP;
@@ -256,7 +256,7 @@ namespace Ralralin {
 		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-			if (A8iO3ISBIw == null || node.nSAyv5H89e(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
+			if (A8iO3ISBIw == null || node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
 				Xa3SZCKwul = FolderMenuAction.rename;
 				this.RacpnRpQrR.LabelEdit = true;
 				node.BeginEdit();
@@ -270,13 +270,13 @@ namespace Ralralin {
 			EnableFolderWatchers(false);
 			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 			if (node != null && GJnSxaNUna != null) {
-				if (node.V5QyXoy6KB(GJnSxaNUna) || node.palyBOjrOC().Equals(GJnSxaNUna))
+				if (node.hasChildNodeOneLevel(GJnSxaNUna) || node.getFilePath().Equals(GJnSxaNUna))
 					DefaultFolderPath = null;
 			}
-			if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(node.palyBOjrOC()))
+			if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
 				wOqSoZJJrv = null;
-			RemoveFolderWatcher(node.palyBOjrOC());
-			geYS2Q1OHA.Remove(node.palyBOjrOC());
+			RemoveFolderWatcher(node.getFilePath());
+			geYS2Q1OHA.Remove(node.getFilePath());
 			this.RacpnRpQrR.Nodes.Remove(node);
 			EnableFolderWatchers(true);
 		}
@@ -284,20 +284,20 @@ namespace Ralralin {
 		private void m_deleteFolderMenuItem_Click_old(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-				if (A8iO3ISBIw != null && node.nSAyv5H89e(A8iO3ISBIw.FileName, NodeImageIndex.testFile) != null)
+				if (A8iO3ISBIw != null && node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) != null)
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-				else if (node.kPKyxHs0IY()) {
-					if (geYS2Q1OHA.Contains(node.palyBOjrOC())) {
-						RemoveFolderWatcher(node.palyBOjrOC());
-						geYS2Q1OHA.Remove(node.palyBOjrOC());
+				else if (node.removeBranch()) {
+					if (geYS2Q1OHA.Contains(node.getFilePath())) {
+						RemoveFolderWatcher(node.getFilePath());
+						geYS2Q1OHA.Remove(node.getFilePath());
 					}
-					if (GJnSxaNUna != null && GJnSxaNUna.Equals(node.palyBOjrOC())) {
+					if (GJnSxaNUna != null && GJnSxaNUna.Equals(node.getFilePath())) {
 						GJnSxaNUna = null;
 						obESiZFtF8 = null;
 					}
-					if (wOqSoZJJrv != null && wOqSoZJJrv.palyBOjrOC().Equals(node.palyBOjrOC()))
+					if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
 						wOqSoZJJrv = null;
 					this.RacpnRpQrR.Nodes.Remove(node);
 				}
@@ -312,10 +312,10 @@ namespace Ralralin {
 			if (node != wOqSoZJJrv)
 				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
 			ToolStripMenuItem i=y1Tpr85hqV, j=Uwfp314FVP;
-			bool enabled = node != null && node.TBcyRBEj57();
+			bool enabled = node != null && node.isTestFile();
 			j.Enabled = i.Enabled = enabled;
 			if (y1Tpr85hqV.Enabled) {
-				MN7SNGYpxZ = new DocInfo(node.palyBOjrOC());
+				MN7SNGYpxZ = new DocInfo(node.getFilePath());
 				bool enabled0 = MN7SNGYpxZ.isValid;
 				if (enabled0) {
 					int count = MN7SNGYpxZ.CountVideoFiles();
@@ -332,7 +332,7 @@ namespace Ralralin {
 		}
 
 		private void m_renameMenuItem_Click(object sender, EventArgs e) {
-			OpenDocument(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC());
+			OpenDocument(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath());
 		}
 
 		private void OpenDocument(String documentName) {
@@ -342,11 +342,11 @@ namespace Ralralin {
 
 		private void m_deleteSessionMenuItem_Click(object sender, EventArgs e) {
 			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
-			if (aNode == null || !aNode.TBcyRBEj57())
+			if (aNode == null || !aNode.isTestFile())
 				return;
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				DeleteSelectedDocument();
 			}
 
@@ -354,9 +354,9 @@ namespace Ralralin {
 		}
 
 		private void DeleteSelectedDocument() {
-			MN7SNGYpxZ = new DocInfo(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC());
+			MN7SNGYpxZ = new DocInfo(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath());
 			if (MN7SNGYpxZ != null && MN7SNGYpxZ.isValid) {
-				if (!CloseDocumentIfSelected(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).palyBOjrOC())) {
+				if (!CloseDocumentIfSelected(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath())) {
 					MN7SNGYpxZ.DeleteFiles();
 					IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
 					node.Remove();
