@@ -6,6 +6,7 @@ using System.Drawing.Printing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
+using CameraMix;
 using DraleTix;
 using Ralralin.Pref;
 using SAGAControlsLib1;
@@ -93,7 +94,7 @@ namespace Ralralin
         private static int[] m_captureDuration;
         private static string m_mainDataFolder;
         private static PageSettings m_pageSettings;
-        private IineeGGvZURQF3QV0E m_defaultFolderTreeNode;
+        private FileTreeNode m_defaultFolderTreeNode;
         private bool m_useCameraCaptureDuration;
         #endregion
 
@@ -219,7 +220,7 @@ namespace Ralralin
         private string startDirectory;
         private StringCollection filesToDelete = new StringCollection();
         private readonly StringCollection temporaryFiles = new StringCollection();
-        private IineeGGvZURQF3QV0E wOqSoZJJrv;
+        private FileTreeNode wOqSoZJJrv;
         private bool folderDropAccepted;
         private bool photoDropAccepted;
         private bool directoryDropped;

@@ -1,7 +1,5 @@
 // Joins the pieces of CameraMixForm: each piece names the same field, control or helper
 // in its own way; here every other name is pointed once at the one that holds the value.
-global using IineeGGvZURQF3QV0E = CameraMix.FileTreeNode;
-
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -11,6 +9,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
+using CameraMix;
 using DraleTix;
 using PelneVex;
 using Ralralin.Document_Forms.Markers;
@@ -165,7 +164,7 @@ namespace Ralralin
         private DocInfo iCCSmEh0ZC { get => currentDocInfo; set => currentDocInfo = value; }
         private List<string> geYS2Q1OHA => m_dataFolderList;
         private string GJnSxaNUna { get => m_defaultFolderPath; set => m_defaultFolderPath = value; }
-        private IineeGGvZURQF3QV0E obESiZFtF8 { get => m_defaultFolderTreeNode; set => m_defaultFolderTreeNode = value; }
+        private FileTreeNode obESiZFtF8 { get => m_defaultFolderTreeNode; set => m_defaultFolderTreeNode = value; }
 
         private Size lastClientSize { get => lastSize; set => lastSize = value; }
         private Size lastSizeWhenNormal { get => lastSize; set => lastSize = value; }
@@ -372,8 +371,8 @@ namespace Ralralin
         private void AddAudioCapture(int videoIndex, VideoCaptureGraph v) => SelectAudioDevice(videoIndex, v);
         private void DoGraphAction(int action) => DoActionOnGraphs(action);
         private int AddDirectShowCamera(int videoIndex) => AddDirectShowVideoPanel(videoIndex);
-        private IineeGGvZURQF3QV0E _addToMainDataDirectory(string folderPath) => AddFolderNode(folderPath);
-        private IineeGGvZURQF3QV0E _isInDataDirTree(string folder) => GetNodeFromPath(folder);
+        private FileTreeNode _addToMainDataDirectory(string folderPath) => AddFolderNode(folderPath);
+        private FileTreeNode _isInDataDirTree(string folder) => GetNodeFromPath(folder);
         private void EnableFolderWatchers(bool enabled) => FolderWatchersEnabled = enabled;
         private void ShowDocInfo(string filePath) => iCCSmEh0ZC = LoadDocument(filePath);
         private void UpdateDocumentFromForm() => UpdateDocumentFromFields();
@@ -454,7 +453,6 @@ namespace BioRobotics { }
 namespace ControlsLib { }
 namespace DraleTix.DataOrder { }
 namespace DraleTix.VideoSettings { }
-namespace wneEI88FKhx7MeafyN { }
 namespace RalralinNRClasses.Camera { }
 namespace RalralinNRClasses.FileParts { }
 namespace RalralinNRClasses.NoAVI { }

@@ -62,7 +62,7 @@ using RalralinNRClasses.ExperimentContext;
 using RalralinNRClasses.Electromyography;
 using RalralinNRClasses.EyeTrackingLib.GazeTools;
 using RalralinNRClasses.Sensors.Internal;
-using wneEI88FKhx7MeafyN;
+using CameraMix;
 
 namespace Ralralin
 {
@@ -462,7 +462,7 @@ namespace Ralralin
                 }
                 if (GJnSxaNUna != null)
                 {
-                    IineeGGvZURQF3QV0E o = GetNodeFromPath(GJnSxaNUna);
+                    FileTreeNode o = GetNodeFromPath(GJnSxaNUna);
                     if (o != null)
                     {
                         obESiZFtF8 = o;
@@ -485,7 +485,7 @@ namespace Ralralin
             try
             {
                 string text = Path.GetDirectoryName(filePath);  if (text == null) return;
-                IineeGGvZURQF3QV0E o = null;
+                FileTreeNode o = null;
                 if (obESiZFtF8 != null && obESiZFtF8.getFilePath().Equals(text))
                     o = obESiZFtF8;
                 else if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(text))
@@ -493,15 +493,15 @@ namespace Ralralin
                 else
                 {
                     for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).findDirNode(text, NodeImageIndex.folder);
+                        o = (RacpnRpQrR.Nodes[i] as FileTreeNode).findDirNode(text, NodeImageIndex.folder);
                 }
                 if (o == null)
                 {
                     for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).expandTreeToSubPath(text);
+                        o = (RacpnRpQrR.Nodes[i] as FileTreeNode).expandTreeToSubPath(text);
                     if (o == null)
                     {
-                        o = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(text), text, NodeImageIndex.folder);
+                        o = new FileTreeNode(Path.GetFileNameWithoutExtension(text), text, NodeImageIndex.folder);
                         o.ToolTipText = text;
                         o.ContextMenuStrip = iLxpjTAyoP;
                         RacpnRpQrR.Nodes.Add(o);
@@ -512,7 +512,7 @@ namespace Ralralin
                         if (DefaultFolderPath is null)
                             DefaultFolderPath = text;
                     }
-                    IineeGGvZURQF3QV0E o2 = o.getNodeOnFilePath(filePath) as IineeGGvZURQF3QV0E;
+                    FileTreeNode o2 = o.getNodeOnFilePath(filePath) as FileTreeNode;
                     if (o2 != null)
                         o2.EnsureVisible();
                     ShowDocInfo(filePath);
@@ -583,9 +583,9 @@ namespace Ralralin
         {
             try
             {
-                IineeGGvZURQF3QV0E o = null;
+                FileTreeNode o = null;
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(e.OldFullPath) as IineeGGvZURQF3QV0E;
+                    o = (RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.OldFullPath) as FileTreeNode;
                 if (o != null)
                     o.setFilepath(e.FullPath);
                 else if (Path.GetExtension(e.FullPath).Equals(Paths.mixAuxFileExtension))
@@ -611,9 +611,9 @@ namespace Ralralin
         {
             try
             {
-                IineeGGvZURQF3QV0E o = null;
+                FileTreeNode o = null;
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(e.FullPath) as IineeGGvZURQF3QV0E;
+                    o = (RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.FullPath) as FileTreeNode;
                 if (o != null)
                     o.Remove();
             }
@@ -637,10 +637,10 @@ namespace Ralralin
             {
                 if (Directory.Exists(e.FullPath))
                 {
-                    IineeGGvZURQF3QV0E o = GetNodeFromPath(Directory.GetParent(e.FullPath).FullName);
+                    FileTreeNode o = GetNodeFromPath(Directory.GetParent(e.FullPath).FullName);
                     if (o != null)
                     {
-                        IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(e.FullPath), e.FullPath, NodeImageIndex.folder);
+                        FileTreeNode o2 = new FileTreeNode(Path.GetFileNameWithoutExtension(e.FullPath), e.FullPath, NodeImageIndex.folder);
                         o2.ContextMenuStrip = iLxpjTAyoP;
                         o.Nodes.Add(o2);
                         RacpnRpQrR.SelectedNode = o2;
@@ -666,10 +666,10 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void AddTestFileNode(string filePath, bool select = true)
         {
-            IineeGGvZURQF3QV0E o = GetNodeFromPath(Directory.GetParent(filePath).FullName);
+            FileTreeNode o = GetNodeFromPath(Directory.GetParent(filePath).FullName);
             if (o != null)
             {
-                IineeGGvZURQF3QV0E o2 = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(filePath), filePath, NodeImageIndex.testFile);
+                FileTreeNode o2 = new FileTreeNode(Path.GetFileNameWithoutExtension(filePath), filePath, NodeImageIndex.testFile);
                 o2.ContextMenuStrip = iXXpgZcPnG;
                 o.Nodes.Add(o2);
                 if (select)
@@ -700,7 +700,7 @@ namespace Ralralin
             {
                 for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
                 {
-                    if ((RacpnRpQrR.Nodes[i] as IineeGGvZURQF3QV0E).getNodeOnFilePath(folderBrowserDialog.SelectedPath) != null)
+                    if ((RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(folderBrowserDialog.SelectedPath) != null)
                     {
                         Ralralin.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -711,10 +711,10 @@ namespace Ralralin
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
-        private IineeGGvZURQF3QV0E AddDefaultFolder(string folderPath)
+        private FileTreeNode AddDefaultFolder(string folderPath)
         {
             FolderWatchersEnabled = false;
-            IineeGGvZURQF3QV0E o = AddFolderNode(folderPath);
+            FileTreeNode o = AddFolderNode(folderPath);
             if (o != null)
             {
                 geYS2Q1OHA.Add(folderPath);

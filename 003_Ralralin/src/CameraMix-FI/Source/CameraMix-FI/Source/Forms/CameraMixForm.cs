@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using wneEI88FKhx7MeafyN;
+using CameraMix;
 
 namespace Ralralin {
 
@@ -18,9 +18,9 @@ namespace Ralralin {
 		#region API Interface
 		public String[] GetAllTestPaths() {
 			try {
-				List<IineeGGvZURQF3QV0E> paths = new List<IineeGGvZURQF3QV0E>();
+				List<FileTreeNode> paths = new List<FileTreeNode>();
 				foreach (var n in RacpnRpQrR.Nodes)
-					((IineeGGvZURQF3QV0E)n).getLeaves(paths);
+					((FileTreeNode)n).getLeaves(paths);
 				String[] res = new String[paths.Count];
 				for (int i = 0; i < paths.Count; i++)
 					res[i] = paths[i].getFilePath();
@@ -32,7 +32,7 @@ namespace Ralralin {
 
 		public String[] GetTestPaths(string folder) {
 			try {
-				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				FileTreeNode node = this.GetNodeFromPath(folder);
 				if (node != null)
 					return node.getFilepaths();
 			} catch { }
@@ -49,7 +49,7 @@ namespace Ralralin {
 
 		public string[] GetFoldersPathsIn(string folder) {
 			try {
-				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				FileTreeNode node = this.GetNodeFromPath(folder);
 				if (node != null)
 					return node.getFilepathes(NodeImageIndex.folder);
 			} catch { }
@@ -58,7 +58,7 @@ namespace Ralralin {
 
 		public string[] GetTestsPathsIn(string folder) {
 			try {
-				IineeGGvZURQF3QV0E node = this.GetNodeFromPath(folder);
+				FileTreeNode node = this.GetNodeFromPath(folder);
 				if (node != null)
 					return node.getFilepathes(NodeImageIndex.testFile);
 			} catch { }
@@ -68,7 +68,7 @@ namespace Ralralin {
 		#region Shared methods
 
 		#region methods linked with folder sub-tree
-		private IineeGGvZURQF3QV0E AddFolderNode(String folderPath) {
+		private FileTreeNode AddFolderNode(String folderPath) {
 			if (((FileAttributes.Hidden | FileAttributes.System | FileAttributes.Temporary | FileAttributes.Offline) & File.GetAttributes(folderPath)) != 0) {
 				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7162), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + folderPath +
 					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -76,7 +76,7 @@ namespace Ralralin {
 			}
 			if (Utilities.IsDirectoryAccessAllowed(folderPath)) {
 				Cursor.Current = Cursors.WaitCursor;
-				IineeGGvZURQF3QV0E aNode = new IineeGGvZURQF3QV0E(Path.GetFileNameWithoutExtension(folderPath),
+				FileTreeNode aNode = new FileTreeNode(Path.GetFileNameWithoutExtension(folderPath),
 																									folderPath, NodeImageIndex.folder);
 				aNode.ContextMenuStrip = iLxpjTAyoP;
 				aNode.ToolTipText = folderPath;
@@ -94,17 +94,17 @@ namespace Ralralin {
 		#endregion Shared methods
 		#region events handling
 		private void m_folderTreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e) {
-			wOqSoZJJrv = e.Node as IineeGGvZURQF3QV0E;
+			wOqSoZJJrv = e.Node as FileTreeNode;
 		}
 
 		private void m_deleteSpotMenuItem_Click(object sender, EventArgs e) {
-			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode aNode = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (aNode != null && aNode.isTestFile())
 				OpenDocument(aNode.getFilePath());
 		}
 
 		private void m_folderTreeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
-			if (((IineeGGvZURQF3QV0E)e.Node).isTestFile()) {
+			if (((FileTreeNode)e.Node).isTestFile()) {
 				this.RacpnRpQrR.LabelEdit = false;
 				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7268), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
@@ -117,7 +117,7 @@ namespace Ralralin {
 				if (e.Label != null) {
 					if (e.Label.Length > 0) {
 						if (e.Label.IndexOfAny(new char[] { '\\', '/', ':', '*', '<', '>', '|' }) == -1) {
-							IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
+							FileTreeNode node = (FileTreeNode)e.Node;
 							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.defFolder) {
 								if (Xa3SZCKwul == FolderMenuAction.rename) {
 									String parentFolder = Path.GetDirectoryName(node.getFilePath());
@@ -163,7 +163,7 @@ namespace Ralralin {
 		}
 
 		private void m_folderTreeView_AfterSelect(object sender, TreeViewEventArgs e) {
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)e.Node;
+			FileTreeNode node = (FileTreeNode)e.Node;
 			if (node.isTestFile())
 				iCCSmEh0ZC = LoadDocument(node.getFilePath());
 		}
@@ -213,7 +213,7 @@ namespace Ralralin {
 		}
 
 		private void m_folderContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (node != wOqSoZJJrv)
 				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
 			HfcplHYiMD.Enabled = geYS2Q1OHA.Contains(node.getFilePath());
@@ -222,16 +222,16 @@ namespace Ralralin {
 		}
 
 		private void m_folderContextMenu_Click(object sender, EventArgs e) {
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			DefaultFolderPath = node.getFilePath();
 			if (!node.getFilePath().Equals(DefaultFolderPath))
 				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7398), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + node.getFilePath() +
 					ShCkPTLxto2KbuDO31l.MRfwC2f9ni(5914), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 		}
 
-		IineeGGvZURQF3QV0E GetNodeFromPath(String folder) {
+		FileTreeNode GetNodeFromPath(String folder) {
 			foreach (var node in RacpnRpQrR.Nodes) {
-				IineeGGvZURQF3QV0E res = ((IineeGGvZURQF3QV0E)node).getNodeOnFilePath(folder);
+				FileTreeNode res = ((FileTreeNode)node).getNodeOnFilePath(folder);
 				if (res != null)
 					return res;
 			}
@@ -241,9 +241,9 @@ namespace Ralralin {
 		private void m_newFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			String name = Utilities.GetString(CategoryMess.Info, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7452));
-			String path = Utilities.GetUniqueFolderName(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath(), ref name);
+			String path = Utilities.GetUniqueFolderName(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath(), ref name);
 			Directory.CreateDirectory(path);
-			IineeGGvZURQF3QV0E aNode = new IineeGGvZURQF3QV0E(name, path, NodeImageIndex.folder);
+			FileTreeNode aNode = new FileTreeNode(name, path, NodeImageIndex.folder);
 			aNode.ContextMenuStrip = iLxpjTAyoP;
 			Xa3SZCKwul = FolderMenuAction.rename;
 			this.RacpnRpQrR.SelectedNode.Nodes.Add(aNode);
@@ -255,7 +255,7 @@ namespace Ralralin {
 
 		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (A8iO3ISBIw == null || node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
 				Xa3SZCKwul = FolderMenuAction.rename;
 				this.RacpnRpQrR.LabelEdit = true;
@@ -268,7 +268,7 @@ namespace Ralralin {
 
 		private void m_deleteFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (node != null && GJnSxaNUna != null) {
 				if (node.hasChildNodeOneLevel(GJnSxaNUna) || node.getFilePath().Equals(GJnSxaNUna))
 					DefaultFolderPath = null;
@@ -284,8 +284,8 @@ namespace Ralralin {
 		private void m_deleteFolderMenuItem_Click_old(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
-				IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+				FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 				if (A8iO3ISBIw != null && node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) != null)
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				else if (node.removeBranch()) {
@@ -308,7 +308,7 @@ namespace Ralralin {
 		}
 
 		private void m_spotContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
-			IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (node != wOqSoZJJrv)
 				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
 			ToolStripMenuItem i=y1Tpr85hqV, j=Uwfp314FVP;
@@ -332,7 +332,7 @@ namespace Ralralin {
 		}
 
 		private void m_renameMenuItem_Click(object sender, EventArgs e) {
-			OpenDocument(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath());
+			OpenDocument(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
 		}
 
 		private void OpenDocument(String documentName) {
@@ -341,12 +341,12 @@ namespace Ralralin {
 		}
 
 		private void m_deleteSessionMenuItem_Click(object sender, EventArgs e) {
-			IineeGGvZURQF3QV0E aNode = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode aNode = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (aNode == null || !aNode.isTestFile())
 				return;
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				DeleteSelectedDocument();
 			}
 
@@ -354,11 +354,11 @@ namespace Ralralin {
 		}
 
 		private void DeleteSelectedDocument() {
-			MN7SNGYpxZ = new DocInfo(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath());
+			MN7SNGYpxZ = new DocInfo(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
 			if (MN7SNGYpxZ != null && MN7SNGYpxZ.isValid) {
-				if (!CloseDocumentIfSelected(((IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode).getFilePath())) {
+				if (!CloseDocumentIfSelected(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath())) {
 					MN7SNGYpxZ.DeleteFiles();
-					IineeGGvZURQF3QV0E node = (IineeGGvZURQF3QV0E)this.RacpnRpQrR.SelectedNode;
+					FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 					node.Remove();
 				} else
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7764), MessageBoxButtons.OK, MessageBoxIcon.Warning);
