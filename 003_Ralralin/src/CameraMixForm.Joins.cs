@@ -34,7 +34,6 @@ namespace Ralralin
         }
 
         #region one document, one list of panels, one time bar ...
-        private CDocument A8iO3ISBIw { get => document; set => document = value; }
         private CDocument _measure { get => document; set => document = value; }
         private CDocument itsVideos { get => document; set => document = value; }
         private CDocument itsDocument { get => document; set => document = value; }
@@ -43,7 +42,6 @@ namespace Ralralin
         private CDocument m_currentDocument { get => document; set => document = value; }
         private CDocument videoInfo { get => document; set => document = value; }
 
-        private List<IVideoPanel> QHyY1uUOvn => videoPanels;
         private List<IVideoPanel> _videoPanels => videoPanels;
         private List<IVideoPanel> pVideos => videoPanels;
         private List<IVideoPanel> containers => videoPanels;
@@ -54,46 +52,33 @@ namespace Ralralin
 
         private VideoTrackBar2 mTimeScaleBarEx1 => videoTrackBar;
         private VideoTrackBar2 cursorSlider => videoTrackBar;
-        private VideoTrackBar2 W9UnoMA0tv => videoTrackBar;
         private VideoTrackBar2 MyPlayer => videoTrackBar;
         private VideoTrackBar2 videoScreen => videoTrackBar;
         private VideoTrackBar2 timeBarControl => videoTrackBar;
 
-        private SplitContainer pvYnqNRKGR => mainSplitContainer;
         private SplitContainer pvMain => mainSplitContainer;
         private SplitContainer splitContainerCanvas => mainSplitContainer;
 
         private NumericUpDown cameraCountUpDown => cameraNumericUpDown;
-        private NumericUpDown vcWnlmLPSt => cameraNumericUpDown;
         private NumericUpDown numberOfCamUpDown => cameraNumericUpDown;
         /// <summary>number of cameras in use</summary>
         private int cameraCount;
-        private int N4lO5IWVZI { get => cameraCount; set => cameraCount = value; }
         /// <summary>true while the camera count is changed by the code, not by the user</summary>
         private bool ignoreCameraCountChange;
-        private bool qlwOpMewKH { get => ignoreCameraCountChange; set => ignoreCameraCountChange = value; }
 
-        private GenICameraManager jKvYr2k38R { get => genICameraManager; set => genICameraManager = value; }
         private GenICameraManager genICamManager => genICameraManager;
         private GenICameraManager m_genICamTool => genICameraManager;
-        private CameraInfoList MXHY3Xrmcv { get => cameraInfoList; set => cameraInfoList = value; }
-        private CameraSettingsList WSuYavLuOo { get => cameraSettingsList; set => cameraSettingsList = value; }
         private BackgroundWorker ePLYuSa4Oh { get => backgroundWorker1; set => backgroundWorker1 = value; }
         private BackgroundWorker BCKY05g13j { get => backgroundWorker2; set => backgroundWorker2 = value; }
 
-        private List<VideoCaptureGraph> zxpOCtmBKj => captureGraphs;
         private List<VideoCaptureGraph> m_CaptureGraphList => captureGraphs;
         private List<VideoCaptureGraph> m_alBGImages => captureGraphs;
-        private List<DirectShowCameraSettings> ImoOtx7apB => cameraSettings;
         private static List<DirectShowCameraSettings> m_DirectShowCameraSettingsList => cameraSettings;
 
         private List<VideoPlayer> vPlayers => videoPlayers;
-        private List<VideoPlayer> H3bYPEjxgw => videoPlayers;
         private List<VideoPlayer> videoGraphs => videoPlayers;
 
-        private MeasuresWindow iFPSHxfYla { get => measuresWindow; set => measuresWindow = value; }
         private MeasuresWindow measuresViewForm => measuresWindow;
-        private FootscanForm wd1S5vGlXX { get => footscanForm; set => footscanForm = value; }
         private Time_Events.TimeEventsWindow TimeEventWindow => timeEventsWindow;
 
         private UndoManager m_undoMgr => undoManager;
@@ -102,20 +87,17 @@ namespace Ralralin
         /// <summary>videos being played</summary>
         private bool isPlaying;
         private bool playing { get => isPlaying; set => isPlaying = value; }
-        private bool KdqOTrIPkh => isPlaying;
         private bool _fullAnimation { get => isPlaying; set => isPlaying = value; }
         private bool _animating { get => isPlaying; set => isPlaying = value; }
         /// <summary>the form shows recorded videos (else the live cameras)</summary>
         private bool playingMode;
         private bool isInPlayMode { get => playingMode; set => playingMode = value; }
-        private bool XE5OemkUSe => playingMode;
         private bool playbackMode => playingMode;
         private bool moviesLoaded => playingMode && videoPlayers.Count > 0;
         private bool _videoPlayerInitialized => moviesLoaded;
         private bool monitor0Loaded => moviesLoaded;
         /// <summary>recording in progress</summary>
         private bool isRecording;
-        private bool FDJO9WUa2U => isRecording;
 
         /// <summary>current time in ms</summary>
         private double currentTime;
@@ -130,14 +112,11 @@ namespace Ralralin
         private MixingModes bMixingMode { get => mixingMode; set => mixingMode = value; }
         private int mixingModeIndex => (int)mixingMode;
         private uint mainMode, subMode;
-        private float MKCORSaGMn => zoomFactor;
         private float panelScale => zoomFactor;
         private float oldWinRatio { get => zoomFactor; set => zoomFactor = value; }
         private double _playRate = 1.0;
-        private double IoIOVou4jw { get => _playRate; set => _playRate = value; }
         private NormRect[] streamRects => panelRects;
 
-        private CaptureMonitor R1wY2fqHSJ => captureMonitor;
         private CaptureMonitor captMonitor => captureMonitor;
         private CaptureMonitor captureSession => captureMonitor;
         private RecordingStages currentRecordingStage { get => recordingStage; set => recordingStage = value; }
@@ -146,31 +125,19 @@ namespace Ralralin
         private AviFileStreamer aviFileStream { get => aviStreamer; set => aviStreamer = value; }
 
         private StringCollection deviceNames => nameList1;
-        private StringCollection nnPOKuB3lK => nameList1;
         private StringCollection audioDevices { get => nameList2; set => nameList2 = value; }
-        private StringCollection RGoOz1evd0 { get => nameList2; set => nameList2 = value; }
         private StringCollection audioDeviceNames => nameList3;
-        private StringCollection PgfYIcEQ6R => nameList3;
         private StringCollection previousAviFileNames { get => nameList4; set => nameList4 = value; }
         private StringCollection aviFileNames { get => nameList5; set => nameList5 = value; }
-        private StringCollection gDhOw6oJtb { get => nameList5; set => nameList5 = value; }
         private char fileSuffixLetter { get => keyChar; set => keyChar = value; }
-        private char ggbYEpJNUS { get => keyChar; set => keyChar = value; }
         private StringCollection videoDevices => videoDeviceNames;
 
-        private List<FileSystemWatcher> WHuSVCn2MO => fileWatchers;
-        private FolderMenuAction Xa3SZCKwul { get => folderMenuAction; set => folderMenuAction = value; }
-        private DocInfo MN7SNGYpxZ { get => docInfo; set => docInfo = value; }
-        private DocInfo iCCSmEh0ZC { get => currentDocInfo; set => currentDocInfo = value; }
-        private List<string> geYS2Q1OHA => m_dataFolderList;
-        private string GJnSxaNUna { get => m_defaultFolderPath; set => m_defaultFolderPath = value; }
-        private FileTreeNode obESiZFtF8 { get => m_defaultFolderTreeNode; set => m_defaultFolderTreeNode = value; }
 
         private Size lastClientSize { get => lastSize; set => lastSize = value; }
         private Size lastSizeWhenNormal { get => lastSize; set => lastSize = value; }
         private static string printerName { get => m_mainDataFolder; set => m_mainDataFolder = value; }
-        private bool akoYH9PZmp => Preferences.Capture.GenICamTriggerExtern;
-        private bool MuvYhi1xH5 => RTTracking2DSettings.Tracking2DEnabled;
+        private bool externalTrigger => Preferences.Capture.GenICamTriggerExtern;
+        private bool tracking2DEnabled => RTTracking2DSettings.Tracking2DEnabled;
         #endregion
 
         #region controls named otherwise by the pieces
@@ -374,7 +341,7 @@ namespace Ralralin
         private FileTreeNode _addToMainDataDirectory(string folderPath) => AddFolderNode(folderPath);
         private FileTreeNode _isInDataDirTree(string folder) => GetNodeFromPath(folder);
         private void EnableFolderWatchers(bool enabled) => FolderWatchersEnabled = enabled;
-        private void ShowDocInfo(string filePath) => iCCSmEh0ZC = LoadDocument(filePath);
+        private void ShowDocInfo(string filePath) => currentDocInfo = LoadDocument(filePath);
         private void UpdateDocumentFromForm() => UpdateDocumentFromFields();
         private bool CanCloseDocument() => ConfirmSaveChanges();
         private bool CanCloseAndSavePreviousDoc() => ConfirmSaveChanges();

@@ -411,10 +411,10 @@ namespace Ralralin
         /// <summary>DirectShow: lists the devices again</summary>
         private void ExtractDirectShowDevicesFromCapture()
         {
-            qlwOpMewKH = true;
+            ignoreCameraCountChange = true;
             RefreshCaptureDevices();
-            N4lO5IWVZI = (int)vcWnlmLPSt.Value;   // the counter kept within the devices: the cameras to open
-            qlwOpMewKH = false;
+            cameraCount = (int)cameraNumericUpDown.Value;   // the counter kept within the devices: the cameras to open
+            ignoreCameraCountChange = false;
         }
 
         /// <summary>places the tool bars at the front, so that docking lays out the menu and status bar first</summary>

@@ -22,12 +22,12 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool PrepareGenICamGrabbing(double FBDuration)
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
             {
                 bool flag = true;
                 return flag;
             }
-            if (QHyY1uUOvn.Count == 0)
+            if (videoPanels.Count == 0)
             {
                 bool flag = true;
                 return flag;
@@ -35,9 +35,9 @@ namespace Ralralin
             try
             {
                 int num = (int)(FBDuration * Preferences.Capture.GenICamFrameRate) + 1;
-                if (A8iO3ISBIw.VideoFilesInPreparation)
+                if (document.VideoFilesInPreparation)
                 {
-                    jKvYr2k38R.CancelWriteToAviFiles(true);
+                    genICameraManager.CancelWriteToAviFiles(true);
                 }
                 bool realTimeCompressed = StopLiveGenICamGrabbing();
                 BayerCompressors num2 = Preferences.Capture.GenICamCompressMode == CompressMode.RealTimeCompression ? Preferences.Capture.GetGenICamRTCompressor(0, out _) : BayerCompressors.none;
@@ -45,8 +45,8 @@ namespace Ralralin
                 string text = "";
                 if (num3 == 0)
                 {
-                    this.jKvYr2k38R.AviAuthorName = Utilities.GetProductNameAndVersion();
-                    int num4 = this.jKvYr2k38R.PrepareToRecordAvi(num, new CompressorTypeProviderDlg(Preferences.Capture.GetGenICamRTCompressor), new TemporaryAviFileNameProviderDlg(this.GetTemporaryAviFileName), new CompressorNameProviderDlg(Preferences.Capture.GetGenICamCompressor));
+                    this.genICameraManager.AviAuthorName = Utilities.GetProductNameAndVersion();
+                    int num4 = this.genICameraManager.PrepareToRecordAvi(num, new CompressorTypeProviderDlg(Preferences.Capture.GetGenICamRTCompressor), new TemporaryAviFileNameProviderDlg(this.GetTemporaryAviFileName), new CompressorNameProviderDlg(Preferences.Capture.GetGenICamCompressor));
                     if (num4 < num)
                     {
                         num3 = (int)((double)num4 / Preferences.Capture.GenICamFrameRate);
@@ -66,17 +66,17 @@ namespace Ralralin
                 }
                 if (num3 > 0)
                 {
-                    this.jKvYr2k38R.FreeBuffers(true);
+                    this.genICameraManager.FreeBuffers(true);
                     Utilities.ShowError(text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.RunLiveGenICamGrabbing(true);
                     bool flag = false;
                     return flag;
                 }
-                if (realTimeCompressed && !this.BCKY05g13j.IsBusy && this.QHyY1uUOvn != null && this.QHyY1uUOvn.Count > 0)
+                if (realTimeCompressed && !this.BCKY05g13j.IsBusy && this.videoPanels != null && this.videoPanels.Count > 0)
                 {
-                    this.jKvYr2k38R.FrameRate = (float)Preferences.Capture.GenICamFrameRate;
-                    this.jKvYr2k38R.TimeOut = (uint)(Preferences.Capture.GenICamTriggerExtern ? 10000 : 3000);
-                    this.jKvYr2k38R.TriggerConfig(Preferences.Capture.GenICamTriggerExtern, Preferences.Capture.GenICamTriggerActivation, Preferences.Capture.GenICamMasterCam);
+                    this.genICameraManager.FrameRate = (float)Preferences.Capture.GenICamFrameRate;
+                    this.genICameraManager.TimeOut = (uint)(Preferences.Capture.GenICamTriggerExtern ? 10000 : 3000);
+                    this.genICameraManager.TriggerConfig(Preferences.Capture.GenICamTriggerExtern, Preferences.Capture.GenICamTriggerActivation, Preferences.Capture.GenICamMasterCam);
                     return true;
                 }
             }
@@ -97,7 +97,7 @@ namespace Ralralin
             }
             else
             {
-                int num = jKvYr2k38R.EstimateMemoryRequirement(frameCount, compressor);
+                int num = genICameraManager.EstimateMemoryRequirement(frameCount, compressor);
                 PerformanceCounter performanceCounter = new PerformanceCounter("Memory", "Available MBytes");
                 long rawValue = performanceCounter.RawValue;
                 long num2 = Environment.WorkingSet >> 20;
@@ -107,7 +107,7 @@ namespace Ralralin
                 }
                 else
                 {
-                    result = (int)(((double)(rawValue - num2 << 20) / (1.06 * jKvYr2k38R.SizeOfOneImageByCam * Preferences.Capture.GenICamFrameRate)));
+                    result = (int)(((double)(rawValue - num2 << 20) / (1.06 * genICameraManager.SizeOfOneImageByCam * Preferences.Capture.GenICamFrameRate)));
                 }
             }
             return result;
@@ -116,30 +116,30 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RunGenICamGrabbing(double FBDuration)
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
             {
                 return;
             }
-            if (QHyY1uUOvn.Count == 0)
+            if (videoPanels.Count == 0)
             {
                 return;
             }
             int frameCount = (int)(FBDuration * Preferences.Capture.GenICamFrameRate) + 1;
             InitTrackingChannels(frameCount);
-            jKvYr2k38R.PrepareToGrabContinuousAdjust(frameCount);
-            BCKY05g13j.RunWorkerAsync(MuvYhi1xH5);
-            A8iO3ISBIw.VideoFilesInPreparation = true;
+            genICameraManager.PrepareToGrabContinuousAdjust(frameCount);
+            BCKY05g13j.RunWorkerAsync(tracking2DEnabled);
+            document.VideoFilesInPreparation = true;
             UpdateCaptureState(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public bool StopGenICamGrabbing()
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
             {
                 return false;
             }
-            if (QHyY1uUOvn.Count == 0)
+            if (videoPanels.Count == 0)
             {
                 return false;
             }
@@ -149,7 +149,7 @@ namespace Ralralin
                 while (BCKY05g13j.IsBusy)
                 {
                     Application.DoEvents();
-                    R1wY2fqHSJ.EvaluateProgress(RecordingStages.WrintingAvi);
+                    captureMonitor.EvaluateProgress(RecordingStages.WrintingAvi);
                 }
                 return true;
             }
@@ -159,13 +159,13 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitTrackingChannels(int frameCount)
         {
-            A8iO3ISBIw.voies.Clear();
-            for (int i = 0; i < N4lO5IWVZI; i++)
+            document.voies.Clear();
+            for (int i = 0; i < cameraCount; i++)
             {
-                GenICamPanel genICamPanel = QHyY1uUOvn[i] as GenICamPanel;
+                GenICamPanel genICamPanel = videoPanels[i] as GenICamPanel;
                 if (genICamPanel != null)
                 {
-                    VoieVideo3D voie_Video3D = new VoieVideo3D(A8iO3ISBIw, i, frameCount)
+                    VoieVideo3D voie_Video3D = new VoieVideo3D(document, i, frameCount)
                     {
                         data2DAccess =
                         {
@@ -175,7 +175,7 @@ namespace Ralralin
 
                         Nbf = RTTracking2DSettings.Nbf
                     };
-                    A8iO3ISBIw.voies.Add(voie_Video3D);
+                    document.voies.Add(voie_Video3D);
                     genICamPanel.Tracker = new Tracker2DRT(genICamPanel.GenICamera.BlobsMagnification, voie_Video3D.data2DAccess);
                     genICamPanel.RTMarkersIdentification = RTTracking2DSettings.IdentifyMarkersRT;
                 }
@@ -185,7 +185,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnTargetsDetected(object sender, TargetsEventArgs e)
         {
-            if (!FDJO9WUa2U)
+            if (!isRecording)
             {
                 return;
             }
@@ -193,10 +193,10 @@ namespace Ralralin
             PelneVex.Target[] targets = e.Targets;
             int videoIndex = e.VideoIndex;
             Image2D item = new Image2D(targets);
-            A8iO3ISBIw.voies[videoIndex].data2DAccess.Data2D.Add(item);
-            if (RTTracking2DSettings.IdentifyMarkersRT && RTTracking2DSettings.UseSegmenttoIdentify && A8iO3ISBIw.voies[videoIndex].data2DAccess.IdentifyBySticks(frameIdx) > 0)
+            document.voies[videoIndex].data2DAccess.Data2D.Add(item);
+            if (RTTracking2DSettings.IdentifyMarkersRT && RTTracking2DSettings.UseSegmenttoIdentify && document.voies[videoIndex].data2DAccess.IdentifyBySticks(frameIdx) > 0)
             {
-                A8iO3ISBIw.voies[videoIndex].data2DAccess.Data2D[frameIdx].NumberTargets(targets);
+                document.voies[videoIndex].data2DAccess.Data2D[frameIdx].NumberTargets(targets);
             }
         }
         
@@ -204,31 +204,31 @@ namespace Ralralin
         private void GenICamWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             bool flag = (bool)e.Argument;
-            YJqYXV3FuY = new double[jKvYr2k38R.Cameras.Count];
-            jKvYr2k38R.StartToRecordAvi();
-            A8iO3ISBIw.ResetSessionDate();
+            YJqYXV3FuY = new double[genICameraManager.Cameras.Count];
+            genICameraManager.StartToRecordAvi();
+            document.ResetSessionDate();
             if (flag)
             {
-                foreach (IVideoPanel video in QHyY1uUOvn)
+                foreach (IVideoPanel video in videoPanels)
                 {
                     _ = (GenICamPanel)video;
                 }
             }
             BackgroundWorker backgroundWorker = sender as BackgroundWorker;
-            while (!backgroundWorker.CancellationPending && !jKvYr2k38R.AviFilesReady)
+            while (!backgroundWorker.CancellationPending && !genICameraManager.AviFilesReady)
             {
                 Thread.Sleep(0);
             }
             if (backgroundWorker.CancellationPending)
             {
-                jKvYr2k38R.StopRecording();
-                while (jKvYr2k38R != null && !jKvYr2k38R.AviFilesReady)
+                genICameraManager.StopRecording();
+                while (genICameraManager != null && !genICameraManager.AviFilesReady)
                 {
                 }
             }
             if (flag)
             {
-                foreach (IVideoPanel video2 in QHyY1uUOvn)
+                foreach (IVideoPanel video2 in videoPanels)
                 {
                     ((GenICamPanel)((object)video2)).DoEndTracking();
                 }
@@ -240,25 +240,25 @@ namespace Ralralin
         {
             try
             {
-                int capturedImCount = jKvYr2k38R.CapturedImCount;
+                int capturedImCount = genICameraManager.CapturedImCount;
                 DateTime now = DateTime.Now;
-                for (int i = 0; i < jKvYr2k38R.Cameras.Count; i++)
+                for (int i = 0; i < genICameraManager.Cameras.Count; i++)
                 {
-                    DateTime startTime = jKvYr2k38R.Cameras[i].StartTime;
+                    DateTime startTime = genICameraManager.Cameras[i].StartTime;
                     if (DateTime.Compare(startTime, now) < 0)
                     {
                         now = startTime;
                     }
                 }
-                for (int j = 0; j < jKvYr2k38R.Cameras.Count; j++)
+                for (int j = 0; j < genICameraManager.Cameras.Count; j++)
                 {
-                    DateTime startTime = jKvYr2k38R.Cameras[j].StartTime;
+                    DateTime startTime = genICameraManager.Cameras[j].StartTime;
                     YJqYXV3FuY[j] = (double)startTime.Subtract(now)
                                              .TotalMilliseconds;
                 }
-                R1wY2fqHSJ.GenICamEnded((long)((capturedImCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
-                A8iO3ISBIw.Nbf = RTTracking2DSettings.Tracking2DEnabled ? RTTracking2DSettings.Nbf : 0;
-                A8iO3ISBIw.MarkersDef.UpdateCountTo(A8iO3ISBIw.Nbf);
+                captureMonitor.GenICamEnded((long)((capturedImCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
+                document.Nbf = RTTracking2DSettings.Tracking2DEnabled ? RTTracking2DSettings.Nbf : 0;
+                document.MarkersDef.UpdateCountTo(document.Nbf);
             }
             catch
             {
@@ -268,7 +268,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnImagesCaptureEnded(object sender, ImagesCaptureEventArgs e)
         {
-            R1wY2fqHSJ.GenICamCaptureEnded((long)((e.ImagesCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
+            captureMonitor.GenICamCaptureEnded((long)((e.ImagesCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
             IE4OFJ6yGD = e.ImagesCount;
             lnKOkb2qoT = (int)e.ErrorsCount;
         }        
@@ -276,17 +276,17 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnAviFilesWritingEnded(object sender, AviFilesWritingEndedEventArgs e)
         {
-            gDhOw6oJtb = new StringCollection();
-            gDhOw6oJtb.AddRange(e.FileNames);
-            for (int i = 0; i < N4lO5IWVZI; i++)
+            aviFileNames = new StringCollection();
+            aviFileNames.AddRange(e.FileNames);
+            for (int i = 0; i < cameraCount; i++)
             {
-                A8iO3ISBIw.SyncOffsets[i] = YJqYXV3FuY[i];
+                document.SyncOffsets[i] = YJqYXV3FuY[i];
             }
-            A8iO3ISBIw.SetVideoCaptureFileNames(gDhOw6oJtb);
-            ggbYEpJNUS = ((ggbYEpJNUS == 'a') ? 'b' : 'a');
-            A8iO3ISBIw.VideoFilesInPreparation = false;
-            A8iO3ISBIw.Data2DPresent = RTTracking2DSettings.Tracking2DEnabled;
-            jKvYr2k38R.FreeBuffers(true);
+            document.SetVideoCaptureFileNames(aviFileNames);
+            fileSuffixLetter = ((fileSuffixLetter == 'a') ? 'b' : 'a');
+            document.VideoFilesInPreparation = false;
+            document.Data2DPresent = RTTracking2DSettings.Tracking2DEnabled;
+            genICameraManager.FreeBuffers(true);
             UpdateCaptureState(true);
         }
 
@@ -368,7 +368,7 @@ namespace Ralralin
             {
                 text,
                 "Temp",
-                this.ggbYEpJNUS.ToString(),
+                this.fileSuffixLetter.ToString(),
                 videoNum.ToString(),
                 ".avi"
             });
@@ -378,16 +378,16 @@ namespace Ralralin
         private void RefreshCaptureDevices()
         {
             videoDeviceNames = VideoInputDevices.GetVideoDevices(true, Preferences.Capture.OnlyDV);
-            RGoOz1evd0 = AudioInputDevices.GetAudioDevices(true);
-            vcWnlmLPSt.Maximum = videoDeviceNames.Count;
+            audioDevices = AudioInputDevices.GetAudioDevices(true);
+            cameraNumericUpDown.Maximum = videoDeviceNames.Count;
         }        
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DoActionOnGraphs(int stopTime)
         {
-            for (int i = 0; i < zxpOCtmBKj.Count; i++)
+            for (int i = 0; i < captureGraphs.Count; i++)
             {
-                zxpOCtmBKj[i].DoAction(stopTime, 0);
+                captureGraphs[i].DoAction(stopTime, 0);
             }
         }
 
@@ -395,15 +395,15 @@ namespace Ralralin
         private void SetGrabbersCallback()
         {
             VideoCaptureGraph.WaitForGrabbersSynchronised();
-            for (int i = 0; i < zxpOCtmBKj.Count; i++)
+            for (int i = 0; i < captureGraphs.Count; i++)
             {
                 if (Preferences.Capture.DirectShowPreviewInCapture)
                 {
-                    zxpOCtmBKj[i].SetCallback(CallbackModes.Counter);
+                    captureGraphs[i].SetCallback(CallbackModes.Counter);
                 }
                 else
                 {
-                    zxpOCtmBKj[i].SetCallback(CallbackModes.NullGrabberCallback);
+                    captureGraphs[i].SetCallback(CallbackModes.NullGrabberCallback);
                 }
             }
         }
@@ -411,15 +411,15 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DisposeCaptureGraphs(bool all)
         {
-            foreach (VideoCaptureGraph videoCaptureGraph in zxpOCtmBKj)
+            foreach (VideoCaptureGraph videoCaptureGraph in captureGraphs)
             {
                 ((DSGraph)(object)videoCaptureGraph).Dispose();
             }
-            foreach (IVideoPanel video in QHyY1uUOvn)
+            foreach (IVideoPanel video in videoPanels)
             {
                 video.VideoCaptureGraph = null;
             }
-            zxpOCtmBKj.Clear();
+            captureGraphs.Clear();
             if (all)
             {
                 VideoInputDevices.Dispose_S();
@@ -432,12 +432,12 @@ namespace Ralralin
         {
             N8MpReCVyb.Visible = true;
             StringCollection stringCollection = new StringCollection();
-            if (zxpOCtmBKj.Count > 0)
+            if (captureGraphs.Count > 0)
             {
-                stringCollection.Add(Utilities.GetString("4414") + zxpOCtmBKj[0].GetFrameRate()
+                stringCollection.Add(Utilities.GetString("4414") + captureGraphs[0].GetFrameRate()
                                                                               .ToString(System.Globalization.NumberFormatInfo.CurrentInfo) +
                                      Utilities.GetString("4468"));
-                Size videoSize = ((DSGraph)(object)zxpOCtmBKj[0]).GetVideoSize();
+                Size videoSize = ((DSGraph)(object)captureGraphs[0]).GetVideoSize();
                 stringCollection.Add(string.Concat(Utilities.GetString("4526"), videoSize.Width, " x ", videoSize.Height));
             }
             string[] lines = new string[stringCollection.Count];
@@ -470,14 +470,14 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void StoreCameraSettings()
         {
-            if (zxpOCtmBKj == null)
+            if (captureGraphs == null)
             {
                 return;
             }
-            ImoOtx7apB.Clear();
-            foreach (VideoCaptureGraph videoCaptureGraph in zxpOCtmBKj)
+            cameraSettings.Clear();
+            foreach (VideoCaptureGraph videoCaptureGraph in captureGraphs)
             {
-                ImoOtx7apB.Add(((DSGraph)(object)videoCaptureGraph).CameraSettings);
+                cameraSettings.Add(((DSGraph)(object)videoCaptureGraph).CameraSettings);
             }
         }
 
@@ -486,16 +486,16 @@ namespace Ralralin
         {
             checked
             {
-                if (ImoOtx7apB != null && ImoOtx7apB.Count > i && videoDeviceNames.Contains(ImoOtx7apB[i].deviceName))
+                if (CameraMixForm.cameraSettings != null && CameraMixForm.cameraSettings.Count > i && videoDeviceNames.Contains(CameraMixForm.cameraSettings[i].deviceName))
                 {
-                    cameraSettings = ImoOtx7apB[i];
-                    return ImoOtx7apB[i].deviceName;
+                    cameraSettings = CameraMixForm.cameraSettings[i];
+                    return CameraMixForm.cameraSettings[i].deviceName;
                 }
                 int num = -1;
                 int num2 = 0;
                 while (num != i && num2 < videoDeviceNames.Count)
                 {
-                    if (nnPOKuB3lK != null && !nnPOKuB3lK.Contains(videoDeviceNames[num2]))
+                    if (deviceNames != null && !deviceNames.Contains(videoDeviceNames[num2]))
                     {
                         num = num2;
                     }
@@ -517,9 +517,9 @@ namespace Ralralin
             {
                 int num = -1;
                 int num2 = 0;
-                while (num != videoIndex && num2 < RGoOz1evd0.Count)
+                while (num != videoIndex && num2 < audioDevices.Count)
                 {
-                    if (PgfYIcEQ6R != null && !PgfYIcEQ6R.Contains(RGoOz1evd0[num2]))
+                    if (audioDeviceNames != null && !audioDeviceNames.Contains(audioDevices[num2]))
                     {
                         num = num2;
                     }
@@ -527,10 +527,10 @@ namespace Ralralin
                 }
                 if (num >= 0)
                 {
-                    int num3 = v.SelectAudioDevice(RGoOz1evd0[num], true);
+                    int num3 = v.SelectAudioDevice(audioDevices[num], true);
                     if (num3 == 0)
                     {
-                        PgfYIcEQ6R.Add(RGoOz1evd0[num]);
+                        audioDeviceNames.Add(audioDevices[num]);
                     }
                     else
                     {
@@ -564,7 +564,7 @@ namespace Ralralin
                     {
                         SelectAudioDevice(videoIndex, videoCaptureGraph);
                     }
-                    nnPOKuB3lK.Add(text);
+                    deviceNames.Add(text);
                     float num2 = 0f;
                     if (!videoCaptureGraph.SupportFrameRate)
                     {
@@ -593,7 +593,7 @@ namespace Ralralin
                     }
                     videoPanel.VideoCaptureGraph = videoCaptureGraph;
                     string temporaryAviFileName = GetTemporaryAviFileName(videoIndex);
-                    gDhOw6oJtb.Insert(Math.Min(videoIndex, gDhOw6oJtb.Count), temporaryAviFileName);
+                    aviFileNames.Insert(Math.Min(videoIndex, aviFileNames.Count), temporaryAviFileName);
                     num = videoCaptureGraph.SetFileName(temporaryAviFileName);
                     CheckGraphResult(num, text);
                     num = videoCaptureGraph.AddAuthorName(Utilities.GetProductNameAndVersion());
@@ -607,12 +607,12 @@ namespace Ralralin
                     }
                     num = videoCaptureGraph.Render();
                     CheckGraphResult(num, text);
-                    videoPanel.SetSizeToScaledNativeSize(MKCORSaGMn);
+                    videoPanel.SetSizeToScaledNativeSize(zoomFactor);
                     videoCaptureGraph.FitToContainer(videoPanel);
-                    zxpOCtmBKj.Add(videoCaptureGraph);
-                    QHyY1uUOvn.Add(videoPanel);
+                    captureGraphs.Add(videoCaptureGraph);
+                    videoPanels.Add(videoPanel);
                     videoPanel.PhotoCapturedEvent += Panel_PhotoCaptured;
-                    this.pvYnqNRKGR.Panel2.Controls.Add(videoPanel);
+                    this.mainSplitContainer.Panel2.Controls.Add(videoPanel);
                 }
                 else
                 {
@@ -632,31 +632,31 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateVideoPanels()
         {
-            bool oldIterative = qlwOpMewKH;
-            nnPOKuB3lK.Clear();
-            for (int i = 0; i < N4lO5IWVZI; i++)
+            bool oldIterative = ignoreCameraCountChange;
+            deviceNames.Clear();
+            for (int i = 0; i < cameraCount; i++)
             {
                 if ((Preferences.Capture.DirectShowUsedToCapture ? AddDirectShowVideoPanel(i) : AddCameraPanel(i)) != 0)
                 {
-                    if (N4lO5IWVZI > 0)
+                    if (cameraCount > 0)
                     {
-                        N4lO5IWVZI--;
+                        cameraCount--;
                         i--;
                     }
-                    qlwOpMewKH = true;
-                    vcWnlmLPSt.Value--;
-                    qlwOpMewKH = oldIterative;
+                    ignoreCameraCountChange = true;
+                    cameraNumericUpDown.Value--;
+                    ignoreCameraCountChange = oldIterative;
                 }
             }
             if (!Preferences.Capture.DirectShowUsedToCapture)
             {
                 if (!Preferences.Capture.GenICamAOIused && Preferences.Capture.GenICamEgalizeAOI)
                 {
-                    _ = jKvYr2k38R.AOI_Egalize(AOI_Positions.Bottom, 16);
+                    _ = genICameraManager.AOI_Egalize(AOI_Positions.Bottom, 16);
                 }
                 cameraDispInfoList = GetDisplayedCameraInfoList();
                 UpdateCaptureInfo();
-                RTTracking2DSettings.SetBlobsFinderSettings(QHyY1uUOvn);
+                RTTracking2DSettings.SetBlobsFinderSettings(videoPanels);
             }
             else
             {
@@ -685,19 +685,19 @@ namespace Ralralin
             DisposeCaptureGraphs(all: true);
             RemoveGenICamPanels();
             CloseGenICam();
-            for (int i = QHyY1uUOvn.Count - 1; i >= 0; i--)
+            for (int i = videoPanels.Count - 1; i >= 0; i--)
             {
-                QHyY1uUOvn[i].Dispose();
-                QHyY1uUOvn.RemoveAt(i);
+                videoPanels[i].Dispose();
+                videoPanels.RemoveAt(i);
             }
             M4lOQv4ZpJ = false;
             if (Preferences.Capture.DirectShowUsedToCapture)
             {
-                qlwOpMewKH = true;
+                ignoreCameraCountChange = true;
                 RefreshCaptureDevices();
-                qlwOpMewKH = false;
-                N4lO5IWVZI = ((Preferences.Capture.NumOfCam < videoDeviceNames.Count) ? Preferences.Capture.NumOfCam : videoDeviceNames.Count);
-                vcWnlmLPSt.Value = N4lO5IWVZI;
+                ignoreCameraCountChange = false;
+                cameraCount = ((Preferences.Capture.NumOfCam < videoDeviceNames.Count) ? Preferences.Capture.NumOfCam : videoDeviceNames.Count);
+                cameraNumericUpDown.Value = cameraCount;
                 StartVideoPanels(oldIteractive: false);
             }
             else

@@ -23,7 +23,7 @@ namespace Ralralin
         }
         private void RefreshCamerasHandler(object sender, EventArgs e)
         {
-            if (!FDJO9WUa2U && !Preferences.Capture.DirectShowUsedToCapture)
+            if (!isRecording && !Preferences.Capture.DirectShowUsedToCapture)
             {
                 RefreshCameras();
             }
@@ -41,13 +41,13 @@ namespace Ralralin
         {
             try
             {
-                WSuYavLuOo = PelneVex.CameraSettingsList.CreateFromXml(GenICamSettingsFileName, kgk12gUa9w);
-                jKvYr2k38R = new GenICameraManager();
-                jKvYr2k38R.FrameRateChanged += GenICamManager_FrameRateChanged;
-                jKvYr2k38R.CamerasSettings = WSuYavLuOo;
-                MXHY3Xrmcv = jKvYr2k38R.GetCameraListInfo(false);
-                jKvYr2k38R.EndOfImagesCaptures += OnImagesCaptureEnded;
-                jKvYr2k38R.AviFilesWritingEnded += OnAviFilesWritingEnded;
+                cameraSettingsList = PelneVex.CameraSettingsList.CreateFromXml(GenICamSettingsFileName, kgk12gUa9w);
+                genICameraManager = new GenICameraManager();
+                genICameraManager.FrameRateChanged += GenICamManager_FrameRateChanged;
+                genICameraManager.CamerasSettings = cameraSettingsList;
+                cameraInfoList = genICameraManager.GetCameraListInfo(false);
+                genICameraManager.EndOfImagesCaptures += OnImagesCaptureEnded;
+                genICameraManager.AviFilesWritingEnded += OnAviFilesWritingEnded;
                 ePLYuSa4Oh = new BackgroundWorker();
                 ePLYuSa4Oh.DoWork += LiveWorker_DoWork;
                 ePLYuSa4Oh.RunWorkerCompleted += LiveWorker_RunWorkerCompleted;
@@ -56,38 +56,38 @@ namespace Ralralin
                 BCKY05g13j.DoWork += GenICamWorker_DoWork;
                 BCKY05g13j.RunWorkerCompleted += GenICamWorker_RunWorkerCompleted;
                 BCKY05g13j.WorkerSupportsCancellation = true;
-                if (MXHY3Xrmcv != null)
+                if (cameraInfoList != null)
                 {
-                    bool previous = qlwOpMewKH;
-                    qlwOpMewKH = true;
-                    vcWnlmLPSt.Value = 0;
-                    vcWnlmLPSt.Maximum = MXHY3Xrmcv.Count;
-                    N4lO5IWVZI = Preferences.Capture.NumOfCam < MXHY3Xrmcv.Count ? Preferences.Capture.NumOfCam : MXHY3Xrmcv.Count;
-                    vcWnlmLPSt.Value = N4lO5IWVZI;
-                    qlwOpMewKH = previous;
-                    if (N4lO5IWVZI > 0 && startLive)
+                    bool previous = ignoreCameraCountChange;
+                    ignoreCameraCountChange = true;
+                    cameraNumericUpDown.Value = 0;
+                    cameraNumericUpDown.Maximum = cameraInfoList.Count;
+                    cameraCount = Preferences.Capture.NumOfCam < cameraInfoList.Count ? Preferences.Capture.NumOfCam : cameraInfoList.Count;
+                    cameraNumericUpDown.Value = cameraCount;
+                    ignoreCameraCountChange = previous;
+                    if (cameraCount > 0 && startLive)
                     {
                         CreateVideoPanels();
                         RunLiveGenICamGrabbing(false);
                     }
                 }
                 else
-                    vcWnlmLPSt.Maximum = N4lO5IWVZI = 0;
+                    cameraNumericUpDown.Maximum = cameraCount = 0;
             }
             catch { }
         }
         private void CloseGenICam()
         {
-            if (jKvYr2k38R != null)
+            if (genICameraManager != null)
             {
                 StopLiveGenICamGrabbing();
-                WSuYavLuOo = jKvYr2k38R.UpdateSettings(WSuYavLuOo);
-                if (WSuYavLuOo != null)
-                    WSuYavLuOo.SaveXml(GenICamSettingsFileName);
-                if (!A8iO3ISBIw.CheckAndWaitNewVideo())
-                    jKvYr2k38R.CancelWriteToAviFiles(true);
-                jKvYr2k38R.Dispose();
-                jKvYr2k38R = null;
+                cameraSettingsList = genICameraManager.UpdateSettings(cameraSettingsList);
+                if (cameraSettingsList != null)
+                    cameraSettingsList.SaveXml(GenICamSettingsFileName);
+                if (!document.CheckAndWaitNewVideo())
+                    genICameraManager.CancelWriteToAviFiles(true);
+                genICameraManager.Dispose();
+                genICameraManager = null;
             }
             if (ePLYuSa4Oh != null)
                 ePLYuSa4Oh.Dispose();
@@ -96,21 +96,21 @@ namespace Ralralin
         }
         private void RemoveGenICamPanels()
         {
-            if (jKvYr2k38R != null)
-                WSuYavLuOo = jKvYr2k38R.UpdateSettings(WSuYavLuOo);
+            if (genICameraManager != null)
+                cameraSettingsList = genICameraManager.UpdateSettings(cameraSettingsList);
             StopLiveGenICamGrabbing();
-            for (int i = QHyY1uUOvn.Count - 1; i >= 0; i--)
+            for (int i = videoPanels.Count - 1; i >= 0; i--)
             {
-                GenICamPanel c = QHyY1uUOvn[i] as GenICamPanel;
+                GenICamPanel c = videoPanels[i] as GenICamPanel;
                 if (c != null)
                 {
                     c.Dispose();
-                    pvYnqNRKGR.Panel2.Controls.Remove(c);
-                    QHyY1uUOvn.Remove(c);
+                    mainSplitContainer.Panel2.Controls.Remove(c);
+                    videoPanels.Remove(c);
                 }
             }
-            if (jKvYr2k38R != null)
-                jKvYr2k38R.SuppressCameras();            
+            if (genICameraManager != null)
+                genICameraManager.SuppressCameras();            
         }
         private void GenICamManager_FrameRateChanged(object sender, FrameRateEventArgs e)
         {
@@ -119,13 +119,13 @@ namespace Ralralin
         }
         public void FrameRateChangedAdd(EventHandler<FrameRateEventArgs> frameRateEventHandler)
         {
-            if (jKvYr2k38R != null)
-                jKvYr2k38R.FrameRateChanged += frameRateEventHandler;
+            if (genICameraManager != null)
+                genICameraManager.FrameRateChanged += frameRateEventHandler;
         }
         public void FrameRateChangedRemove(EventHandler<FrameRateEventArgs> frameRateEventHandler)
         {
-            if (jKvYr2k38R != null)
-                jKvYr2k38R.FrameRateChanged -= frameRateEventHandler;
+            if (genICameraManager != null)
+                genICameraManager.FrameRateChanged -= frameRateEventHandler;
         }
         private void UpdateCaptureInfo()
         {
@@ -147,7 +147,7 @@ namespace Ralralin
                 if (Preferences.Capture.GenICamSameRTCompressorForAllCameras)
                     sc.Add(Utilities.GetString("IFCompressor") + Preferences.Capture.GetGenICamRTCompressor(0, out rtCompressQuality).ToString() + ", " + Utilities.GetString("IFQuality") + ": " + rtCompressQuality);
                 else
-                    for (int i = 0; i < N4lO5IWVZI; i++)
+                    for (int i = 0; i < cameraCount; i++)
                         sc.Add(Utilities.GetString("IFCamera") + "-" + i + ": " + Utilities.GetString("IFCompressor") + Preferences.Capture.GetGenICamRTCompressor(i, out rtCompressQuality).ToString() + ", " + Utilities.GetString("IFQuality") + ": " + rtCompressQuality);
             }
             else
@@ -155,7 +155,7 @@ namespace Ralralin
                 if (Preferences.Capture.GenICamSameCompressorForAllCameras)
                     sc.Add(Utilities.GetString("IFCompressor") + Preferences.Capture.GetGenICamCompressor2(0, out rtCompressQuality) + ", " + Utilities.GetString("IFQuality") + ": " + rtCompressQuality);
                 else
-                    for (int i = 0; i < N4lO5IWVZI; i++)
+                    for (int i = 0; i < cameraCount; i++)
                         sc.Add(Utilities.GetString("IFCamera") + "-" + i + ": " + Utilities.GetString("IFCompressor") + Preferences.Capture.GetGenICamCompressor2(i, out rtCompressQuality) + ", " + Utilities.GetString("IFQuality") + ": " + rtCompressQuality);
             }
             string[] st=new string[sc.Count];
@@ -164,16 +164,16 @@ namespace Ralralin
         }
         private void RefreshCameras()
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
                 return;
-            int n = (int)vcWnlmLPSt.Value;
+            int n = (int)cameraNumericUpDown.Value;
             RemoveGenICamPanels();
-            MXHY3Xrmcv = jKvYr2k38R.GetCameraListInfo(true);
-            if (MXHY3Xrmcv != null)
+            cameraInfoList = genICameraManager.GetCameraListInfo(true);
+            if (cameraInfoList != null)
             {
-                vcWnlmLPSt.Maximum = MXHY3Xrmcv.Count;
+                cameraNumericUpDown.Maximum = cameraInfoList.Count;
                 if (n == 0)
-                    vcWnlmLPSt.Value = MXHY3Xrmcv.Count;
+                    cameraNumericUpDown.Value = cameraInfoList.Count;
                 else
                 {
                     CreateVideoPanels();
@@ -186,19 +186,19 @@ namespace Ralralin
             if (!skip)
             {
                 RemoveGenICamPanels();
-                for (int i = QHyY1uUOvn.Count - 1; i >= 0; i--)
+                for (int i = videoPanels.Count - 1; i >= 0; i--)
                 {
-                    pvYnqNRKGR.Panel2.Controls.Remove(QHyY1uUOvn[i] as System.Windows.Forms.Control);
-                    QHyY1uUOvn.RemoveAt(i);
+                    mainSplitContainer.Panel2.Controls.Remove(videoPanels[i] as System.Windows.Forms.Control);
+                    videoPanels.RemoveAt(i);
                 }
-                A8iO3ISBIw.SetVideoCaptureFileNames(null);
-                MXHY3Xrmcv = jKvYr2k38R.GetCameraListInfo(true);
-                vcWnlmLPSt.Maximum = MXHY3Xrmcv.Count;
-                if (vcWnlmLPSt.Value > MXHY3Xrmcv.Count)
-                    vcWnlmLPSt.Value = N4lO5IWVZI = MXHY3Xrmcv.Count;
-                else if (vcWnlmLPSt.Value == 0)
-                    vcWnlmLPSt.Value = N4lO5IWVZI = Preferences.Capture.NumOfCam < MXHY3Xrmcv.Count ? Preferences.Capture.NumOfCam : MXHY3Xrmcv.Count;
-                if (N4lO5IWVZI > 0)
+                document.SetVideoCaptureFileNames(null);
+                cameraInfoList = genICameraManager.GetCameraListInfo(true);
+                cameraNumericUpDown.Maximum = cameraInfoList.Count;
+                if (cameraNumericUpDown.Value > cameraInfoList.Count)
+                    cameraNumericUpDown.Value = cameraCount = cameraInfoList.Count;
+                else if (cameraNumericUpDown.Value == 0)
+                    cameraNumericUpDown.Value = cameraCount = Preferences.Capture.NumOfCam < cameraInfoList.Count ? Preferences.Capture.NumOfCam : cameraInfoList.Count;
+                if (cameraCount > 0)
                 {
                     CreateVideoPanels();
                     RunLiveGenICamGrabbing(false);
@@ -207,47 +207,47 @@ namespace Ralralin
         }
         private GenICamera FindCamera(PelneVex.CameraInfo info)
         {
-            if (jKvYr2k38R.Cameras == null)
+            if (genICameraManager.Cameras == null)
                 return null;
-            int n = jKvYr2k38R.Cameras.Count;
+            int n = genICameraManager.Cameras.Count;
             int i = 0;
-            while (i < n && !jKvYr2k38R.Cameras[i].CameraInformation.Equals(info))
+            while (i < n && !genICameraManager.Cameras[i].CameraInformation.Equals(info))
                 i++;
             if (i >= n)
                 return null;
             else
-                return jKvYr2k38R.Cameras[i];
+                return genICameraManager.Cameras[i];
         }
         private int AddCameraPanel(int index)
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
                 return -1;
-            if (jKvYr2k38R.Cameras.Count < MXHY3Xrmcv.Count)
+            if (genICameraManager.Cameras.Count < cameraInfoList.Count)
             {
                 GenICamera c;
                 if (cameraDispInfoList != null && cameraDispInfoList.Count > index)
                 {
                     c = FindCamera(cameraDispInfoList[index]);
                     if (c == null)
-                        c = jKvYr2k38R.CreateCamera(cameraDispInfoList[index], true, Preferences.Capture.GenICamRawSensorData);
+                        c = genICameraManager.CreateCamera(cameraDispInfoList[index], true, Preferences.Capture.GenICamRawSensorData);
                     if (c == null)
-                        c = jKvYr2k38R.CreateNextCamera(MXHY3Xrmcv, Preferences.Capture.GenICamRawSensorData);
+                        c = genICameraManager.CreateNextCamera(cameraInfoList, Preferences.Capture.GenICamRawSensorData);
                 }
                 else
                 {
-                    c = FindCamera(MXHY3Xrmcv[index]);
+                    c = FindCamera(cameraInfoList[index]);
                     if (c == null)
-                        c = jKvYr2k38R.CreateCamera(MXHY3Xrmcv[index], true, Preferences.Capture.GenICamRawSensorData);
+                        c = genICameraManager.CreateCamera(cameraInfoList[index], true, Preferences.Capture.GenICamRawSensorData);
                     else
                     {
                         int i = 0;
-                        while (i < MXHY3Xrmcv.Count && FindCamera(MXHY3Xrmcv[i]) != null)
+                        while (i < cameraInfoList.Count && FindCamera(cameraInfoList[i]) != null)
                             i++;
-                        if (i < MXHY3Xrmcv.Count)
-                            c = jKvYr2k38R.CreateCamera(MXHY3Xrmcv[i], true, Preferences.Capture.GenICamRawSensorData);
+                        if (i < cameraInfoList.Count)
+                            c = genICameraManager.CreateCamera(cameraInfoList[i], true, Preferences.Capture.GenICamRawSensorData);
                     }
                     if (c == null)
-                        c = jKvYr2k38R.CreateNextCamera(MXHY3Xrmcv, Preferences.Capture.GenICamRawSensorData);
+                        c = genICameraManager.CreateNextCamera(cameraInfoList, Preferences.Capture.GenICamRawSensorData);
                 }
                 if (c != null)
                 {
@@ -255,17 +255,17 @@ namespace Ralralin
                     if (c.BinningAvailable)
                         c.Binning = Preferences.Capture.GenICamBinningFactor;
                     c.RefreshFrameRate = Preferences.Capture.GenICamRefreshFrameRate;
-                    jKvYr2k38R.ApplySettings(c);
+                    genICameraManager.ApplySettings(c);
                     if (c.AoiIndividualized && c.AoiAvailable)
                         c.AOI_Set(c.AOI.Size, PelneVex.AOI_Positions.Center);
                     else
                         c.SetGenICamPreferedSize();
                     GenICamPanel vPanel = new GenICamPanel(c, index, Preferences.Generalities.GetSizeFactor(sizeMode), true);
                     vPanel.AoiChanged += Panel_AoiChanged;
-                    pvYnqNRKGR.Panel2.Controls.Add(vPanel);
-                    pvYnqNRKGR.Panel2.Enabled = pvYnqNRKGR.Enabled = pvYnqNRKGR.Visible = true;
+                    mainSplitContainer.Panel2.Controls.Add(vPanel);
+                    mainSplitContainer.Panel2.Enabled = mainSplitContainer.Enabled = mainSplitContainer.Visible = true;
                     vPanel.Select();
-                    QHyY1uUOvn.Add(vPanel);
+                    videoPanels.Add(vPanel);
                     AddPlaceCameraMenu(index);
                     vPanel.PhotoCapturedEvent += Panel_PhotoCaptured;
                     vPanel.TargetsCaptured += OnTargetsDetected;
@@ -283,20 +283,20 @@ namespace Ralralin
         }
         private void AddPlaceCameraMenu(int index)
         {
-            ContextMenuStrip cms = QHyY1uUOvn[index].ContextMenuStrip;
+            ContextMenuStrip cms = videoPanels[index].ContextMenuStrip;
             if (cms == null)
                 return;
             cms.Items.Add(new ToolStripSeparator());
-            PlaceCameraMenuItem mi = new PlaceCameraMenuItem(index, N4lO5IWVZI);
+            PlaceCameraMenuItem mi = new PlaceCameraMenuItem(index, cameraCount);
             mi.ChangeCamera += PlaceCameraMenuItem_ChangeCamera;
             cms.Items.Add(mi);
         }
         private void PlaceCameraMenuItem_ChangeCamera(object sender, CameraPairEventArgs e)
         {
             this.SuspendLayout();
-            GenICamera genicamera0 = ((GenICamPanel)QHyY1uUOvn[e.Cam0]).GenICamera;
-            GenICamera genicamera1 = ((GenICamPanel)QHyY1uUOvn[e.Cam1]).GenICamera;
-            if (jKvYr2k38R.ExchangeCameras(genicamera0, genicamera1))
+            GenICamera genicamera0 = ((GenICamPanel)videoPanels[e.Cam0]).GenICamera;
+            GenICamera genicamera1 = ((GenICamPanel)videoPanels[e.Cam1]).GenICamera;
+            if (genICameraManager.ExchangeCameras(genicamera0, genicamera1))
             {
                 AddPlaceCameraMenu(e.Cam0);
                 AddPlaceCameraMenu(e.Cam1);
@@ -310,7 +310,7 @@ namespace Ralralin
             try
             {
                 PelneVex.CameraInfoList camInfoList = new PelneVex.CameraInfoList();
-                foreach (GenICamPanel panel in QHyY1uUOvn)
+                foreach (GenICamPanel panel in videoPanels)
                     if (panel.GenICamera.CameraInformation != null)
                         camInfoList.Add(panel.GenICamera.CameraInformation);
                 return camInfoList;
@@ -325,30 +325,30 @@ namespace Ralralin
         }
         private void ResizeCameraPanel(int index)
         {
-            GenICamPanel panel = QHyY1uUOvn[index] as GenICamPanel;
+            GenICamPanel panel = videoPanels[index] as GenICamPanel;
             if (panel == null)
                 return;
-            panel.Size = new System.Drawing.Size((int)(panel.GenICamera.Width * MKCORSaGMn), (int)(panel.GenICamera.Height * MKCORSaGMn));
+            panel.Size = new System.Drawing.Size((int)(panel.GenICamera.Width * zoomFactor), (int)(panel.GenICamera.Height * zoomFactor));
         }
         public void RunLiveGenICamGrabbing(bool prepare)
         {
-            if (jKvYr2k38R == null)
+            if (genICameraManager == null)
                 return;
             if (prepare)
-                jKvYr2k38R.StartLiveCapture();
-            if (!ePLYuSa4Oh.IsBusy && QHyY1uUOvn != null && QHyY1uUOvn.Count > 0)
+                genICameraManager.StartLiveCapture();
+            if (!ePLYuSa4Oh.IsBusy && videoPanels != null && videoPanels.Count > 0)
             {
-                Preferences.Capture.GenICamFrameRate = jKvYr2k38R.CheckFrameRate(Preferences.Capture.GenICamFrameRate);
-                jKvYr2k38R.TimeOut = (uint)(akoYH9PZmp ? 10000 : 3000);
-                jKvYr2k38R.TriggerConfig(akoYH9PZmp, Preferences.Capture.GenICamTriggerActivation, Preferences.Capture.GenICamMasterCam);
-                jKvYr2k38R.UseExternTrigger4Live = akoYH9PZmp;
+                Preferences.Capture.GenICamFrameRate = genICameraManager.CheckFrameRate(Preferences.Capture.GenICamFrameRate);
+                genICameraManager.TimeOut = (uint)(externalTrigger ? 10000 : 3000);
+                genICameraManager.TriggerConfig(externalTrigger, Preferences.Capture.GenICamTriggerActivation, Preferences.Capture.GenICamMasterCam);
+                genICameraManager.UseExternTrigger4Live = externalTrigger;
                 UpdateExposureMenus();
                 ePLYuSa4Oh.RunWorkerAsync();
             }
         }
         private void UpdateExposureMenus()
         {
-            foreach (IVideoPanel videoPanel in QHyY1uUOvn)
+            foreach (IVideoPanel videoPanel in videoPanels)
             {
                 GenICamPanel genICamPanel = videoPanel as GenICamPanel;
                 if (genICamPanel != null)
@@ -357,9 +357,9 @@ namespace Ralralin
         }
         public bool StopLiveGenICamGrabbing()
         {
-            if (jKvYr2k38R != null)
+            if (genICameraManager != null)
             {
-                jKvYr2k38R.StopCapture(!ePLYuSa4Oh.IsBusy);  // a running live worker stops, and waits for, the capture it may start again
+                genICameraManager.StopCapture(!ePLYuSa4Oh.IsBusy);  // a running live worker stops, and waits for, the capture it may start again
                 if (ePLYuSa4Oh.IsBusy)
                 {
                     ePLYuSa4Oh.CancelAsync();
@@ -375,12 +375,12 @@ namespace Ralralin
         {
             try
             {
-                jKvYr2k38R.StartLiveCapture();
+                genICameraManager.StartLiveCapture();
 
                 BackgroundWorker worker = sender as BackgroundWorker;
                 while (!worker.CancellationPending)
                     System.Threading.Thread.Sleep(1);   // not DoEvents: off the UI thread, Mono's would read the X display
-                jKvYr2k38R.StopCapture(true);
+                genICameraManager.StopCapture(true);
             }
             catch { }
         }

@@ -71,8 +71,8 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void SetMeasuresWindow(Form aForm)
 		{
-			if (aForm == null) iFPSHxfYla = null;
-            else iFPSHxfYla = aForm as Ralralin.Measure.MeasuresWindow;
+			if (aForm == null) measuresWindow = null;
+            else measuresWindow = aForm as Ralralin.Measure.MeasuresWindow;
 		}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
@@ -84,7 +84,7 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void OpenPressures()
         {
-            if (this.A8iO3ISBIw.footscan != null)
+            if (this.document.footscan != null)
             {
                 this.ShowFootscanForm();
             }
@@ -111,9 +111,9 @@ namespace Ralralin
                                 byte[] array = binaryReader.ReadBytes(4);
                                 if (array[0] == 66 && (array[1] == 118 || array[1] == 86) && array[3] <= 1)
                                 {
-                                    this.A8iO3ISBIw.footscan = new Footscan(binaryReader, array[3], Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
+                                    this.document.footscan = new Footscan(binaryReader, array[3], Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
                                     binaryReader.Close();
-                                    this.A8iO3ISBIw.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                    this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
                                     this.ShowFootscanForm();
                                     this.SetChanged(true);
                                 }
@@ -123,9 +123,9 @@ namespace Ralralin
                                 Footscan footscan = new Footscan(commonOpenFileDialog.FileName, Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
                                 if (footscan.StepsCount == 0)
                                     return;     // not a footscan export: the test stays as it was
-                                this.A8iO3ISBIw.footscan = footscan;
+                                this.document.footscan = footscan;
 
-                                this.A8iO3ISBIw.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
                                 this.ShowFootscanForm();
                                 this.SetChanged(true);
                             }
@@ -145,14 +145,14 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void CloseFootscan()
         {
-            if (this.wd1S5vGlXX != null)
+            if (this.footscanForm != null)
             {
-                this.wd1S5vGlXX.Close();
+                this.footscanForm.Close();
             }
-            Footscan footscan = this.A8iO3ISBIw.footscan;
+            Footscan footscan = this.document.footscan;
             if (footscan != null)
             {
-                this.A8iO3ISBIw.footscan = null;
+                this.document.footscan = null;
                 footscan.Dispose();
             }
         }
@@ -160,21 +160,21 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         public FootscanForm GetFootscanForm()
         {
-            return this.wd1S5vGlXX;
+            return this.footscanForm;
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void ShowFootscanForm()
         {
-            if (this.wd1S5vGlXX == null)
+            if (this.footscanForm == null)
             {
-                this.wd1S5vGlXX = new FootscanForm();
-                this.wd1S5vGlXX.RegisterDoc(this.A8iO3ISBIw);
-                this.wd1S5vGlXX.Show();
+                this.footscanForm = new FootscanForm();
+                this.footscanForm.RegisterDoc(this.document);
+                this.footscanForm.Show();
             }
             else
             {
-                this.wd1S5vGlXX.BringToFront();
+                this.footscanForm.BringToFront();
             }
         }
 
@@ -183,15 +183,15 @@ namespace Ralralin
         {
             if (aForm == null)
             {
-                this.wd1S5vGlXX = null;
-                if (this.A8iO3ISBIw.footscan != null)
+                this.footscanForm = null;
+                if (this.document.footscan != null)
                 {
-                    this.A8iO3ISBIw.footscan.FootPanel = null;
+                    this.document.footscan.FootPanel = null;
                 }
             }
             else
             {
-                this.wd1S5vGlXX = (aForm as FootscanForm);
+                this.footscanForm = (aForm as FootscanForm);
             }
         }
 
@@ -201,15 +201,15 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void RefreshFootscanForm()
         {
-            if (this.wd1S5vGlXX != null)
+            if (this.footscanForm != null)
             {
-                if (this.A8iO3ISBIw.footscan == null)
+                if (this.document.footscan == null)
                 {
-                    this.wd1S5vGlXX.Close();
+                    this.footscanForm.Close();
                 }
                 else
                 {
-                    this.wd1S5vGlXX.ChangeRegisteredDoc(this.A8iO3ISBIw);
+                    this.footscanForm.ChangeRegisteredDoc(this.document);
                 }
             }
         }
@@ -266,7 +266,7 @@ namespace Ralralin
             if (e.KeyCode == Keys.ShiftKey) RXlSl1HDDh = true;
             else if (e.KeyCode == Keys.ControlKey) Wp2SvJ7dER = true;
 
-            if (!XE5OemkUSe && !D9jnu1o6ii.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
+            if (!playingMode && !D9jnu1o6ii.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
             {
                 AddTimeEventRT();
                 e.Handled = TAYSX5VZTi = true;
@@ -284,9 +284,9 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
-            if (XE5OemkUSe)
+            if (playingMode)
             {
-                if (!KdqOTrIPkh)
+                if (!isPlaying)
                 {
                     switch (keyData & Keys.KeyCode)
                     {
@@ -310,7 +310,7 @@ namespace Ralralin
                         case Keys.Right:
                             if (mixingModeIndex == 0)
                             {
-                                W9UnoMA0tv.ChangeCursorSens();
+                                videoTrackBar.ChangeCursorSens();
                                 BroadcastAnimationEvent(this, AnimationEvents.reverse);
                             }
                             return true;
@@ -349,51 +349,51 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void IncreaseSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StopPlaying();
-            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            if (document.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !videoTrackBar.AutoPlayEnabled)
             {
-                IoIOVou4jw *= 1.1;
-                foreach (VideoPlayer item in H3bYPEjxgw)
-                    item.SetRate(IoIOVou4jw);
+                _playRate *= 1.1;
+                foreach (VideoPlayer item in videoPlayers)
+                    item.SetRate(_playRate);
             }
             else
-                W9UnoMA0tv.IncOrDecPlaybackRate(-1);
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                videoTrackBar.IncOrDecPlaybackRate(-1);
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StartPlaying();
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void DecreaseSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StopPlaying();
-            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            if (document.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !videoTrackBar.AutoPlayEnabled)
             {
-                IoIOVou4jw *= .9;
-                foreach (VideoPlayer item in H3bYPEjxgw)
-                    item.SetRate(IoIOVou4jw);
+                _playRate *= .9;
+                foreach (VideoPlayer item in videoPlayers)
+                    item.SetRate(_playRate);
             }
             else
-                W9UnoMA0tv.IncOrDecPlaybackRate(1);
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                videoTrackBar.IncOrDecPlaybackRate(1);
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StartPlaying();
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void NormalSpeed()
         {
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StopPlaying();
-            if (A8iO3ISBIw.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !W9UnoMA0tv.AutoPlayEnabled)
+            if (document.NbVideo <= Ralralin.Pref.Preferences.Play.MaxSimulAutoPlayVideo && Ralralin.Pref.Preferences.Play.VideosPlayThemselves || !videoTrackBar.AutoPlayEnabled)
             {
-                IoIOVou4jw = 1.0;
-                foreach (VideoPlayer item in H3bYPEjxgw)
-                    item.SetRate(IoIOVou4jw);
+                _playRate = 1.0;
+                foreach (VideoPlayer item in videoPlayers)
+                    item.SetRate(_playRate);
             }
             else
-                W9UnoMA0tv.SetNormalPlaybackRate();
-            if (XE5OemkUSe && KdqOTrIPkh && mixingModeIndex != 0)
+                videoTrackBar.SetNormalPlaybackRate();
+            if (playingMode && isPlaying && mixingModeIndex != 0)
                 StartPlaying();
         }
 
@@ -430,47 +430,47 @@ namespace Ralralin
             try
             {
                 int num2 = 0;
-                for (int i = geYS2Q1OHA.Count - 1; i >= 0; i--)
+                for (int i = m_dataFolderList.Count - 1; i >= 0; i--)
                 {
-                    if (Directory.Exists(geYS2Q1OHA[i]))
+                    if (Directory.Exists(m_dataFolderList[i]))
                     {
                         num2++;
-                        AddFolderWatcher(geYS2Q1OHA[i]);
+                        AddFolderWatcher(m_dataFolderList[i]);
                     }
                     else
-                        geYS2Q1OHA.RemoveAt(i);
+                        m_dataFolderList.RemoveAt(i);
                 }
                 if (num2 > 0)
                 {
-                    for (int i = 0; i < geYS2Q1OHA.Count; i++)
+                    for (int i = 0; i < m_dataFolderList.Count; i++)
                     {
-                        if (AddFolderNode(geYS2Q1OHA[i]) == null)
+                        if (AddFolderNode(m_dataFolderList[i]) == null)
                         {
-                            geYS2Q1OHA.RemoveAt(i);
+                            m_dataFolderList.RemoveAt(i);
                             i--;
                         }
                     }
                 }
                 else
                 {
-                    geYS2Q1OHA.Clear();
+                    m_dataFolderList.Clear();
                     if (Ralralin.Utilities.ShowMessage("DefaultFolderNoTablet", "DefaultFSetupCaption", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         QJjpPmWqJl.SelectedTab = CwvpspsTl8;
                         SelectDefaultFolder();
                     }
                 }
-                if (GJnSxaNUna != null)
+                if (m_defaultFolderPath != null)
                 {
-                    FileTreeNode o = GetNodeFromPath(GJnSxaNUna);
+                    FileTreeNode o = GetNodeFromPath(m_defaultFolderPath);
                     if (o != null)
                     {
-                        obESiZFtF8 = o;
-                        obESiZFtF8.ImageIndex = obESiZFtF8.SelectedImageIndex = 2;
-                        obESiZFtF8.EnsureVisible();
+                        m_defaultFolderTreeNode = o;
+                        m_defaultFolderTreeNode.ImageIndex = m_defaultFolderTreeNode.SelectedImageIndex = 2;
+                        m_defaultFolderTreeNode.EnsureVisible();
                     }
                     else
-                        GJnSxaNUna = null;
+                        m_defaultFolderPath = null;
                 }
             }
             catch
@@ -486,8 +486,8 @@ namespace Ralralin
             {
                 string text = Path.GetDirectoryName(filePath);  if (text == null) return;
                 FileTreeNode o = null;
-                if (obESiZFtF8 != null && obESiZFtF8.getFilePath().Equals(text))
-                    o = obESiZFtF8;
+                if (m_defaultFolderTreeNode != null && m_defaultFolderTreeNode.getFilePath().Equals(text))
+                    o = m_defaultFolderTreeNode;
                 else if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(text))
                     o = wOqSoZJJrv;
                 else
@@ -505,7 +505,7 @@ namespace Ralralin
                         o.ToolTipText = text;
                         o.ContextMenuStrip = iLxpjTAyoP;
                         RacpnRpQrR.Nodes.Add(o);
-                        geYS2Q1OHA.Add(text);
+                        m_dataFolderList.Add(text);
                         AddFolderWatcher(text);
                         if (Directory.GetFileSystemEntries(text).Length > 0)
                             o.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
@@ -535,18 +535,18 @@ namespace Ralralin
             watcher.Deleted += FolderWatcher_Deleted;
             watcher.IncludeSubdirectories = true;
             watcher.EnableRaisingEvents = true;
-            WHuSVCn2MO.Add(watcher);
+            fileWatchers.Add(watcher);
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         private void RemoveFolderWatcher(string folderPath)
         {
-            foreach (FileSystemWatcher watcher in WHuSVCn2MO)
+            foreach (FileSystemWatcher watcher in fileWatchers)
             {
                 if (watcher.Path.Equals(folderPath))
                 {
                     watcher.EnableRaisingEvents = false;
-                    WHuSVCn2MO.Remove(watcher);
+                    fileWatchers.Remove(watcher);
                     watcher.Dispose();
                     return;
                 }
@@ -558,13 +558,13 @@ namespace Ralralin
             [MethodImpl (MethodImplOptions.NoInlining)]
             get
             {
-                return WHuSVCn2MO.Count != 0 && WHuSVCn2MO[0].EnableRaisingEvents;
+                return fileWatchers.Count != 0 && fileWatchers[0].EnableRaisingEvents;
             }
 
             [MethodImpl (MethodImplOptions.NoInlining)]
             set
             {
-                foreach (FileSystemWatcher watcher in WHuSVCn2MO)
+                foreach (FileSystemWatcher watcher in fileWatchers)
                     watcher.EnableRaisingEvents = value;
             }
         }
@@ -647,10 +647,10 @@ namespace Ralralin
                         if (Directory.GetFileSystemEntries(e.FullPath).Length > 0)
                             o2.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
 
-                        if (GJnSxaNUna != null && !Directory.Exists(GJnSxaNUna))
+                        if (m_defaultFolderPath != null && !Directory.Exists(m_defaultFolderPath))
                         {
-                            GJnSxaNUna = null;
-                            obESiZFtF8 = null;
+                            m_defaultFolderPath = null;
+                            m_defaultFolderTreeNode = null;
                         }
                     }
                 }
@@ -717,8 +717,8 @@ namespace Ralralin
             FileTreeNode o = AddFolderNode(folderPath);
             if (o != null)
             {
-                geYS2Q1OHA.Add(folderPath);
-                if (RacpnRpQrR.Nodes.Count == 1 && GJnSxaNUna is null)
+                m_dataFolderList.Add(folderPath);
+                if (RacpnRpQrR.Nodes.Count == 1 && m_defaultFolderPath is null)
                     DefaultFolderPath = folderPath;
             }
             FolderWatchersEnabled = true;

@@ -659,7 +659,7 @@ namespace Ralralin
                     if (oldDeviceNames < videoDeviceNames.Count) // devices added
                     {
                         nbVideo = Preferences.Capture.NumOfCam < videoDeviceNames.Count ? Preferences.Capture.NumOfCam : videoDeviceNames.Count;
-                        N4lO5IWVZI = nbVideo;
+                        cameraCount = nbVideo;
                         numberOfCamUpDown.Value = nbVideo;
                     }
                 }

@@ -41,7 +41,7 @@ namespace Ralralin {
 
 		public string[] GetRootFoldersPaths() {
 			try {
-				return geYS2Q1OHA.ToArray();
+				return m_dataFolderList.ToArray();
 			} catch {
 				return null;
 			}
@@ -119,7 +119,7 @@ namespace Ralralin {
 						if (e.Label.IndexOfAny(new char[] { '\\', '/', ':', '*', '<', '>', '|' }) == -1) {
 							FileTreeNode node = (FileTreeNode)e.Node;
 							if (node.ImageIndex == (int)NodeImageIndex.folder || node.ImageIndex == (int)NodeImageIndex.defFolder) {
-								if (Xa3SZCKwul == FolderMenuAction.rename) {
+								if (folderMenuAction == FolderMenuAction.rename) {
 									String parentFolder = Path.GetDirectoryName(node.getFilePath());
 									String newFolderName = parentFolder + Path.DirectorySeparatorChar + e.Label;
 									if (Directory.Exists(newFolderName)) { 
@@ -127,15 +127,15 @@ namespace Ralralin {
 										edit = true;
 									}
 									else if (Utilities.RenameDirectory(node.getFilePath(), newFolderName)) {
-										if (geYS2Q1OHA.Contains(node.getFilePath())) {
-											var ind = geYS2Q1OHA.IndexOf(node.getFilePath());
-											geYS2Q1OHA.RemoveAt(ind);
-											geYS2Q1OHA.Insert(ind, newFolderName);
+										if (m_dataFolderList.Contains(node.getFilePath())) {
+											var ind = m_dataFolderList.IndexOf(node.getFilePath());
+											m_dataFolderList.RemoveAt(ind);
+											m_dataFolderList.Insert(ind, newFolderName);
 										}
 										node.updateSubNodesPaths(node.Text, e.Label);
 										node.ToolTipText = node.getFilePath();
 										if (node.ImageIndex == (int)NodeImageIndex.defFolder)
-											GJnSxaNUna = newFolderName;
+											m_defaultFolderPath = newFolderName;
 									} else edit = true;
 								}
 							}
@@ -165,7 +165,7 @@ namespace Ralralin {
 		private void m_folderTreeView_AfterSelect(object sender, TreeViewEventArgs e) {
 			FileTreeNode node = (FileTreeNode)e.Node;
 			if (node.isTestFile())
-				iCCSmEh0ZC = LoadDocument(node.getFilePath());
+				currentDocInfo = LoadDocument(node.getFilePath());
 		}
 
 		private DocInfo LoadDocument(String fileName) {
@@ -185,13 +185,13 @@ namespace Ralralin {
 		}
 
 		private void m_DocumentUpdateReceived(String filename) {
-			if (iCCSmEh0ZC != null && iCCSmEh0ZC.FileName.Equals(filename)) {
-				DVQpqh0ZkV.Text = A8iO3ISBIw.Name;
-				G8EpEBpgZ8.Text = A8iO3ISBIw.TestNumber.ToString();
-				sdwp7eWwXJ.Text = A8iO3ISBIw.Date;
-				O6ppbX7Amj.Text = A8iO3ISBIw.Time;
-				aPephF2LRZ.Text = A8iO3ISBIw.Comment;
-				SetPhoto(A8iO3ISBIw.PhotoFile);
+			if (currentDocInfo != null && currentDocInfo.FileName.Equals(filename)) {
+				DVQpqh0ZkV.Text = document.Name;
+				G8EpEBpgZ8.Text = document.TestNumber.ToString();
+				sdwp7eWwXJ.Text = document.Date;
+				O6ppbX7Amj.Text = document.Time;
+				aPephF2LRZ.Text = document.Comment;
+				SetPhoto(document.PhotoFile);
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace Ralralin {
 			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 			if (node != wOqSoZJJrv)
 				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
-			HfcplHYiMD.Enabled = geYS2Q1OHA.Contains(node.getFilePath());
+			HfcplHYiMD.Enabled = m_dataFolderList.Contains(node.getFilePath());
 			bool allowed = Utilities.IsDirectoryAccessAllowed(node.getFilePath()) && Utilities.IsDirectoryWritable(node.getFilePath());
 			BxXpGmMnG6.Enabled = aN6pcslqS7.Enabled = elpp49i3hA.Enabled = KKVpvGRIkt.Enabled = allowed;
 		}
@@ -245,7 +245,7 @@ namespace Ralralin {
 			Directory.CreateDirectory(path);
 			FileTreeNode aNode = new FileTreeNode(name, path, NodeImageIndex.folder);
 			aNode.ContextMenuStrip = iLxpjTAyoP;
-			Xa3SZCKwul = FolderMenuAction.rename;
+			folderMenuAction = FolderMenuAction.rename;
 			this.RacpnRpQrR.SelectedNode.Nodes.Add(aNode);
 			this.RacpnRpQrR.SelectedNode = aNode;
 			this.RacpnRpQrR.LabelEdit = true;
@@ -256,8 +256,8 @@ namespace Ralralin {
 		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
-			if (A8iO3ISBIw == null || node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) == null) {
-				Xa3SZCKwul = FolderMenuAction.rename;
+			if (document == null || node.findDirNode(document.FileName, NodeImageIndex.testFile) == null) {
+				folderMenuAction = FolderMenuAction.rename;
 				this.RacpnRpQrR.LabelEdit = true;
 				node.BeginEdit();
 			}
@@ -269,14 +269,14 @@ namespace Ralralin {
 		private void m_deleteFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
-			if (node != null && GJnSxaNUna != null) {
-				if (node.hasChildNodeOneLevel(GJnSxaNUna) || node.getFilePath().Equals(GJnSxaNUna))
+			if (node != null && m_defaultFolderPath != null) {
+				if (node.hasChildNodeOneLevel(m_defaultFolderPath) || node.getFilePath().Equals(m_defaultFolderPath))
 					DefaultFolderPath = null;
 			}
 			if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
 				wOqSoZJJrv = null;
 			RemoveFolderWatcher(node.getFilePath());
-			geYS2Q1OHA.Remove(node.getFilePath());
+			m_dataFolderList.Remove(node.getFilePath());
 			this.RacpnRpQrR.Nodes.Remove(node);
 			EnableFolderWatchers(true);
 		}
@@ -286,16 +286,16 @@ namespace Ralralin {
 
 			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
-				if (A8iO3ISBIw != null && node.findDirNode(A8iO3ISBIw.FileName, NodeImageIndex.testFile) != null)
+				if (document != null && node.findDirNode(document.FileName, NodeImageIndex.testFile) != null)
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				else if (node.removeBranch()) {
-					if (geYS2Q1OHA.Contains(node.getFilePath())) {
+					if (m_dataFolderList.Contains(node.getFilePath())) {
 						RemoveFolderWatcher(node.getFilePath());
-						geYS2Q1OHA.Remove(node.getFilePath());
+						m_dataFolderList.Remove(node.getFilePath());
 					}
-					if (GJnSxaNUna != null && GJnSxaNUna.Equals(node.getFilePath())) {
-						GJnSxaNUna = null;
-						obESiZFtF8 = null;
+					if (m_defaultFolderPath != null && m_defaultFolderPath.Equals(node.getFilePath())) {
+						m_defaultFolderPath = null;
+						m_defaultFolderTreeNode = null;
 					}
 					if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
 						wOqSoZJJrv = null;
@@ -315,10 +315,10 @@ namespace Ralralin {
 			bool enabled = node != null && node.isTestFile();
 			j.Enabled = i.Enabled = enabled;
 			if (y1Tpr85hqV.Enabled) {
-				MN7SNGYpxZ = new DocInfo(node.getFilePath());
-				bool enabled0 = MN7SNGYpxZ.isValid;
+				docInfo = new DocInfo(node.getFilePath());
+				bool enabled0 = docInfo.isValid;
 				if (enabled0) {
-					int count = MN7SNGYpxZ.CountVideoFiles();
+					int count = docInfo.CountVideoFiles();
 					aC6pQlj6CV.Enabled = count >= 1;
 					K5PpT0b9QI.Enabled = count >= 2;
 					YFSpeSjWXb.Enabled = count >= 3;
@@ -328,7 +328,7 @@ namespace Ralralin {
 					YFSpeSjWXb.Enabled = fZHp9xpUgH.Enabled = false;
 				}
 				y1Tpr85hqV.Enabled = Uwfp314FVP.Enabled = enabled0;
-			} else MN7SNGYpxZ = null;
+			} else docInfo = null;
 		}
 
 		private void m_renameMenuItem_Click(object sender, EventArgs e) {
@@ -354,10 +354,10 @@ namespace Ralralin {
 		}
 
 		private void DeleteSelectedDocument() {
-			MN7SNGYpxZ = new DocInfo(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
-			if (MN7SNGYpxZ != null && MN7SNGYpxZ.isValid) {
+			docInfo = new DocInfo(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
+			if (docInfo != null && docInfo.isValid) {
 				if (!CloseDocumentIfSelected(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath())) {
-					MN7SNGYpxZ.DeleteFiles();
+					docInfo.DeleteFiles();
 					FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
 					node.Remove();
 				} else
@@ -366,23 +366,23 @@ namespace Ralralin {
 		}
 
 		private bool CloseDocumentIfSelected(String fileName) {
-			return A8iO3ISBIw != null && fileName.Equals(A8iO3ISBIw.FileName);
+			return document != null && fileName.Equals(document.FileName);
 		}
 
 		private void m_openFrontVideoMenuItem_Click(object sender, EventArgs e) {
-			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(1, false));
+			OpenVisibleVideoRecord(docInfo.GetVideoFileName(1, false));
 		}
 		
 		private void m_openRightVideoMenuItem_Click(object sender, EventArgs e) {
-			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(2, false));
+			OpenVisibleVideoRecord(docInfo.GetVideoFileName(2, false));
 		}
 
 		private void m_openLeftVideoMenuItem_Click(object sender, EventArgs e) {
-			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(3, false));
+			OpenVisibleVideoRecord(docInfo.GetVideoFileName(3, false));
 		}
 
 		private void m_openTotalVideoMenuItem_Click(object sender, EventArgs e) {
-			OpenVisibleVideoRecord(MN7SNGYpxZ.GetVideoFileName(4, false));
+			OpenVisibleVideoRecord(docInfo.GetVideoFileName(4, false));
 		}
 
 		private void OpenVisibleVideoRecord(string filename) {
