@@ -68,8 +68,6 @@ namespace Ralralin
 
         private GenICameraManager genICamManager => genICameraManager;
         private GenICameraManager m_genICamTool => genICameraManager;
-        private BackgroundWorker ePLYuSa4Oh { get => backgroundWorker1; set => backgroundWorker1 = value; }
-        private BackgroundWorker BCKY05g13j { get => backgroundWorker2; set => backgroundWorker2 = value; }
 
         private List<VideoCaptureGraph> m_CaptureGraphList => captureGraphs;
         private List<VideoCaptureGraph> m_alBGImages => captureGraphs;

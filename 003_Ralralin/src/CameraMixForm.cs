@@ -72,7 +72,7 @@ namespace Ralralin
                     bool flag = false;
                     return flag;
                 }
-                if (realTimeCompressed && !this.BCKY05g13j.IsBusy && this.videoPanels != null && this.videoPanels.Count > 0)
+                if (realTimeCompressed && !this.genICamWorker.IsBusy && this.videoPanels != null && this.videoPanels.Count > 0)
                 {
                     this.genICameraManager.FrameRate = (float)Preferences.Capture.GenICamFrameRate;
                     this.genICameraManager.TimeOut = (uint)(Preferences.Capture.GenICamTriggerExtern ? 10000 : 3000);
@@ -127,7 +127,7 @@ namespace Ralralin
             int frameCount = (int)(FBDuration * Preferences.Capture.GenICamFrameRate) + 1;
             InitTrackingChannels(frameCount);
             genICameraManager.PrepareToGrabContinuousAdjust(frameCount);
-            BCKY05g13j.RunWorkerAsync(tracking2DEnabled);
+            genICamWorker.RunWorkerAsync(tracking2DEnabled);
             document.VideoFilesInPreparation = true;
             UpdateCaptureState(false);
         }
@@ -143,10 +143,10 @@ namespace Ralralin
             {
                 return false;
             }
-            if (BCKY05g13j.IsBusy)
+            if (genICamWorker.IsBusy)
             {
-                BCKY05g13j.CancelAsync();
-                while (BCKY05g13j.IsBusy)
+                genICamWorker.CancelAsync();
+                while (genICamWorker.IsBusy)
                 {
                     Application.DoEvents();
                     captureMonitor.EvaluateProgress(RecordingStages.WrintingAvi);

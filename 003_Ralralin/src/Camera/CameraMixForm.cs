@@ -48,14 +48,14 @@ namespace Ralralin
                 cameraInfoList = genICameraManager.GetCameraListInfo(false);
                 genICameraManager.EndOfImagesCaptures += OnImagesCaptureEnded;
                 genICameraManager.AviFilesWritingEnded += OnAviFilesWritingEnded;
-                ePLYuSa4Oh = new BackgroundWorker();
-                ePLYuSa4Oh.DoWork += LiveWorker_DoWork;
-                ePLYuSa4Oh.RunWorkerCompleted += LiveWorker_RunWorkerCompleted;
-                ePLYuSa4Oh.WorkerSupportsCancellation = true;
-                BCKY05g13j = new BackgroundWorker();
-                BCKY05g13j.DoWork += GenICamWorker_DoWork;
-                BCKY05g13j.RunWorkerCompleted += GenICamWorker_RunWorkerCompleted;
-                BCKY05g13j.WorkerSupportsCancellation = true;
+                liveWorker = new BackgroundWorker();
+                liveWorker.DoWork += LiveWorker_DoWork;
+                liveWorker.RunWorkerCompleted += LiveWorker_RunWorkerCompleted;
+                liveWorker.WorkerSupportsCancellation = true;
+                genICamWorker = new BackgroundWorker();
+                genICamWorker.DoWork += GenICamWorker_DoWork;
+                genICamWorker.RunWorkerCompleted += GenICamWorker_RunWorkerCompleted;
+                genICamWorker.WorkerSupportsCancellation = true;
                 if (cameraInfoList != null)
                 {
                     bool previous = ignoreCameraCountChange;
@@ -89,10 +89,10 @@ namespace Ralralin
                 genICameraManager.Dispose();
                 genICameraManager = null;
             }
-            if (ePLYuSa4Oh != null)
-                ePLYuSa4Oh.Dispose();
-            if (BCKY05g13j != null)
-                BCKY05g13j.Dispose();
+            if (liveWorker != null)
+                liveWorker.Dispose();
+            if (genICamWorker != null)
+                genICamWorker.Dispose();
         }
         private void RemoveGenICamPanels()
         {
@@ -336,14 +336,14 @@ namespace Ralralin
                 return;
             if (prepare)
                 genICameraManager.StartLiveCapture();
-            if (!ePLYuSa4Oh.IsBusy && videoPanels != null && videoPanels.Count > 0)
+            if (!liveWorker.IsBusy && videoPanels != null && videoPanels.Count > 0)
             {
                 Preferences.Capture.GenICamFrameRate = genICameraManager.CheckFrameRate(Preferences.Capture.GenICamFrameRate);
                 genICameraManager.TimeOut = (uint)(externalTrigger ? 10000 : 3000);
                 genICameraManager.TriggerConfig(externalTrigger, Preferences.Capture.GenICamTriggerActivation, Preferences.Capture.GenICamMasterCam);
                 genICameraManager.UseExternTrigger4Live = externalTrigger;
                 UpdateExposureMenus();
-                ePLYuSa4Oh.RunWorkerAsync();
+                liveWorker.RunWorkerAsync();
             }
         }
         private void UpdateExposureMenus()
@@ -359,11 +359,11 @@ namespace Ralralin
         {
             if (genICameraManager != null)
             {
-                genICameraManager.StopCapture(!ePLYuSa4Oh.IsBusy);  // a running live worker stops, and waits for, the capture it may start again
-                if (ePLYuSa4Oh.IsBusy)
+                genICameraManager.StopCapture(!liveWorker.IsBusy);  // a running live worker stops, and waits for, the capture it may start again
+                if (liveWorker.IsBusy)
                 {
-                    ePLYuSa4Oh.CancelAsync();
-                    while (ePLYuSa4Oh.IsBusy)
+                    liveWorker.CancelAsync();
+                    while (liveWorker.IsBusy)
                         Application.DoEvents();
                     return true;
                 }

@@ -197,9 +197,9 @@ namespace Ralralin
 
         public static CameraInfoList cameraDispInfoList;
 
-        private BackgroundWorker backgroundWorker1;
+        private BackgroundWorker liveWorker;
 
-        private BackgroundWorker backgroundWorker2;
+        private BackgroundWorker genICamWorker;
 
         private bool flag14;
 
