@@ -296,7 +296,7 @@ namespace Ralralin
         /// <summary>the camera image of the remote capture area, pressed or released</summary>
         private void PulsePictureImage(bool pressed)
         {
-            YIMptOHmhm.Image = pressed ? BioCommand.Photos.RemoteCapture : BioCommand.Photos.RemoteRelease;
+            remoteCapturePictureBox.Image = pressed ? BioCommand.Photos.RemoteCapture : BioCommand.Photos.RemoteRelease;
         }
 
         /// <summary>a new live session counts its screen images from zero</summary>
@@ -316,9 +316,9 @@ namespace Ralralin
         private void TextBoxApend(string text, Color color)
         {
             if (!color.IsEmpty)
-                N8MpReCVyb.ForeColor = color;
-            N8MpReCVyb.Visible = true;
-            N8MpReCVyb.AppendText(text + Environment.NewLine);
+                cameraTextBox.ForeColor = color;
+            cameraTextBox.Visible = true;
+            cameraTextBox.AppendText(text + Environment.NewLine);
         }
 
         private void Reconfigure4C3dComment(string text, Color color) => SetStatusText(text, color);

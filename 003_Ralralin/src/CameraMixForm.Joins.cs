@@ -150,10 +150,7 @@ namespace Ralralin
         private ToolStrip playerToolStrip => setupToolStrip;
         private ToolStrip mixToolStrip => mainToolStrip;
         private TabControl tabsNC => infoTabControl;
-        private TabControl QJjpPmWqJl => infoTabControl;
         private TabPage tabParameters => detailsTabPage;
-        private TabPage CwvpspsTl8 => browseTabPage;
-        private TreeView RacpnRpQrR => itemsTreeView;
         private GroupBox captureCommonGBx => cameraGroupBox;
         private GroupBox capturePanel => cameraGroupBox;
         private GroupBox triggerPanel => cameraGroupBox;
@@ -188,12 +185,10 @@ namespace Ralralin
         private Label durationLabel => detailsLabel12;
         private Label frameRateLabel => detailsLabel14;
         // browse tab: the test selected in the tree
-        private TextBox DVQpqh0ZkV => itemTextBox1;
-        private TextBox G8EpEBpgZ8 => itemTextBox2;
-        private Label sdwp7eWwXJ => itemLabel5;
-        private Label O6ppbX7Amj => itemLabel7;
-        private RichTextBox aPephF2LRZ => itemRichTextBox;
-        private PictureBox YOXpJPQbsi => itemPictureBox;
+        private TextBox itemNameTextBox => itemTextBox1;
+        private TextBox itemNumberTextBox => itemTextBox2;
+        private Label itemDateLabel => itemLabel5;
+        private Label itemTimeLabel => itemLabel7;
         private PictureBox previewPictureBox => itemPictureBox;
         // photo menu
         private ContextMenuStrip photoContextMenu => dropletContextMenu;
@@ -205,20 +200,20 @@ namespace Ralralin
         private OpenFileDialog openPhotoDialog => importFileDialog;
         private OpenFileDialog loadPMI => openFileDialog;
         // folder and test menus of the tree
-        private ContextMenuStrip iLxpjTAyoP => captureContextMenu;
-        private ToolStripMenuItem KKVpvGRIkt => captureCameraMenuItem;
-        private ToolStripMenuItem BxXpGmMnG6 => captureAttributeMenuItem;
-        private ToolStripMenuItem aN6pcslqS7 => captureMenuItem2;
-        private ToolStripMenuItem elpp49i3hA => captureDataMenuItem;
-        private ToolStripMenuItem HfcplHYiMD => captureMenuItem4;
-        private ContextMenuStrip iXXpgZcPnG => listContextMenu;
-        private ToolStripMenuItem y1Tpr85hqV => listModifyMenuItem;
-        private ToolStripMenuItem Uwfp314FVP => listExcelMenuItem;
-        private ToolStripMenuItem flKpyIdO15 => listOptionsMenuItem;
-        private ToolStripMenuItem aC6pQlj6CV => listOption1MenuItem;
-        private ToolStripMenuItem K5PpT0b9QI => listOption2MenuItem;
-        private ToolStripMenuItem YFSpeSjWXb => listOption3MenuItem;
-        private ToolStripMenuItem fZHp9xpUgH => listOption4MenuItem;
+        private ContextMenuStrip folderContextMenu => captureContextMenu;
+        private ToolStripMenuItem setDefaultFolderMenuItem => captureCameraMenuItem;
+        private ToolStripMenuItem newFolderMenuItem => captureAttributeMenuItem;
+        private ToolStripMenuItem renameFolderMenuItem => captureMenuItem2;
+        private ToolStripMenuItem deleteFolderMenuItem => captureDataMenuItem;
+        private ToolStripMenuItem removeFolderMenuItem => captureMenuItem4;
+        private ContextMenuStrip testContextMenu => listContextMenu;
+        private ToolStripMenuItem openTestMenuItem => listModifyMenuItem;
+        private ToolStripMenuItem deleteSessionMenuItem => listExcelMenuItem;
+        private ToolStripMenuItem openVideoMenuItem => listOptionsMenuItem;
+        private ToolStripMenuItem openFrontVideoMenuItem => listOption1MenuItem;
+        private ToolStripMenuItem openRightVideoMenuItem => listOption2MenuItem;
+        private ToolStripMenuItem openLeftVideoMenuItem => listOption3MenuItem;
+        private ToolStripMenuItem openTotalVideoMenuItem => listOption4MenuItem;
         // measure modes (drawing drop-down of the main tool bar)
         private ToolStripDropDownButton measureDropDownButton => drawToolStripDropDownButton;
         private ToolStripMenuItem noMeasureMenuItem => freeHandMenuItem;
@@ -233,14 +228,10 @@ namespace Ralralin
         // capture group
         private ImageXPButton playButton => cameraButton1;
         private ImageXPButton startButton => cameraButton1;
-        private ImageXPButton v9wnhF4RaP => cameraButton1;
         private ImageXPButton pauseButton => cameraButton2;
-        private ImageXPButton KSfnv9l7pa => cameraButton2;
         private ImageXPButton recordButton => cameraButton3;
-        private ImageXPButton D9jnu1o6ii => cameraButton3;
         private ImageXPButton stopButton => cameraButton4;
-        private TextBox N8MpReCVyb => cameraTextBox;
-        private PictureBox YIMptOHmhm => gainPictureBox;
+        private PictureBox remoteCapturePictureBox => gainPictureBox;
         private PictureBox cameraCountPicture => gainBackgroundPictureBox;
         private Label captureInfoLabel => cameraLabel2;
         private FloatTextBox captureDuration_tb => scaleFloatTextBox;

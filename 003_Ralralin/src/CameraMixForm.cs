@@ -430,7 +430,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ShowVideoInfo()
         {
-            N8MpReCVyb.Visible = true;
+            cameraTextBox.Visible = true;
             StringCollection stringCollection = new StringCollection();
             if (captureGraphs.Count > 0)
             {
@@ -442,7 +442,7 @@ namespace Ralralin
             }
             string[] lines = new string[stringCollection.Count];
             stringCollection.CopyTo(lines, 0);
-            N8MpReCVyb.Lines = lines;
+            cameraTextBox.Lines = lines;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ApplyCaptureSettings(int index, VideoCaptureGraph v)
@@ -714,7 +714,7 @@ namespace Ralralin
             if (Preferences.Capture.DirectShowUsedToCapture)
             {
                 ResetCaptureGraphs(oldIteractive, true);
-                N8MpReCVyb.Visible = false;
+                cameraTextBox.Visible = false;
                 ShowVideoInfo();
             }
             else

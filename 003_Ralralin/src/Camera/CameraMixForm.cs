@@ -15,11 +15,11 @@ namespace Ralralin
 
         private void CaptureArea_MouseHover(object sender, EventArgs e)
         {
-            YIMptOHmhm.Image = Photos.RemoteCapture;
+            remoteCapturePictureBox.Image = Photos.RemoteCapture;
         }
         private void CaptureArea_MouseLeave(object sender, EventArgs e)
         {
-            YIMptOHmhm.Image = Photos.RemoteRelease;
+            remoteCapturePictureBox.Image = Photos.RemoteRelease;
         }
         private void RefreshCamerasHandler(object sender, EventArgs e)
         {
@@ -129,7 +129,7 @@ namespace Ralralin
         }
         private void UpdateCaptureInfo()
         {
-            N8MpReCVyb.Visible=true;
+            cameraTextBox.Visible=true;
             StringCollection sc = new StringCollection();
             sc.Add(Utilities.GetString("FrameRate") + Preferences.Capture.GenICamFrameRate.ToString("F0") + Utilities.GetString(" images/s"));
             sc.Add(Utilities.GetString("UIAoi") + YesNoText(Preferences.Capture.GenICamAOIused));
@@ -160,7 +160,7 @@ namespace Ralralin
             }
             string[] st=new string[sc.Count];
             sc.CopyTo(st, 0);
-            N8MpReCVyb.Lines = st;
+            cameraTextBox.Lines = st;
         }
         private void RefreshCameras()
         {

@@ -266,7 +266,7 @@ namespace Ralralin
             if (e.KeyCode == Keys.ShiftKey) RXlSl1HDDh = true;
             else if (e.KeyCode == Keys.ControlKey) Wp2SvJ7dER = true;
 
-            if (!playingMode && !D9jnu1o6ii.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
+            if (!playingMode && !recordButton.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
             {
                 AddTimeEventRT();
                 e.Handled = TAYSX5VZTi = true;
@@ -332,11 +332,11 @@ namespace Ralralin
             var nnn = keyData & Keys.KeyCode;
             if(nnn == Keys.Pause)
             {
-                if (v9wnhF4RaP.Enabled)
+                if (playButton.Enabled)
                 {
                     PlayButtonClick(this, null);
                 }
-                else if (KSfnv9l7pa.Enabled)
+                else if (pauseButton.Enabled)
                     PauseButtonClick(this, null);
                     
                 return true;
@@ -456,7 +456,7 @@ namespace Ralralin
                     m_dataFolderList.Clear();
                     if (Ralralin.Utilities.ShowMessage("DefaultFolderNoTablet", "DefaultFSetupCaption", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
-                        QJjpPmWqJl.SelectedTab = CwvpspsTl8;
+                        infoTabControl.SelectedTab = browseTabPage;
                         SelectDefaultFolder();
                     }
                 }
@@ -492,23 +492,23 @@ namespace Ralralin
                     o = wOqSoZJJrv;
                 else
                 {
-                    for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as FileTreeNode).findDirNode(text, NodeImageIndex.folder);
+                    for (int i = 0; i < itemsTreeView.Nodes.Count && o == null; i++)
+                        o = (itemsTreeView.Nodes[i] as FileTreeNode).findDirNode(text, NodeImageIndex.folder);
                 }
                 if (o == null)
                 {
-                    for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                        o = (RacpnRpQrR.Nodes[i] as FileTreeNode).expandTreeToSubPath(text);
+                    for (int i = 0; i < itemsTreeView.Nodes.Count && o == null; i++)
+                        o = (itemsTreeView.Nodes[i] as FileTreeNode).expandTreeToSubPath(text);
                     if (o == null)
                     {
                         o = new FileTreeNode(Path.GetFileNameWithoutExtension(text), text, NodeImageIndex.folder);
                         o.ToolTipText = text;
-                        o.ContextMenuStrip = iLxpjTAyoP;
-                        RacpnRpQrR.Nodes.Add(o);
+                        o.ContextMenuStrip = folderContextMenu;
+                        itemsTreeView.Nodes.Add(o);
                         m_dataFolderList.Add(text);
                         AddFolderWatcher(text);
                         if (Directory.GetFileSystemEntries(text).Length > 0)
-                            o.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
+                            o.createSubNodes(folderContextMenu, testContextMenu);
                         if (DefaultFolderPath is null)
                             DefaultFolderPath = text;
                     }
@@ -584,8 +584,8 @@ namespace Ralralin
             try
             {
                 FileTreeNode o = null;
-                for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.OldFullPath) as FileTreeNode;
+                for (int i = 0; i < itemsTreeView.Nodes.Count && o == null; i++)
+                    o = (itemsTreeView.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.OldFullPath) as FileTreeNode;
                 if (o != null)
                     o.setFilepath(e.FullPath);
                 else if (Path.GetExtension(e.FullPath).Equals(Paths.mixAuxFileExtension))
@@ -612,8 +612,8 @@ namespace Ralralin
             try
             {
                 FileTreeNode o = null;
-                for (int i = 0; i < RacpnRpQrR.Nodes.Count && o == null; i++)
-                    o = (RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.FullPath) as FileTreeNode;
+                for (int i = 0; i < itemsTreeView.Nodes.Count && o == null; i++)
+                    o = (itemsTreeView.Nodes[i] as FileTreeNode).getNodeOnFilePath(e.FullPath) as FileTreeNode;
                 if (o != null)
                     o.Remove();
             }
@@ -641,11 +641,11 @@ namespace Ralralin
                     if (o != null)
                     {
                         FileTreeNode o2 = new FileTreeNode(Path.GetFileNameWithoutExtension(e.FullPath), e.FullPath, NodeImageIndex.folder);
-                        o2.ContextMenuStrip = iLxpjTAyoP;
+                        o2.ContextMenuStrip = folderContextMenu;
                         o.Nodes.Add(o2);
-                        RacpnRpQrR.SelectedNode = o2;
+                        itemsTreeView.SelectedNode = o2;
                         if (Directory.GetFileSystemEntries(e.FullPath).Length > 0)
-                            o2.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
+                            o2.createSubNodes(folderContextMenu, testContextMenu);
 
                         if (m_defaultFolderPath != null && !Directory.Exists(m_defaultFolderPath))
                         {
@@ -670,11 +670,11 @@ namespace Ralralin
             if (o != null)
             {
                 FileTreeNode o2 = new FileTreeNode(Path.GetFileNameWithoutExtension(filePath), filePath, NodeImageIndex.testFile);
-                o2.ContextMenuStrip = iXXpgZcPnG;
+                o2.ContextMenuStrip = testContextMenu;
                 o.Nodes.Add(o2);
                 if (select)
                 {
-                    RacpnRpQrR.SelectedNode = o2;
+                    itemsTreeView.SelectedNode = o2;
                     o2.EnsureVisible();
                 }
                 ShowDocInfo(filePath);
@@ -698,9 +698,9 @@ namespace Ralralin
             folderBrowserDialog.Description = Ralralin.Utilities.GetString(CategoryMess.Info, "NewMixSelectDefaultFolder");
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
-                for (int i = 0; i < RacpnRpQrR.Nodes.Count; i++)
+                for (int i = 0; i < itemsTreeView.Nodes.Count; i++)
                 {
-                    if ((RacpnRpQrR.Nodes[i] as FileTreeNode).getNodeOnFilePath(folderBrowserDialog.SelectedPath) != null)
+                    if ((itemsTreeView.Nodes[i] as FileTreeNode).getNodeOnFilePath(folderBrowserDialog.SelectedPath) != null)
                     {
                         Ralralin.Utilities.ShowMessage("ErrorDefaultFolderConflict", "ErrorBadDefaultFolderCaption", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
@@ -718,7 +718,7 @@ namespace Ralralin
             if (o != null)
             {
                 m_dataFolderList.Add(folderPath);
-                if (RacpnRpQrR.Nodes.Count == 1 && m_defaultFolderPath is null)
+                if (itemsTreeView.Nodes.Count == 1 && m_defaultFolderPath is null)
                     DefaultFolderPath = folderPath;
             }
             FolderWatchersEnabled = true;

@@ -19,7 +19,7 @@ namespace Ralralin {
 		public String[] GetAllTestPaths() {
 			try {
 				List<FileTreeNode> paths = new List<FileTreeNode>();
-				foreach (var n in RacpnRpQrR.Nodes)
+				foreach (var n in itemsTreeView.Nodes)
 					((FileTreeNode)n).getLeaves(paths);
 				String[] res = new String[paths.Count];
 				for (int i = 0; i < paths.Count; i++)
@@ -78,10 +78,10 @@ namespace Ralralin {
 				Cursor.Current = Cursors.WaitCursor;
 				FileTreeNode aNode = new FileTreeNode(Path.GetFileNameWithoutExtension(folderPath),
 																									folderPath, NodeImageIndex.folder);
-				aNode.ContextMenuStrip = iLxpjTAyoP;
+				aNode.ContextMenuStrip = folderContextMenu;
 				aNode.ToolTipText = folderPath;
-				RacpnRpQrR.Nodes.Add(aNode);
-				aNode.createSubNodes(iLxpjTAyoP, iXXpgZcPnG);
+				itemsTreeView.Nodes.Add(aNode);
+				aNode.createSubNodes(folderContextMenu, testContextMenu);
 				Cursor.Current = Cursors.Default;
 				return aNode;
 			} else {
@@ -98,17 +98,17 @@ namespace Ralralin {
 		}
 
 		private void m_deleteSpotMenuItem_Click(object sender, EventArgs e) {
-			FileTreeNode aNode = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode aNode = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (aNode != null && aNode.isTestFile())
 				OpenDocument(aNode.getFilePath());
 		}
 
 		private void m_folderTreeView_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e) {
 			if (((FileTreeNode)e.Node).isTestFile()) {
-				this.RacpnRpQrR.LabelEdit = false;
+				this.itemsTreeView.LabelEdit = false;
 				Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7268), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			}
-			else this.RacpnRpQrR.LabelEdit = true;
+			else this.itemsTreeView.LabelEdit = true;
 		}
 
 		private void m_folderTreeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e) {
@@ -154,7 +154,7 @@ namespace Ralralin {
 						e.CancelEdit = true;
 						e.Node.BeginEdit();
 					}
-					else this.RacpnRpQrR.LabelEdit = false;
+					else this.itemsTreeView.LabelEdit = false;
 				}
 			}
 			catch {
@@ -172,11 +172,11 @@ namespace Ralralin {
 			try {
 				DocInfo aDocInfo = new DocInfo(fileName);
 				if (aDocInfo.isValid) {
-					DVQpqh0ZkV.Text = aDocInfo.nom;
-					G8EpEBpgZ8.Text = aDocInfo.testNumber.ToString();
-					sdwp7eWwXJ.Text = aDocInfo.SessionDate.ToShortDateString();
-					O6ppbX7Amj.Text = aDocInfo.SessionDate.ToShortTimeString();
-					aPephF2LRZ.Text = aDocInfo.comment;
+					itemNameTextBox.Text = aDocInfo.nom;
+					itemNumberTextBox.Text = aDocInfo.testNumber.ToString();
+					itemDateLabel.Text = aDocInfo.SessionDate.ToShortDateString();
+					itemTimeLabel.Text = aDocInfo.SessionDate.ToShortTimeString();
+					itemRichTextBox.Text = aDocInfo.comment;
 					SetPhoto(aDocInfo.PhotoFileName);
 					return aDocInfo;
 				}
@@ -186,11 +186,11 @@ namespace Ralralin {
 
 		private void m_DocumentUpdateReceived(String filename) {
 			if (currentDocInfo != null && currentDocInfo.FileName.Equals(filename)) {
-				DVQpqh0ZkV.Text = document.Name;
-				G8EpEBpgZ8.Text = document.TestNumber.ToString();
-				sdwp7eWwXJ.Text = document.Date;
-				O6ppbX7Amj.Text = document.Time;
-				aPephF2LRZ.Text = document.Comment;
+				itemNameTextBox.Text = document.Name;
+				itemNumberTextBox.Text = document.TestNumber.ToString();
+				itemDateLabel.Text = document.Date;
+				itemTimeLabel.Text = document.Time;
+				itemRichTextBox.Text = document.Comment;
 				SetPhoto(document.PhotoFile);
 			}
 		}
@@ -205,24 +205,24 @@ namespace Ralralin {
 				if (aImage == null)
 					aImage = Pref.Preferences.Generalities.GetDefaultPhoto();
 				if (aImage != null) {
-					if (YOXpJPQbsi.Image != null)
-						YOXpJPQbsi.Image.Dispose();
-					YOXpJPQbsi.Image = aImage;
+					if (previewPictureBox.Image != null)
+						previewPictureBox.Image.Dispose();
+					previewPictureBox.Image = aImage;
 				}
 			}
 		}
 
 		private void m_folderContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
-			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (node != wOqSoZJJrv)
-				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
-			HfcplHYiMD.Enabled = m_dataFolderList.Contains(node.getFilePath());
+				itemsTreeView.SelectedNode = node = wOqSoZJJrv;
+			removeFolderMenuItem.Enabled = m_dataFolderList.Contains(node.getFilePath());
 			bool allowed = Utilities.IsDirectoryAccessAllowed(node.getFilePath()) && Utilities.IsDirectoryWritable(node.getFilePath());
-			BxXpGmMnG6.Enabled = aN6pcslqS7.Enabled = elpp49i3hA.Enabled = KKVpvGRIkt.Enabled = allowed;
+			newFolderMenuItem.Enabled = renameFolderMenuItem.Enabled = deleteFolderMenuItem.Enabled = setDefaultFolderMenuItem.Enabled = allowed;
 		}
 
 		private void m_folderContextMenu_Click(object sender, EventArgs e) {
-			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			DefaultFolderPath = node.getFilePath();
 			if (!node.getFilePath().Equals(DefaultFolderPath))
 				Utilities.ShowMessage(this, null, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7398), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7210) + node.getFilePath() +
@@ -230,7 +230,7 @@ namespace Ralralin {
 		}
 
 		FileTreeNode GetNodeFromPath(String folder) {
-			foreach (var node in RacpnRpQrR.Nodes) {
+			foreach (var node in itemsTreeView.Nodes) {
 				FileTreeNode res = ((FileTreeNode)node).getNodeOnFilePath(folder);
 				if (res != null)
 					return res;
@@ -241,24 +241,24 @@ namespace Ralralin {
 		private void m_newFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 			String name = Utilities.GetString(CategoryMess.Info, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7452));
-			String path = Utilities.GetUniqueFolderName(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath(), ref name);
+			String path = Utilities.GetUniqueFolderName(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath(), ref name);
 			Directory.CreateDirectory(path);
 			FileTreeNode aNode = new FileTreeNode(name, path, NodeImageIndex.folder);
-			aNode.ContextMenuStrip = iLxpjTAyoP;
+			aNode.ContextMenuStrip = folderContextMenu;
 			folderMenuAction = FolderMenuAction.rename;
-			this.RacpnRpQrR.SelectedNode.Nodes.Add(aNode);
-			this.RacpnRpQrR.SelectedNode = aNode;
-			this.RacpnRpQrR.LabelEdit = true;
+			this.itemsTreeView.SelectedNode.Nodes.Add(aNode);
+			this.itemsTreeView.SelectedNode = aNode;
+			this.itemsTreeView.LabelEdit = true;
 			aNode.BeginEdit();
 			EnableFolderWatchers(true);
 		}
 
 		private void m_renameFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
-			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (document == null || node.findDirNode(document.FileName, NodeImageIndex.testFile) == null) {
 				folderMenuAction = FolderMenuAction.rename;
-				this.RacpnRpQrR.LabelEdit = true;
+				this.itemsTreeView.LabelEdit = true;
 				node.BeginEdit();
 			}
 			else
@@ -268,7 +268,7 @@ namespace Ralralin {
 
 		private void m_deleteFolderMenuItem_Click(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
-			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (node != null && m_defaultFolderPath != null) {
 				if (node.hasChildNodeOneLevel(m_defaultFolderPath) || node.getFilePath().Equals(m_defaultFolderPath))
 					DefaultFolderPath = null;
@@ -277,15 +277,15 @@ namespace Ralralin {
 				wOqSoZJJrv = null;
 			RemoveFolderWatcher(node.getFilePath());
 			m_dataFolderList.Remove(node.getFilePath());
-			this.RacpnRpQrR.Nodes.Remove(node);
+			this.itemsTreeView.Nodes.Remove(node);
 			EnableFolderWatchers(true);
 		}
 
 		private void m_deleteFolderMenuItem_Click_old(object sender, EventArgs e) {
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
-				FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7516)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath()) + Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7570)), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+				FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 				if (document != null && node.findDirNode(document.FileName, NodeImageIndex.testFile) != null)
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7626), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				else if (node.removeBranch()) {
@@ -299,7 +299,7 @@ namespace Ralralin {
 					}
 					if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
 						wOqSoZJJrv = null;
-					this.RacpnRpQrR.Nodes.Remove(node);
+					this.itemsTreeView.Nodes.Remove(node);
 				}
 				else
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7658), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -308,31 +308,31 @@ namespace Ralralin {
 		}
 
 		private void m_spotContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
-			FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (node != wOqSoZJJrv)
-				RacpnRpQrR.SelectedNode = node = wOqSoZJJrv;
-			ToolStripMenuItem i=y1Tpr85hqV, j=Uwfp314FVP;
+				itemsTreeView.SelectedNode = node = wOqSoZJJrv;
+			ToolStripMenuItem i=openTestMenuItem, j=deleteSessionMenuItem;
 			bool enabled = node != null && node.isTestFile();
 			j.Enabled = i.Enabled = enabled;
-			if (y1Tpr85hqV.Enabled) {
+			if (openTestMenuItem.Enabled) {
 				docInfo = new DocInfo(node.getFilePath());
 				bool enabled0 = docInfo.isValid;
 				if (enabled0) {
 					int count = docInfo.CountVideoFiles();
-					aC6pQlj6CV.Enabled = count >= 1;
-					K5PpT0b9QI.Enabled = count >= 2;
-					YFSpeSjWXb.Enabled = count >= 3;
-					fZHp9xpUgH.Enabled = count >= 4;
+					openFrontVideoMenuItem.Enabled = count >= 1;
+					openRightVideoMenuItem.Enabled = count >= 2;
+					openLeftVideoMenuItem.Enabled = count >= 3;
+					openTotalVideoMenuItem.Enabled = count >= 4;
 				} else {
-					aC6pQlj6CV.Enabled = K5PpT0b9QI.Enabled = false;
-					YFSpeSjWXb.Enabled = fZHp9xpUgH.Enabled = false;
+					openFrontVideoMenuItem.Enabled = openRightVideoMenuItem.Enabled = false;
+					openLeftVideoMenuItem.Enabled = openTotalVideoMenuItem.Enabled = false;
 				}
-				y1Tpr85hqV.Enabled = Uwfp314FVP.Enabled = enabled0;
+				openTestMenuItem.Enabled = deleteSessionMenuItem.Enabled = enabled0;
 			} else docInfo = null;
 		}
 
 		private void m_renameMenuItem_Click(object sender, EventArgs e) {
-			OpenDocument(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
+			OpenDocument(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath());
 		}
 
 		private void OpenDocument(String documentName) {
@@ -341,12 +341,12 @@ namespace Ralralin {
 		}
 
 		private void m_deleteSessionMenuItem_Click(object sender, EventArgs e) {
-			FileTreeNode aNode = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+			FileTreeNode aNode = (FileTreeNode)this.itemsTreeView.SelectedNode;
 			if (aNode == null || !aNode.isTestFile())
 				return;
 			EnableFolderWatchers(false);
 
-			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
+			if (Utilities.ShowError(Utilities.GetString(CategoryMess.Warning, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7706)) + Path.GetFileNameWithoutExtension(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath()) + ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7756), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.Yes) {
 				DeleteSelectedDocument();
 			}
 
@@ -354,11 +354,11 @@ namespace Ralralin {
 		}
 
 		private void DeleteSelectedDocument() {
-			docInfo = new DocInfo(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath());
+			docInfo = new DocInfo(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath());
 			if (docInfo != null && docInfo.isValid) {
-				if (!CloseDocumentIfSelected(((FileTreeNode)this.RacpnRpQrR.SelectedNode).getFilePath())) {
+				if (!CloseDocumentIfSelected(((FileTreeNode)this.itemsTreeView.SelectedNode).getFilePath())) {
 					docInfo.DeleteFiles();
-					FileTreeNode node = (FileTreeNode)this.RacpnRpQrR.SelectedNode;
+					FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
 					node.Remove();
 				} else
 					Utilities.ShowMessage(ShCkPTLxto2KbuDO31l.MRfwC2f9ni(4180), ShCkPTLxto2KbuDO31l.MRfwC2f9ni(7764), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -387,7 +387,7 @@ namespace Ralralin {
 
 		private void OpenVisibleVideoRecord(string filename) {
 			try {
-				Application_Forms.VideoDisplayer view = new Application_Forms.VideoDisplayer(filename) { Text = flKpyIdO15.Text + Path.GetFileNameWithoutExtension(filename) };
+				Application_Forms.VideoDisplayer view = new Application_Forms.VideoDisplayer(filename) { Text = openVideoMenuItem.Text + Path.GetFileNameWithoutExtension(filename) };
 				view.Show();
 			} catch { }
 		}
