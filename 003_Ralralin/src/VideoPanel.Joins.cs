@@ -28,19 +28,15 @@ namespace Ralralin
         // video number
         private ref int m_VideoId => ref _idVideo;
         private ref int cameraIndex => ref _idVideo;
-        private ref int BVc4KdOJ8T => ref _idVideo;
         // document, its video channel, the form
         private ref CDocument cDocument => ref _document;
         private ref CDocument cineDocument => ref _document;
-        private ref CDocument kWCcAAMwNF => ref _document;
         private ref CDocument m_Chart => ref _document;
         private ref VoieVideo3D cameraMix => ref _Voie3d;
-        private ref VoieVideo3D uSrcbk6Fqo => ref _Voie3d;
         private ref VoieVideo3D m_ParScPanel => ref _Voie3d;
         private ref IVideoForm videoForm => ref _videoForm;
         private ref IVideoForm videoMixer => ref _videoForm;
         private ref IVideoForm m_MeasureInfo => ref _videoForm;
-        private ref IVideoForm Fsn4DBIhdf => ref _videoForm;
         // player and capture graph
         private ref VideoPlayer m_DsPlayerQuartz => ref _videoPlayer;
         private ref VideoPlayer videoGraph => ref _videoPlayer;
@@ -48,7 +44,7 @@ namespace Ralralin
         private ref VideoCaptureGraph m_DsPlayerVob => ref _captureGraph;
         private ref VideoCaptureGraph cameraGraph => ref _captureGraph;
         private ref VideoCaptureGraph videoCaptureGraph => ref _captureGraph;
-        private DSGraph Ljj4BDLUlY => _videoPlayer != null ? (DSGraph)_videoPlayer : _captureGraph;
+        private DSGraph currentGraph => _videoPlayer != null ? (DSGraph)_videoPlayer : _captureGraph;
         // overlay drawn over the video
         private ref UGraphics m_Gr => ref _uGraphics;
         private ref UGraphics uGraphics => ref _uGraphics;
@@ -97,7 +93,6 @@ namespace Ralralin
         private ref List<GraphicsPath> m_RightGlobalStepsLinesPaths => ref _sideTraceArea;
         private ref GraphicsPath m_GPCoPpath => ref _traceArea;
         private ref List<GraphicsPath> globalTrajectories => ref _Overlapped;
-        private ref List<GraphicsPath> HFecZG2o17 => ref _Overlapped;
         private ref Size videoPanelSize => ref _overlayMapSize;
         private ref float magnifValue => ref _scaleFactor;
         private ref int bigBatonF => ref _videoDefaultLineWidth;
@@ -106,42 +101,20 @@ namespace Ralralin
         private ref List<PointD> m_Data3D => ref _allCoords;
         // zoom: shown part of the native video, native video rectangle, scale panel -> video
         private ref Rectangle rectangleToBeDisplayed => ref _videoRect;
-        private ref Rectangle fync1SD9rF => ref _videoRect;
         private ref Rectangle videoSize => ref _videoRect;
-        private ref Rectangle H6ecsYQou5 => ref _videoSize;
         private ref float zoomRatio => ref _zoomFactor;
         private ref float f => ref videoScaleX;
         private ref float g => ref videoScaleY;
         // mouse
         private ref Point lastMousePoint => ref _lastMousePos;
         private ref Point mixingDragStart => ref _mouseDownPos;
-        private ref Point R894wpVLce => ref _mouseDownPos;
         private ref bool mixingDragActive => ref _isDragging;
         private ref bool zoomingOrPressuresDragging => ref _isMouseDown;
-        private ref bool PREgdcdGmZ => ref _isMoving;
-        private ref Point YnigiisrD6 => ref _activeLinePos;
-        private ref Point NgPgovFoLW => ref _measureStart;
-        private ref Point Njwgx8bTEo => ref _measureEnd;
-        private ref int kitgN4r74M => ref _markerRatioIndex;
-        private ref int fUmgm03MSu => ref _markerRatioX;
-        private ref int I4cgVixCym => ref _markerHLeftXWidth;
-        private ref int DX1gM6Shtb => ref _markerF132FontSize;
         private ref int measurePointsCount => ref _measurePointCount;
         private ref int startupErrorsSupIndex => ref _measurePointIndex;
         // measures and markers being built or moved
-        private ref DynMeasure b4GgUu5AOn => ref _selectedDynMeasure;
         private ref DynMeasure activeMarkerTool => ref _selectedDynMeasure;
-        private ref StaticMeasure cb9g5vZTga => ref _currentStaticMeasure;
         private ref StaticMeasure pendingMarkerTool => ref _currentStaticMeasure;
-        private ref UndoCmd_SetMarker2DNumber NXYgK7dHxU => ref _setMarkerNumberCmd;
-        private ref Marker hY4gkSkAKG => ref _selectedMarker;
-        private ref Pen ATDgF0PFix => ref _markerPen;
-        private ref Font wvLgCIRYve => ref _textFont;
-        private ref SolidBrush afmgRedTMa => ref _textBrush;
-        private ref Bitmap Hi4gD1EKHX => ref _markerBitmap;
-        private ref Point X2lgBmH3Us => ref _markerBitmapPos;
-        private ref float rrpcPPvdQQ => ref _videoScaleFactor;
-        private ref float llDc8bKIxS => ref _videoOpenedOnOldScale;
         // menus
         private ref Cine2DContextMenu cineContextMenu => ref _cine2DContextMenu;
         private ref ToolStripMenuItem capturePhotoMenuItem => ref _snapshotMenuItem;
@@ -394,35 +367,35 @@ namespace Ralralin
         #region Mouse helpers of piece C
         private void MouseDown_Measure(MouseEventArgs e)
         {
-            if (cb9g5vZTga == null)
+            if (_currentStaticMeasure == null)
             {
-                R894wpVLce = e.Location;
+                _mouseDownPos = e.Location;
                 StaticMeasureOnMouseDown(e);
             }
-            if (cb9g5vZTga != null)
+            if (_currentStaticMeasure != null)
             {
-                cb9g5vZTga.OnMouseDown(e.Location);
+                _currentStaticMeasure.OnMouseDown(e.Location);
                 measurePointsCount++;
             }
         }
 
         private void MouseDown_ZoomingOrPressures(MouseEventArgs e)
         {
-            R894wpVLce = e.Location;
+            _mouseDownPos = e.Location;
             if (videoMixer.EnterCalibPtsMode)
             {
                 startupErrorsSupIndex = calibPointsCount + 1;
                 return;
             }
             VectorBuild(e);
-            PREgdcdGmZ = ScOg2swHaE == 0 && zijgZ7v3Sb == 0 && zoomRatio < 1f;
+            _isMoving = ScOg2swHaE == 0 && zijgZ7v3Sb == 0 && zoomRatio < 1f;
         }
 
         private bool MouseMove_zoomingOrPressures(MouseEventArgs e)
         {
-            if (cb9g5vZTga != null)
+            if (_currentStaticMeasure != null)
             {
-                cb9g5vZTga.OnMouseMove(e.Location);
+                _currentStaticMeasure.OnMouseMove(e.Location);
                 return true;
             }
             return VectorBuildFinish(e);
@@ -430,7 +403,7 @@ namespace Ralralin
 
         private void MouseMove_continuedZoomingOrPressures(Point location)
         {
-            if (!PREgdcdGmZ)
+            if (!_isMoving)
                 return;
             Rectangle r = _videoRect;
             r.Offset((int)((lastMousePoint.X - location.X) * f), (int)((lastMousePoint.Y - location.Y) * g));
@@ -453,10 +426,10 @@ namespace Ralralin
 
         private void MouseUp_StartupErrors(MouseEventArgs e)
         {
-            if (cb9g5vZTga != null)
+            if (_currentStaticMeasure != null)
             {
                 staticMeasureOnMouseUp(e);
-                if (cb9g5vZTga == null)
+                if (_currentStaticMeasure == null)
                     measurePointsCount = 0;
             }
             else if (g3agwTjfXN != 0)
@@ -466,7 +439,7 @@ namespace Ralralin
             }
             else
                 VectorBuildOnUp(e);
-            PREgdcdGmZ = false;
+            _isMoving = false;
         }
 
         /// <summary>Adds a calibration point where the user clicked (calibration points mode).</summary>
@@ -492,11 +465,11 @@ namespace Ralralin
 
         private void ClearMeasurePoints(bool repaint)
         {
-            if (cb9g5vZTga != null)
+            if (_currentStaticMeasure != null)
             {
-                cb9g5vZTga.OnEscape();
-                cb9g5vZTga.Dispose();
-                cb9g5vZTga = null;
+                _currentStaticMeasure.OnEscape();
+                _currentStaticMeasure.Dispose();
+                _currentStaticMeasure = null;
             }
             measurePointsCount = 0;
             if (repaint)
@@ -531,13 +504,13 @@ namespace Ralralin
         private void drawSketch(Point location)
         {
             Image2D image2D = GetCurrent2D();
-            if (image2D == null || kitgN4r74M < 0)
+            if (image2D == null || _startPointIndex < 0)
                 return;
             if (zijgZ7v3Sb > 1)
-                ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, BackColor);
-            NgPgovFoLW = PointToScreen(PointForDraw2D(image2D.Points[kitgN4r74M]));
-            Njwgx8bTEo = PointToScreen(location);
-            ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, BackColor);
+                ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, BackColor);
+            _measureStart = PointToScreen(PointForDraw2D(image2D.Points[_startPointIndex]));
+            _measureEnd = PointToScreen(location);
+            ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, BackColor);
         }
         #endregion
 

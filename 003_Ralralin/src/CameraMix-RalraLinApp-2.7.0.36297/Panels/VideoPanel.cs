@@ -71,7 +71,7 @@ namespace Ralralin
         /// <returns></returns>
         private bool VectorBuildFinish(MouseEventArgs a)
         {
-            if (b4GgUu5AOn != null)
+            if (_selectedDynMeasure != null)
             {
                 TailDynMeasure(a);
             }
@@ -141,18 +141,18 @@ namespace Ralralin
         /// <param name="a"></param>
         private void TailDynMeasure(MouseEventArgs a)
         {
-            if (b4GgUu5AOn == null) return;
+            if (_selectedDynMeasure == null) return;
 
             Image2D im2D = GetCurrent2D();
-            YnigiisrD6 = new Point(a.X, a.Y);
-            int posit = GetPointedIndex(im2D, YnigiisrD6);
-            if ((posit >= 0) && (im2D.Points[posit].num > 0) && (!b4GgUu5AOn.MarkerAlreadyPointed(im2D.Points[posit].num)))
+            _activeLinePos = new Point(a.X, a.Y);
+            int posit = GetPointedIndex(im2D, _activeLinePos);
+            if ((posit >= 0) && (im2D.Points[posit].num > 0) && (!_selectedDynMeasure.MarkerAlreadyPointed(im2D.Points[posit].num)))
             {
-                b4GgUu5AOn.OnMouseMove(PointForDraw2D(im2D.Points[posit]));
+                _selectedDynMeasure.OnMouseMove(PointForDraw2D(im2D.Points[posit]));
             }
             else
             {
-                b4GgUu5AOn.OnMouseMove(YnigiisrD6);
+                _selectedDynMeasure.OnMouseMove(_activeLinePos);
             }
         }
 
@@ -166,34 +166,34 @@ namespace Ralralin
         {
             Image2D im2D = GetCurrent2D();
 
-            YnigiisrD6 = new Point(a.X, a.Y);
-            int posit = GetPointedIndex(im2D, YnigiisrD6);
-            if ((b4GgUu5AOn == null) && (posit >= 0) && (im2D.Points[posit].num > 0))
+            _activeLinePos = new Point(a.X, a.Y);
+            int posit = GetPointedIndex(im2D, _activeLinePos);
+            if ((_selectedDynMeasure == null) && (posit >= 0) && (im2D.Points[posit].num > 0))
             {
-                Size sizeZone = Ljj4BDLUlY.GetVideoSize();
+                Size sizeZone = currentGraph.GetVideoSize();
                 switch (CineContextMenu.LeftButtonUsage)
                 {
-                    case LeftButtonUsages.Angles3Pts: b4GgUu5AOn = new DynAngle3Pts(this, sizeZone, YnigiisrD6); break;
-                    case LeftButtonUsages.AngleH: b4GgUu5AOn = new DynAngleH(this, sizeZone, YnigiisrD6); break;
-                    case LeftButtonUsages.AngleV: b4GgUu5AOn = new DynAngleV(this, sizeZone, YnigiisrD6); break;
+                    case LeftButtonUsages.Angles3Pts: _selectedDynMeasure = new DynAngle3Pts(this, sizeZone, _activeLinePos); break;
+                    case LeftButtonUsages.AngleH: _selectedDynMeasure = new DynAngleH(this, sizeZone, _activeLinePos); break;
+                    case LeftButtonUsages.AngleV: _selectedDynMeasure = new DynAngleV(this, sizeZone, _activeLinePos); break;
                 }
-                if (b4GgUu5AOn != null) b4GgUu5AOn.NuVideo = BVc4KdOJ8T;
+                if (_selectedDynMeasure != null) _selectedDynMeasure.NuVideo = _idVideo;
             }
-            if (b4GgUu5AOn != null)
+            if (_selectedDynMeasure != null)
             {
-                if ((posit >= 0) && (im2D.Points[posit].num > 0) && (!b4GgUu5AOn.MarkerAlreadyPointed(im2D.Points[posit].num)))
+                if ((posit >= 0) && (im2D.Points[posit].num > 0) && (!_selectedDynMeasure.MarkerAlreadyPointed(im2D.Points[posit].num)))
                 {
-                    b4GgUu5AOn.OnMouseUp(im2D.Points[posit].num, PointForDraw2D(im2D.Points[posit]));
+                    _selectedDynMeasure.OnMouseUp(im2D.Points[posit].num, PointForDraw2D(im2D.Points[posit]));
                 }
                 else
                 {
-                    b4GgUu5AOn.OnMouseUp(new Point(a.X, a.Y));
+                    _selectedDynMeasure.OnMouseUp(new Point(a.X, a.Y));
                 }
-                if (b4GgUu5AOn.MeasureEnded)
+                if (_selectedDynMeasure.MeasureEnded)
                 {
-                    b4GgUu5AOn.FinishBuild(kWCcAAMwNF.MarkersDef);
-                    kWCcAAMwNF.DynMeasures.Add(kWCcAAMwNF, b4GgUu5AOn);
-                    b4GgUu5AOn = null;
+                    _selectedDynMeasure.FinishBuild(_document.MarkersDef);
+                    _document.DynMeasures.Add(_document, _selectedDynMeasure);
+                    _selectedDynMeasure = null;
                 }
                 return true;
             }
@@ -207,13 +207,13 @@ namespace Ralralin
                 Image2D image2D = GetCurrent2D();
                 if (image2D == null) return false;
                 Point point = new Point(x, y);
-                kitgN4r74M = GetPointedIndex(image2D, point);
-                fUmgm03MSu = -1;
-                if ((kitgN4r74M >= 0) && (image2D.Points[kitgN4r74M].num > 0))
+                _startPointIndex = GetPointedIndex(image2D, point);
+                _endPointIndex = -1;
+                if ((_startPointIndex >= 0) && (image2D.Points[_startPointIndex].num > 0))
                 {
-                    NgPgovFoLW = this.PointToScreen(PointForDraw2D(image2D.Points[kitgN4r74M]));
-                    Njwgx8bTEo = this.PointToScreen(point);
-                    ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, this.BackColor);
+                    _measureStart = this.PointToScreen(PointForDraw2D(image2D.Points[_startPointIndex]));
+                    _measureEnd = this.PointToScreen(point);
+                    ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
                     ScOg2swHaE = 1;
                     return true;
                 }
@@ -230,21 +230,21 @@ namespace Ralralin
             Image2D image2D = GetCurrent2D();
             if (ScOg2swHaE >= 1)
             {
-                ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, this.BackColor);
+                ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
             }
-            YnigiisrD6 = new Point(x, y);
-            fUmgm03MSu = GetPointedIndex(image2D, YnigiisrD6);
+            _activeLinePos = new Point(x, y);
+            _endPointIndex = GetPointedIndex(image2D, _activeLinePos);
             // mouseMove2D à 1 ou à 2
-            if ((fUmgm03MSu >= 0) && (fUmgm03MSu != kitgN4r74M) && (image2D.Points[fUmgm03MSu].num > 0))
+            if ((_endPointIndex >= 0) && (_endPointIndex != _startPointIndex) && (image2D.Points[_endPointIndex].num > 0))
             {
-                Njwgx8bTEo = this.PointToScreen(PointForDraw2D(image2D.Points[fUmgm03MSu]));
+                _measureEnd = this.PointToScreen(PointForDraw2D(image2D.Points[_endPointIndex]));
             }
             else
             {
-                Njwgx8bTEo = this.PointToScreen(YnigiisrD6);
-                fUmgm03MSu = -1;
+                _measureEnd = this.PointToScreen(_activeLinePos);
+                _endPointIndex = -1;
             }
-            ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, this.BackColor);
+            ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
             ScOg2swHaE = ScOg2swHaE <= 2 ? 2 : 5;
         }
 
@@ -252,15 +252,15 @@ namespace Ralralin
         {
             if (abandon)
             {
-                ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, this.BackColor);
+                ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
             }
             else
             {
-                if ((kitgN4r74M >= 0) && (fUmgm03MSu >= 0))
+                if ((_startPointIndex >= 0) && (_endPointIndex >= 0))
                 {
-                    ControlPaint.DrawReversibleLine(NgPgovFoLW, Njwgx8bTEo, this.BackColor);
+                    ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
                     Image2D image2D = GetCurrent2D();
-                    kWCcAAMwNF.Segments.Add(kWCcAAMwNF, image2D.Points[kitgN4r74M].num, image2D.Points[fUmgm03MSu].num);
+                    _document.Segments.Add(_document, image2D.Points[_startPointIndex].num, image2D.Points[_endPointIndex].num);
                     ScOg2swHaE = 0;
                     return;
                 }
@@ -278,13 +278,13 @@ namespace Ralralin
         {
             Image2D image2D = GetCurrent2D();
             if (image2D == null) return false;
-            YnigiisrD6 = new Point(x, y);
-            kitgN4r74M = GetPointedIndex(image2D, YnigiisrD6);
-            if (kitgN4r74M >= 0)
+            _activeLinePos = new Point(x, y);
+            _startPointIndex = GetPointedIndex(image2D, _activeLinePos);
+            if (_startPointIndex >= 0)
             {
                 zijgZ7v3Sb = 1;
                 Graphics gr = this.CreateGraphics();
-                hY4gkSkAKG = factoryMarkerFromIndex(kitgN4r74M);
+                _selectedMarker = factoryMarkerFromIndex(_startPointIndex);
                 DrawMarker(Preferences.B3DView.UseTextForMarker2DExchange, gr);
                 gr.Dispose();
                 return true;
@@ -300,19 +300,19 @@ namespace Ralralin
         void mouvement2DScreen(int x, int y)
         {
             Image2D image2D = GetCurrent2D();
-            YnigiisrD6 = new Point(x, y);
-            fUmgm03MSu = GetPointedIndex(image2D, YnigiisrD6);
+            _activeLinePos = new Point(x, y);
+            _endPointIndex = GetPointedIndex(image2D, _activeLinePos);
             Graphics gr = this.CreateGraphics();
-            if (Hi4gD1EKHX != null)
+            if (_markerBitmap != null)
             {
-                gr.DrawImageUnscaled(Hi4gD1EKHX, X2lgBmH3Us);
-                Hi4gD1EKHX.Dispose();
-                Hi4gD1EKHX = null;
+                gr.DrawImageUnscaled(_markerBitmap, _markerBitmapPos);
+                _markerBitmap.Dispose();
+                _markerBitmap = null;
             }
-            drawSketch(YnigiisrD6);
-            if ((fUmgm03MSu >= 0) && (fUmgm03MSu != kitgN4r74M))
+            drawSketch(_activeLinePos);
+            if ((_endPointIndex >= 0) && (_endPointIndex != _startPointIndex))
             {
-                YnigiisrD6 = PointForDraw2D(image2D.Points[fUmgm03MSu]);
+                _activeLinePos = PointForDraw2D(image2D.Points[_endPointIndex]);
             }
             DrawMarker(Preferences.B3DView.UseTextForMarker2DExchange, gr);
             gr.Dispose();
@@ -321,34 +321,34 @@ namespace Ralralin
         void movefinal2DScreen(bool abandon)
         {
             Graphics gr = this.CreateGraphics();
-            if (Hi4gD1EKHX != null)
+            if (_markerBitmap != null)
             {
-                gr.DrawImageUnscaled(Hi4gD1EKHX, X2lgBmH3Us);
-                Hi4gD1EKHX.Dispose();
-                Hi4gD1EKHX = null;
+                gr.DrawImageUnscaled(_markerBitmap, _markerBitmapPos);
+                _markerBitmap.Dispose();
+                _markerBitmap = null;
             }
             gr.Dispose();
 
             if (!abandon &&
-                (kitgN4r74M >= 0) && (fUmgm03MSu >= 0))
+                (_startPointIndex >= 0) && (_endPointIndex >= 0))
             {
-                Marker markerNew = factoryMarkerFromIndex(fUmgm03MSu);
-                SetMarkerNumber(markerNew, hY4gkSkAKG);
+                Marker markerNew = factoryMarkerFromIndex(_endPointIndex);
+                SetMarkerNumber(markerNew, _selectedMarker);
             }
-            if (ATDgF0PFix != null)
+            if (_markerPen != null)
             {
-                ATDgF0PFix.Dispose();
-                ATDgF0PFix = null;
+                _markerPen.Dispose();
+                _markerPen = null;
             }
-            if (wvLgCIRYve != null)
+            if (_textFont != null)
             {
-                wvLgCIRYve.Dispose();
-                wvLgCIRYve = null;
+                _textFont.Dispose();
+                _textFont = null;
             }
-            if (afmgRedTMa != null)
+            if (_textBrush != null)
             {
-                afmgRedTMa.Dispose();
-                afmgRedTMa = null;
+                _textBrush.Dispose();
+                _textBrush = null;
             }
         
             weVgL0g6WZ.Width = 0;
@@ -357,67 +357,67 @@ namespace Ralralin
         void DrawMarker(bool textMode, Graphics gr)
         {
             // form coordinates
-            Point screenLocationBigForm = Utilities.LocationInControl((Control)Fsn4DBIhdf, this);
+            Point screenLocationBigForm = Utilities.LocationInControl((Control)_videoForm, this);
 
             if (textMode)
             {
                 string name;
                 if (Preferences.B3DView.Marker2DDisplayMode == Preferences.Marker2DDisplayModes.Num)
                 {
-                    short num = hY4gkSkAKG.Number;
+                    short num = _selectedMarker.Number;
                     name = num.ToString();
                 }
                 else
                 {
-                    name = hY4gkSkAKG.ShortName;
+                    name = _selectedMarker.ShortName;
                 }
-                if (wvLgCIRYve == null)
+                if (_textFont == null)
                 {
-                    wvLgCIRYve = new Font(Marker.MARKER_CHAR_NAME, Preferences.B3DView.Marker2DFontSize + 2);
+                    _textFont = new Font(Marker.MARKER_CHAR_NAME, Preferences.B3DView.Marker2DFontSize + 2);
                 }
                 if (weVgL0g6WZ.Width == 0)
                 {
-                    weVgL0g6WZ = gr.MeasureString(name, wvLgCIRYve);
+                    weVgL0g6WZ = gr.MeasureString(name, _textFont);
                 }
-                if (afmgRedTMa == null)
+                if (_textBrush == null)
                 {
-                    afmgRedTMa = new SolidBrush(hY4gkSkAKG.Color);
+                    _textBrush = new SolidBrush(_selectedMarker.Color);
                 }
-                X2lgBmH3Us = new Point((int)(YnigiisrD6.X - weVgL0g6WZ.Width / 2), (int)(YnigiisrD6.Y - weVgL0g6WZ.Height / 2));
-                Hi4gD1EKHX = Utilities.GetFormBitmap(this.FindForm(), screenLocationBigForm.X + X2lgBmH3Us.X, screenLocationBigForm.Y + X2lgBmH3Us.Y,
+                _markerBitmapPos = new Point((int)(_activeLinePos.X - weVgL0g6WZ.Width / 2), (int)(_activeLinePos.Y - weVgL0g6WZ.Height / 2));
+                _markerBitmap = Utilities.GetFormBitmap(this.FindForm(), screenLocationBigForm.X + _markerBitmapPos.X, screenLocationBigForm.Y + _markerBitmapPos.Y,
                                                                       (int)(weVgL0g6WZ.Width) + 1, (int)(weVgL0g6WZ.Height) + 1);
-                gr.DrawString(name, wvLgCIRYve, afmgRedTMa, X2lgBmH3Us.X, X2lgBmH3Us.Y);
+                gr.DrawString(name, _textFont, _textBrush, _markerBitmapPos.X, _markerBitmapPos.Y);
             }
             else
             {
-                X2lgBmH3Us.X = YnigiisrD6.X - I4cgVixCym;
-                X2lgBmH3Us.Y = YnigiisrD6.Y - DX1gM6Shtb;
-                Hi4gD1EKHX = Utilities.GetFormBitmap(this.FindForm(), screenLocationBigForm.X + X2lgBmH3Us.X, screenLocationBigForm.Y + X2lgBmH3Us.Y,
-                                                                      (1 + I4cgVixCym) << 1, (1 + DX1gM6Shtb) << 1);
-                Rectangle rect = new Rectangle(YnigiisrD6.X - I4cgVixCym, YnigiisrD6.Y - DX1gM6Shtb, I4cgVixCym << 1, DX1gM6Shtb << 1);
-                if (hY4gkSkAKG.Number > 0)
+                _markerBitmapPos.X = _activeLinePos.X - _markerHalfWidth;
+                _markerBitmapPos.Y = _activeLinePos.Y - _markerHalfHeight;
+                _markerBitmap = Utilities.GetFormBitmap(this.FindForm(), screenLocationBigForm.X + _markerBitmapPos.X, screenLocationBigForm.Y + _markerBitmapPos.Y,
+                                                                      (1 + _markerHalfWidth) << 1, (1 + _markerHalfHeight) << 1);
+                Rectangle rect = new Rectangle(_activeLinePos.X - _markerHalfWidth, _activeLinePos.Y - _markerHalfHeight, _markerHalfWidth << 1, _markerHalfHeight << 1);
+                if (_selectedMarker.Number > 0)
                 {
-                    if (ATDgF0PFix == null)
+                    if (_markerPen == null)
                     {
-                        ATDgF0PFix = new Pen(hY4gkSkAKG.Color);
+                        _markerPen = new Pen(_selectedMarker.Color);
                     }
-                    gr.DrawEllipse(ATDgF0PFix, rect);
+                    gr.DrawEllipse(_markerPen, rect);
                 }
-                else if (hY4gkSkAKG.Number < 0)
+                else if (_selectedMarker.Number < 0)
                 {
-                    if (ATDgF0PFix == null)
+                    if (_markerPen == null)
                     {
-                        ATDgF0PFix = new Pen(hY4gkSkAKG.Color);
+                        _markerPen = new Pen(_selectedMarker.Color);
                     }
-                    gr.DrawRectangle(ATDgF0PFix, rect);
+                    gr.DrawRectangle(_markerPen, rect);
                 }
                 else
                 {
-                    if (ATDgF0PFix == null)
+                    if (_markerPen == null)
                     {
-                        ATDgF0PFix = new Pen(System.Drawing.Color.Black);
+                        _markerPen = new Pen(System.Drawing.Color.Black);
                     }
-                    gr.DrawRectangle(ATDgF0PFix, rect);
+                    gr.DrawRectangle(_markerPen, rect);
                 }
             }
         }
@@ -433,7 +433,7 @@ namespace Ralralin
             int num = GetCurrent2D().Points[index].num;
             if (num > 0)
             {
-                marker = kWCcAAMwNF.MarkersDef[num - 1];
+                marker = _document.MarkersDef[num - 1];
             }
             else
             {
@@ -451,9 +451,9 @@ namespace Ralralin
         /// <param name="marker">The marker which is the source of the final value segments</param>
         public void SetMarkerNumber(Marker markerToRename, Marker marker)
         {
-            int im = (int)((Fsn4DBIhdf.CurrentTime * kWCcAAMwNF.FrameRate) / 1000.0);
-            NXYgK7dHxU = new UndoCmd_SetMarker2DNumber(kWCcAAMwNF, uSrcbk6Fqo.NuVoie, im, markerToRename, marker);
-            kWCcAAMwNF.GetItsDocForm().UndoMgr.AddUndoCommand(NXYgK7dHxU);
+            int im = (int)((_videoForm.CurrentTime * _document.FrameRate) / 1000.0);
+            _setMarkerNumberCmd = new UndoCmd_SetMarker2DNumber(_document, _Voie3d.NuVoie, im, markerToRename, marker);
+            _document.GetItsDocForm().UndoMgr.AddUndoCommand(_setMarkerNumberCmd);
         }
 
         /// <summary>
@@ -462,7 +462,7 @@ namespace Ralralin
         /// </summary>
         public bool RenumAvailable
         {
-            get { return ((NXYgK7dHxU != null) && (NXYgK7dHxU.Done)); }
+            get { return ((_setMarkerNumberCmd != null) && (_setMarkerNumberCmd.Done)); }
         }
 
         /// <summary>
@@ -470,13 +470,13 @@ namespace Ralralin
         /// </summary>
         public void ApplyRenumBefore()
         {
-            if (NXYgK7dHxU != null)
+            if (_setMarkerNumberCmd != null)
             {
-                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(kWCcAAMwNF, 0,
-                    NXYgK7dHxU.Marker2DRenInfo.Im - 1,
-                    NXYgK7dHxU.Marker2DRenInfo.Im,
-                    NXYgK7dHxU);
-                kWCcAAMwNF.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
+                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(_document, 0,
+                    _setMarkerNumberCmd.Marker2DRenInfo.Im - 1,
+                    _setMarkerNumberCmd.Marker2DRenInfo.Im,
+                    _setMarkerNumberCmd);
+                _document.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
             }
         }
 
@@ -485,13 +485,13 @@ namespace Ralralin
         /// </summary>
         public void ApplyRenumAll()
         {
-            if (NXYgK7dHxU != null)
+            if (_setMarkerNumberCmd != null)
             {
-                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(kWCcAAMwNF, 0,
-                    uSrcbk6Fqo.data2DAccess.Data2D.Count - 1,
-                    NXYgK7dHxU.Marker2DRenInfo.Im,
-                    NXYgK7dHxU);
-                kWCcAAMwNF.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
+                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(_document, 0,
+                    _Voie3d.data2DAccess.Data2D.Count - 1,
+                    _setMarkerNumberCmd.Marker2DRenInfo.Im,
+                    _setMarkerNumberCmd);
+                _document.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
             }
         }
 
@@ -500,14 +500,14 @@ namespace Ralralin
         /// </summary>
         public void ApplyRenumAfter()
         {
-            if (NXYgK7dHxU != null)
+            if (_setMarkerNumberCmd != null)
             {
-                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(kWCcAAMwNF,
-                    NXYgK7dHxU.Marker2DRenInfo.Im+1,
-                    uSrcbk6Fqo.data2DAccess.Data2D.Count-1,
-                    NXYgK7dHxU.Marker2DRenInfo.Im, 
-                    NXYgK7dHxU);
-                kWCcAAMwNF.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
+                UndoCmd_RenameSequence2D cmd = new UndoCmd_RenameSequence2D(_document,
+                    _setMarkerNumberCmd.Marker2DRenInfo.Im+1,
+                    _Voie3d.data2DAccess.Data2D.Count-1,
+                    _setMarkerNumberCmd.Marker2DRenInfo.Im, 
+                    _setMarkerNumberCmd);
+                _document.GetItsDocForm().UndoMgr.AddUndoCommand(cmd);
             }
         }
 
@@ -517,10 +517,10 @@ namespace Ralralin
         /// <param name="tooltipLocation"></param>
         void DrawTooltips(Point tooltipLocation)
         {
-            ToolTip tooltip = Fsn4DBIhdf.ToolTip;
+            ToolTip tooltip = _videoForm.ToolTip;
             if (tooltip != null)
             {
-                if (uSrcbk6Fqo != null) // a 2D has been recorded
+                if (_Voie3d != null) // a 2D has been recorded
                 {
                     Marker mark = GetPointedMarker(tooltipLocation, true);
                     if (mark != null)
@@ -556,7 +556,7 @@ namespace Ralralin
                 int num = image2D.Points[index].num;
                 if (image2D.Points[index].num > 0)
                 {
-                    Marker marker = kWCcAAMwNF.MarkersDef[num - 1];
+                    Marker marker = _document.MarkersDef[num - 1];
                     marker.Index = index;
                     return marker;
                 }
@@ -564,7 +564,7 @@ namespace Ralralin
                 {
                     if (image2D.Points[index].num < 0)
                     {
-                        Marker marker = kWCcAAMwNF.MarkersDef[(-num) - 1].Copy();
+                        Marker marker = _document.MarkersDef[(-num) - 1].Copy();
                         marker.Number = (short)num;
                         marker.Index = index;
                         return marker;
@@ -585,15 +585,15 @@ namespace Ralralin
         /// <returns></returns>
         public Marker GetPointedMarkerTrajectory(Point cursorPosition)
         {
-            if (HFecZG2o17 == null) return null;
-            int size = kWCcAAMwNF.MarkersDef.Count;
-            if (size > HFecZG2o17.Count) size = HFecZG2o17.Count;
+            if (globalTrajectories == null) return null;
+            int size = _document.MarkersDef.Count;
+            if (size > globalTrajectories.Count) size = globalTrajectories.Count;
             for (int numero = 0; numero < size; ++numero)
             {
-                if (kWCcAAMwNF.MarkersDef.IsVisible(numero) &&
-                    (HFecZG2o17[numero].IsVisible(cursorPosition)))
+                if (_document.MarkersDef.IsVisible(numero) &&
+                    (globalTrajectories[numero].IsVisible(cursorPosition)))
                 {
-                    Marker marker = kWCcAAMwNF.MarkersDef[numero];
+                    Marker marker = _document.MarkersDef[numero];
                     marker.Index = numero;
                     return marker;
                 }
@@ -611,14 +611,14 @@ namespace Ralralin
             Image2D image2D = GetCurrent2D();
             if (image2D == null) return null;
             SPoint2D curPos = LocationForReal(cursorPosition);
-            int size = kWCcAAMwNF.Segments.Count;
+            int size = _document.Segments.Count;
             SPoint2D tmp1 = default(SPoint2D);
             SPoint2D tmp2 = default(SPoint2D);
             int distCurs = 200;
             int idSegmentSel = -1;
             for (int i = 0; i < size; i++)
             {
-                Baton baton = kWCcAAMwNF.Segments[i];
+                Baton baton = _document.Segments[i];
                 if (image2D.GetMarker(baton.Number1, ref tmp1) &&
                     image2D.GetMarker(baton.Number2, ref tmp2))
                 {
@@ -632,7 +632,7 @@ namespace Ralralin
             }
             if (idSegmentSel >= 0)
             {
-                return kWCcAAMwNF.Segments[idSegmentSel];
+                return _document.Segments[idSegmentSel];
             }
             return null;
         }
@@ -643,13 +643,13 @@ namespace Ralralin
         /// <returns></returns>
         private Image2D GetCurrent2D()
         {
-            if (uSrcbk6Fqo != null)
+            if (_Voie3d != null)
             {
-                int p = (int)((Fsn4DBIhdf.CurrentTime * kWCcAAMwNF.FrameRate) / 1000.0);
+                int p = (int)((_videoForm.CurrentTime * _document.FrameRate) / 1000.0);
                 // Attention aux cas faux et volontairement transitoires.
-                if (p < uSrcbk6Fqo.data2DAccess.Data2D.Count)
+                if (p < _Voie3d.data2DAccess.Data2D.Count)
                 {
-                    return uSrcbk6Fqo.data2DAccess.Data2D[p];
+                    return _Voie3d.data2DAccess.Data2D[p];
                 }
             }
             return null;
@@ -661,9 +661,9 @@ namespace Ralralin
         /// <returns></returns>
         private int GetCurrentImageNum()
         {
-            if (uSrcbk6Fqo != null)
+            if (_Voie3d != null)
             {
-                return (int)((Fsn4DBIhdf.CurrentTime * kWCcAAMwNF.FrameRate) / 1000.0);
+                return (int)((_videoForm.CurrentTime * _document.FrameRate) / 1000.0);
             }
             return -1;
         }
@@ -677,8 +677,8 @@ namespace Ralralin
             if (a.Button != MouseButtons.Left)
                 return;
 
-            Size sizeZone = Ljj4BDLUlY.GetVideoSize();
-            switch (Fsn4DBIhdf.MeasureMode)
+            Size sizeZone = currentGraph.GetVideoSize();
+            switch (_videoForm.MeasureMode)
             {
                 case StaticMeasure.MeasureModes.ZoomIn:
                     {
@@ -692,45 +692,45 @@ namespace Ralralin
                     }
                 case StaticMeasure.MeasureModes.HorizRef:
                     {
-                        cb9g5vZTga = new StaticMeasureDistance(this, sizeZone, R894wpVLce);
-                        ((StaticMeasureDistance)cb9g5vZTga).CalirationMode = true;
+                        _currentStaticMeasure = new StaticMeasureDistance(this, sizeZone, _mouseDownPos);
+                        ((StaticMeasureDistance)_currentStaticMeasure).CalirationMode = true;
                         break;
                     }
                 case StaticMeasure.MeasureModes.Distance:
                     {
-                        cb9g5vZTga = new StaticMeasureDistance(this, sizeZone, R894wpVLce);
-                        ((StaticMeasureDistance)cb9g5vZTga).Scale = (float)(rrpcPPvdQQ * llDc8bKIxS);
+                        _currentStaticMeasure = new StaticMeasureDistance(this, sizeZone, _mouseDownPos);
+                        ((StaticMeasureDistance)_currentStaticMeasure).Scale = (float)(_videoScaleFactor * _videoOpenedOnOldScale);
                         break;
                     }
                 case StaticMeasure.MeasureModes.Angle3P:
                     {
-                        cb9g5vZTga = new StaticMeasureAngle3P(this, sizeZone, R894wpVLce);
+                        _currentStaticMeasure = new StaticMeasureAngle3P(this, sizeZone, _mouseDownPos);
                         break;
                     }
                 case StaticMeasure.MeasureModes.Angle2V:
                     {
-                        cb9g5vZTga = new StaticMeasureAngle2V(this, sizeZone, R894wpVLce);
+                        _currentStaticMeasure = new StaticMeasureAngle2V(this, sizeZone, _mouseDownPos);
                         break;
                     }
                 case StaticMeasure.MeasureModes.AngleH:
                     {
-                        cb9g5vZTga = new StaticMeasureAngleH(this, sizeZone, R894wpVLce);
+                        _currentStaticMeasure = new StaticMeasureAngleH(this, sizeZone, _mouseDownPos);
                         break;
                     }
                 case StaticMeasure.MeasureModes.AngleV:
                     {
-                        cb9g5vZTga = new StaticMeasureAngleV(this, sizeZone, R894wpVLce);
+                        _currentStaticMeasure = new StaticMeasureAngleV(this, sizeZone, _mouseDownPos);
                         break;
                     }
                 case StaticMeasure.MeasureModes.VertiRef:
                     {
-                        cb9g5vZTga = new StaticMeasureVertiRef(this, sizeZone, R894wpVLce);
+                        _currentStaticMeasure = new StaticMeasureVertiRef(this, sizeZone, _mouseDownPos);
                         break;
                     }
                 default:
                     {
                         //  Dans le cas AUCUNE MESURE
-                        PREgdcdGmZ = true;
+                        _isMoving = true;
                         break;
                     }
             }
@@ -738,35 +738,35 @@ namespace Ralralin
 
         void staticMeasureOnMouseUp(MouseEventArgs a)
         {
-            cb9g5vZTga.OnMouseUp(new Point(a.X, a.Y));
-            if (cb9g5vZTga.MeasureEnded)
+            _currentStaticMeasure.OnMouseUp(new Point(a.X, a.Y));
+            if (_currentStaticMeasure.MeasureEnded)
             {
-                StaticMeasureDistance measDist = cb9g5vZTga as Measure.StaticMeasureDistance;
+                StaticMeasureDistance measDist = _currentStaticMeasure as Measure.StaticMeasureDistance;
                 if (measDist != null && measDist.CalirationMode)
                 {
                     // Demander la nouvelle référence scalaire
                     DistRefForm distRefForm = new DistRefForm();
                     if (distRefForm.ShowDialog() == DialogResult.OK)
                     {
-                        rrpcPPvdQQ = (float)(distRefForm.DistanceRef / (llDc8bKIxS * measDist.Measure));
+                        _videoScaleFactor = (float)(distRefForm.DistanceRef / (_videoOpenedOnOldScale * measDist.Measure));
                         Preferences.Measures.Distance_DefUnit = distRefForm.UnitRef;
                     }
                     distRefForm.Dispose();
                 }
                 else
                 {
-                    cb9g5vZTga.Name = cb9g5vZTga.TypeMeasure + Convert.ToString(Fsn4DBIhdf.Measures.Count);
-                    cb9g5vZTga.Time = Fsn4DBIhdf.CurrentTime;
-                    cb9g5vZTga.NuVideo = BVc4KdOJ8T;
+                    _currentStaticMeasure.Name = _currentStaticMeasure.TypeMeasure + Convert.ToString(_videoForm.Measures.Count);
+                    _currentStaticMeasure.Time = _videoForm.CurrentTime;
+                    _currentStaticMeasure.NuVideo = _idVideo;
                     if (AboutForm.IsVisible())  
                     {
-                        Fsn4DBIhdf.Measures.Add(cb9g5vZTga, fync1SD9rF, H6ecsYQou5);
+                        _videoForm.Measures.Add(_currentStaticMeasure, rectangleToBeDisplayed, _videoSize);
                     }
                     else
                     {
-                        if (Fsn4DBIhdf.Measures.Count < 3)  
+                        if (_videoForm.Measures.Count < 3)  
                         {
-                            Fsn4DBIhdf.Measures.Add(cb9g5vZTga, fync1SD9rF, H6ecsYQou5);
+                            _videoForm.Measures.Add(_currentStaticMeasure, rectangleToBeDisplayed, _videoSize);
                         }
                         else
                         {
@@ -775,7 +775,7 @@ namespace Ralralin
                         }
                     }
                 }
-                cb9g5vZTga = null;
+                _currentStaticMeasure = null;
             }
         }
 
