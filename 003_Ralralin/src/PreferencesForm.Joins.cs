@@ -158,55 +158,36 @@ namespace Ralralin.Pref
 		#endregion
 
 		#region Names of the pressures, video screen, 3D view, graphs and export code (CameraMixFi27Ia/Forms/PreferencesForm.cs)
-		private ColorSelector dU2kD1Rn1s { get { return uc_mouse_info; } }
-		private ColorSelector pGekMjFnoi { get { return ac_mouse_info; } }
-		private TextBox ltZkoikotL { get { return textBox8; } }
-		private CheckBox r3WkxJZWRt { get { return checkBox14; } }
-		private ToolTip XC1kQm0s5O { get { return defaultImage_toolTip; } }
-		private ComboBox rCcLk8ap4Q { get { return m_UsualVideoScreenSizes_ComboBox; } }
-		private ComboBox MAILCcQBS9 { get { return comboBox17; } }
-		private FloatTextBox yRRRJJPmaZ { get { return floatTextBox5; } }
-		private CheckBox hLpC5HBHR5 { get { return checkBox31; } }
-		private CheckBox LSSLUcKhTt { get { return checkBox32; } }
-		private ComboBox bY8RLQeuNc { get { return m_VideoSizeModes_ComboBox; } }
-		private ComboBox omtRkyj2O4 { get { return comboBox16; } }
-		private List<string> UARkJiFctW { get { return m_VideoCompressors; } }
-		private TextBox KeSRKCI3nZ { get { return textBox11; } }
-		private TextBox MDTLBy7v8b { get { return textBox12; } }
-		private Button XWkLDSEm1i { get { return button14; } }
-		private ComboBox T4jLtLADha { get { return comboBox18; } }
-		private ColorSelector aQnRIkPMTq { get { return colorSelector1; } }
-		private ColorSelector wwXLdv2b4H { get { return colorSelector2; } }
-		private FloatTextBox MxXRs0Z6Z5 { get { return floatTextBox6; } }
-		private NumericUpDown W8ICXohaQj { get { return numericUpDown4; } }
-		private NumericUpDown yZRRBSttEm { get { return numericUpDown7; } }
-		private NumericUpDown b18RM5cSEt { get { return numericUpDown6; } }
-		private ColorSelector UCPRNeLqjQ { get { return colorSelector3; } }
-		private NumericUpDown xMIRZNa8TN { get { return numericUpDown5; } }
-		private CheckBox caqCxvLq3m { get { return checkBox33; } }
-		private ComboBox Fa7Rx6WW2w { get { return stereoTimeFormat_comboBox; } }
-		private CheckBox OUECevhSRe { get { return checkBox34; } }
-		private CheckBox T6ICTsqqno { get { return checkBox35; } }
-		private CheckBox a69CQE5qAH { get { return checkBox36; } }
-		private CheckBox LOrC9xMoi0 { get { return checkBox40; } }
-		private TextBox PRkCpYDqLu { get { return textBox14; } }
-		private CheckBox kFeCnlZmpv { get { return checkBox37; } }
-		private RadioButton DAHCf4t0o9 { get { return radioButton1; } }
-		private RadioButton shMCSDrR0S { get { return radioButton2; } }
-		private NumericUpDown laaCYfE59s { get { return numericUpDown8; } }
-		private CheckBox yM3C7qjg95 { get { return checkBox38; } }
-		private TextBox wloCEPq1eo { get { return textBox13; } }
-		private ComboBox HIMCJ8Obg5 { get { return exportTextEncoding_comboBox; } }
-		private CheckBox xnaCATZqs0 { get { return checkBox39; } }
-		private ComboBox dfBkZKyDjg { get { return comboBox1; } }
-		private CheckBox U2MkFQ7gug { get { return checkBox15; } }
-		private IContainer SUNknQyfDi { get { return components; } }
-		private Preferences.GeneralitiesPref HqkkEsoFJT { get { return m_GeneralitiesPref; } set { m_GeneralitiesPref = value; } }
-		private Preferences.CapturePref MD4kqhHqhQ { get { return m_CapturePref; } set { m_CapturePref = value; } }
-		private Preferences.PlayPref SFbkODVQXH { get { return m_PlayPref; } set { m_PlayPref = value; } }
-		private Preferences.PressuresPref a6QkYNEmZe { get { return m_PressuresPref; } set { m_PressuresPref = value; } }
-		private Preferences.MeasuresPref zhxkSFklPT { get { return m_MeasuresPref; } set { m_MeasuresPref = value; } }
-		private Preferences.B3DViewPref IrHkfQXvf9 { get { return m_B3DViewPref; } set { m_B3DViewPref = value; } }
+		private ComboBox videoScreenSizeComboBox { get { return comboBox17; } }
+		private FloatTextBox slowMotionFactorTextBox { get { return floatTextBox5; } }
+		private CheckBox screenAviStreamCheckBox { get { return checkBox31; } }
+		private CheckBox useExternalAviToolCheckBox { get { return checkBox32; } }
+		private ComboBox videoScreenCompressorComboBox { get { return comboBox16; } }
+		private TextBox videoScreenExportFolderTextBox { get { return textBox11; } }
+		private TextBox externalAviToolTextBox { get { return textBox12; } }
+		private Button externalAviToolButton { get { return button14; } }
+		private ComboBox marker2DDisplayModeComboBox { get { return comboBox18; } }
+		private ColorSelector markerColorSelector { get { return colorSelector1; } }
+		private ColorSelector stickColorSelector { get { return colorSelector2; } }
+		private FloatTextBox trajTraceDurationTextBox { get { return floatTextBox6; } }
+		private NumericUpDown marker2DFontSizeUpDown { get { return numericUpDown4; } }
+		private NumericUpDown smoothDegreeUpDown { get { return numericUpDown7; } }
+		private NumericUpDown smoothWidthUpDown { get { return numericUpDown6; } }
+		private ColorSelector variableColorSelector { get { return colorSelector3; } }
+		private NumericUpDown variableThicknessUpDown { get { return numericUpDown5; } }
+		private CheckBox variablesAntiAliasCheckBox { get { return checkBox33; } }
+		private CheckBox insertHeaderCheckBox { get { return checkBox34; } }
+		private CheckBox insertTimeColumnCheckBox { get { return checkBox35; } }
+		private CheckBox copyAllValuesCheckBox { get { return checkBox36; } }
+		private CheckBox replaceMissingValuesCheckBox { get { return checkBox40; } }
+		private TextBox replacementStringTextBox { get { return textBox14; } }
+		private CheckBox skipEmptyLinesCheckBox { get { return checkBox37; } }
+		private RadioButton commaRadioButton { get { return radioButton1; } }
+		private RadioButton pointRadioButton { get { return radioButton2; } }
+		private NumericUpDown precisionUpDown { get { return numericUpDown8; } }
+		private CheckBox timeStartsAtZeroCheckBox { get { return checkBox38; } }
+		private TextBox defaultExportFolderTextBox { get { return textBox13; } }
+		private CheckBox insertTimeEventsCheckBox { get { return checkBox39; } }
 		#endregion
 
 		#region The tabs' loading and registering under the names the constructor calls

@@ -111,7 +111,7 @@ namespace Ralralin.Pref
 				string[] binnings = Enum.GetNames(typeof(DraleTix.BinningFactor));
 				binningFactorComboBox.Items.AddRange(binnings);
 				genICamBinningFactorComboBox.Items.AddRange(binnings);
-				T4jLtLADha.Items.AddRange(Enum.GetNames(typeof(Preferences.Marker2DDisplayModes)));
+				marker2DDisplayModeComboBox.Items.AddRange(Enum.GetNames(typeof(Preferences.Marker2DDisplayModes)));
 				aoiWidthNumericUpDown.Minimum = aoiHeightNumericUpDown.Minimum = 0;
 				genICamAoiWidthNumericUpDown.Minimum = genICamAoiHeightNumericUpDown.Minimum = 0;
 				StorePreferencesSnapshot();

@@ -18,14 +18,14 @@ namespace Ralralin.Pref
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Pressures_Tab_CheckedChanged() {
-			if (dU2kD1Rn1s.Color.Equals(Color.Transparent)) {
+			if (pressuresBackColorPicker.Color.Equals(Color.Transparent)) {
 				Preferences.Pressures.backColor = SystemColors.Control;
 			} else {
-				Preferences.Pressures.backColor = dU2kD1Rn1s.Color;
+				Preferences.Pressures.backColor = pressuresBackColorPicker.Color;
 			}
-			Preferences.Pressures.CoPLineColor = pGekMjFnoi.Color;
-			Preferences.Pressures.defaultPressuresFolder = ltZkoikotL.Text;
-			Preferences.Pressures.videoFramesOnly = r3WkxJZWRt.Checked;
+			Preferences.Pressures.CoPLineColor = coPLineColorPicker.Color;
+			Preferences.Pressures.defaultPressuresFolder = defaultPressuresFolderTextBox.Text;
+			Preferences.Pressures.videoFramesOnly = videoFramesOnlyCheckBox.Checked;
 			
 		}
 
@@ -42,8 +42,8 @@ namespace Ralralin.Pref
 				dlg.InitialDirectory = initialDirectory != null && initialDirectory.Length > 0 ? initialDirectory : fileOrFolderName;
 				CommonFileDialogResult result = dlg.ShowDialog(this.Handle);
 				if (result == CommonFileDialogResult.Ok){
-					ltZkoikotL.Text = dlg.FileName;
-					XC1kQm0s5O.SetToolTip(ltZkoikotL, dlg.FileName);
+					defaultPressuresFolderTextBox.Text = dlg.FileName;
+					defaultImage_toolTip.SetToolTip(defaultPressuresFolderTextBox, dlg.FileName);
 				}
 			}
 		}
@@ -51,45 +51,45 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void VideoFreq_Setup()
 		{
-			rCcLk8ap4Q.SelectedIndex = Preferences.VideoScreen.VideoScreenSizeMultIdx;
-			MAILCcQBS9.SelectedIndex = (int)Preferences.VideoScreen.VideoScreenSize;
-			yRRRJJPmaZ.Value = Preferences.VideoScreen.SlowMotionFactor;
-			hLpC5HBHR5.Checked = Preferences.VideoScreen.ScreenAviStreamEnabled;
-			LSSLUcKhTt.Checked = Preferences.VideoScreen.UseExternalAviTool;
+			m_UsualVideoScreenSizes_ComboBox.SelectedIndex = Preferences.VideoScreen.VideoScreenSizeMultIdx;
+			videoScreenSizeComboBox.SelectedIndex = (int)Preferences.VideoScreen.VideoScreenSize;
+			slowMotionFactorTextBox.Value = Preferences.VideoScreen.SlowMotionFactor;
+			screenAviStreamCheckBox.Checked = Preferences.VideoScreen.ScreenAviStreamEnabled;
+			useExternalAviToolCheckBox.Checked = Preferences.VideoScreen.UseExternalAviTool;
 			_VS_ExportAviExportButton_OnClick(Preferences.VideoScreen.ExternalAviTool);
-			_VS_EnableDisable(!hLpC5HBHR5.Checked);
+			_VS_EnableDisable(!screenAviStreamCheckBox.Checked);
 
-			bY8RLQeuNc.SelectedIndex = (int)Preferences.VideoScreen.VideoScreenMode;
-			if (bY8RLQeuNc.SelectedIndex < 0) {
-				bY8RLQeuNc.SelectedIndex = 1;
+			m_VideoSizeModes_ComboBox.SelectedIndex = (int)Preferences.VideoScreen.VideoScreenMode;
+			if (m_VideoSizeModes_ComboBox.SelectedIndex < 0) {
+				m_VideoSizeModes_ComboBox.SelectedIndex = 1;
 			}
-			omtRkyj2O4.Items.Clear();
+			videoScreenCompressorComboBox.Items.Clear();
 
-			omtRkyj2O4.Items.Add(Utilities.GetString(619));
-			omtRkyj2O4.Items.AddRange( UARkJiFctW.ToArray());
-			omtRkyj2O4.SelectedItem = Preferences.VideoScreen.CompressorName;
-			if (omtRkyj2O4.SelectedIndex < 0) {
-				omtRkyj2O4.SelectedIndex = 0;
+			videoScreenCompressorComboBox.Items.Add(Utilities.GetString(619));
+			videoScreenCompressorComboBox.Items.AddRange( m_VideoCompressors.ToArray());
+			videoScreenCompressorComboBox.SelectedItem = Preferences.VideoScreen.CompressorName;
+			if (videoScreenCompressorComboBox.SelectedIndex < 0) {
+				videoScreenCompressorComboBox.SelectedIndex = 0;
 			}
 			
-			KeSRKCI3nZ.Text = Preferences.VideoScreen.videoScreenExportFolder;
-			XC1kQm0s5O.SetToolTip(KeSRKCI3nZ, Preferences.VideoScreen.videoScreenExportFolder);
+			videoScreenExportFolderTextBox.Text = Preferences.VideoScreen.videoScreenExportFolder;
+			defaultImage_toolTip.SetToolTip(videoScreenExportFolderTextBox, Preferences.VideoScreen.videoScreenExportFolder);
 
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void VideoFreq_Exit()
 		{
-			Preferences.VideoScreen.VideoScreenSizeMultIdx = rCcLk8ap4Q.SelectedIndex;
-			Preferences.VideoScreen.VideoScreenSize = (SizeRatios)MAILCcQBS9.SelectedIndex;
-			Preferences.VideoScreen.SlowMotionFactor = (float)yRRRJJPmaZ.Value;
-			Preferences.VideoScreen.ScreenAviStreamEnabled = hLpC5HBHR5.Checked;
-			Preferences.VideoScreen.UseExternalAviTool = LSSLUcKhTt.Checked;
-			Preferences.VideoScreen.ExternalAviTool = XC1kQm0s5O.GetToolTip(MDTLBy7v8b);
-			Preferences.VideoScreen.VideoScreenMode = (VideoScreenMode)bY8RLQeuNc.SelectedIndex;
-			Preferences.VideoScreen.CompressorName = omtRkyj2O4.SelectedItem.ToString();
+			Preferences.VideoScreen.VideoScreenSizeMultIdx = m_UsualVideoScreenSizes_ComboBox.SelectedIndex;
+			Preferences.VideoScreen.VideoScreenSize = (SizeRatios)videoScreenSizeComboBox.SelectedIndex;
+			Preferences.VideoScreen.SlowMotionFactor = (float)slowMotionFactorTextBox.Value;
+			Preferences.VideoScreen.ScreenAviStreamEnabled = screenAviStreamCheckBox.Checked;
+			Preferences.VideoScreen.UseExternalAviTool = useExternalAviToolCheckBox.Checked;
+			Preferences.VideoScreen.ExternalAviTool = defaultImage_toolTip.GetToolTip(externalAviToolTextBox);
+			Preferences.VideoScreen.VideoScreenMode = (VideoScreenMode)m_VideoSizeModes_ComboBox.SelectedIndex;
+			Preferences.VideoScreen.CompressorName = videoScreenCompressorComboBox.SelectedItem.ToString();
 			
-			string screenFolder = KeSRKCI3nZ.Text;
+			string screenFolder = videoScreenExportFolderTextBox.Text;
 			Preferences.VideoScreen.videoScreenExportFolder = Directory.Exists(screenFolder) ? screenFolder : null;
 
 		}
@@ -97,19 +97,19 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _VS_Export_Checked_OnChanged(object sender, System.EventArgs e)
 		{
-			_VS_EnableDisable(!hLpC5HBHR5.Checked);
+			_VS_EnableDisable(!screenAviStreamCheckBox.Checked);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _VS_EnableDisable(bool tag) {
-			LSSLUcKhTt.Enabled = tag;
-			XWkLDSEm1i.Enabled = MDTLBy7v8b.Enabled = (tag && LSSLUcKhTt.Checked);
+			useExternalAviToolCheckBox.Enabled = tag;
+			externalAviToolButton.Enabled = externalAviToolTextBox.Enabled = (tag && useExternalAviToolCheckBox.Checked);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _VS_UseExternalAviTool_CheckedChanged(object sender, System.EventArgs e)
 		{
-			XWkLDSEm1i.Enabled = MDTLBy7v8b.Enabled = LSSLUcKhTt.Checked;	
+			externalAviToolButton.Enabled = externalAviToolTextBox.Enabled = useExternalAviToolCheckBox.Checked;	
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,20 +130,20 @@ namespace Ralralin.Pref
 		void _VS_ExportAviExportButton_OnClick(string aviExportFile) {
 			
 			if (File.Exists(aviExportFile)) {
-				MDTLBy7v8b.Text = Path.GetFileName(aviExportFile);
-				XC1kQm0s5O.SetToolTip(MDTLBy7v8b, aviExportFile);
+				externalAviToolTextBox.Text = Path.GetFileName(aviExportFile);
+				defaultImage_toolTip.SetToolTip(externalAviToolTextBox, aviExportFile);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _VS_SlowMotionFactor_Validating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if (yRRRJJPmaZ.Value <= 0.0) {
+			if (slowMotionFactorTextBox.Value <= 0.0) {
 				Utilities.ShowMessage(null,
 					StringTable.Get(612),
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Hand);
-				yRRRJJPmaZ.Value = 1.0;
+				slowMotionFactorTextBox.Value = 1.0;
 				e.Cancel = true;
 			}
 		}
@@ -161,8 +161,8 @@ namespace Ralralin.Pref
 				dlg.InitialDirectory = initialDirectory != null && initialDirectory.Length > 0 ? initialDirectory : fileOrFolderName;
 				CommonFileDialogResult result = dlg.ShowDialog(this.Handle);
 				if (result == CommonFileDialogResult.Ok){
-					KeSRKCI3nZ.Text = dlg.FileName;
-					XC1kQm0s5O.SetToolTip(KeSRKCI3nZ, dlg.FileName);
+					videoScreenExportFolderTextBox.Text = dlg.FileName;
+					defaultImage_toolTip.SetToolTip(videoScreenExportFolderTextBox, dlg.FileName);
 					Preferences.VideoScreen.videoScreenExportFolder = dlg.FileName;
 				}
 			}
@@ -183,20 +183,20 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void B3DView_Setup()
 		{
-			T4jLtLADha.SelectedIndex = (int)Preferences.B3DView.Marker2DDisplayMode;
-			aQnRIkPMTq.Color = Preferences.B3DView.MarkerColor;
-			wwXLdv2b4H.Color = Preferences.B3DView.StickColor;
-			MxXRs0Z6Z5.Value = Preferences.B3DView.TrajTraceDuration;
-			W8ICXohaQj.Value = Preferences.B3DView.Marker2DFontSize;
+			marker2DDisplayModeComboBox.SelectedIndex = (int)Preferences.B3DView.Marker2DDisplayMode;
+			markerColorSelector.Color = Preferences.B3DView.MarkerColor;
+			stickColorSelector.Color = Preferences.B3DView.StickColor;
+			trajTraceDurationTextBox.Value = Preferences.B3DView.TrajTraceDuration;
+			marker2DFontSizeUpDown.Value = Preferences.B3DView.Marker2DFontSize;
 		}
 				
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void B3DView_Exit() {
-			Preferences.B3DView.Marker2DDisplayMode = (Preferences.Marker2DDisplayModes)T4jLtLADha.SelectedIndex;
-			Preferences.B3DView.MarkerColor = aQnRIkPMTq.Color;
-			Preferences.B3DView.StickColor = wwXLdv2b4H.Color;
-			Preferences.B3DView.TrajTraceDuration = (float)MxXRs0Z6Z5.Value;
-			Preferences.B3DView.Marker2DFontSize = (int)W8ICXohaQj.Value;
+			Preferences.B3DView.Marker2DDisplayMode = (Preferences.Marker2DDisplayModes)marker2DDisplayModeComboBox.SelectedIndex;
+			Preferences.B3DView.MarkerColor = markerColorSelector.Color;
+			Preferences.B3DView.StickColor = stickColorSelector.Color;
+			Preferences.B3DView.TrajTraceDuration = (float)trajTraceDurationTextBox.Value;
+			Preferences.B3DView.Marker2DFontSize = (int)marker2DFontSizeUpDown.Value;
 			
 		}
 
@@ -204,12 +204,12 @@ namespace Ralralin.Pref
 		void MeasuresSetup()
 		{
 
-			yZRRBSttEm.Value = Preferences.Variables.gSmoothDegrePref;
-			b18RM5cSEt.Value = Preferences.Variables.gSmoothWidthPref;
-			UCPRNeLqjQ.Color = Preferences.Variables.DefColor;
-			xMIRZNa8TN.Value = Preferences.Variables.Thickness;
-			caqCxvLq3m.Checked = Preferences.Variables.AntiAlias;
-			Fa7Rx6WW2w.SelectedIndex = (int)Preferences.Variables.TimeFormat;
+			smoothDegreeUpDown.Value = Preferences.Variables.gSmoothDegrePref;
+			smoothWidthUpDown.Value = Preferences.Variables.gSmoothWidthPref;
+			variableColorSelector.Color = Preferences.Variables.DefColor;
+			variableThicknessUpDown.Value = Preferences.Variables.Thickness;
+			variablesAntiAliasCheckBox.Checked = Preferences.Variables.AntiAlias;
+			stereoTimeFormat_comboBox.SelectedIndex = (int)Preferences.Variables.TimeFormat;
 
 			
 		}
@@ -217,12 +217,12 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void MeasuresExit()
 		{
-			Preferences.Variables.gSmoothDegrePref = (int)yZRRBSttEm.Value;
-			Preferences.Variables.gSmoothWidthPref = (int)b18RM5cSEt.Value;
-			Preferences.Variables.DefColor = UCPRNeLqjQ.Color;
-			Preferences.Variables.Thickness = (int)xMIRZNa8TN.Value;
-			Preferences.Variables.AntiAlias = caqCxvLq3m.Checked;
-			Preferences.Variables.TimeFormat = (Utilities.TimeFormat)Fa7Rx6WW2w.SelectedIndex;
+			Preferences.Variables.gSmoothDegrePref = (int)smoothDegreeUpDown.Value;
+			Preferences.Variables.gSmoothWidthPref = (int)smoothWidthUpDown.Value;
+			Preferences.Variables.DefColor = variableColorSelector.Color;
+			Preferences.Variables.Thickness = (int)variableThicknessUpDown.Value;
+			Preferences.Variables.AntiAlias = variablesAntiAliasCheckBox.Checked;
+			Preferences.Variables.TimeFormat = (Utilities.TimeFormat)stereoTimeFormat_comboBox.SelectedIndex;
 		}
 
 
@@ -230,48 +230,48 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Export_Setup()
 		{
-			OUECevhSRe.Checked = Preferences.Export.insertHeader;
-			T6ICTsqqno.Checked = Preferences.Export.insertTimeColumn;
-			a69CQE5qAH.Checked = Preferences.Export.copyAllValues;
-			LOrC9xMoi0.Checked = Preferences.Export.replaceMissingValues;
-			PRkCpYDqLu.Text = Preferences.Export.replacementString;
-			kFeCnlZmpv.Checked = Preferences.Export.skipEmptyLines;
-			DAHCf4t0o9.Checked = Preferences.Export.comma == 1;
-			shMCSDrR0S.Checked = Preferences.Export.comma == 0;
-			laaCYfE59s.Value = Preferences.Export.precision;
-			yM3C7qjg95.Checked = Preferences.Export.timeAlwaysStartAt0;
-			wloCEPq1eo.Text = Preferences.Export.defaultExportFolder;
-			XC1kQm0s5O.SetToolTip(wloCEPq1eo, Preferences.Export.defaultExportFolder);
+			insertHeaderCheckBox.Checked = Preferences.Export.insertHeader;
+			insertTimeColumnCheckBox.Checked = Preferences.Export.insertTimeColumn;
+			copyAllValuesCheckBox.Checked = Preferences.Export.copyAllValues;
+			replaceMissingValuesCheckBox.Checked = Preferences.Export.replaceMissingValues;
+			replacementStringTextBox.Text = Preferences.Export.replacementString;
+			skipEmptyLinesCheckBox.Checked = Preferences.Export.skipEmptyLines;
+			commaRadioButton.Checked = Preferences.Export.comma == 1;
+			pointRadioButton.Checked = Preferences.Export.comma == 0;
+			precisionUpDown.Value = Preferences.Export.precision;
+			timeStartsAtZeroCheckBox.Checked = Preferences.Export.timeAlwaysStartAt0;
+			defaultExportFolderTextBox.Text = Preferences.Export.defaultExportFolder;
+			defaultImage_toolTip.SetToolTip(defaultExportFolderTextBox, Preferences.Export.defaultExportFolder);
 
 
 			_Export_erase_replacementString_OnEnabledChanged();
-			HIMCJ8Obg5.SelectedIndex = (int)Preferences.Export.textEncoding.EncodingId;
-			xnaCATZqs0.Checked = Preferences.Export.insertTimeEvents;
+			exportTextEncoding_comboBox.SelectedIndex = (int)Preferences.Export.textEncoding.EncodingId;
+			insertTimeEventsCheckBox.Checked = Preferences.Export.insertTimeEvents;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ExportExit()
 		{
-			Preferences.Export.insertHeader = OUECevhSRe.Checked;
-			Preferences.Export.insertTimeColumn = T6ICTsqqno.Checked;
-			Preferences.Export.copyAllValues = a69CQE5qAH.Checked;
-			Preferences.Export.replaceMissingValues = LOrC9xMoi0.Checked;
-			Preferences.Export.replacementString = PRkCpYDqLu.Text;
-			Preferences.Export.skipEmptyLines = kFeCnlZmpv.Checked;
-			Preferences.Export.comma = DAHCf4t0o9.Checked ? 1 : 0;
-			Preferences.Export.precision = (int)laaCYfE59s.Value;
-			Preferences.Export.timeAlwaysStartAt0 = yM3C7qjg95.Checked;
-			Preferences.Export.defaultExportFolder = XC1kQm0s5O.GetToolTip(wloCEPq1eo);
-			Preferences.Export.textEncoding.EncodingId = HIMCJ8Obg5.SelectedIndex;
-			Preferences.Export.insertTimeEvents = xnaCATZqs0.Checked;
+			Preferences.Export.insertHeader = insertHeaderCheckBox.Checked;
+			Preferences.Export.insertTimeColumn = insertTimeColumnCheckBox.Checked;
+			Preferences.Export.copyAllValues = copyAllValuesCheckBox.Checked;
+			Preferences.Export.replaceMissingValues = replaceMissingValuesCheckBox.Checked;
+			Preferences.Export.replacementString = replacementStringTextBox.Text;
+			Preferences.Export.skipEmptyLines = skipEmptyLinesCheckBox.Checked;
+			Preferences.Export.comma = commaRadioButton.Checked ? 1 : 0;
+			Preferences.Export.precision = (int)precisionUpDown.Value;
+			Preferences.Export.timeAlwaysStartAt0 = timeStartsAtZeroCheckBox.Checked;
+			Preferences.Export.defaultExportFolder = defaultImage_toolTip.GetToolTip(defaultExportFolderTextBox);
+			Preferences.Export.textEncoding.EncodingId = exportTextEncoding_comboBox.SelectedIndex;
+			Preferences.Export.insertTimeEvents = insertTimeEventsCheckBox.Checked;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _Export_erase_replacementString_OnEnabledChanged() {
-			if (LOrC9xMoi0.Checked) {
-				PRkCpYDqLu.Enabled = true;
+			if (replaceMissingValuesCheckBox.Checked) {
+				replacementStringTextBox.Enabled = true;
 			}else{
-				PRkCpYDqLu.Enabled = false;
+				replacementStringTextBox.Enabled = false;
 			}
 		}
 
@@ -287,11 +287,11 @@ namespace Ralralin.Pref
 			try {
 				folderDlg = new FolderBrowserDialog();
 				folderDlg.Description = Utilities.GetString(CategoryMess.Error, 629);
-				folderDlg.SelectedPath = XC1kQm0s5O.GetToolTip(wloCEPq1eo);
+				folderDlg.SelectedPath = defaultImage_toolTip.GetToolTip(defaultExportFolderTextBox);
 				if (folderDlg.ShowDialog(this) == DialogResult.OK) {
 					string selectedPath = folderDlg.SelectedPath;
-					wloCEPq1eo.Text = selectedPath;
-					XC1kQm0s5O.SetToolTip(wloCEPq1eo, selectedPath);
+					defaultExportFolderTextBox.Text = selectedPath;
+					defaultImage_toolTip.SetToolTip(defaultExportFolderTextBox, selectedPath);
 				}
 				folderDlg.Dispose();
 			}
@@ -305,7 +305,7 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _Export_folderText_TextChanged(object sender, System.EventArgs e)
 		{
-			XC1kQm0s5O.SetToolTip(wloCEPq1eo, wloCEPq1eo.Text);
+			defaultImage_toolTip.SetToolTip(defaultExportFolderTextBox, defaultExportFolderTextBox.Text);
 		}
 
 		#region Events
@@ -335,7 +335,7 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void _Capture_Validated(object sender, System.EventArgs e)
 		{
-			U2MkFQ7gug.Enabled = (dfBkZKyDjg.SelectedIndex != 0);
+			upperFieldFirstCheckBox.Enabled = (deinterlaceModeComboBox.SelectedIndex != 0);
 		}
 
 		#endregion
@@ -344,22 +344,22 @@ namespace Ralralin.Pref
 		void StorePreferencesSnapshot(PreferencesChangedEventArgs a = null)
 		{
 			if (a == null || a.GeneralitiesPrefChanged) {
-				HqkkEsoFJT = Preferences.Generalities.Copy();
+				m_GeneralitiesPref = Preferences.Generalities.Copy();
 			}
 			if (a == null || a.CapturePrefChanged) {
-				MD4kqhHqhQ = Preferences.Capture.Copy();
+				m_CapturePref = Preferences.Capture.Copy();
 			}
 			if (a == null || a.PlayPrefChanged) {
-				SFbkODVQXH = Preferences.Play.Copy();
+				m_PlayPref = Preferences.Play.Copy();
 			}
 			if (a == null || a.PressuresPrefChanged) {
-				a6QkYNEmZe = Preferences.Pressures.Copy();
+				m_PressuresPref = Preferences.Pressures.Copy();
 			}
 			if (a == null || a.MeasuresPrefChanged) {
-				zhxkSFklPT = Preferences.Measures.Copy();
+				m_MeasuresPref = Preferences.Measures.Copy();
 			}
 			if (a == null || a.B3DViewPrefChanged) {
-				IrHkfQXvf9 = Preferences.B3DView.Copy();
+				m_B3DViewPref = Preferences.B3DView.Copy();
 			}
 		}
 
@@ -375,19 +375,19 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ApplyPreferences()
 		{
-            uint changedFlags = (uint) ((HqkkEsoFJT == null || HqkkEsoFJT.Equals((object) Preferences.Generalities)) ? 0 : 1);
-            if (MD4kqhHqhQ != null && !MD4kqhHqhQ.Equals((object) Preferences.Capture))
+            uint changedFlags = (uint) ((m_GeneralitiesPref == null || m_GeneralitiesPref.Equals((object) Preferences.Generalities)) ? 0 : 1);
+            if (m_CapturePref != null && !m_CapturePref.Equals((object) Preferences.Capture))
                 changedFlags |= 4U;
-            if (SFbkODVQXH != null && !SFbkODVQXH.Equals((object) Preferences.Play))
+            if (m_PlayPref != null && !m_PlayPref.Equals((object) Preferences.Play))
                 changedFlags |= 8U;
-            if (a6QkYNEmZe != null && !a6QkYNEmZe.Equals((object) Preferences.Pressures))
+            if (m_PressuresPref != null && !m_PressuresPref.Equals((object) Preferences.Pressures))
                 changedFlags |= 64U;
-            if (zhxkSFklPT != null && !zhxkSFklPT.Equals((object) Preferences.Measures))
+            if (m_MeasuresPref != null && !m_MeasuresPref.Equals((object) Preferences.Measures))
                 changedFlags |= 32U;
-            if (IrHkfQXvf9 != null && !IrHkfQXvf9.Equals((object) Preferences.B3DView))
+            if (m_B3DViewPref != null && !m_B3DViewPref.Equals((object) Preferences.B3DView))
                 changedFlags |= 2048U;
             PreferencesChangedEventArgs args = new PreferencesChangedEventArgs(changedFlags);
-            if (HqkkEsoFJT.culture != Preferences.Generalities.culture)
+            if (m_GeneralitiesPref.culture != Preferences.Generalities.culture)
                 ApplyPreferences(false);
             Preferences.OnPreferencesChanged(args);
             StorePreferencesSnapshot(args);
@@ -469,9 +469,9 @@ namespace Ralralin.Pref
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && (SUNknQyfDi != null))
+			if (disposing && (components != null))
 			{
-				SUNknQyfDi.Dispose();
+				components.Dispose();
 			}
 			base.Dispose(disposing);
 		}
