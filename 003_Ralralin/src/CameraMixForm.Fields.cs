@@ -105,11 +105,11 @@ namespace Ralralin
         private string recordingStageText;
         private double completedInfoValue;
         private string completedInfoUnit;
-        private double[] YJqYXV3FuY;
-        private int IE4OFJ6yGD;
-        private int lnKOkb2qoT;
-        private bool M4lOQv4ZpJ;
-        private string xVbYqZY5oW;
+        private double[] syncOffsets;
+        private int capturedImagesCount;
+        private int captureErrorsCount;
+        private bool rerunningVideoPanels;
+        private string defaultTempAviFolder;
         private bool camError;
         private bool autoStart;
         private int nbVideo;
@@ -121,9 +121,9 @@ namespace Ralralin
         #endregion
 
         #region keys
-        private bool RXlSl1HDDh;
-        private bool Wp2SvJ7dER;
-        private bool TAYSX5VZTi;
+        private bool shiftPressed;
+        private bool ctrlPressed;
+        private bool spaceKeyHandled;
         #endregion
 
         #region play
@@ -220,7 +220,7 @@ namespace Ralralin
         private string startDirectory;
         private StringCollection filesToDelete = new StringCollection();
         private readonly StringCollection temporaryFiles = new StringCollection();
-        private FileTreeNode wOqSoZJJrv;
+        private FileTreeNode selectedTreeNode;
         private bool folderDropAccepted;
         private bool photoDropAccepted;
         private bool directoryDropped;

@@ -106,12 +106,12 @@ namespace Ralralin
 
         private void ShowFrameAt(double time) => SetCurrentTime(time);
 
-        private int QVHODdhScr => document.GetNbImage();
+        private int imageCount => document.GetNbImage();
 
-        private static string C2YYv1QyLL => Path.Combine(Preferences.UserFolderPath ?? "", "GenICamSettings.xml");
+        private static string genICamSettingsFilePath => Path.Combine(Preferences.UserFolderPath ?? "", "GenICamSettings.xml");
 
         /// <summary>settings of a GenICam camera read back: those of the IDS camera, the one GenICamera there is</summary>
-        private static CameraSettings kgk12gUa9w(XmlReader reader)
+        private static CameraSettings ReadGenICamCameraSettings(XmlReader reader)
         {
             IdsCameraSettings settings = new IdsCameraSettings();
             settings.ReadFrom(reader);
@@ -168,8 +168,8 @@ namespace Ralralin
 
         private void ResetRecordedData()
         {
-            YJqYXV3FuY = null;
-            IE4OFJ6yGD = lnKOkb2qoT = 0;
+            syncOffsets = null;
+            capturedImagesCount = captureErrorsCount = 0;
             document.Data2DPresent = false;
         }
 
@@ -227,7 +227,7 @@ namespace Ralralin
         private bool CanFitPanelsToWindow() => sizeMode == SizeRatios.maximum;
 
         /// <summary>fits the panels to the window when allowed; false if they keep their size</summary>
-        private bool EgU7P4JURk()
+        private bool TryFitPanelsToWindow()
         {
             if (keepNativeSize || !CanFitPanelsToWindow())
                 return false;

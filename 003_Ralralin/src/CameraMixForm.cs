@@ -204,7 +204,7 @@ namespace Ralralin
         private void GenICamWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             bool flag = (bool)e.Argument;
-            YJqYXV3FuY = new double[genICameraManager.Cameras.Count];
+            syncOffsets = new double[genICameraManager.Cameras.Count];
             genICameraManager.StartToRecordAvi();
             document.ResetSessionDate();
             if (flag)
@@ -253,7 +253,7 @@ namespace Ralralin
                 for (int j = 0; j < genICameraManager.Cameras.Count; j++)
                 {
                     DateTime startTime = genICameraManager.Cameras[j].StartTime;
-                    YJqYXV3FuY[j] = (double)startTime.Subtract(now)
+                    syncOffsets[j] = (double)startTime.Subtract(now)
                                              .TotalMilliseconds;
                 }
                 captureMonitor.GenICamEnded((long)((capturedImCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
@@ -269,8 +269,8 @@ namespace Ralralin
         private void OnImagesCaptureEnded(object sender, ImagesCaptureEventArgs e)
         {
             captureMonitor.GenICamCaptureEnded((long)((e.ImagesCount - 1) * 1000 / Preferences.Capture.GenICamFrameRate));
-            IE4OFJ6yGD = e.ImagesCount;
-            lnKOkb2qoT = (int)e.ErrorsCount;
+            capturedImagesCount = e.ImagesCount;
+            captureErrorsCount = (int)e.ErrorsCount;
         }        
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -280,7 +280,7 @@ namespace Ralralin
             aviFileNames.AddRange(e.FileNames);
             for (int i = 0; i < cameraCount; i++)
             {
-                document.SyncOffsets[i] = YJqYXV3FuY[i];
+                document.SyncOffsets[i] = syncOffsets[i];
             }
             document.SetVideoCaptureFileNames(aviFileNames);
             fileSuffixLetter = ((fileSuffixLetter == 'a') ? 'b' : 'a');
@@ -296,13 +296,13 @@ namespace Ralralin
         {
             if (Preferences.Capture.UseDefaultTempFolderForTempAvi || Preferences.Capture.TempAviStorageFolders.Count == 0)
             {
-                if (xVbYqZY5oW == null)
+                if (defaultTempAviFolder == null)
                 {
-                    xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
+                    defaultTempAviFolder = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                 }
-                if (!Directory.Exists(xVbYqZY5oW))
+                if (!Directory.Exists(defaultTempAviFolder))
                 {
-                    Directory.CreateDirectory(xVbYqZY5oW);
+                    Directory.CreateDirectory(defaultTempAviFolder);
                     return;
                 }
             }
@@ -333,11 +333,11 @@ namespace Ralralin
             string text;
             if (Preferences.Capture.UseDefaultTempFolderForTempAvi || Preferences.Capture.TempAviStorageFolders.Count == 0)
             {
-                if (this.xVbYqZY5oW == null)
+                if (this.defaultTempAviFolder == null)
                 {
-                    this.xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
+                    this.defaultTempAviFolder = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                 }
-                text = this.xVbYqZY5oW;
+                text = this.defaultTempAviFolder;
             }
             else
             {
@@ -356,11 +356,11 @@ namespace Ralralin
                     if (dialogResult == DialogResult.Yes)
                     {
                         Preferences.Capture.UseDefaultTempFolderForTempAvi = true;
-                        if (this.xVbYqZY5oW == null)
+                        if (this.defaultTempAviFolder == null)
                         {
-                            this.xVbYqZY5oW = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
+                            this.defaultTempAviFolder = Path.Combine(Preferences.UserFolderPath, "Avi files") + Path.DirectorySeparatorChar;
                         }
-                        text = this.xVbYqZY5oW;
+                        text = this.defaultTempAviFolder;
                     }
                 }
             }
@@ -665,7 +665,7 @@ namespace Ralralin
             }
             if (WindowState != FormWindowState.Maximized)
             {
-                if (EgU7P4JURk())
+                if (TryFitPanelsToWindow())
                 {
                     return;
                 }
@@ -681,7 +681,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReRunVideoPanels()
         {
-            M4lOQv4ZpJ = true;
+            rerunningVideoPanels = true;
             DisposeCaptureGraphs(all: true);
             RemoveGenICamPanels();
             CloseGenICam();
@@ -690,7 +690,7 @@ namespace Ralralin
                 videoPanels[i].Dispose();
                 videoPanels.RemoveAt(i);
             }
-            M4lOQv4ZpJ = false;
+            rerunningVideoPanels = false;
             if (Preferences.Capture.DirectShowUsedToCapture)
             {
                 ignoreCameraCountChange = true;

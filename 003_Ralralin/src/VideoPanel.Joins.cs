@@ -159,11 +159,11 @@ namespace Ralralin
         private int streamIndex;   // the panel's player plays one stream
         private bool mouseInputLocked { get { return _videoForm.Playing; } }
         private int calibPointsCount;
-        private int g3agwTjfXN;
-        private int ScOg2swHaE;
-        private int zijgZ7v3Sb;
-        private SizeF weVgL0g6WZ;
-        private Point UvCgtt19tf;
+        private int zoomDirection;
+        private int stickBuildState;
+        private int markerExchangeState;
+        private SizeF markerNameSize;
+        private Point lastToolTipLocation;
         private ProjectorCalibForm projectorCalibrationForm;
         private ToolStripMenuItem copyImageMenuItem;
         private ToolStripMenuItem volumeMenuItem;
@@ -388,7 +388,7 @@ namespace Ralralin
                 return;
             }
             VectorBuild(e);
-            _isMoving = ScOg2swHaE == 0 && zijgZ7v3Sb == 0 && zoomRatio < 1f;
+            _isMoving = stickBuildState == 0 && markerExchangeState == 0 && zoomRatio < 1f;
         }
 
         private bool MouseMove_zoomingOrPressures(MouseEventArgs e)
@@ -432,10 +432,10 @@ namespace Ralralin
                 if (_currentStaticMeasure == null)
                     measurePointsCount = 0;
             }
-            else if (g3agwTjfXN != 0)
+            else if (zoomDirection != 0)
             {
-                ZoomAt(e.Location, g3agwTjfXN);
-                g3agwTjfXN = 0;
+                ZoomAt(e.Location, zoomDirection);
+                zoomDirection = 0;
             }
             else
                 VectorBuildOnUp(e);
@@ -506,7 +506,7 @@ namespace Ralralin
             Image2D image2D = GetCurrent2D();
             if (image2D == null || _startPointIndex < 0)
                 return;
-            if (zijgZ7v3Sb > 1)
+            if (markerExchangeState > 1)
                 ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, BackColor);
             _measureStart = PointToScreen(PointForDraw2D(image2D.Points[_startPointIndex]));
             _measureEnd = PointToScreen(location);

@@ -53,7 +53,7 @@ namespace CameraMix.Tests
                     typeof(CameraMixForm).GetMethod("AddFolderNode", Private).Invoke(form, new object[] { folder });
                     TreeNode[] tests = tree.Nodes[0].Nodes.Cast<TreeNode>().OrderBy(n => n.Text).ToArray();
                     // right-click GaitB (its context menu opens), Escape, left-click GaitD, the button
-                    typeof(CameraMixForm).GetField("wOqSoZJJrv", Private).SetValue(form, tests[0]);
+                    typeof(CameraMixForm).GetField("selectedTreeNode", Private).SetValue(form, tests[0]);
                     typeof(CameraMixForm).GetMethod("m_spotContextMenu_Opening", Private).Invoke(form, new object[] { null, new CancelEventArgs() });
                     tree.SelectedNode = tests[1];
                     typeof(CameraMixForm).GetMethod("DeleteSelectedDocument", Private).Invoke(form, null);

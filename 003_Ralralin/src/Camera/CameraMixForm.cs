@@ -35,13 +35,13 @@ namespace Ralralin
 
         public static string GenICamSettingsFileName
         {
-            get { return C2YYv1QyLL; }
+            get { return genICamSettingsFilePath; }
         }
         private void InitGenICam(bool startLive)
         {
             try
             {
-                cameraSettingsList = PelneVex.CameraSettingsList.CreateFromXml(GenICamSettingsFileName, kgk12gUa9w);
+                cameraSettingsList = PelneVex.CameraSettingsList.CreateFromXml(GenICamSettingsFileName, ReadGenICamCameraSettings);
                 genICameraManager = new GenICameraManager();
                 genICameraManager.FrameRateChanged += GenICamManager_FrameRateChanged;
                 genICameraManager.CamerasSettings = cameraSettingsList;

@@ -113,7 +113,7 @@ namespace Ralralin
                                 {
                                     this.document.footscan = new Footscan(binaryReader, array[3], Preferences.Pressures.filterSize, Preferences.Pressures.interpolate);
                                     binaryReader.Close();
-                                    this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                    this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.imageCount : 0);
                                     this.ShowFootscanForm();
                                     this.SetChanged(true);
                                 }
@@ -125,7 +125,7 @@ namespace Ralralin
                                     return;     // not a footscan export: the test stays as it was
                                 this.document.footscan = footscan;
 
-                                this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.QVHODdhScr : 0);
+                                this.document.footscan.BuildFootBitmaps(true, 0, Preferences.Pressures.videoFramesOnly ? (int)this.imageCount : 0);
                                 this.ShowFootscanForm();
                                 this.SetChanged(true);
                             }
@@ -239,37 +239,37 @@ namespace Ralralin
         public bool ShiftKeyDown
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
-            get { return RXlSl1HDDh && !Wp2SvJ7dER; }
+            get { return shiftPressed && !ctrlPressed; }
         }
 
         public bool CtrlKeyDown
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
-            get { return Wp2SvJ7dER && !RXlSl1HDDh; }
+            get { return ctrlPressed && !shiftPressed; }
         }
 
         public bool CtrlShiftKeysDown
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
-            get { return Wp2SvJ7dER && RXlSl1HDDh; }
+            get { return ctrlPressed && shiftPressed; }
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void CtrlShiftKeysClear()
         {
-            Wp2SvJ7dER = RXlSl1HDDh = false;
+            ctrlPressed = shiftPressed = false;
         }
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void OnKeyDown(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.ShiftKey) RXlSl1HDDh = true;
-            else if (e.KeyCode == Keys.ControlKey) Wp2SvJ7dER = true;
+            if (e.KeyCode == Keys.ShiftKey) shiftPressed = true;
+            else if (e.KeyCode == Keys.ControlKey) ctrlPressed = true;
 
-            if (!playingMode && !recordButton.Enabled && e.KeyCode == Keys.Space && !TAYSX5VZTi)
+            if (!playingMode && !recordButton.Enabled && e.KeyCode == Keys.Space && !spaceKeyHandled)
             {
                 AddTimeEventRT();
-                e.Handled = TAYSX5VZTi = true;
+                e.Handled = spaceKeyHandled = true;
             }
             base.OnKeyDown(e);
         }
@@ -277,7 +277,7 @@ namespace Ralralin
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void OnKeyUp(KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Space) { e.Handled = TAYSX5VZTi; TAYSX5VZTi = false; }  // a time event's key: not a click of the focused button (Mono clicks it on key up)
+            if (e.KeyCode == Keys.Space) { e.Handled = spaceKeyHandled; spaceKeyHandled = false; }  // a time event's key: not a click of the focused button (Mono clicks it on key up)
             base.OnKeyUp(e);
         }
 
@@ -488,8 +488,8 @@ namespace Ralralin
                 FileTreeNode o = null;
                 if (m_defaultFolderTreeNode != null && m_defaultFolderTreeNode.getFilePath().Equals(text))
                     o = m_defaultFolderTreeNode;
-                else if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(text))
-                    o = wOqSoZJJrv;
+                else if (selectedTreeNode != null && selectedTreeNode.getFilePath().Equals(text))
+                    o = selectedTreeNode;
                 else
                 {
                     for (int i = 0; i < itemsTreeView.Nodes.Count && o == null; i++)

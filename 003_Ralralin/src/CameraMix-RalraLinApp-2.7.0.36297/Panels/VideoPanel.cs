@@ -52,7 +52,7 @@ namespace Ralralin
             }
             else if (MarkerSelectionOn() ||
                 (!MarkerSelectionOn() && !HMEcursor() &&
-                 ((CineContextMenu.LeftButtonUsage == LeftButtonUsages.StickDesing)) || ScOg2swHaE >= 3))
+                 ((CineContextMenu.LeftButtonUsage == LeftButtonUsages.StickDesing)) || stickBuildState >= 3))
             {
                 move2DNextPoint(a.X, a.Y);
             }
@@ -75,14 +75,14 @@ namespace Ralralin
             {
                 TailDynMeasure(a);
             }
-            else if (ScOg2swHaE > 0)
+            else if (stickBuildState > 0)
             {
                 mouvement2D(a.X, a.Y);
             }
-            else if (zijgZ7v3Sb > 0 && a.Button == MouseButtons.Left)
+            else if (markerExchangeState > 0 && a.Button == MouseButtons.Left)
             {
                 mouvement2DScreen(a.X, a.Y);
-                zijgZ7v3Sb = 2;
+                markerExchangeState = 2;
             }
             else
             {
@@ -115,15 +115,15 @@ namespace Ralralin
                     return;
                 }
             }
-            if (ScOg2swHaE > 0)
+            if (stickBuildState > 0)
             {
                 movefinal2D(false);
                 return;
             }
-            if (zijgZ7v3Sb > 0)
+            if (markerExchangeState > 0)
             {
                 movefinal2DScreen(false);
-                zijgZ7v3Sb = 0;
+                markerExchangeState = 0;
             }
         }
 
@@ -202,7 +202,7 @@ namespace Ralralin
 
         bool move2DNextPoint(int x, int y)
         {
-            if (ScOg2swHaE == 0)
+            if (stickBuildState == 0)
             {
                 Image2D image2D = GetCurrent2D();
                 if (image2D == null) return false;
@@ -214,13 +214,13 @@ namespace Ralralin
                     _measureStart = this.PointToScreen(PointForDraw2D(image2D.Points[_startPointIndex]));
                     _measureEnd = this.PointToScreen(point);
                     ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
-                    ScOg2swHaE = 1;
+                    stickBuildState = 1;
                     return true;
                 }
             }
             else
             {
-                ScOg2swHaE = 4;
+                stickBuildState = 4;
             }
             return false;
         }
@@ -228,7 +228,7 @@ namespace Ralralin
         void mouvement2D(int x, int y)
         {
             Image2D image2D = GetCurrent2D();
-            if (ScOg2swHaE >= 1)
+            if (stickBuildState >= 1)
             {
                 ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
             }
@@ -245,7 +245,7 @@ namespace Ralralin
                 _endPointIndex = -1;
             }
             ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
-            ScOg2swHaE = ScOg2swHaE <= 2 ? 2 : 5;
+            stickBuildState = stickBuildState <= 2 ? 2 : 5;
         }
 
         void movefinal2D(bool abandon)
@@ -261,11 +261,11 @@ namespace Ralralin
                     ControlPaint.DrawReversibleLine(_measureStart, _measureEnd, this.BackColor);
                     Image2D image2D = GetCurrent2D();
                     _document.Segments.Add(_document, image2D.Points[_startPointIndex].num, image2D.Points[_endPointIndex].num);
-                    ScOg2swHaE = 0;
+                    stickBuildState = 0;
                     return;
                 }
             }
-            ScOg2swHaE = 3;
+            stickBuildState = 3;
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace Ralralin
             _startPointIndex = GetPointedIndex(image2D, _activeLinePos);
             if (_startPointIndex >= 0)
             {
-                zijgZ7v3Sb = 1;
+                markerExchangeState = 1;
                 Graphics gr = this.CreateGraphics();
                 _selectedMarker = factoryMarkerFromIndex(_startPointIndex);
                 DrawMarker(Preferences.B3DView.UseTextForMarker2DExchange, gr);
@@ -351,7 +351,7 @@ namespace Ralralin
                 _textBrush = null;
             }
         
-            weVgL0g6WZ.Width = 0;
+            markerNameSize.Width = 0;
         }
 
         void DrawMarker(bool textMode, Graphics gr)
@@ -375,17 +375,17 @@ namespace Ralralin
                 {
                     _textFont = new Font(Marker.MARKER_CHAR_NAME, Preferences.B3DView.Marker2DFontSize + 2);
                 }
-                if (weVgL0g6WZ.Width == 0)
+                if (markerNameSize.Width == 0)
                 {
-                    weVgL0g6WZ = gr.MeasureString(name, _textFont);
+                    markerNameSize = gr.MeasureString(name, _textFont);
                 }
                 if (_textBrush == null)
                 {
                     _textBrush = new SolidBrush(_selectedMarker.Color);
                 }
-                _markerBitmapPos = new Point((int)(_activeLinePos.X - weVgL0g6WZ.Width / 2), (int)(_activeLinePos.Y - weVgL0g6WZ.Height / 2));
+                _markerBitmapPos = new Point((int)(_activeLinePos.X - markerNameSize.Width / 2), (int)(_activeLinePos.Y - markerNameSize.Height / 2));
                 _markerBitmap = Utilities.GetFormBitmap(this.FindForm(), screenLocationBigForm.X + _markerBitmapPos.X, screenLocationBigForm.Y + _markerBitmapPos.Y,
-                                                                      (int)(weVgL0g6WZ.Width) + 1, (int)(weVgL0g6WZ.Height) + 1);
+                                                                      (int)(markerNameSize.Width) + 1, (int)(markerNameSize.Height) + 1);
                 gr.DrawString(name, _textFont, _textBrush, _markerBitmapPos.X, _markerBitmapPos.Y);
             }
             else
@@ -526,11 +526,11 @@ namespace Ralralin
                     if (mark != null)
                     {
                         string tooltipTxt = mark.Number < 0 ? "anomalie " + mark.Name : mark.Name;
-                        if (!tooltipLocation.Equals(UvCgtt19tf) || !tooltip.GetToolTip(this).Equals(tooltipTxt))
+                        if (!tooltipLocation.Equals(lastToolTipLocation) || !tooltip.GetToolTip(this).Equals(tooltipTxt))
                         {
                             tooltip.Active = true;
                             tooltip.SetToolTip(this, tooltipTxt);
-                            UvCgtt19tf = tooltipLocation;
+                            lastToolTipLocation = tooltipLocation;
                         }
                     }
                     else
@@ -682,12 +682,12 @@ namespace Ralralin
             {
                 case StaticMeasure.MeasureModes.ZoomIn:
                     {
-                        g3agwTjfXN = 1;
+                        zoomDirection = 1;
                         break;
                     }
                 case StaticMeasure.MeasureModes.ZoomOut:
                     {
-                        g3agwTjfXN = -1;
+                        zoomDirection = -1;
                         break;
                     }
                 case StaticMeasure.MeasureModes.HorizRef:

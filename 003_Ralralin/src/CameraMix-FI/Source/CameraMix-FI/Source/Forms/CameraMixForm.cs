@@ -94,7 +94,7 @@ namespace Ralralin {
 		#endregion Shared methods
 		#region events handling
 		private void m_folderTreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e) {
-			wOqSoZJJrv = e.Node as FileTreeNode;
+			selectedTreeNode = e.Node as FileTreeNode;
 		}
 
 		private void m_deleteSpotMenuItem_Click(object sender, EventArgs e) {
@@ -214,8 +214,8 @@ namespace Ralralin {
 
 		private void m_folderContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
 			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
-			if (node != wOqSoZJJrv)
-				itemsTreeView.SelectedNode = node = wOqSoZJJrv;
+			if (node != selectedTreeNode)
+				itemsTreeView.SelectedNode = node = selectedTreeNode;
 			removeFolderMenuItem.Enabled = m_dataFolderList.Contains(node.getFilePath());
 			bool allowed = Utilities.IsDirectoryAccessAllowed(node.getFilePath()) && Utilities.IsDirectoryWritable(node.getFilePath());
 			newFolderMenuItem.Enabled = renameFolderMenuItem.Enabled = deleteFolderMenuItem.Enabled = setDefaultFolderMenuItem.Enabled = allowed;
@@ -273,8 +273,8 @@ namespace Ralralin {
 				if (node.hasChildNodeOneLevel(m_defaultFolderPath) || node.getFilePath().Equals(m_defaultFolderPath))
 					DefaultFolderPath = null;
 			}
-			if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
-				wOqSoZJJrv = null;
+			if (selectedTreeNode != null && selectedTreeNode.getFilePath().Equals(node.getFilePath()))
+				selectedTreeNode = null;
 			RemoveFolderWatcher(node.getFilePath());
 			m_dataFolderList.Remove(node.getFilePath());
 			this.itemsTreeView.Nodes.Remove(node);
@@ -297,8 +297,8 @@ namespace Ralralin {
 						m_defaultFolderPath = null;
 						m_defaultFolderTreeNode = null;
 					}
-					if (wOqSoZJJrv != null && wOqSoZJJrv.getFilePath().Equals(node.getFilePath()))
-						wOqSoZJJrv = null;
+					if (selectedTreeNode != null && selectedTreeNode.getFilePath().Equals(node.getFilePath()))
+						selectedTreeNode = null;
 					this.itemsTreeView.Nodes.Remove(node);
 				}
 				else
@@ -309,8 +309,8 @@ namespace Ralralin {
 
 		private void m_spotContextMenu_Opening(object sender, System.ComponentModel.CancelEventArgs e) {
 			FileTreeNode node = (FileTreeNode)this.itemsTreeView.SelectedNode;
-			if (node != wOqSoZJJrv)
-				itemsTreeView.SelectedNode = node = wOqSoZJJrv;
+			if (node != selectedTreeNode)
+				itemsTreeView.SelectedNode = node = selectedTreeNode;
 			ToolStripMenuItem i=openTestMenuItem, j=deleteSessionMenuItem;
 			bool enabled = node != null && node.isTestFile();
 			j.Enabled = i.Enabled = enabled;
