@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using OLHYB9L5Yp8bb8e1uqr;
-using t6FBofJ5XRptVMvqP3;
 
 namespace Ralralin.Measure
 {
@@ -441,12 +440,12 @@ namespace Ralralin.Measure
             });
             this.measuresToolStrip.Name = ShCkPTLxto2KbuDO31l.MRfwC2f9ni(27176);
             this.deleteButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            this.deleteButton.Image = lLGjvuvg3BSseBO0tL.SEvef2J9Lg();
+            this.deleteButton.Image = Ralralin.Properties.Resources.Delete;
             componentResourceManager.ApplyResources(this.deleteButton, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(27200));
             this.deleteButton.Name = ShCkPTLxto2KbuDO31l.MRfwC2f9ni(27200);
             this.deleteButton.Click += new EventHandler(this.DeleteButton_Click);
             this.clearButton.DisplayStyle = ToolStripItemDisplayStyle.Image;
-            this.clearButton.Image = lLGjvuvg3BSseBO0tL.ocAeqLyKFP();
+            this.clearButton.Image = Ralralin.Properties.Resources.delete_all;
             componentResourceManager.ApplyResources(this.clearButton, ShCkPTLxto2KbuDO31l.MRfwC2f9ni(27240));
             this.clearButton.Name = ShCkPTLxto2KbuDO31l.MRfwC2f9ni(27240);
             this.clearButton.Click += new EventHandler(this.ClearButton_Click);

@@ -82,7 +82,7 @@ namespace Ralralin.Application_Forms
 
     this.InitializeComponent();
 
-    this.Icon = t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.QknT5g5RE2();
+    this.Icon = Ralralin.Properties.Resources.AppIcon;
 
     this.textBoxFromName.Text = (fromMailName == null || fromMailName.Length == 0)? Environment.UserName : fromMailName;
     this.textBoxFromMailAddress.Text = fromMailAddress;

@@ -132,7 +132,7 @@ namespace Ralralin.Registering
             ((System.ComponentModel.ISupportInitialize)(logo_PictureBox)).BeginInit();
             SuspendLayout();
 
-            logo_PictureBox.Image = global::t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.D6hTLgyl6v();
+            logo_PictureBox.Image = global::Ralralin.Properties.Resources.Logo_RalralinCompact;
             logo_PictureBox.Location = new Point(12, 12);
             logo_PictureBox.Size = new Size(128, 128);
             logo_PictureBox.SizeMode = PictureBoxSizeMode.Zoom;

@@ -213,19 +213,11 @@ namespace EmbeddedImages
 
 namespace t6FBofJ5XRptVMvqP3
 {
-    /// <summary>The obfuscated build's name of the resource class, with the getters its callers use.</summary>
+    /// <summary>The icon and logo under the names the splash screen and the web form ask for (the registration code is left as it is).</summary>
     internal class lLGjvuvg3BSseBO0tL : Ralralin.Properties.Resources
     {
         internal static Icon QknT5g5RE2() => AppIcon;
         internal static Bitmap D6hTLgyl6v() => Logo_RalralinCompact;
-        internal static Bitmap RoMTdVJf9u() => Photo;
-        internal static Bitmap xP5erpalgt() => FlipH;
-        internal static Bitmap kOBe30jm0x() => FlipV;
-        internal static Bitmap a5qWHqlRas() => SoundOn;
-        internal static Bitmap Kl1TMLxEFx() => VideoProjector;
-        internal static Bitmap RhkeZKG0be() => Pressures;
-        internal static Bitmap SEvef2J9Lg() => Delete;
-        internal static Bitmap ocAeqLyKFP() => delete_all;
     }
 }
 

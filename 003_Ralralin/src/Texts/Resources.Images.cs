@@ -6,8 +6,7 @@ namespace Ralralin.Properties
     /// <summary>
     /// The images and icons of the program. Their files are missing: each one is a blank picture of its size (see Art).
     /// This is the one resource class: Ralralin.Resources, CameraMix.Properties.Resources, InOutMP.Resources.Resources,
-    /// the other Properties.Resources and t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL (the obfuscated name of the build's
-    /// CameraMix.Resources) derive from it.
+    /// the other Properties.Resources and the class the splash screen and the web form ask for derive from it.
     /// </summary>
     internal partial class Resources
     {

@@ -172,24 +172,24 @@ namespace Ralralin
 
 			try
 			{
-				capturePhotoMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3364)), t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.RoMTdVJf9u());
+				capturePhotoMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3364)), Ralralin.Properties.Resources.Photo);
 				capturePhotoMenuItem.Click += new EventHandler(CapturePhotoMenuItem_Click);
 				contextMenu.Items.Add(capturePhotoMenuItem);
 
-				copyImageMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3386)), t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.Copy);
+				copyImageMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3386)), Ralralin.Properties.Resources.Copy);
 				copyImageMenuItem.Click += new EventHandler(CopyImageMenuItem_Click);
 				contextMenu.Items.Add(copyImageMenuItem);
 
 				if (flipHorizontalMenuItem == null)
 				{
-					flipHorizontalMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3324)), t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.xP5erpalgt());
+					flipHorizontalMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3324)), Ralralin.Properties.Resources.FlipH);
 					flipHorizontalMenuItem.Click += new EventHandler(FlipHorizontalMenuItem_Click);
 				}
 				contextMenu.Items.Add(flipHorizontalMenuItem);
 
 				if (flipVerticalMenuItem == null)
 				{
-					flipVerticalMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3344)), t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.kOBe30jm0x());
+					flipVerticalMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(3344)), Ralralin.Properties.Resources.FlipV);
 					flipVerticalMenuItem.Click += new EventHandler(FlipVerticalMenuItem_Click);
 				}
 				contextMenu.Items.Add(flipVerticalMenuItem);
@@ -198,7 +198,7 @@ namespace Ralralin
 
 				if (volumeMenuItem == null)
 				{
-					volumeMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(24036)), t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.a5qWHqlRas());
+					volumeMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(24036)), Ralralin.Properties.Resources.SoundOn);
 
 
 					{
@@ -218,7 +218,7 @@ namespace Ralralin
 					if (videoProjectorsMenuItem == null)
 					{
 						videoProjectorsMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(24078)));
-						videoProjectorsMenuItem.Image = t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.Kl1TMLxEFx();
+						videoProjectorsMenuItem.Image = Ralralin.Properties.Resources.VideoProjector;
 						videoProjectorsMenuItem.Click += new EventHandler(VideoProjectorsMenuItem_Click);
 					}
 					contextMenu.Items.Add(videoProjectorsMenuItem);
@@ -317,7 +317,7 @@ namespace Ralralin
 			if (pressuresDisplayMenuItem == null)
 			{
 				pressuresDisplayMenuItem = new ToolStripMenuItem(GetLocalizedText(OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(24162)));
-				pressuresDisplayMenuItem.Image = t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.RhkeZKG0be();
+				pressuresDisplayMenuItem.Image = Ralralin.Properties.Resources.Pressures;
 				contextMenu.Items.Add(pressuresDisplayMenuItem);
 
 				if (copMenuItem == null)
