@@ -64,7 +64,7 @@ namespace Ralralin.Application_Forms
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
   public SupportForm()
   {
-    IIYlonLXOSD1u6rvxXt.Xmrc0PLVk3JE1Im8Evv.AhPwgMmzX6pKn();
+    RuntimeSupport.RuntimeInitializer.Initialize();
     allowedAttachmentExtensions = new List<string>(new string[]
     {
       OLHYB9L5Yp8bb8e1uqr.ShCkPTLxto2KbuDO31l.MRfwC2f9ni(26844),
