@@ -157,7 +157,7 @@ namespace Ralralin.Pref
 		private CheckBox videoFramesOnlyCheckBox { get { return checkBox14; } }
 		#endregion
 
-		#region Names of the pressures, video screen, 3D view, graphs and export code (CameraMixFi27Ia/Forms/PreferencesForm.cs)
+		#region Names used by the code of the video screen, 3D view, graphs and export tabs
 		private ComboBox videoScreenSizeComboBox { get { return comboBox17; } }
 		private FloatTextBox slowMotionFactorTextBox { get { return floatTextBox5; } }
 		private CheckBox screenAviStreamCheckBox { get { return checkBox31; } }

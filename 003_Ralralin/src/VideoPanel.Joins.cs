@@ -19,12 +19,12 @@ using Ralralin.UserControls;
 namespace Ralralin
 {
     /// <summary>
-    /// Joins the six pieces of VideoPanel. Piece A (DocModule/VideoPanel.cs) declares the state;
-    /// the other pieces reach the same state under their own names, aliased here to A's fields.
+    /// Joins the partial pieces of VideoPanel. The panel's state is declared with its constructor (DocModule/VideoPanel.cs);
+    /// the other pieces reach the same state under their own names, aliased here to those fields.
     /// </summary>
     public partial class VideoPanel
     {
-        #region Other names of A's fields
+        #region Other names of the panel's fields
         // video number
         private ref int m_VideoId => ref _idVideo;
         private ref int cameraIndex => ref _idVideo;
@@ -191,7 +191,7 @@ namespace Ralralin
         private ToolStripMenuItem antiFlickerMenuItem;
         #endregion
 
-        #region Helpers of piece A
+        #region Overlay clean-up, video scale, and the document and measure change handlers
         private void CleanHotMap()
         {
             if (m_Gr != null)
@@ -251,7 +251,7 @@ namespace Ralralin
         }
         #endregion
 
-        #region Drawing helpers of pieces B and D
+        #region Drawing helpers: trajectories, kinegrams, centre of pressure, overlay and zoom
         private void DrawTrajectories(float timeValue) { DrawLinesAndTrajs(timeValue); }
         private void DrawKinegrams(float timeValue) { SegmentsDraw(timeValue); }
         private void DrawAnimKinMarkers(float timeValue) { DrawBlobs(timeValue); }
@@ -364,7 +364,7 @@ namespace Ralralin
         }
         #endregion
 
-        #region Mouse helpers of piece C
+        #region Mouse helpers: measures, zoom and pressures dragging, mixing, calibration points
         private void MouseDown_Measure(MouseEventArgs e)
         {
             if (_currentStaticMeasure == null)
@@ -477,7 +477,7 @@ namespace Ralralin
         }
         #endregion
 
-        #region Helpers of piece E
+        #region Helpers of the 2D markers: panel and video coordinates, modifier keys, the exchange line
         private Point PointForDraw2D(SPoint2D point)
         {
             return PointTo2DZ(point);
