@@ -24,13 +24,11 @@ namespace Ralralin
         {
             if (genICameraManager == null)
             {
-                bool flag = true;
-                return flag;
+                return true;
             }
             if (videoPanels.Count == 0)
             {
-                bool flag = true;
-                return flag;
+                return true;
             }
             try
             {
@@ -69,8 +67,7 @@ namespace Ralralin
                     this.genICameraManager.FreeBuffers(true);
                     Utilities.ShowError(text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     this.RunLiveGenICamGrabbing(true);
-                    bool flag = false;
-                    return flag;
+                    return false;
                 }
                 if (realTimeCompressed && !this.genICamWorker.IsBusy && this.videoPanels != null && this.videoPanels.Count > 0)
                 {

@@ -9,7 +9,7 @@ namespace Ralralin
         public Boolean Succeeded
         {
             get { return (_status == 0); }
-            set { _status = value ? (int)0 : (int)1; }
+            set { _status = value ? 0 : 1; }
         }
 
         public Int32 Status

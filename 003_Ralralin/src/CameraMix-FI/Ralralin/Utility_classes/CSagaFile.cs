@@ -675,8 +675,7 @@ namespace Ralralin.Utility_classes
 		public static string FormCmxFileName(string docFileName, TreeFolderNames fileType)
 		{
 			string directory = Path.GetDirectoryName(docFileName);
-			string result = directory + Path.DirectorySeparatorChar.ToString() + "SAGA_" + Path.DirectorySeparatorChar.ToString() + Path.GetFileNameWithoutExtension(docFileName) + gExtension[(int)fileType];
-			return result;
+			return directory + Path.DirectorySeparatorChar.ToString() + "SAGA_" + Path.DirectorySeparatorChar.ToString() + Path.GetFileNameWithoutExtension(docFileName) + gExtension[(int)fileType];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -686,8 +685,7 @@ namespace Ralralin.Utility_classes
 			int y = this.ReadInt();
 			int width = this.ReadInt();
 			int height = this.ReadInt();
-			Rectangle rectangle = new Rectangle(x, y, width, height);
-			return rectangle;
+			return new Rectangle(x, y, width, height);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -699,15 +697,13 @@ namespace Ralralin.Utility_classes
 			int red = (red16 * 0x100) / 0x10000;
 			green = (green * 0x100) / 0x10000;
 			blue = (blue * 0x100) / 0x10000;
-			Color color = Color.FromArgb(red, green, blue);
-			return color;
+			return Color.FromArgb(red, green, blue);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Color ReadColor()
 		{
-			Color color = Color.FromArgb((int)this.ReadByte(), (int)this.ReadByte(), (int)this.ReadByte(), (int)this.ReadByte());
-			return color;
+			return Color.FromArgb(this.ReadByte(), this.ReadByte(), this.ReadByte(), this.ReadByte());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
