@@ -92,7 +92,7 @@ namespace Ralralin
         private static string m_defaultFolderPath;
         private static bool m_unicameraMode;
         private static int[] m_captureDuration;
-        private static string m_mainDataFolder;
+        private static string printerName;
         private static PageSettings m_pageSettings;
         private FileTreeNode m_defaultFolderTreeNode;
         private bool m_useCameraCaptureDuration;

@@ -392,7 +392,7 @@ namespace Ralralin
         private void ExitVideoExport(bool keepProgress)
         {
             panelsExportInProgress = false;
-            videoScreen.UseAccurateTimer = true;
+            videoTrackBar.UseAccurateTimer = true;
             if (!keepProgress)
                 ManagePngExportToolStrip(false, 0);
         }
@@ -685,7 +685,7 @@ namespace Ralralin
             capturando = false;
             CapturingAvi = false;
             tickFactorPeriodMs = previousPeriodFactor;
-            MyPlayer.UseAccurateTimer = true;
+            videoTrackBar.UseAccurateTimer = true;
             EnableDisableMenuButtons(true);
         }
 

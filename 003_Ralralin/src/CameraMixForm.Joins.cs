@@ -34,13 +34,10 @@ namespace Ralralin
         }
 
         #region one document, one list of panels, one time bar ...
-        private CDocument _measure { get => document; set => document = value; }
-        private CDocument itsVideos { get => document; set => document = value; }
         private CDocument itsDocument { get => document; set => document = value; }
         private CDocument currentDoc { get => document; set => document = value; }
         private CDocument mixDocument { get => document; set => document = value; }
         private CDocument m_currentDocument { get => document; set => document = value; }
-        private CDocument videoInfo { get => document; set => document = value; }
 
         private List<IVideoPanel> _videoPanels => videoPanels;
         private List<IVideoPanel> pVideos => videoPanels;
@@ -52,8 +49,6 @@ namespace Ralralin
 
         private VideoTrackBar2 mTimeScaleBarEx1 => videoTrackBar;
         private VideoTrackBar2 cursorSlider => videoTrackBar;
-        private VideoTrackBar2 MyPlayer => videoTrackBar;
-        private VideoTrackBar2 videoScreen => videoTrackBar;
         private VideoTrackBar2 timeBarControl => videoTrackBar;
 
         private SplitContainer pvMain => mainSplitContainer;
@@ -70,7 +65,6 @@ namespace Ralralin
         private GenICameraManager m_genICamTool => genICameraManager;
 
         private List<VideoCaptureGraph> m_CaptureGraphList => captureGraphs;
-        private List<VideoCaptureGraph> m_alBGImages => captureGraphs;
         private static List<DirectShowCameraSettings> m_DirectShowCameraSettingsList => cameraSettings;
 
         private List<VideoPlayer> vPlayers => videoPlayers;
@@ -93,7 +87,6 @@ namespace Ralralin
         private bool playbackMode => playingMode;
         private bool moviesLoaded => playingMode && videoPlayers.Count > 0;
         private bool _videoPlayerInitialized => moviesLoaded;
-        private bool monitor0Loaded => moviesLoaded;
         /// <summary>recording in progress</summary>
         private bool isRecording;
 
@@ -105,13 +98,11 @@ namespace Ralralin
         private TimeAndSample itsTimeScale => timeAndSample;
         private TimeAndSample _timeScale => timeAndSample;
         private TimeAndSample timeManager => timeAndSample;
-        private TimeAndSample video3DDataGatherer => timeAndSample;
 
         private MixingModes bMixingMode { get => mixingMode; set => mixingMode = value; }
         private int mixingModeIndex => (int)mixingMode;
         private uint mainMode, subMode;
         private float panelScale => zoomFactor;
-        private float oldWinRatio { get => zoomFactor; set => zoomFactor = value; }
         private double _playRate = 1.0;
         private NormRect[] streamRects => panelRects;
 
@@ -119,7 +110,6 @@ namespace Ralralin
         private CaptureMonitor captureSession => captureMonitor;
         private RecordingStages currentRecordingStage { get => recordingStage; set => recordingStage = value; }
         private RTTracking2DSettings trackingSettingsForm { get => trackingSettings; set => trackingSettings = value; }
-        private ExportVideo exportadorVideoForm1 { get => exportVideo; set => exportVideo = value; }
         private AviFileStreamer aviFileStream { get => aviStreamer; set => aviStreamer = value; }
 
         private StringCollection deviceNames => nameList1;
@@ -133,7 +123,6 @@ namespace Ralralin
 
         private Size lastClientSize { get => lastSize; set => lastSize = value; }
         private Size lastSizeWhenNormal { get => lastSize; set => lastSize = value; }
-        private static string printerName { get => m_mainDataFolder; set => m_mainDataFolder = value; }
         private bool externalTrigger => Preferences.Capture.GenICamTriggerExtern;
         private bool tracking2DEnabled => RTTracking2DSettings.Tracking2DEnabled;
         #endregion
@@ -144,7 +133,6 @@ namespace Ralralin
         private MenuStrip menuStrip => mainMenuStrip;
         private MenuStrip msMain => mainMenuStrip;
         private MenuStrip topMenuStrip => mainMenuStrip;
-        private MenuStrip panel15 => mainMenuStrip;
         private StatusStrip ssMain => statusStrip;
         private ToolStrip cineFilmToolStrip => setupToolStrip;
         private ToolStrip playerToolStrip => setupToolStrip;
@@ -164,11 +152,9 @@ namespace Ralralin
         // details tab: the open test
         private TextBox nameTextBox => detailsTextBox1;
         private TextBox testName_tb => detailsTextBox1;
-        private TextBox videoNameLabel => detailsTextBox1;
         private TextBox info1NameTextBox => detailsTextBox1;
         private TextBox testNumberTextBox => detailsTextBox2;
         private TextBox testNumber_tb => detailsTextBox2;
-        private TextBox videoNumberLabel => detailsTextBox2;
         private TextBox info1DetailTextBox => detailsTextBox2;
         private RichTextBox commentTextBox => detailsRichTextBox;
         private RichTextBox commentText_rtb => detailsRichTextBox;
@@ -198,7 +184,6 @@ namespace Ralralin
         private ToolStripMenuItem photoFromCamera3MenuItem => dropletMenuItem3;
         private ToolStripMenuItem photoFromCamera4MenuItem => dropletMenuItem4;
         private OpenFileDialog openPhotoDialog => importFileDialog;
-        private OpenFileDialog loadPMI => openFileDialog;
         // folder and test menus of the tree
         private ContextMenuStrip folderContextMenu => captureContextMenu;
         private ToolStripMenuItem setDefaultFolderMenuItem => captureCameraMenuItem;
@@ -224,7 +209,6 @@ namespace Ralralin
         private ToolStripMenuItem angle2VMenuItem => circleMenuItem;
         private ToolStripMenuItem angleHMenuItem => textMenuItem;
         private ToolStripMenuItem angleVMenuItem => noteMenuItem;
-        private ContextMenuStrip objectsToolStripMenuItem => measureContextMenu;
         // capture group
         private ImageXPButton playButton => cameraButton1;
         private ImageXPButton startButton => cameraButton1;
@@ -235,7 +219,6 @@ namespace Ralralin
         private PictureBox cameraCountPicture => gainBackgroundPictureBox;
         private Label captureInfoLabel => cameraLabel2;
         private FloatTextBox captureDuration_tb => scaleFloatTextBox;
-        private FloatTextBox durationUpDown => scaleFloatTextBox;
         private ToolStripButton captureSettingsButton => lightingToolStripButton;
         private ToolStripDropDownButton snapshotButton => dropletToolStripDropDownButton;
         // video group
@@ -309,7 +292,6 @@ namespace Ralralin
         private readonly ToolStripMenuItem quickSummaryMenuItem = new ToolStripMenuItem();
         private readonly ToolStripMenuItem menuStripHorizontalSplitter = new ToolStripMenuItem();
         private readonly ContextMenuStrip explorerDropDown = new ContextMenuStrip();
-        private Label videoFpsTextBox => detailsLabel14;
         private readonly TextBox toolTipTB = new TextBox();
         private readonly Button buttonSetOffset = new Button();
         private ToolStripMenuItem copyPhotoMenuItem, pastePhotoMenuItem;

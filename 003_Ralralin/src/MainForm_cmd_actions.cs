@@ -209,13 +209,13 @@ namespace Ralralin
             }
             else
             {
-                RiffGT.DecodeHeader aviHeader = RiffGT.RiffParser.GetAviHeader(itsVideos.GetVideoFileName(1));
+                RiffGT.DecodeHeader aviHeader = RiffGT.RiffParser.GetAviHeader(document.GetVideoFileName(1));
                 if (aviHeader != null)
                 {
                     frameRate = aviHeader.VideoDataRate;
                     framePeriod = 1000 / frameRate;
                 }
-                else if (ImagesToAvi.GetFrameRate(itsVideos.GetVideoFileName(1), ref frameRate) == 0)
+                else if (ImagesToAvi.GetFrameRate(document.GetVideoFileName(1), ref frameRate) == 0)
                 {
                     framePeriod = 1000 / frameRate;
                 }
@@ -225,16 +225,16 @@ namespace Ralralin
                     framePeriod = 40;
                 }
             }
-            itsVideos.FrameRate = frameRate;
+            document.FrameRate = frameRate;
             itsTimeScale.Period = framePeriod;
-            InitTimeScale(itsVideos.Duration);
+            InitTimeScale(document.Duration);
             if (HasSelectionLimits())
             {
                 ApplySelectionLimits();
             }
             cursorSlider.SetPlayInterval((int)framePeriod);
-            cursorSlider.LeftLimitValue = itsTimeScale.TimeInMillisecToSample(itsVideos.FirstCommonTime);
-            cursorSlider.RightLimitValue = itsTimeScale.TimeInMillisecToSample(itsVideos.LastCommonTime);
+            cursorSlider.LeftLimitValue = itsTimeScale.TimeInMillisecToSample(document.FirstCommonTime);
+            cursorSlider.RightLimitValue = itsTimeScale.TimeInMillisecToSample(document.LastCommonTime);
             cursorSlider.CursorValue = cursorSlider.LeftLimitValue;
             SetCurrentTime(itsTimeScale.SampleToTimeInMillisec(cursorSlider.CursorValue));
             ShowTime(currentTimeMs);
@@ -284,9 +284,9 @@ namespace Ralralin
                     subMode = 0;
                     break;
             }
-            if (reservedMixingMix == 0 || reservedMixingMix > itsVideos.NbVideo)
+            if (reservedMixingMix == 0 || reservedMixingMix > document.NbVideo)
             {
-                reservedMixingMix = itsVideos.NbVideo;
+                reservedMixingMix = document.NbVideo;
             }
         }
 
@@ -357,9 +357,9 @@ namespace Ralralin
             double maxDuration = 0;
             int i;
             int result = -1;
-            cursorSlider.AutoPlayEnabled = itsVideos.NbVideo > Preferences.Play.MaxSimulAutoPlayVideo || !Preferences.Play.VideosPlayThemselves;
-            thisMovieLength = new double[itsVideos.NbVideo];
-            for (i = 0; i < itsVideos.NbVideo; ++i)
+            cursorSlider.AutoPlayEnabled = document.NbVideo > Preferences.Play.MaxSimulAutoPlayVideo || !Preferences.Play.VideosPlayThemselves;
+            thisMovieLength = new double[document.NbVideo];
+            for (i = 0; i < document.NbVideo; ++i)
             {
                 if (i < vPlayers.Count)
                 {
@@ -392,7 +392,7 @@ namespace Ralralin
                 {
                     result = player.AddBicxDecoderFilter();
                 }
-                result = player.AddSrcFileName2(itsVideos.GetVideoFileName(i + 1), ref deinterlaceMode, Preferences.Play.UpperFieldFirst);
+                result = player.AddSrcFileName2(document.GetVideoFileName(i + 1), ref deinterlaceMode, Preferences.Play.UpperFieldFirst);
                 if (result != 0)
                 {
                     Utilities.ShowError(DraleTix.Utilities.GetErrorMessage(result), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -415,10 +415,10 @@ namespace Ralralin
                 player.PlaceAutomatically(MIXER_MODE.Divide, 0u);
                 player.DoAction(dsConst.MC_RunAndPause, 0);
                 UpdateVideoPanel(i, false);
-                itsVideos.itsMeasures.SetMeasuresOfContainer(panel, i);
+                document.itsMeasures.SetMeasuresOfContainer(panel, i);
                 panel.CreateContextMenu();
             }
-            for (i = containers.Count - 1; i >= itsVideos.NbVideo; --i)
+            for (i = containers.Count - 1; i >= document.NbVideo; --i)
             {
                 containers[i].Dispose();
                 containers.RemoveAt(i);
@@ -442,7 +442,7 @@ namespace Ralralin
                 LayoutVideoPanels(true);
                 PlayArea_Resize(this, null);
             }
-            maxDuration = itsVideos.ComputeDuration(thisMovieLength);
+            maxDuration = document.ComputeDuration(thisMovieLength);
             SetMovieDuration(maxDuration);
             ShowTime(currentTimeMs);
             RefreshControlsState();
@@ -504,8 +504,8 @@ namespace Ralralin
             double duration = 0;
             int result = -1;
             cursorSlider.AutoPlayEnabled = !Preferences.Play.VideosPlayThemselves;
-            thisMovieLength = new double[itsVideos.NbVideo];
-            for (int i = 0; i < itsVideos.NbVideo; ++i)
+            thisMovieLength = new double[document.NbVideo];
+            for (int i = 0; i < document.NbVideo; ++i)
             {
                 ((DSGraph)vPlayers[i]).Dispose();
                 containers[i].Dispose();
@@ -530,7 +530,7 @@ namespace Ralralin
             {
                 result = player.AddBicxDecoderFilter();
             }
-            result = player.AddSrcFileName2(itsVideos.GetVideoFileName(videoIndex + 1), ref deinterlaceMode, Preferences.Play.UpperFieldFirst);
+            result = player.AddSrcFileName2(document.GetVideoFileName(videoIndex + 1), ref deinterlaceMode, Preferences.Play.UpperFieldFirst);
             if (result != 0)
             {
                 Utilities.ShowError(DraleTix.Utilities.GetErrorMessage(result), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -549,7 +549,7 @@ namespace Ralralin
             player.PlaceAutomatically(MIXER_MODE.Divide, 0u);
             player.DoAction(dsConst.MC_RunAndPause, 0);
             UpdateVideoPanel(0, false);
-            itsVideos.itsMeasures.SetMeasuresOfContainer(panel, videoIndex);
+            document.itsMeasures.SetMeasuresOfContainer(panel, videoIndex);
             panel.CreateContextMenu();
             InitPanelsLayout();
             if (!Preferences.Generalities.PreserveVideoSizeRatio)
@@ -563,7 +563,7 @@ namespace Ralralin
                 ComputeVideoSizes();
                 ResizeFormToVideos();
             }
-            maxDuration = itsVideos.ComputeDuration(thisMovieLength);
+            maxDuration = document.ComputeDuration(thisMovieLength);
             SetMovieDuration(maxDuration);
             ShowTime(currentTimeMs);
             RefreshControlsState();
@@ -630,7 +630,7 @@ namespace Ralralin
             }
             player.DoAction(dsConst.MC_RunAndPause, 0);
             RefreshControlsState();
-            duration = itsVideos.ComputeDuration(thisMovieLength);
+            duration = document.ComputeDuration(thisMovieLength);
             SetMovieDuration(duration);
         }
 
@@ -651,7 +651,7 @@ namespace Ralralin
                 result = ApplyPlayerPreferences(player);
                 for (int i = 0; i < reservedMixingMix; ++i)
                 {
-                    string fileName = itsVideos.GetVideoFileName(mixedVideoNumbers[i]);
+                    string fileName = document.GetVideoFileName(mixedVideoNumbers[i]);
                     if (fileName != null)
                     {
                         result = player.AddSrcFileName(fileName);
@@ -690,12 +690,12 @@ namespace Ralralin
             {
                 canUpdateCursor = false;
                 vPlayers[0].GetCurrentPosition(ref position);
-                long sample = itsTimeScale.TimeInMillisecToSample(position + itsVideos.SyncOffsets[0]);
+                long sample = itsTimeScale.TimeInMillisecToSample(position + document.SyncOffsets[0]);
                 if (cursorSlider.CursorValue != sample)
                 {
-                    currentTimeMs = position + itsVideos.SyncOffsets[0];
+                    currentTimeMs = position + document.SyncOffsets[0];
                     ShowTitleTime(currentTimeMs);
-                    itsVideos.BroadcastDocChanged(kDocChgReasons.NewCurrentTime, this);
+                    document.BroadcastDocChanged(kDocChgReasons.NewCurrentTime, this);
                     cursorSlider.CursorValue = sample;
                     SyncMeasuresTimeCode();
                 }
@@ -745,7 +745,7 @@ namespace Ralralin
                 foreach (VideoPanel container in containers)
                 {
                     int j = container.VideoId;
-                    long deltaTime = (long)(newTime - itsVideos.SyncOffsets[j]);
+                    long deltaTime = (long)(newTime - document.SyncOffsets[j]);
                     if (deltaTime < 0 || deltaTime > thisMovieLength[j])
                     {
                         container.DrawNoImage();
@@ -829,7 +829,7 @@ namespace Ralralin
                 currentTimeMs = newTime;
             }
 
-            itsVideos.BroadcastDocChanged(kDocChgReasons.NewCurrentTime, this);
+            document.BroadcastDocChanged(kDocChgReasons.NewCurrentTime, this);
             ShowTitleTime(currentTimeMs);
             SyncMeasuresTimeCode();
             needSetCurrentTime = true;

@@ -52,7 +52,7 @@ namespace Ralralin
         private void StartPlayingVideo()
         {
             BeforeStartPlaying();
-            MyPlayer.Play(true, true);
+            videoTrackBar.Play(true, true);
             playing = true;
             StartPlaying();
         }
@@ -77,7 +77,7 @@ namespace Ralralin
         private void PauseVideoAction()
         {
             StopPlaying();
-            MyPlayer.Play(false, false);
+            videoTrackBar.Play(false, false);
             VideoTimesChanged();
             for (int i = 0; i < playbackThreads.Length; i++)
                 if (playbackThreads[i] != null && playbackThreads[i].IsAlive)
@@ -101,7 +101,7 @@ namespace Ralralin
         {
             // Ejecuta la rutina para retroceder un frame
             if (playing)
-                MyPlayer.ChangeCursorSens();
+                videoTrackBar.ChangeCursorSens();
             else StepCurrentTime(-1);
         }
 
@@ -118,7 +118,7 @@ namespace Ralralin
         {
             // Ejecuta la rutina para avanzar un frame
             if (playing)
-                MyPlayer.ChangeCursorSens();
+                videoTrackBar.ChangeCursorSens();
             else StepCurrentTime(1);
         }
 
@@ -253,17 +253,17 @@ namespace Ralralin
         private void videoToolStripMenuItem_DropDownOpening(
             object sender, EventArgs e)
         {
-            screenShotToolStripMenuItem.Enabled = monitor0Loaded;
-            copyScreenToolStripMenuItem.Enabled = monitor0Loaded;
-            quickSummaryMenuItem.Enabled = monitor0Loaded;
-            exportExcelToolStripMenuItem.Enabled = monitor0Loaded &&
+            screenShotToolStripMenuItem.Enabled = moviesLoaded;
+            copyScreenToolStripMenuItem.Enabled = moviesLoaded;
+            quickSummaryMenuItem.Enabled = moviesLoaded;
+            exportExcelToolStripMenuItem.Enabled = moviesLoaded &&
                 document != null;
             if (!capturando)
             {
                 recordScreenToolStripMenuItem.Enabled =
-                    monitor0Loaded && !capturingAVI;
+                    moviesLoaded && !capturingAVI;
                 stopRecordingToolStripMenuItem.Enabled =
-                    monitor0Loaded && capturingAVI;
+                    moviesLoaded && capturingAVI;
             }
             else recordScreenToolStripMenuItem.Enabled =
                     stopRecordingToolStripMenuItem.Enabled = false;
@@ -311,7 +311,7 @@ namespace Ralralin
             object sender, CancelEventArgs e)
         {
             bool enable = document.Data2DPresent;
-            foreach (Object itemObj in objectsToolStripMenuItem.Items)
+            foreach (Object itemObj in measureContextMenu.Items)
                 (itemObj as ToolStripItem).Enabled = enable;
         }
 
@@ -374,7 +374,7 @@ namespace Ralralin
                     return;
                 }
                 recordScreenBtn.Enabled = false;
-                MyPlayer.UseAccurateTimer = false;
+                videoTrackBar.UseAccurateTimer = false;
                 Wait1SecondThenStartRecording();
                 previousPeriodFactor = tickFactorPeriodMs;
                 tickFactorPeriodMs = ComputePeriod();    // Calcular y guardar el instante de arranque
@@ -394,7 +394,7 @@ namespace Ralralin
             object sender, EventArgs e)
         {
             tickFactorPeriodMs = previousPeriodFactor;
-            MyPlayer.UseAccurateTimer = true;
+            videoTrackBar.UseAccurateTimer = true;
             if (Preferences.VideoScreen.UseExternalAviTool &&
                 !Preferences.VideoScreen.ScreenAviStreamEnabled)
                 CallAVICreateProcess(null);
@@ -409,7 +409,7 @@ namespace Ralralin
             set
             {
                 capturingAVI = value;
-                MyPlayer.SignalOnlyIfLastTickProcessed = value;
+                videoTrackBar.SignalOnlyIfLastTickProcessed = value;
             }
         }
 
@@ -581,7 +581,7 @@ namespace Ralralin
             // los posibles formatos
             if (playing)
             {   // Si está en play lo pausa
-                MyPlayer.Play(false, false);
+                videoTrackBar.Play(false, false);
                 if (displayElementDimention != DisplayElementDimention.d_2d)
                     displayWindows3D[0].DoAction(dsConst.MC_Pause, 0);
             }
@@ -593,14 +593,14 @@ namespace Ralralin
             }
             else
             {   // Sólo si no hay salida direccionada en tiempo de codificación
-                exportadorVideoForm1 = new ExportVideo(tempFile,
+                exportVideo = new ExportVideo(tempFile,
                     "." + Preferences.VideoScreen.ExportImageFormat.ToString(),
                     new Size(protectedScreenArea.Width, protectedScreenArea.Height),
                     savedFrameCount,
                     document.FrameRate / Preferences.VideoScreen.SlowMotionFactor,
                     false);
-                exportadorVideoForm1.Owner = this;
-                exportadorVideoForm1.Show();
+                exportVideo.Owner = this;
+                exportVideo.Show();
             }
             CapturingAvi = false;
             EnableDisableMenuButtons(true);
@@ -645,7 +645,7 @@ namespace Ralralin
                         (pictureBPanels[i] as Panel).Bounds);
             rectResult.X += toolStripContainer1.LeftToolStripPanel.Width +
                 splitContainer2.Location.X + splitContainer2.Panel2.Left;
-            rectResult.Y += panel15.Height +
+            rectResult.Y += mainMenuStrip.Height +
                 toolStripContainer1.TopToolStripPanel.Height +
                 splitContainer2.Location.Y + splitContainer2.Panel2.Top;
             return rectResult;
@@ -682,10 +682,10 @@ namespace Ralralin
             try
             {
                 previousTime = -1;
-                double T1 = video3DDataGatherer.SampleToTimeInMillisec(
-                    MyPlayer.LeftLimitValue);
-                summaryEndTime = video3DDataGatherer.SampleToTimeInMillisec(
-                    MyPlayer.RightLimitValue);
+                double T1 = timeAndSample.SampleToTimeInMillisec(
+                    videoTrackBar.LeftLimitValue);
+                summaryEndTime = timeAndSample.SampleToTimeInMillisec(
+                    videoTrackBar.RightLimitValue);
                 Reconfigure4C3dComment(Utilities.GetString("Dialog_from_") +
                     Utilities.GetTimeString(T1,
                         Preferences.Play.TimeFormat) + " to " +
@@ -701,7 +701,7 @@ namespace Ralralin
                 // Tomar momento de inicio (tics por segundo)
                 previousPeriodFactor = tickFactorPeriodMs;
                 tickFactorPeriodMs = ComputePeriod();
-                MyPlayer.UseAccurateTimer = false;
+                videoTrackBar.UseAccurateTimer = false;
                 previousTime = -1;
                 PlayVideo();
                 Thread backGroundThread =

@@ -40,7 +40,7 @@ namespace Ralralin {
 			{
 			    double time = (Double)args[1];
 			    int vId = vp.VideoId;
-                double position = time - _measure.SyncOffsets[vId];
+                double position = time - document.SyncOffsets[vId];
 
                 if (position < 0 || position > _videosDuration[vId])
                     vp.DrawNoImage();
@@ -69,10 +69,10 @@ namespace Ralralin {
 		    bool isPositionOk = true;
 		    double position = 0;
 		    double[] positions = new double[4];
-            double tolerance = 2000 / _measure.FrameRate;
-			for (int i = _measure.NbVideoStream-1; i >= 0 && isPositionOk; i--)
+            double tolerance = 2000 / document.FrameRate;
+			for (int i = document.NbVideoStream-1; i >= 0 && isPositionOk; i--)
 			{
-                position = time - _measure.SyncOffsets[i];
+                position = time - document.SyncOffsets[i];
                 positions[i] = position;
 			    if (position < 0 || position >= _videosDuration[i] - tolerance)
 			        isPositionOk = false;
@@ -167,7 +167,7 @@ namespace Ralralin {
         // =============================================================
         private void StartPlaying()
         {
-            if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves && (int) bMixingMode == 0)
+            if (document.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves && (int) bMixingMode == 0)
             {
                 if (VideoPlayers.Count > 1)
                 {
@@ -184,13 +184,13 @@ namespace Ralralin {
                 int videoId = _activeVideoId < 0 ? 0 : _activeVideoId;
                 VideoPlayer player = VideoPlayers[0];
                 player.SetRate(_playRate);
-                double position = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue) - _measure.SyncOffsets[videoId];
+                double position = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue) - document.SyncOffsets[videoId];
                 if (position < 0)
                     position = 0;
-                double start = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.LeftLimitValue) - _measure.SyncOffsets[videoId];
+                double start = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.LeftLimitValue) - document.SyncOffsets[videoId];
                 if (start < 0)
                     start = 0;
-                double stop = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.RightLimitValue) - _measure.SyncOffsets[videoId];
+                double stop = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.RightLimitValue) - document.SyncOffsets[videoId];
                 player.StartTime = start;
                 player.StopTime = stop;
                 player.SetPositions(position, stop);
@@ -210,11 +210,11 @@ namespace Ralralin {
             VideoPlayer player = VideoPlayers[index];
             player.SyncPlayersCounter = counter;
             player.SetRate(_playRate);
-            double position = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue) - _measure.SyncOffsets[index];
+            double position = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue) - document.SyncOffsets[index];
             if (position < 0)
                 position = 0;
-            double start = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.LeftLimitValue) - _measure.SyncOffsets[index];
-            double stop = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.RightLimitValue) - _measure.SyncOffsets[index];
+            double start = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.LeftLimitValue) - document.SyncOffsets[index];
+            double stop = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.RightLimitValue) - document.SyncOffsets[index];
             if (start < 0)
                 start = 0;
             player.StartTime = start;
@@ -231,17 +231,17 @@ namespace Ralralin {
             double cursor = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue);
             double left = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.LeftLimitValue);
             double right = _timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.RightLimitValue);
-            double[] starts = new double[_measure.NbVideo];
-            double[] stops = new double[_measure.NbVideo];
-            double[] positions = new double[_measure.NbVideo];
-            for (int i = 0; i < _measure.NbVideo; i++)
+            double[] starts = new double[document.NbVideo];
+            double[] stops = new double[document.NbVideo];
+            double[] positions = new double[document.NbVideo];
+            for (int i = 0; i < document.NbVideo; i++)
             {
-                double start = left - _measure.SyncOffsets[i];
+                double start = left - document.SyncOffsets[i];
                 if (start < 0)
                     start = 0;
                 starts[i] = start;
-                stops[i] = right - _measure.SyncOffsets[i];
-                positions[i] = cursor - _measure.SyncOffsets[i];
+                stops[i] = right - document.SyncOffsets[i];
+                positions[i] = cursor - document.SyncOffsets[i];
                 if (positions[i] < 0)
                     positions[i] = start;
             }
@@ -281,7 +281,7 @@ namespace Ralralin {
                 if (!PlayingMode || !Playing)
                     return;
 
-                if (_measure.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves || (int) bMixingMode != 0)
+                if (document.NbVideo <= Preferences.Play.MaxSimulAutoPlayVideo && Preferences.Play.VideosPlayThemselves || (int) bMixingMode != 0)
                 {
                     _stopSyncThread = true;
                     foreach (VideoPlayer vp in VideoPlayers)
@@ -438,10 +438,10 @@ namespace Ralralin {
 		        miPilotVideo.Enabled = true;
                 miAutoStartPilotVideo.Enabled = true;
 
-		        miPilotVideo1.Enabled = _measure.NbVideo >= 1;
-		        miPilotVideo2.Enabled = _measure.NbVideo >= 2;
-                miPilotVideo3.Enabled = _measure.NbVideo >= 3;
-                miPilotVideo4.Enabled = _measure.NbVideo >= 4;
+		        miPilotVideo1.Enabled = document.NbVideo >= 1;
+		        miPilotVideo2.Enabled = document.NbVideo >= 2;
+                miPilotVideo3.Enabled = document.NbVideo >= 3;
+                miPilotVideo4.Enabled = document.NbVideo >= 4;
 		    }
             else
 		    {
@@ -654,7 +654,7 @@ namespace Ralralin {
         /// <Item>08</Item>
 		private void miSyncVideoClap_Click(object sender, EventArgs e)
 		{
-		    ClapForm syncVideoClapForm = new ClapForm(this, VideoPlayers, _measure.SyncOffsets,
+		    ClapForm syncVideoClapForm = new ClapForm(this, VideoPlayers, document.SyncOffsets,
                 _serviceResPath);
 			syncVideoClapForm.OnVideoClapChanged += VideoClapChanged;
 		    syncVideoClapForm.Init(_mCurrentTime);
@@ -665,11 +665,11 @@ namespace Ralralin {
 		    syncVideoClapForm.Location = destination;
             if (syncVideoClapForm.ShowDialog() == DialogResult.OK)
 			{
-				_measure.SetSyncOffsets(syncVideoClapForm.SyncOffsets);
-			    double duration = _measure.ComputeDuration(_videosDuration);
+				document.SetSyncOffsets(syncVideoClapForm.SyncOffsets);
+			    double duration = document.ComputeDuration(_videosDuration);
                 SetMiniTimeScaleLimit(duration);
                 SetTimeScaleLimit(duration);
-				_measure.SetChanged(true);
+				document.SetChanged(true);
 			}
 		    GoToTime(syncVideoClapForm.SyncTime);
 			syncVideoClapForm.Dispose();
@@ -710,7 +710,7 @@ namespace Ralralin {
                         {
                             UpdateCurrentTime(_timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue));
                         }
-                        _measure.SetDBImag((int) mTimeScaleBarEx1.LeftLimitValue);
+                        document.SetDBImag((int) mTimeScaleBarEx1.LeftLimitValue);
                     }
                     break;
             }
@@ -739,7 +739,7 @@ namespace Ralralin {
                         {
                             UpdateCurrentTime(_timeScale.SampleToTimeInMillisec(mTimeScaleBarEx1.CursorValue));
                         }
-                        _measure.SetFNImag((int)mTimeScaleBarEx1.RightLimitValue);
+                        document.SetFNImag((int)mTimeScaleBarEx1.RightLimitValue);
                     }
                     break;
             }
@@ -757,7 +757,7 @@ namespace Ralralin {
 			        VideoPanel vp = _videoPanels[i] as VideoPanel;
 			        if (vp != null)
 			        {
-                        double position = time - _measure.SyncOffsets[i];
+                        double position = time - document.SyncOffsets[i];
                         if (position < 0 || position > _videosDuration[i])
                             vp.DrawNoImage();
                         else
@@ -789,8 +789,8 @@ namespace Ralralin {
 			}
 			else
 			{
-				if(m_alBGImages.Count > id)
-					vPlayer = m_alBGImages[id] as DSGraph;
+				if(captureGraphs.Count > id)
+					vPlayer = captureGraphs[id] as DSGraph;
 			}
 			return vPlayer;
 		}

@@ -78,8 +78,8 @@ namespace Ralralin
             {
                 Size s = graph.GetVideoSize();
                 int w = s.Width;
-                int h = (int)(s.Height * oldWinRatio);
-                w = (int)(w * oldWinRatio);
+                int h = (int)(s.Height * zoomFactor);
+                w = (int)(w * zoomFactor);
                 double newRatio = w / (double)h;
                 double oldRatio = panel.Width / (double)panel.Height;
                 double diff = newRatio > oldRatio ? (newRatio - oldRatio) / newRatio : (oldRatio - newRatio) / oldRatio;
@@ -152,7 +152,7 @@ namespace Ralralin
                 return;
             }
             WindowState = FormWindowState.Normal;
-            oldWinRatio = GetOldWindowRatio(sz);
+            zoomFactor = GetOldWindowRatio(sz);
             resizingImage = true;
             SuspendLayout();
             for (int i = 0, count = pVideos.Count; i < count; i++)
@@ -840,11 +840,11 @@ namespace Ralralin
             {
                 if (currentDoc.FileName != null)
                 {
-                    loadPMI.InitialDirectory = Path.GetDirectoryName(currentDoc.FileName);
+                    openFileDialog.InitialDirectory = Path.GetDirectoryName(currentDoc.FileName);
                 }
-                if (loadPMI.ShowDialog() == DialogResult.OK)
+                if (openFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    DoOpenDocument(loadPMI.FileName, false);
+                    DoOpenDocument(openFileDialog.FileName, false);
                 }
             }
         }

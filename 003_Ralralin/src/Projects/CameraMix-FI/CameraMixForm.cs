@@ -66,7 +66,7 @@ namespace Ralralin
 							}
 							else if (reader.Name.Equals(XmlUtilities.XmlPrintSettingsCategoryName))
 							{
-								XmlUtilities.LoadPrintSettings(reader, out m_mainDataFolder, out m_pageSettings);
+								XmlUtilities.LoadPrintSettings(reader, out printerName, out m_pageSettings);
 							}
 							else
 								XmlUtilities.SkipElement(reader);
@@ -91,7 +91,7 @@ namespace Ralralin
 				XmlUtilities.WriteElement(writer, XmlElm_AudioCaptureEnabled, audioCaptureEnabled);
 				XmlUtilities.WriteElement(writer, XmlElm_unicameraMode, m_unicameraMode);
 				XmlUtilities.WriteElement(writer, XmlElm_captureDuration, m_captureDuration);
-				XmlUtilities.SavePrintSettings(writer, m_mainDataFolder, m_pageSettings);
+				XmlUtilities.SavePrintSettings(writer, printerName, m_pageSettings);
 				writer.WriteEndElement();
 			}
 		public string DefaultFolderPath

@@ -39,7 +39,7 @@ namespace Ralralin
 
             videoSaved = true;
 
-            videoScreen.UseAccurateTimer = true;
+            videoTrackBar.UseAccurateTimer = true;
 
             currentDrawFrameIndex = byImageFrameIndex;
 
@@ -55,7 +55,7 @@ namespace Ralralin
 
                 if (Preferences.VideoScreen.UseExternalAviTool)
                 {
-                    string aviPath = videoInfo.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true,
+                    string aviPath = document.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true,
                         ".avi", true);
                     ExportSnapshotsToPngs(aviPath);
 
@@ -69,7 +69,7 @@ namespace Ralralin
                     ExportSnapshotsToPngs(null);
                     AviMaker am = new AviMaker(Path.Combine(targetPngExportFolder, "image00000.png"), sortedValidProjectList, frameRate / Ralralin.Pref.Preferences.VideoScreen.SlowMotionFactor);
                     am.OnProgress += OnAviMakerProgress;
-                    string aviPath = videoInfo.GetStandardFilePath(Ralralin.Pref.Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
+                    string aviPath = document.GetStandardFilePath(Ralralin.Pref.Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
                     am.MakeAvi(aviPath, Preferences.VideoScreen.CompressorName);
                 }
             }
@@ -187,7 +187,7 @@ namespace Ralralin
             try
             {
                 // recording stream
-                ffmpegAviPath = videoInfo.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
+                ffmpegAviPath = document.GetStandardFilePath(Preferences.VideoScreen.VideoScreenExportFolder, true, ".avi", true);
 
                 if (showVideoScreenExportSaveAsDialog)
                 {
@@ -215,7 +215,7 @@ namespace Ralralin
                 int h = (int)(videoPanel.Height * exportSizeFactor);
                 AviFileStreamer afs = new AviFileStreamer(w, h);
                 afs.Quality = 80;
-                afs.FrameRate = (float)(videoInfo.FrameRate / Preferences.VideoScreen.SlowMotionFactor);
+                afs.FrameRate = (float)(document.FrameRate / Preferences.VideoScreen.SlowMotionFactor);
                 afs.CompressorName = Preferences.VideoScreen.CompressorName;
                 afs.B264Params = Preferences.VideoScreen.B264params;
                 afs.MjpegCompatible = true;
@@ -475,7 +475,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void VideoNameLabelOnTextChanged(Object sender, EventArgs e)
         {
-            videoInfo.Name = videoNameLabel.Text;
+            document.Name = nameTextBox.Text;
             SetChanged(true);
         }
 
@@ -484,7 +484,7 @@ namespace Ralralin
         {
             try
             {
-                videoInfo.TestNumber = Int32.Parse(videoNumberLabel.Text);
+                document.TestNumber = Int32.Parse(testNumberTextBox.Text);
                 SetChanged(true);
             }
             catch
@@ -596,11 +596,11 @@ namespace Ralralin
                 // Delete Array on play mode request
                 startTimeArrayHasChanged = false;
                 // Updating Video Properties
-                videoInfo.CountVideoFiles();
+                document.CountVideoFiles();
 
-                nbVideo = videoInfo.NbVideo;
+                nbVideo = document.NbVideo;
                 // Check if Some Video File is present to display
-                if (videoInfo.VideoFilesPresent)
+                if (document.VideoFilesPresent)
                 {
                     InitFramesList();
                     SmoothPlayBar(true);
@@ -616,7 +616,7 @@ namespace Ralralin
 
                     printToolStripButton.Enabled = true;
 
-                    videoFpsTextBox.Text = videoInfo.FrameRate.ToString("0.000");
+                    frameRateLabel.Text = document.FrameRate.ToString("0.000");
                 }
                 else
                 {
@@ -635,7 +635,7 @@ namespace Ralralin
                     PauseVideo();
                 }
 
-                if (videoInfo.NewDocRecorded && !skipAlerts)
+                if (document.NewDocRecorded && !skipAlerts)
                 {
                     DialogResult dr;
                     if ((dr = Utilities.ShowMessage(this, "ConfirmExportBeforeLiveSwitch"
@@ -643,7 +643,7 @@ namespace Ralralin
                         MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question)) == DialogResult.Yes)
                     {
                         DoFormat();
-                        videoInfo.NewDocRecorded = false;
+                        document.NewDocRecorded = false;
                     }
                     else if (dr == DialogResult.Cancel)
                     {
@@ -682,7 +682,7 @@ namespace Ralralin
 
                 playerBusy = false;
 
-                videoScreen.Play(false, false);
+                videoTrackBar.Play(false, false);
                 UpdateJpgCounter();
 
                 if (!autoStart)

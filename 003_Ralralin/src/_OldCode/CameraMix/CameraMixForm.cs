@@ -276,7 +276,7 @@ namespace Ralralin
 			startDirectory=Environment.CurrentDirectory;
 			filesToDelete = new StringCollection();
 
-			durationUpDown.Value=Preferences.Capture.DefaultDuration;
+			captureDuration_tb.Value=Preferences.Capture.DefaultDuration;
 
 			sizeMode=Preferences.Generalities.SizeMode;
 			CheckSizeModeItem(sizeMode,CheckState.Checked);
