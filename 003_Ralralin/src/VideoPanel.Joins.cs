@@ -28,20 +28,15 @@ namespace Ralralin
         // video number
         private ref int m_VideoId => ref _idVideo;
         private ref int cameraIndex => ref _idVideo;
-        // document, its video channel, the form
+        // document, the form
         private ref CDocument cDocument => ref _document;
         private ref CDocument cineDocument => ref _document;
-        private ref CDocument m_Chart => ref _document;
-        private ref VoieVideo3D cameraMix => ref _Voie3d;
-        private ref VoieVideo3D m_ParScPanel => ref _Voie3d;
         private ref IVideoForm videoForm => ref _videoForm;
         private ref IVideoForm videoMixer => ref _videoForm;
         private ref IVideoForm m_MeasureInfo => ref _videoForm;
         // player and capture graph
         private ref VideoPlayer m_DsPlayerQuartz => ref _videoPlayer;
         private ref VideoPlayer videoGraph => ref _videoPlayer;
-        private ref VideoPlayer digiCam => ref _videoPlayer;
-        private ref VideoCaptureGraph m_DsPlayerVob => ref _captureGraph;
         private ref VideoCaptureGraph cameraGraph => ref _captureGraph;
         private ref VideoCaptureGraph videoCaptureGraph => ref _captureGraph;
         private DSGraph currentGraph => _videoPlayer != null ? (DSGraph)_videoPlayer : _captureGraph;
@@ -95,23 +90,18 @@ namespace Ralralin
         private ref List<GraphicsPath> globalTrajectories => ref _Overlapped;
         private ref Size videoPanelSize => ref _overlayMapSize;
         private ref float magnifValue => ref _scaleFactor;
-        private ref int bigBatonF => ref _videoDefaultLineWidth;
         private ref List<Pen> mySegmentsPens { get { if (_videoPens == null) _videoPens = new List<Pen>(); return ref _videoPens; } }
         // calibration points entered on the image (centred, native video pixels)
         private ref List<PointD> m_Data3D => ref _allCoords;
-        // zoom: shown part of the native video, native video rectangle, scale panel -> video
+        // zoom: shown part of the native video, zoom factor
         private ref Rectangle rectangleToBeDisplayed => ref _videoRect;
-        private ref Rectangle videoSize => ref _videoRect;
         private ref float zoomRatio => ref _zoomFactor;
-        private ref float f => ref videoScaleX;
-        private ref float g => ref videoScaleY;
         // mouse
         private ref Point lastMousePoint => ref _lastMousePos;
         private ref Point mixingDragStart => ref _mouseDownPos;
         private ref bool mixingDragActive => ref _isDragging;
         private ref bool zoomingOrPressuresDragging => ref _isMouseDown;
         private ref int measurePointsCount => ref _measurePointCount;
-        private ref int startupErrorsSupIndex => ref _measurePointIndex;
         // measures and markers being built or moved
         private ref DynMeasure activeMarkerTool => ref _selectedDynMeasure;
         private ref StaticMeasure pendingMarkerTool => ref _currentStaticMeasure;
@@ -221,8 +211,8 @@ namespace Ralralin
                 videoScaleX = (float)_videoRect.Width / Width;
                 videoScaleY = (float)_videoRect.Height / Height;
             }
-            if (cameraMix != null && cameraMix.data2DAccess != null && cameraMix.data2DAccess.BlobsMagnification > 0)
-                magnifValue = 1f / cameraMix.data2DAccess.BlobsMagnification;
+            if (_Voie3d != null && _Voie3d.data2DAccess != null && _Voie3d.data2DAccess.BlobsMagnification > 0)
+                magnifValue = 1f / _Voie3d.data2DAccess.BlobsMagnification;
             globalTrajectories = null;
         }
 
@@ -284,7 +274,7 @@ namespace Ralralin
         /// <summary>Keeps the Graphics of the paint that OnPaint finishes by calling UpdateZoom.</summary>
         private void OnPaintFrame(object sender, PaintEventArgs e)
         {
-            if (!m_NoImage && m_DsPlayerVob == null)
+            if (!m_NoImage && _captureGraph == null)
                 paintGraphics = e.Graphics;
         }
 
@@ -293,8 +283,8 @@ namespace Ralralin
         {
             if (size.IsEmpty)
                 size = VideoSize;
-            if (size.IsEmpty && cameraMix != null && cameraMix.data2DAccess != null)
-                size = cameraMix.data2DAccess.CameraImageSize;
+            if (size.IsEmpty && _Voie3d != null && _Voie3d.data2DAccess != null)
+                size = _Voie3d.data2DAccess.CameraImageSize;
             if (size.Width <= 0 || size.Height <= 0)
                 return null;
             if (_videoRect.Width <= 0 || _videoRect.Height <= 0)
@@ -350,7 +340,7 @@ namespace Ralralin
             if (maxZoomReached && direction > 0)
                 return;
             zoomRatio = ratio;
-            int cx = _videoRect.X + (int)(location.X * f), cy = _videoRect.Y + (int)(location.Y * g);
+            int cx = _videoRect.X + (int)(location.X * videoScaleX), cy = _videoRect.Y + (int)(location.Y * videoScaleY);
             MoveZoomRect(new Rectangle(cx - w / 2, cy - h / 2, w, h));
         }
 
@@ -384,7 +374,7 @@ namespace Ralralin
             _mouseDownPos = e.Location;
             if (videoMixer.EnterCalibPtsMode)
             {
-                startupErrorsSupIndex = calibPointsCount + 1;
+                _measurePointIndex = calibPointsCount + 1;
                 return;
             }
             VectorBuild(e);
@@ -406,7 +396,7 @@ namespace Ralralin
             if (!_isMoving)
                 return;
             Rectangle r = _videoRect;
-            r.Offset((int)((lastMousePoint.X - location.X) * f), (int)((lastMousePoint.Y - location.Y) * g));
+            r.Offset((int)((lastMousePoint.X - location.X) * videoScaleX), (int)((lastMousePoint.Y - location.Y) * videoScaleY));
             MoveZoomRect(r);
         }
 
@@ -446,10 +436,10 @@ namespace Ralralin
         private void MouseUp_StartupErrorsSup(Point location)
         {
             Size native = _videoSize.Size;
-            double x = _videoRect.X + location.X * f, y = _videoRect.Y + location.Y * g;
+            double x = _videoRect.X + location.X * videoScaleX, y = _videoRect.Y + location.Y * videoScaleY;
             CalibImagePoints.Add(new PointD(x - native.Width / 2, native.Height / 2 - y, 0));
             calibPointsCount = CalibImagePoints.Count;
-            startupErrorsSupIndex = 0;
+            _measurePointIndex = 0;
             UpdateZoom();
             if (projectorCalibrationForm != null)
                 ProjectorCalibForm.ShowProjectorCalibForm(_idVideo, this);

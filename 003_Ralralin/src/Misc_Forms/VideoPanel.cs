@@ -26,11 +26,11 @@ namespace Ralralin
         public void SetSizeToScaledNativeSize(float videoScale)
         {
             Size s;
-            if (m_DsPlayerVob != null)
+            if (_captureGraph != null)
             {
-                s = m_DsPlayerVob.GetVideoSize();
+                s = _captureGraph.GetVideoSize();
                 this.Size = new Size((int)(s.Width * videoScale), (int)(s.Height * videoScale));
-                m_DsPlayerVob.FitToContainer(this);
+                _captureGraph.FitToContainer(this);
             }
             else if (m_DsPlayerQuartz != null)
             {
@@ -49,8 +49,8 @@ namespace Ralralin
                 {
                     if (m_DsPlayerQuartz != null)
                         return m_DsPlayerQuartz.GetCurrentImage();
-                    else if (m_DsPlayerVob != null)
-                        return m_DsPlayerVob.GetCurrentImage();
+                    else if (_captureGraph != null)
+                        return _captureGraph.GetCurrentImage();
                     return null;
                 }
                 catch
@@ -65,7 +65,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private IVideoProjector getActiveProjector()
         {
-            return m_Chart.FindProjector(m_VideoId);
+            return _document.FindProjector(m_VideoId);
         }
 
         public bool HasVideoProjector
@@ -247,14 +247,14 @@ namespace Ralralin
         public CData2DAccess Data2DAccess
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { if (m_ParScPanel == null) return null;  else return m_ParScPanel.data2DAccess; }
+            get { if (_Voie3d == null) return null;  else return _Voie3d.data2DAccess; }
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateCameraPanelBegin()
         {
-            Size s = m_DsPlayerVob.GetVideoSize();
+            Size s = _captureGraph.GetVideoSize();
             m_img = new System.Drawing.Bitmap(s.Width, s.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             m_thr = new System.Threading.Thread(this.UpdateImage);
             m_thrterm = false;
@@ -272,7 +272,7 @@ namespace Ralralin
         {
             if (m_thr != null && m_thr.IsAlive)
             {
-                if (m_DsPlayerVob != null) m_DsPlayerVob.SetCallback(CallbackModes.FirstSampleCallback);
+                if (_captureGraph != null) _captureGraph.SetCallback(CallbackModes.FirstSampleCallback);
                 m_thrterm = true;
                 if (waitEnd)
                     m_thr.Join();
@@ -284,11 +284,11 @@ namespace Ralralin
         {
             while (!m_thrterm)
             {
-                if (m_img != null && m_DsPlayerVob != null)
+                if (m_img != null && _captureGraph != null)
                 {
                     System.Threading.Thread.Sleep(m_RefreshLatency);
-                    m_DsPlayerVob.RequestLastImage(m_img);
-                    while (!m_thrterm && m_DsPlayerVob != null && !m_DsPlayerVob.GetLastImage(m_img)) Thread.Sleep(0);
+                    _captureGraph.RequestLastImage(m_img);
+                    while (!m_thrterm && _captureGraph != null && !_captureGraph.GetLastImage(m_img)) Thread.Sleep(0);
                     if (!m_thrterm)
                     {
                         System.Drawing.Graphics gr = this.CreateGraphics();
@@ -309,10 +309,10 @@ namespace Ralralin
             base.OnPaint(e);
             if (m_NoImage)
                 DrawNoImage();
-            else if (m_DsPlayerVob != null)
+            else if (_captureGraph != null)
             {
                 if (Preferences.Capture.CaptureRendererType == RendererTypes.QuartzVMR7_or_EVR)
-                    m_DsPlayerVob.RepaintVideo();
+                    _captureGraph.RepaintVideo();
             }
             else UpdateZoom();
         }
@@ -490,7 +490,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawPressureAndPressurePlates()
         {
-            if (m_Chart.footscan == null)
+            if (_document.footscan == null)
                 return;
             IVideoProjector proj = getActiveProjector();
             if (proj == null)
@@ -508,21 +508,21 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawCurrentPressures(float timeValue)
         {
-            if (m_Chart.footscan == null)
+            if (_document.footscan == null)
                 return;
             IVideoProjector proj = getActiveProjector();
             if (proj == null)
                 return;
 
             if (m_CurrPressuresVisible && PrepareForEditing() != null)
-                DrawCurrPressures(m_Chart.GetCurrentTime(), m_GrGs, proj);
+                DrawCurrPressures(_document.GetCurrentTime(), m_GrGs, proj);
             if (m_ShowDccCoP && PrepareForEditing() != null)
-                DrawCoP(m_Chart.GetCurrentTime(), m_GrGs, proj);
+                DrawCoP(_document.GetCurrentTime(), m_GrGs, proj);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawCurrPressures(double t, Graphics g, IVideoProjector proj)
         {
-            IList<PressureVect> ps = m_Chart.footscan.GetPressuresAt(t);
+            IList<PressureVect> ps = _document.footscan.GetPressuresAt(t);
             foreach (PressureVect p in ps)
             {
                 // beginning of the vertical line
@@ -541,7 +541,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawCoP(double t, Graphics g, IVideoProjector proj)
         {
-            PressureVect vect = m_Chart.footscan.GetGlobalPressureAt(t);
+            PressureVect vect = _document.footscan.GetGlobalPressureAt(t);
             if (vect != null)
             {
                 Point p = proj.Project(vect.Pos.X, vect.Pos.Y, 0);
@@ -578,9 +578,9 @@ namespace Ralralin
             m_LeftStepsPaths = new List<List<Point>>();
             m_RightStepsPaths = new List<List<Point>>();
 
-            for (int i = 0; i < m_Chart.footscan.StepsCount; ++i)
+            for (int i = 0; i < _document.footscan.StepsCount; ++i)
             {
-                IList<PressureVect> vh = m_Chart.footscan.GetPressuresForStep(i);
+                IList<PressureVect> vh = _document.footscan.GetPressuresForStep(i);
                 List<Point> ls = new List<Point>();
                 if (vh != null)
                     foreach (PressureVect v in vh)
@@ -625,9 +625,9 @@ namespace Ralralin
             m_LeftStepsLinesPaths = new List<GraphicsPath>();
             m_RightStepsLinesPaths = new List<GraphicsPath>();
 
-            for (int i = 0; i < m_Chart.footscan.StepsCount; ++i)
+            for (int i = 0; i < _document.footscan.StepsCount; ++i)
             {
-                IList<PressureVect> vh = m_Chart.footscan.GetPressuresForStep(i);
+                IList<PressureVect> vh = _document.footscan.GetPressuresForStep(i);
                 if (vh != null && vh.Count > 0)
                 {
                     GraphicsPath p = new GraphicsPath();
@@ -684,9 +684,9 @@ namespace Ralralin
             m_LeftGlobalStepsLinesPaths = new List<GraphicsPath>();
             m_RightGlobalStepsLinesPaths = new List<GraphicsPath>();
 
-            for (int i = 0; i < m_Chart.footscan.StepsCount; ++i)
+            for (int i = 0; i < _document.footscan.StepsCount; ++i)
             {
-                IList<PressureVect> vh = m_Chart.footscan.GetPressuresForStep(i);
+                IList<PressureVect> vh = _document.footscan.GetPressuresForStep(i);
                 GraphicsPath path = calcStepCoP(vh, proj);
                 if (path != null && path.PointCount > 0)
                 {

@@ -84,12 +84,12 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawLinesAndTrajs(float currentTimeMs)
         {
-            if ((this.cameraMix == null) || (this.cameraMix.data2DAccess == null))
+            if ((this._Voie3d == null) || (this._Voie3d.data2DAccess == null))
             {
                 return;
             }
 
-            int nbMarkers = this.cameraMix.Nbf;
+            int nbMarkers = this._Voie3d.Nbf;
 
             Graphics g;
 
@@ -111,7 +111,7 @@ namespace Ralralin
 
                 if (currentTimeMs < 0)
                 {
-                    end = this.cameraMix.data2DAccess.Data2D.Count - 1;
+                    end = this._Voie3d.data2DAccess.Data2D.Count - 1;
                 }
                 else
                 {
@@ -158,7 +158,7 @@ namespace Ralralin
             }
             // recalcule toutes les trajectoires.
             this.globalTrajectories = new List<GraphicsPath>();
-            this.magnifValue = (1f / this.cameraMix.data2DAccess.BlobsMagnification);
+            this.magnifValue = (1f / this._Voie3d.data2DAccess.BlobsMagnification);
 
             int nbMarkers = this.cDocument.Get_Nbf_t();
 
@@ -200,7 +200,7 @@ namespace Ralralin
                 int i2 = i1 + 1;
                 for (; i2 < frameEnd; i2++)
                 {
-                    if (this.cameraMix.data2DAccess.GetMarkerCoord(i2, marker, ref coord))
+                    if (this._Voie3d.data2DAccess.GetMarkerCoord(i2, marker, ref coord))
                     {
                         break;
                     }
@@ -213,7 +213,7 @@ namespace Ralralin
                 i1 = i2 + 1;
                 for (; i1 <= frameEnd; i1++)
                 {
-                    if (!this.cameraMix.data2DAccess.GetMarkerCoord(i1, marker, ref c_cpy))
+                    if (!this._Voie3d.data2DAccess.GetMarkerCoord(i1, marker, ref c_cpy))
                     {
                         break;
                     }
@@ -235,8 +235,8 @@ namespace Ralralin
         private Point PointTo2DZ(SPoint2D point)
         {
             return new Point(
-                (int)((point.x * this.magnifValue - this.rectangleToBeDisplayed.X) / this.f),
-                (int)((point.y * this.magnifValue - this.rectangleToBeDisplayed.Y) / this.g));
+                (int)((point.x * this.magnifValue - this.rectangleToBeDisplayed.X) / this.videoScaleX),
+                (int)((point.y * this.magnifValue - this.rectangleToBeDisplayed.Y) / this.videoScaleY));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,8 +251,8 @@ namespace Ralralin
         private SPoint2D ScaleTo1X(Point point)
         {
             return new SPoint2D(
-                (int)((this.rectangleToBeDisplayed.X + (point.X * this.f)) * this.cameraMix.data2DAccess.BlobsMagnification),
-                (int)((this.rectangleToBeDisplayed.Y + (point.Y * this.g)) * this.cameraMix.data2DAccess.BlobsMagnification));
+                (int)((this.rectangleToBeDisplayed.X + (point.X * this.videoScaleX)) * this._Voie3d.data2DAccess.BlobsMagnification),
+                (int)((this.rectangleToBeDisplayed.Y + (point.Y * this.videoScaleY)) * this._Voie3d.data2DAccess.BlobsMagnification));
         }
 
         #endregion
@@ -296,21 +296,21 @@ namespace Ralralin
         public bool GetMarkerLocation(int markerNum, ref Point location, float timeValue)
         {
 
-            if ((this.cameraMix == null) || (this.cameraMix.data2DAccess == null))
+            if ((this._Voie3d == null) || (this._Voie3d.data2DAccess == null))
             {
                 return false;
             }
 
            
             int frame = (int)(timeValue * cDocument.FrameRate / 1000);
-            if (frame >= this.cameraMix.data2DAccess.Data2D.Count)
+            if (frame >= this._Voie3d.data2DAccess.Data2D.Count)
             {
                 return false;
             }
             Point coord;
                 coord = new Point();
 
-            if (!this.cameraMix.data2DAccess.GetMarkerCoord(frame, markerNum, ref coord))
+            if (!this._Voie3d.data2DAccess.GetMarkerCoord(frame, markerNum, ref coord))
             {
                 return false;
             }
@@ -329,7 +329,7 @@ namespace Ralralin
             mySegmentsPens = new List<Pen>();
             foreach (Baton seg in cDocument.Segments)
             {
-                mySegmentsPens.Add(new Pen((Color)seg.Color, (int)bigBatonF));
+                mySegmentsPens.Add(new Pen((Color)seg.Color, (int)_videoDefaultLineWidth));
             }
         }
 
@@ -351,11 +351,11 @@ namespace Ralralin
         private void SegmentsDraw(float currentTimeMs)
         {
             //**** I. controles des prérequis à l'affichage
-            if ((this.cameraMix == null) || (this.cameraMix.data2DAccess == null))
+            if ((this._Voie3d == null) || (this._Voie3d.data2DAccess == null))
             {
                 return;
             }
-            int nbMarkers = this.cameraMix.Nbf;
+            int nbMarkers = this._Voie3d.Nbf;
             Graphics g;
             g = this.GetLGraphics();
             if (g == null)
@@ -370,7 +370,7 @@ namespace Ralralin
         
             if (currentTimeMs < 0)
             {
-                 end = this.cameraMix.data2DAccess.Data2D.Count - 1;
+                 end = this._Voie3d.data2DAccess.Data2D.Count - 1;
             }
             else
             {
@@ -396,7 +396,7 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SegmentsDraw1Point(float currentTimeMs)
         {
-            if ((this.cameraMix == null) || (this.cameraMix.data2DAccess == null))
+            if ((this._Voie3d == null) || (this._Voie3d.data2DAccess == null))
             {
                 return;
             }
@@ -409,16 +409,16 @@ namespace Ralralin
                 return;
             }
 
-            this.magnifValue = (1f / this.cameraMix.data2DAccess.BlobsMagnification);
+            this.magnifValue = (1f / this._Voie3d.data2DAccess.BlobsMagnification);
 
             int image_n = (int)(currentTimeMs * this.cDocument.FrameRate / 1000);
 
-            if (image_n >= this.cameraMix.data2DAccess.Data2D.Count)
+            if (image_n >= this._Voie3d.data2DAccess.Data2D.Count)
             {
                 return;
             }
 
-            EleganceTraversalSegments(g, image_n, bigBatonF);
+            EleganceTraversalSegments(g, image_n, _videoDefaultLineWidth);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -435,8 +435,8 @@ namespace Ralralin
                 Baton baton = cDocument.Segments[i];
                 // check which Segment is Visible in current iframe
                 //  check if we can convert source number into Marker and if Segment is visible
-                if (baton.Visible && cameraMix.data2DAccess.GetMarkerCoord(iframe, (int)baton.Number1, ref coord)
-                        && cameraMix.data2DAccess.GetMarkerCoord(iframe, (int)baton.Number2, ref c_cpy))
+                if (baton.Visible && _Voie3d.data2DAccess.GetMarkerCoord(iframe, (int)baton.Number1, ref coord)
+                        && _Voie3d.data2DAccess.GetMarkerCoord(iframe, (int)baton.Number2, ref c_cpy))
                 {
                     if (i >= mySegmentsPens.Count)
                     {
@@ -470,12 +470,12 @@ namespace Ralralin
             SolidBrush solidBrush3;
 
 
-            if ((cameraMix == null) || (cameraMix.data2DAccess == null))
+            if ((_Voie3d == null) || (_Voie3d.data2DAccess == null))
             {
                 return;
             }
             int image_n = (int)(currentTimeMs * cDocument.FrameRate / 1000);
-            if (image_n >= cameraMix.data2DAccess.Data2D.Count)
+            if (image_n >= _Voie3d.data2DAccess.Data2D.Count)
             {
                 return;
             }
@@ -484,9 +484,9 @@ namespace Ralralin
             {
                 return;
             }
-            int nb = cameraMix.data2DAccess.Get_nbMarkersAtIm(image_n);
-            Size videoArea = cameraMix.data2DAccess.CameraImageSize;
-    		int magnif_rate = cameraMix.data2DAccess.BlobsMagnification;
+            int nb = _Voie3d.data2DAccess.Get_nbMarkersAtIm(image_n);
+            Size videoArea = _Voie3d.data2DAccess.CameraImageSize;
+    		int magnif_rate = _Voie3d.data2DAccess.BlobsMagnification;
 
 
     		Font font = null;
@@ -507,7 +507,7 @@ namespace Ralralin
 			string s;
             for (int i = 0; i < nb; i++)
             {
-                if (cameraMix.data2DAccess.GetIndexCoord(image_n, i, ref x) == false)
+                if (_Voie3d.data2DAccess.GetIndexCoord(image_n, i, ref x) == false)
                 {
                     continue;
                 }
@@ -671,10 +671,10 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Refresh()
 		{
-			if (this.digiCam != null)
+			if (this._videoPlayer != null)
 			{
                 DrawMeasures(videoForm.CurrentTime);
-				this.digiCam.SetPosition((double)(this.videoForm.CurrentTime - this.videoForm.GetVideoOffset(this.cameraIndex)));
+				this._videoPlayer.SetPosition((double)(this.videoForm.CurrentTime - this.videoForm.GetVideoOffset(this.cameraIndex)));
 			}
 
             base.Refresh();

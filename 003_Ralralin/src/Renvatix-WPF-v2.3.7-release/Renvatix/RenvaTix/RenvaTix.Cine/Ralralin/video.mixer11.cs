@@ -462,8 +462,8 @@ namespace Ralralin
 					DSGraph da = videoGraph as DSGraph;
 					da.GetVideoSize();
 
-					videoScaleX = (float)videoSize.Width / (float)Size.Width;
-					videoScaleY = (float)videoSize.Height / (float)Size.Height;
+					videoScaleX = (float)_videoRect.Width / (float)Size.Width;
+					videoScaleY = (float)_videoRect.Height / (float)Size.Height;
 
 					if (videoMixer.MixingMode != MixingModes.None)
 					{
@@ -472,7 +472,7 @@ namespace Ralralin
 					}
 					else
 					{
-						startupErrorsSupIndex = 0;
+						_measurePointIndex = 0;
 
 						if (mouseInputLocked)
 						{
@@ -535,7 +535,7 @@ namespace Ralralin
 					else if (activeMarkerTool != null) MouseUp_MarkerTool(e);
 					else
 					{
-						if (startupErrorsSupIndex != 0) MouseUp_StartupErrorsSup(new System.Drawing.Point(e.X, e.Y));
+						if (_measurePointIndex != 0) MouseUp_StartupErrorsSup(new System.Drawing.Point(e.X, e.Y));
 						else
 							MouseUp_StartupErrors(e);
 						zoomingOrPressuresDragging = false;
