@@ -40,37 +40,11 @@ namespace Ralralin.Pref
 		#region Names of InitializeComponent for the fields of the constructor
 		private TabControl tabControlMain { get { return tabControl1; } set { tabControl1 = value; } }
 		private TabControl tabControlCamera { get { return capture_tabControl; } set { capture_tabControl = value; } }
-		private TabPage ScaleConversionTab { get { return generalitiesTabPage; } set { generalitiesTabPage = value; } }
-		private TabPage tabPage1 { get { return printingTabPage; } set { printingTabPage = value; } }
 		private TabPage CameraPage { get { return capturePage; } set { capturePage = value; } }
 		private TabPage tabPageGigEVision { get { return cameraTabPage; } set { cameraTabPage = value; } }
-		private TabPage tabPage4 { get { return stereoGigETabPage; } set { stereoGigETabPage = value; } }
-		private TabPage tabPage2 { get { return playTabPage; } set { playTabPage = value; } }
-		private TabPage FileFormatsTab { get { return timeEventsTabPage; } set { timeEventsTabPage = value; } }
-		private TabPage BasicsTab { get { return measuresTabPage; } set { measuresTabPage = value; } }
-		private TabPage HardwareTab { get { return pressuresTabPage; } set { pressuresTabPage = value; } }
 		private TabPage VideoRecordingTab { get { return videoScreenTabPage; } set { videoScreenTabPage = value; } }
-		private TabPage tabPage5 { get { return kinematicsTabPage; } set { kinematicsTabPage = value; } }
 		private TabPage b3DViewTabPage { get { return kinematicsTabPage; } }
-		private TabPage tabPage6 { get { return graphsTabPage; } set { graphsTabPage = value; } }
-		private TabPage tabPage7 { get { return exportTabPage; } set { exportTabPage = value; } }
-		private ComboBox comboBox4 { get { return cultures_comboBox; } set { cultures_comboBox = value; } }
-		private ComboBox comboBoxMappingType { get { return helpculture_comboBox; } set { helpculture_comboBox = value; } }
-		private ComboBox comboBoxMappingType1 { get { return sizeMode_comboBox; } set { sizeMode_comboBox = value; } }
-		private ComboBox comboBox2 { get { return toolStripPosition_comboBox; } set { toolStripPosition_comboBox = value; } }
-		private CheckBox checkBox16 { get { return PlaceAlongVerticalAxisFirst_checkBox; } set { PlaceAlongVerticalAxisFirst_checkBox = value; } }
-		private CheckBox checkBox18 { get { return preserveVideoSizeRatio_checkBox; } set { preserveVideoSizeRatio_checkBox = value; } }
-		private PictureBox pbColorCodes { get { return defaultImageFile_pictureBox; } set { defaultImageFile_pictureBox = value; } }
-		private TextBox textBox9 { get { return defaultImageFile_textBox; } set { defaultImageFile_textBox = value; } }
-		private Button button6 { get { return defaultImageFile_button; } set { defaultImageFile_button = value; } }
 		private ToolTip toolTip1 { get { return defaultImage_toolTip; } set { defaultImage_toolTip = value; } }
-		private ComboBox comboBox7 { get { return imageFormat_comboBox; } set { imageFormat_comboBox = value; } }
-		private ComboBox comboBox11 { get { return imageCompression_comboBox; } set { imageCompression_comboBox = value; } }
-		private ComboBox comboBox3 { get { return timeFormat_comboBox; } set { timeFormat_comboBox = value; } }
-		private ComboBox comboBox14 { get { return m_UsualVideoScreenSizes_ComboBox; } set { m_UsualVideoScreenSizes_ComboBox = value; } }
-		private ComboBox comboBox15 { get { return m_VideoSizeModes_ComboBox; } set { m_VideoSizeModes_ComboBox = value; } }
-		private ComboBox comboBox19 { get { return stereoTimeFormat_comboBox; } set { stereoTimeFormat_comboBox = value; } }
-		private ComboBox comboBox20 { get { return exportTextEncoding_comboBox; } set { exportTextEncoding_comboBox = value; } }
 		#endregion
 
 		#region Names of the Load/Save code (PreferencesForm.cs)
