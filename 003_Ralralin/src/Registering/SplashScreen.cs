@@ -145,7 +145,7 @@ namespace Ralralin.Registering
             // logo_PictureBox
             // 
             this.logo_PictureBox.BackColor = System.Drawing.Color.Transparent;
-            this.logo_PictureBox.Image = global::t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.D6hTLgyl6v();
+            this.logo_PictureBox.Image = global::Ralralin.Properties.Resources.Logo_RalralinCompact;
             this.logo_PictureBox.Location = new System.Drawing.Point(5, 5);
             this.logo_PictureBox.Name = "logo_PictureBox";
             this.logo_PictureBox.Size = new System.Drawing.Size(256, 256);

@@ -12,7 +12,7 @@ namespace Ralralin.Registering
         public WebForm()
         {
             InitializeComponent();
-            Icon = global::t6FBofJ5XRptVMvqP3.lLGjvuvg3BSseBO0tL.QknT5g5RE2();
+            Icon = global::Ralralin.Properties.Resources.AppIcon;
             aboutLabel.Text = "CameraMix-FI v" + Utilities.GetProductVersion();
         }
 

@@ -211,16 +211,6 @@ namespace EmbeddedImages
     }
 }
 
-namespace t6FBofJ5XRptVMvqP3
-{
-    /// <summary>The icon and logo under the names the splash screen and the web form ask for (the registration code is left as it is).</summary>
-    internal class lLGjvuvg3BSseBO0tL : Ralralin.Properties.Resources
-    {
-        internal static Icon QknT5g5RE2() => AppIcon;
-        internal static Bitmap D6hTLgyl6v() => Logo_RalralinCompact;
-    }
-}
-
 namespace CameraMix.Properties
 {
     internal class Resources : Ralralin.Properties.Resources
