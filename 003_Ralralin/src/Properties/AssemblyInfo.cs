@@ -1,7 +1,7 @@
 using System.Reflection;
 
 // Read by Utilities (GetProductName, ProductNameVersionCpu, ...) for the splash screen, the About box
-// and the author tag of the AVI files; the version is the one the source tree names (RalraLinApp-2.7.0.36297).
+// and the author tag of the AVI files; the version is the one the source tree named (its former folder CameraMix-RalraLinApp-2.7.0.36297).
 [assembly: AssemblyTitle("CameraMix")]
 [assembly: AssemblyProduct("CameraMix")]
 [assembly: AssemblyTrademark("CameraMix")]
