@@ -1,7 +1,7 @@
-namespace ao7w2ACXiVE6KLkXQU
+namespace Ralralin.Properties
 {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0"), global::System.Diagnostics.DebuggerNonUserCodeAttribute(), global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    internal class kAYqcyeiBo15KQYeFJ
+    internal class ButtonImages
     {
 
         private static global::System.Resources.ResourceManager resourceMan;
@@ -9,7 +9,7 @@ namespace ao7w2ACXiVE6KLkXQU
         private static global::System.Globalization.CultureInfo resourceCulture;
 
         [global::System.Diagnostics.CodeAnalysis.SuppressMessageAttribute("Microsoft.Performance", "CA1811:AvoidUncalledPrivateCode")]
-        internal kAYqcyeiBo15KQYeFJ()
+        internal ButtonImages()
         {
         }
 
@@ -20,7 +20,7 @@ namespace ao7w2ACXiVE6KLkXQU
             {
                 if ((resourceMan == null))
                 {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ao7w2ACXiVE6KLkXQU.kAYqcyeiBo15KQYeFJ", typeof(kAYqcyeiBo15KQYeFJ).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("ao7w2ACXiVE6KLkXQU.kAYqcyeiBo15KQYeFJ", typeof(ButtonImages).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
@@ -44,7 +44,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("Camera1", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("Camera1", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -53,7 +53,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("Camera2", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("Camera2", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -62,7 +62,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("ca1", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("ca1", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -71,7 +71,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("ca2", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("ca2", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -80,7 +80,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("Distance", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("Distance", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -89,7 +89,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("Distance1", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("Distance1", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -98,7 +98,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("save1", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("save1", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -107,7 +107,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("save2", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("save2", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
@@ -116,7 +116,7 @@ namespace ao7w2ACXiVE6KLkXQU
         {
             get
             {
-                object obj = kAYqcyeiBo15KQYeFJ.ResourceManager.GetObject("save3", resourceCulture);
+                object obj = ButtonImages.ResourceManager.GetObject("save3", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
