@@ -312,7 +312,7 @@ namespace Ralralin
 
         bool RestoreOldVideoPanels()
         {
-            if (this.pVideos.Count == this.smallVideos.Count && this.pVideos.Count == this.smallVideoBounds.Count)
+            if (this.pVideos.Count == this.smallVideos.Count)
             {
                 for (int i = 0; i < pVideos.Count; i++)
                 {
