@@ -350,9 +350,15 @@ namespace Ralralin.InOut
 			}
 			catch(Exception exc)
 			{
-				MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error);
-				EnableButton(false);
+				ShowExportError(exc);
 			}
+		}
+
+		private void ShowExportError(Exception exc)
+		{
+			if(InvokeRequired) { BeginInvoke(new Action<Exception>(ShowExportError), exc); return; }
+			MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error);
+			EnableButton(false);
 		}
 
 		private void EnableButton(bool enabled)
@@ -439,7 +445,7 @@ namespace Ralralin.InOut
 			}
 			catch(Exception exc)
 			{
-				BeginInvoke(new Action(() => { MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error); EnableButton(false); }));
+				ShowExportError(exc);
 			}
 		}
 		
@@ -470,7 +476,7 @@ namespace Ralralin.InOut
 			}
 			catch(Exception exc)
 			{
-				BeginInvoke(new Action(() => { MessageBox.Show(this, exc.Message, Utilities.GetErrorMessage(Errors.Error), MessageBoxButtons.OK, MessageBoxIcon.Error); EnableButton(false); }));
+				ShowExportError(exc);
 			}
 		}
 
