@@ -30,17 +30,7 @@ namespace CameraMix.Tests
             Assert.Equal("4002", read[0].cameraInfo.SerialNumber);
             Assert.Equal(new Rectangle(8, 16, 640, 480), read[0].AOI);
             Assert.Equal(2.5f, read[0].Exposure);
-        }
 
-        [Fact]
-        public void CameraSettingsListWithAnUnknownElementStillLoads()
-        {
-            var list = new CameraSettingsList { FrameRate = 50f, MasterCameraIdx = 1 };
-            var settings = new CameraSettings();
-            settings.cameraInfo = new CameraInfo("cam1", "UI-3240", "4002", "1.0", "IDS", "USB3");
-            list.Add(settings);
-            string file = Path.GetTempFileName();
-            list.SaveXml(file);
             var xml = new XmlDocument();
             xml.Load(file);
             XmlNode root = xml.GetElementsByTagName(CameraSettingsList.XmlElm_GenICameraSettingsList)[0];
@@ -49,7 +39,6 @@ namespace CameraMix.Tests
             root.PrependChild(lens);
             xml.Save(file);
 
-            CameraSettingsList read = null;
             Assert.True(Task.Run(() => read = CameraSettingsList.CreateFromXml(file)).Wait(5000));
 
             Assert.Equal(50f, read.FrameRate);
