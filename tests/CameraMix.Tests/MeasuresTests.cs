@@ -123,6 +123,13 @@ namespace CameraMix.Tests
             Assert.True(finder.ComputeAngle(1, out double left));
             Assert.Equal(5.711, right, 3);
             Assert.Equal(-5.711, left, 3);
+
+            // from one image to the next it turns over, to the opposite quadrant: the range is found all the same
+            data.Data2D[1].Points = new[] { new SPoint2D(100, 100, 1, 5), new SPoint2D(90, 0, 2, 5) };
+            finder = new Angle2DVRangeFinder(data, 1, 2, true);
+            finder.FindAngleRange();
+            Assert.True(finder.ComputeAngle(1, out double up));
+            Assert.Equal(185.711, up, 3);
         }
 
         [Fact]

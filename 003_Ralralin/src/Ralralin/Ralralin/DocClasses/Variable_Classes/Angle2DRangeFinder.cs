@@ -189,7 +189,8 @@ namespace Ralralin.DocClasses.Variable_Classes
             {
                 string reqString = valeurs.ToString();
                 idxReq = 0; // don't care but compiler.
-                while( ! reqString.Equals( parcours[idxReq] ) && idxReq < 4 )
+                // two opposite quadrants ("13", "24") are in no entry: the last one is kept
+                while( idxReq < 3 && ! reqString.Equals( parcours[idxReq] ) )
                     idxReq++;
             }
             angleMini = (short)ToAngularUnit( entries[idxReq,0] );
