@@ -512,11 +512,11 @@ namespace Ralralin
                         if (DefaultFolderPath is null)
                             DefaultFolderPath = text;
                     }
-                    FileTreeNode o2 = o.getNodeOnFilePath(filePath) as FileTreeNode;
-                    if (o2 != null)
-                        o2.EnsureVisible();
-                    ShowDocInfo(filePath);
                 }
+                FileTreeNode o2 = o.getNodeOnFilePath(filePath) as FileTreeNode;
+                if (o2 != null)
+                    o2.EnsureVisible();
+                ShowDocInfo(filePath);
             }
             catch
             {

@@ -69,5 +69,26 @@ namespace CameraMix.Tests
                     Directory.Delete(folder, true);
                 }
         }
+
+        // a test saved into a folder already in the Browse tree is shown in the Browse tab (its name in the first box)
+        [Fact]
+        public void TestSavedIntoAFolderOfTheTreeIsShownInTheBrowseTab()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            using (var form = new CameraMixForm())
+                try
+                {
+                    typeof(CameraMixForm).GetMethod("AddFolderNode", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { folder });
+                    form.Document.Name = "GaitE";
+                    Assert.True(form.DoSaveAs(Path.Combine(folder, "GaitE.cmx")));
+                    Assert.Equal(form.Document.Name, FormField<TextBox>(form, "itemTextBox1").Text);
+                    Assert.NotEqual("", form.Document.Name);
+                }
+                finally
+                {
+                    Directory.Delete(folder, true);
+                }
+        }
     }
 }
