@@ -233,5 +233,20 @@ namespace CameraMix.Tests
             Assert.Equal(250, fi.ReadInt());
             fi.Close();
         }
+
+        [Fact]
+        public void TextSagaFileWrittenWithAnIntegerArrayHoldsItsValuesApart()
+        {
+            string file = Path.Combine(NewFolder(), "Doe.018");
+            CSagaFile fo = new CSagaFile(file, TreeFolderNames.MarkersDefinitions);
+            fo.putvers(false, 2);
+            fo.WriteTabInt(new[] { 250, 100, 7 }, 3);
+            fo.Close();
+
+            // the version line, then the values as the text reader reads them, apart
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal("AV2", lines[0]);
+            Assert.Equal(new[] { "250", "100", "7" }, lines[1].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+        }
     }
 }

@@ -1269,7 +1269,7 @@ namespace Ralralin.Utility_classes
 					index = 0;
 					while (index < count)
 					{
-						this.textWriter.Write(tabInt[index]);
+						this.textWriter.Write(tabInt[index] + "\t");
 						index += 1;
 					}
 				}
