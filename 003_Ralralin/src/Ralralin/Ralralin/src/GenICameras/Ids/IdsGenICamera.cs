@@ -1394,13 +1394,15 @@ namespace Ralralin
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void pri_OnFrameEvent(object sender, EventArgs e)
         {
+            Camera c = sender as Camera;
+            int memNum = 0;
+            bool locked = false;
             try
             {
-                Camera c = sender as Camera;
-                int memNum;
                 c.Memory.GetActive(out memNum);
                 memNum = (memNum == 1) ? ids_memId.Length : (memNum - 1);
                 c.Memory.Lock(memNum);
+                locked = true;
                 int width;
                 int height;
                 c.Memory.GetSize(memNum, out width, out height);
@@ -1510,7 +1512,11 @@ namespace Ralralin
                 c.Memory.Unlock(memNum);
                 imDispCnt++;
             }
-            catch { }
+            catch
+            {
+                if (locked)
+                    c.Memory.Unlock(memNum);    // the camera fills the buffer again
+            }
         }
         /// <summary>
         /// Renvoi vrai si l'image doit etre affichée
